@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component with no members or behaviour.
+/// </summary>
+public class UIButtonSendType: MonoBehaviour{
+}

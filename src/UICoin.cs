@@ -1,0 +1,111 @@
+using UnityEngine;
+using Sequence = Holoville.HOTween.Sequence;
+using Hashtable = System.Collections.Hashtable;
+using HOTween = Holoville.HOTween.HOTween;
+
+// Класс отвечает за контроль UI елемента Монетки
+public class UICoin: MonoBehaviour, IUIProvider
+{
+	public GameObject panel;
+	public bool uiResizableByScreenSize;
+
+	public UILabel GoldLabel;
+	public UILabel RubyLabel;
+	public GameObject uiGoldAddButtonOpen;
+	public GameObject uiRubyAddButtonOpen;
+	public GameObject uiGoldIconButtonOpen;
+	public GameObject uiRubyIconButtonOpen;
+	
+
+	public bool inited { get; set; }
+	public bool visible { get; set; }
+	
+	public bool resizable 
+	{ 
+		get { return uiResizableByScreenSize; } 
+		set { uiResizableByScreenSize = value; }
+	}
+	
+	public string name 
+	{
+		get { return this.transform.name; }
+		set { this.transform.name = value; }
+	}
+	
+	// Инициализация
+	public void UI_DoInit()
+	{		
+		if(inited == false)
+		{
+			inited = true;
+		}	
+	}
+	
+	
+	// Включаем этот UI
+	public void UI_DoVisible()
+	{
+		if(visible == false)
+		{
+			// Only the visible flag and the handler's record change; the panel is not touched.
+			visible = true;
+			UIHanlder.get.UI_DoVisibled(this);
+		}
+	}
+
+	
+	// Выключаем этот UI
+	public void UI_DoHide()
+	{		
+		if(visible == true)
+		{
+			visible = false;
+			UIHanlder.get.UI_Hided(this);
+		}
+	}
+	
+	
+	public void UI_DoUpdate()
+	{
+		// IUIProvider.UI_DoUpdate()
+	}
+
+
+	public void UI_DoResizeByScreenSize()
+	{
+		// Does nothing unless resizing is enabled for this dialog.
+		if(uiResizableByScreenSize == false)
+		{
+			return;
+		}
+		
+		UI_DoInit();
+		Vector3 oldScale;
+		oldScale = uiGoldAddButtonOpen.transform.localScale;
+		// Each scale is recomputed from its current value, so every call scales again on top of
+		// the last.
+		float futureScalePositionXX = ResolutionManager.DPIByValueFloat(oldScale.x);
+		float futureScalePositionYY = ResolutionManager.DPIByValueFloat(oldScale.y);
+		// Z is set to 1 so only the on-screen size follows the density.
+		uiGoldAddButtonOpen.transform.localScale = new Vector3(futureScalePositionXX, futureScalePositionYY, 1);
+		
+		
+		oldScale = uiRubyAddButtonOpen.transform.localScale;
+		futureScalePositionXX = ResolutionManager.DPIByValueFloat(oldScale.x);
+		futureScalePositionYY =ResolutionManager.DPIByValueFloat(oldScale.y);
+		uiRubyAddButtonOpen.transform.localScale = new Vector3(futureScalePositionXX, futureScalePositionYY, 1);
+		
+		oldScale = uiGoldIconButtonOpen.transform.localScale;
+		futureScalePositionXX = ResolutionManager.DPIByValueFloat(oldScale.x);
+		futureScalePositionYY = ResolutionManager.DPIByValueFloat(oldScale.y);
+		uiGoldIconButtonOpen.transform.localScale = new Vector3(futureScalePositionXX, futureScalePositionYY, 1);
+
+		
+		oldScale = uiRubyIconButtonOpen.transform.localScale;
+		futureScalePositionXX = ResolutionManager.DPIByValueFloat(oldScale.x);
+		futureScalePositionYY =ResolutionManager.DPIByValueFloat(oldScale.y);
+		uiRubyIconButtonOpen.transform.localScale = new Vector3(futureScalePositionXX, futureScalePositionYY, 1);
+		
+		uiResizableByScreenSize = true;
+	}
+}

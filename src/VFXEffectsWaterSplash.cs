@@ -1,0 +1,39 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using GameScene.CameraControl;
+
+/// <summary>
+/// Each call spawns a splash at the current touch point and removes it 2.5 s later.
+/// </summary>
+public class VFXEffectsWaterSplash : MonoBehaviour 
+{
+    private GameObject uiRoot;
+
+    public Queue<GameObject> go = new Queue<GameObject>();
+    public void OnClick()
+    {
+        Vector3 position =  CameraHandler.get.mainCamera.ScreenToWorldPoint(CameraHandler.get.currentTouch.pos);
+        AudioHandler.get.AudioPlay("water_click", gameObject);
+        var o = (GameObject)Instantiate(ObjectPoolHandler.get.GetPrefab("vfx_water_splash"), Vector3.zero, Quaternion.identity);
+        o.transform.GetOrAddComponent<ViewTool>().SetDepth(31000);
+
+        o.transform.parent = GameObjectHandler.get.VFXObjectParent.transform;
+        // The splash takes this object's local scale.
+        o.transform.localScale = transform.localScale;
+        o.transform.position = position;
+        go.Enqueue(o);
+        StartCoroutine(DestroyObjects(2.5f));
+    }
+
+    private IEnumerator DestroyObjects(float time)
+    {
+        yield return new WaitForSeconds(time);
+        // Every splash waits the same 2.5 s, so the oldest queued splash is the one this wait
+        // belongs to. If this component stops, the splashes still queued stay in the scene.
+        Destroy(go.ToArray()[0]);
+        go.Dequeue();
+    }
+
+   
+}
