@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BGNotification;
 using UnityEngine;
 
 /// <summary>
@@ -257,7 +256,7 @@ public class BuildingTypeAnimal : MonoBehaviour, BuildingType, CellObject
             // The produced item is looked up by CreateID. The item handed in is only the feed that
             // gets consumed.
             var item = InventoryHandler.get.data.GetInventoryDataByID(data.CreateID);
-            bool removeInventory = InventoryHandler.get.data.RemoveInventory(_inventoryItem);
+            bool removeInventory = InventoryHandler.get.data.RemoveInventory(_inventoryItem, 1);
             if (removeInventory)
             {
                 item.UID = Guid.NewGuid().ToString();
@@ -307,7 +306,7 @@ public class BuildingTypeAnimal : MonoBehaviour, BuildingType, CellObject
         {
             // A false result means the barn is full. The completed product stays on the animal so
             // it can be collected later.
-            if (InventoryHandler.get.data.AddInventory(inventoryCurrent))
+            if (InventoryHandler.get.data.AddInventory(inventoryCurrent, 1))
             {
                 GameLogic.get.Update_Building_Inventory_Remove(inventoryCurrent.ID, inventoryCurrent.UID);
                 UILevel.get.UI_Resource_Add(TypesData.TYPE_LEVEL_XP, inventoryCurrent.ExperienceData.AddedExperienceForBuy, transform.position);

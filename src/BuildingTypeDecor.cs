@@ -1,6 +1,3 @@
-using BGPrototype;
-using Framework.BGSocialLibrary;
-using Framework.BGSocialLibrary.Utils;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
 using System;

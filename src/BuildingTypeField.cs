@@ -2,9 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BGProto;
-using BGNetwork;
-using BGSerializer;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
 

@@ -3,20 +3,17 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using RelativeLayout;
 
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
 using Holoville.HOTween.Plugins;
 using Holoville.HOTween.Plugins.Core;
 
-using BGSerializer;
 
-using BGProto;
 using ProtoBuf;
 
 // FortuneBox class is just container
-public class FortuneBox
+public partial class FortuneBox
 {
 	// Object container looks like:
 	//

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Holoville.HOTween;
-using BGSerializer;
-using BGProto;
 
 /// <summary>
 /// Works on the shared catalogue owned by InventoryHandler. The store totals in InventoryHandler

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using BGProto;
-using BGSerializer;
-using ProtoBuf;
 
 /// <summary>
 /// Owns the item catalogue, the level gifts, the required data, and the running totals for silo and

@@ -2,9 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 
-using BGSerializer;
-using BGDatabase;
-using SimpleDB;
 
 public class MapLifeHandler : MonoBehaviour {
     public GameObject crabObject;

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using BansheeGz.BGDatabase;
-using PathologicalGames;
 
 public class TutorialDataManager : MonoBehaviour
 {

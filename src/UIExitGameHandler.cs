@@ -1,5 +1,6 @@
 using UnityEngine;
 using Holoville.HOTween;
+using Holoville.HOTween.Plugins;
 
 /// <summary>
 /// Exit dialog. Escape closes the current window. With no window open it shows this dialog over its

@@ -3,8 +3,8 @@ using System.Xml.Serialization;
 using UnityEngine;
 
 using Holoville.HOTween;
+using Holoville.HOTween.Plugins;
 
-using Facebook.Unity;
 
 /// <summary>
 /// Pop-up for naming the farm; shown and hidden through the IUIProvider calls, with a dark backdrop

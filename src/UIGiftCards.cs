@@ -4,7 +4,6 @@ using UnityEngine;
 using Holoville.HOTween;
 using Holoville.HOTween.Plugins;
 using Holoville.HOTween.Core;
-using BGProto;
 
 public class UIGiftCards : MonoBehaviour, IUIProvider
 {

@@ -1,4 +1,3 @@
-using ArabicSupport;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
 using Holoville.HOTween.Plugins;

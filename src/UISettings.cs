@@ -9,15 +9,8 @@ using Holoville.HOTween.Plugins.Core;
 using Holoville.HOTween.Core;
 using Holoville.HOTween.Plugins;
 
-using IxdaraGames;
-using IxdaraGames.Common;
-using IxdaraGames.Common.Connection;
 
-using IxdaraPlayServices;
-using Facebook;
 
-using OurDal;
-using OurDal.Dal;
 
 #endregion
 

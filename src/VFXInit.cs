@@ -1,4 +1,3 @@
-using Polenter.Serialization;
 using System.Collections.Generic;
 using UnityEngine;
 

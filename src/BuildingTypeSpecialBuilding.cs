@@ -1,0 +1,224 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System.Linq;
+
+/// <summary>
+/// The farm's fixed buildings, told apart by ID: the achievement shells (5001), the barn (5002),
+/// the silo (5003), the order board (5004) and the roadside shop (5005). A tap opens the screen
+/// that belongs to the building. The shells glow while an achievement waits to be claimed, and the
+/// roadside shop while a sold item waits to be collected. The order board carries the cards of the
+/// orders on it.
+/// </summary>
+public class BuildingTypeSpecialBuilding : MonoBehaviour, BuildingType, CellObject
+{
+	public const string ID_SHELLS = "5001";
+	public const string ID_BARN = "5002";
+	public const string ID_SILO = "5003";
+	public const string ID_ORDERS = "5004";
+	public const string ID_ROADSIDE_SHOP = "5005";
+
+	[System.NonSerialized] public GameObject buildingObjectParent;
+
+	/// <summary>
+	/// The building's model. buildingObject is the root itself, so that this component can be
+	/// found from it.
+	/// </summary>
+	[System.NonSerialized] public GameObject buildingModelObject;
+	[System.NonSerialized] public ViewTool buildingObjectViewTool;
+	[System.NonSerialized] public PolygonCollider2D polygonCollider;
+	public bool Placed;
+
+	public bool highlighted;
+
+	public List<CellVector> Shape
+	{
+		get { return data.BuildingCellShape; }
+		set { data.BuildingCellShape = value; }
+	}
+
+	public CellVector Position
+	{
+		get { return data.BuildingPosition; }
+		set { data.BuildingPosition = value; }
+	}
+
+	public BuildingData data { get; set; }
+
+	public Dictionary<string, InventoryData> inventoryInReady { get; set; }
+
+	public InventoryData inventoryCurrent { get; set; }
+
+	public GameObject buildingRoot { get; set; }
+
+	public GameObject buildingObject { get; set; }
+
+	public void OnClick()
+	{
+		switch (data.ID)
+		{
+			case ID_SHELLS:
+				UIAchievements.get.UI_DoVisible();
+				break;
+			case ID_BARN:
+				UIBarn.get.UI_DoVisible_ByType(TypesData.TYPE_INVENTORY_BARN);
+				break;
+			case ID_SILO:
+				UIBarn.get.UI_DoVisible_ByType(TypesData.TYPE_INVENTORY_SILO);
+				break;
+			case ID_ORDERS:
+				UIOrders.get.UI_DoVisible();
+				break;
+			case ID_ROADSIDE_SHOP:
+				UIRoadsideShop.get.UI_DoVisible();
+				break;
+		}
+	}
+
+	public void OnPress(bool pressed)
+	{
+		GI_Object_SetColor(pressed ? Color.gray : Color.white);
+	}
+
+	/// <summary>
+	/// The shells glow while any unlocked achievement is not yet claimed.
+	/// </summary>
+	public void HighlightShells()
+	{
+		GI_Highlight(BGPlayServices.Instance.newAchievements.Count > 0);
+	}
+
+	/// <summary>
+	/// The roadside shop's sold sign: it glows while an item of the player's shop is sold and its
+	/// gold not yet collected. Called when an item sells and when one is collected.
+	/// </summary>
+	public void Inventory_Production_Complete(object returnObject)
+	{
+		List<RoadSideTypeData> itemsData = UIRoadsideShop.get.itemsData;
+		GI_Highlight(itemsData != null && itemsData.Any(b => b != null && b.State == TypesData.TYPE_RSSHOP_SOLD));
+	}
+
+	private void GI_Highlight(bool highlight)
+	{
+		if (highlight == highlighted)
+		{
+			return;
+		}
+
+		highlighted = highlight;
+
+		if (highlight)
+		{
+			buildingObjectViewTool.SetColor_Blink_Start();
+		}
+		else
+		{
+			buildingObjectViewTool.SetColor_Blink_Stop();
+		}
+	}
+
+	public void Network_Inventory_Add(InventoryData inventoryItem)
+	{
+	}
+
+	public void Inventory_SpeedUp(int speedUpCost)
+	{
+	}
+
+	public void Building_SpeedUp(int speedUpCost)
+	{
+	}
+
+	public void Building_Place()
+	{
+		CellHandler.get.AddObjectAtPosition(this, GetCellPosition);
+		Placed = true;
+	}
+
+	public void Building_SetCollision()
+	{
+		polygonCollider = GOM.CreatePolygonCollider(buildingRoot, GOM.SerializableVectorToVector(data.BuildingCollisionVectors));
+	}
+
+	public void Building_ResetPosition()
+	{
+		GetBuildingWorldPosition = CellHandler.get.CellVectorToWorldPosition(Position, Shape);
+		GI_Object_SetDepth();
+	}
+
+	public void GI_Init()
+	{
+		buildingRoot = gameObject;
+		buildingObject = gameObject;
+		inventoryInReady = new Dictionary<string, InventoryData>();
+
+		buildingObjectParent = GOM.CreateObjectLocal(gameObject, Vector3.zero, Vector3.one, GameObjectHandler.get.buildingObjectParent);
+
+		GI_Object_Load(data.BuildingType);
+		Building_SetCollision();
+		Building_ResetPosition();
+	}
+
+	public void GI_Object_Load(GameObjectType objectType)
+	{
+		buildingModelObject = GOM.InstantiatePoolObjectWorld(buildingObjectParent, objectType.Vector, objectType.ScaleVector, objectType.objectName);
+
+		if (data.ID == ID_ORDERS)
+		{
+			GI_Order_Cards_Create();
+		}
+
+		buildingObjectViewTool = buildingModelObject.AddComponent<ViewTool>();
+		GI_Object_SetDepth();
+	}
+
+	/// <summary>
+	/// The order board's cards "order_1", "order_2" ... in rows of three, one for each order the
+	/// board can hold, each with its golden mark ("gold") and its done mark ("check_sprite").
+	/// UIOrders finds them by name and shows one card for each order.
+	/// </summary>
+	private void GI_Order_Cards_Create()
+	{
+		int cardsCount = UIOrders.get.ordersTableMaxCount;
+
+		for (int i = 0; i < cardsCount; i++)
+		{
+			Vector3 cardPosition = new Vector3((i % 3 - 1) * 0.3f, 0.9f - (i / 3) * 0.3f, 0f);
+			GameObject card = GOM.CreateObjectLocal(buildingModelObject, cardPosition, Vector3.one, "order_" + (i + 1));
+			card.AddComponent<SpriteRenderer>();
+
+			GOM.CreateObjectLocal(card, Vector3.zero, Vector3.one, "gold").SetActive(false);
+			GOM.CreateObjectLocal(card, Vector3.zero, Vector3.one, "check_sprite").SetActive(false);
+		}
+	}
+
+	public void GI_Object_SetDepth()
+	{
+		buildingObjectViewTool.SetDepth(GetDepthByPosition);
+	}
+
+	public void GI_Object_SetColor(Color buildingColor)
+	{
+		buildingObjectViewTool.SetColor(buildingColor);
+	}
+
+	public CellVector GetCellPosition
+	{
+		get { return CellHandler.get.WorldPositionToCellVector(GetBuildingWorldPosition); }
+	}
+
+	public Vector3 GetWorldPosition
+	{
+		get { return CellHandler.get.CellVectorToWorldPosition(GetCellPosition, Shape); }
+	}
+
+	public Vector3 GetBuildingWorldPosition
+	{
+		get { return buildingRoot.transform.position; }
+		set { buildingRoot.transform.position = GOM.ZeroY(value); }
+	}
+
+	public int GetDepthByPosition
+	{
+		get { return CellHandler.get.cellDepthMinusValue - (int)GetWorldPosition.z; }
+	}
+}

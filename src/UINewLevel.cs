@@ -1,0 +1,121 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Shown on a level-up (LevelDataManager): "Level 5" and the goods the new level unlocks.
+/// "ui_new_level_button_continue" closes it. While it is up the tutorial holds back its fade and
+/// window prompts (TutorialHandler.Tutorial_Start); closing it shows the held prompt.
+/// </summary>
+public class UINewLevel : MonoBehaviour, IUIProvider
+{
+    public static UINewLevel get { get { return Singleton<UINewLevel>.Instance; } }
+
+    public GameObject panel;
+    public bool uiResizableByScreenSize;
+
+    public bool inited { get; set; }
+    public bool visible { get; set; }
+    public bool resizable { get { return uiResizableByScreenSize; } set { uiResizableByScreenSize = value; } }
+    public string name { get { return transform.name; } set { transform.name = value; } }
+
+    void Awake()
+    {
+        if (panel != null && !visible)
+        {
+            panel.SetActive(false);
+        }
+    }
+
+    public void UI_DoInit()
+    {
+        if (!inited)
+        {
+            UIHanlder.get.UI_Add(this);
+
+            GameObject button = panel.transform.FindChild("ui_new_level_button_continue").gameObject;
+            UIButtonSendParameters parameters = new UIButtonSendParameters();
+            parameters.Event = UIButtonSendEvents.CALL_METHOD;
+            parameters.TargetGameObject = gameObject;
+            parameters.CallMethod = "UI_DoHide";
+            parameters.ValueCallMethodString = string.Empty;
+            UIButtonSend buttonSend = button.transform.GetOrAddComponent<UIButtonSend>();
+            buttonSend.parameters = new UIButtonSendParameters[] { parameters };
+            // The button's own collider gives its bounds (a blank one made for the field goes).
+            if (buttonSend.box_collider != null && buttonSend.box_collider.gameObject != button)
+            {
+                Destroy(buttonSend.box_collider.gameObject);
+            }
+            buttonSend.box_collider = button.transform.GetOrAddComponent<BoxCollider>();
+            buttonSend.box_collider.size = new Vector3(300, 100, 1);
+            button.transform.FindChild("ui_new_level_button_continue_label").GetComponent<UILabel>().text = "Continue";
+
+            inited = true;
+        }
+    }
+
+    /// <summary>
+    /// Shows the current level; a second level-up while it is open only updates the labels.
+    /// </summary>
+    public void UI_DoVisible()
+    {
+        UI_DoInit();
+
+        int level = LevelHandler.get.Level;
+        panel.transform.FindChild("ui_new_level_label").GetComponent<UILabel>().text = "Level " + level;
+
+        List<string> unlocked = new List<string>();
+        InventoryData[] inventories = InventoryHandler.get.data.GetInventoriesByLevel(level);
+        for (int i = 0; i < inventories.Length; i++)
+        {
+            unlocked.Add(inventories[i].Name);
+        }
+        panel.transform.FindChild("ui_new_level_unlocked_label").GetComponent<UILabel>().text =
+            unlocked.Count > 0 ? "Unlocked: " + string.Join(", ", unlocked.ToArray()) : string.Empty;
+
+        if (!visible)
+        {
+            panel.SetActive(true);
+            visible = true;
+            UIHanlder.get.UI_DoVisibled(this);
+            AudioHandler.get.AudioPlay("ui_new_level", gameObject);
+        }
+    }
+
+    public void UI_DoHide()
+    {
+        if (visible)
+        {
+            panel.SetActive(false);
+            visible = false;
+            UIHanlder.get.UI_Hided(this);
+
+            UI_Tutorial_Show();
+        }
+    }
+
+    public void UI_DoUpdate()
+    {
+    }
+
+    /// <summary>
+    /// A tutorial step that started under this window skipped its fade or window prompt; it is
+    /// shown now.
+    /// </summary>
+    private void UI_Tutorial_Show()
+    {
+        TutorialData tutorialData = TutorialHandler.get.currentTutorialData;
+        if (tutorialData == null)
+        {
+            return;
+        }
+
+        if (tutorialData.UIType == TypesData.TUTORIAL_UI_FADE && UITutorialFade.get.shownTutorialID != tutorialData.ID)
+        {
+            UITutorialFade.get.UI_DoVisible_By_Addit_Value(tutorialData.UIMessage, tutorialData.UITarget);
+        }
+        else if (tutorialData.UIType == TypesData.TUTORIAL_UI_WINDOW && UITutorialWindow.get.shownTutorialID != tutorialData.ID)
+        {
+            UITutorialWindow.get.UI_DoVisible_By_Addit_Value(tutorialData.UIMessage, tutorialData.UITarget, tutorialData.UITargetValue);
+        }
+    }
+}

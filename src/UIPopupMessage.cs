@@ -1,0 +1,107 @@
+using UnityEngine;
+using Holoville.HOTween;
+
+/// <summary>
+/// Short message over the game ("Tap again to speed up!", "Not enough ruby!"). The text shows in
+/// the panel's label for a few seconds, then the panel hides by itself; a tap on it hides it at
+/// once. It is a notice, not a window: it does not close other windows and is not reported to
+/// the UI handler, so it never becomes the window that the back key closes.
+/// </summary>
+public class UIPopupMessage : MonoBehaviour, IUIProvider
+{
+    public static UIPopupMessage get { get { return Singleton<UIPopupMessage>.Instance; } }
+
+    public GameObject panel;
+    public bool uiResizableByScreenSize;
+
+    /// <summary>
+    /// Seconds the message stays up; a new message starts the time again.
+    /// </summary>
+    public float showTime = 2.5f;
+
+    public string message = string.Empty;
+
+    public bool inited { get; set; }
+    public bool visible { get; set; }
+    public bool resizable { get { return uiResizableByScreenSize; } set { uiResizableByScreenSize = value; } }
+    public string name { get { return transform.name; } set { transform.name = value; } }
+
+    void Awake()
+    {
+        // The window starts closed, as the scene had it.
+        if (panel != null && !visible)
+        {
+            panel.SetActive(false);
+        }
+    }
+
+    public void UI_DoInit()
+    {
+        if (!inited)
+        {
+            // A tap anywhere on the message closes it.
+            UIButtonSendParameters parameters = new UIButtonSendParameters();
+            parameters.Event = UIButtonSendEvents.CALL_METHOD;
+            parameters.TargetGameObject = gameObject;
+            parameters.CallMethod = "UI_DoHide";
+            parameters.ValueCallMethodString = string.Empty;
+            UIButtonSend buttonSend = panel.transform.GetOrAddComponent<UIButtonSend>();
+            buttonSend.parameters = new UIButtonSendParameters[] { parameters };
+            // The button's own collider gives its bounds (a blank one made for the field goes).
+            if (buttonSend.box_collider != null && buttonSend.box_collider.gameObject != panel)
+            {
+                Destroy(buttonSend.box_collider.gameObject);
+            }
+            buttonSend.box_collider = panel.transform.GetOrAddComponent<BoxCollider>();
+            buttonSend.box_collider.size = new Vector3(900, 250, 1);
+
+            inited = true;
+        }
+    }
+
+    /// <summary>
+    /// Shows text. While a message is up the new text replaces it and the time starts again.
+    /// </summary>
+    public void UI_DoVisible(string text)
+    {
+        message = text ?? string.Empty;
+        UI_DoInit();
+
+        panel.transform.FindChild("ui_popup_message_label").GetComponent<UILabel>().text = message;
+
+        if (!visible)
+        {
+            panel.SetActive(true);
+            panel.transform.localScale = new Vector3(0.8f, 0.8f, 1f);
+            HOTween.To(panel.transform, 0.25f, new TweenParms().Prop("localScale", Vector3.one).Ease(EaseType.EaseOutBack));
+            visible = true;
+        }
+
+        CancelInvoke("UI_DoHide");
+        Invoke("UI_DoHide", showTime);
+    }
+
+    /// <summary>
+    /// Shows the last message again.
+    /// </summary>
+    public void UI_DoVisible()
+    {
+        UI_DoVisible(message);
+    }
+
+    public void UI_DoHide()
+    {
+        CancelInvoke("UI_DoHide");
+
+        if (visible)
+        {
+            panel.SetActive(false);
+            panel.transform.localScale = Vector3.one;
+            visible = false;
+        }
+    }
+
+    public void UI_DoUpdate()
+    {
+    }
+}

@@ -1,0 +1,168 @@
+using UnityEngine;
+using Holoville.HOTween;
+
+/// <summary>
+/// The tutorial's dimmed screen with a message ("ui_tutorial_fade_label") and, when the step
+/// names a target object in UITarget, a ring over it ("ui_tutorial_fade_target"). A tap on the
+/// fade ("ui_tutorial_fade_background") lifts it; a step that waits for no game event ends with
+/// that tap. It is not added to the UI handler's list, so closing the windows leaves it up, and
+/// it waits while the loading screen is shown.
+/// </summary>
+public class UITutorialFade : MonoBehaviour, IUIProvider
+{
+    public static UITutorialFade get { get { return Singleton<UITutorialFade>.Instance; } }
+
+    public GameObject panel;
+    public bool uiResizableByScreenSize;
+
+    public string message = string.Empty;
+    public string target = string.Empty;
+
+    /// <summary>
+    /// The tutorial step the fade was last shown for.
+    /// </summary>
+    public string shownTutorialID;
+
+    /// <summary>
+    /// True while the loading screen is up; a fade asked for then shows when it goes.
+    /// </summary>
+    public bool onLoadingScreen;
+    private bool waitingForLoadingScreen;
+
+    public bool inited { get; set; }
+    public bool visible { get; set; }
+    public bool resizable { get { return uiResizableByScreenSize; } set { uiResizableByScreenSize = value; } }
+    public string name { get { return transform.name; } set { transform.name = value; } }
+
+    void Awake()
+    {
+        if (panel != null && !visible)
+        {
+            panel.SetActive(false);
+        }
+    }
+
+    public void UI_DoInit()
+    {
+        if (!inited)
+        {
+            GameObject background = panel.transform.FindChild("ui_tutorial_fade_background").gameObject;
+            UIButtonSendParameters parameters = new UIButtonSendParameters();
+            parameters.Event = UIButtonSendEvents.CALL_METHOD;
+            parameters.TargetGameObject = gameObject;
+            parameters.CallMethod = "UI_Button_Fade";
+            parameters.ValueCallMethodString = string.Empty;
+            UIButtonSend buttonSend = background.transform.GetOrAddComponent<UIButtonSend>();
+            buttonSend.parameters = new UIButtonSendParameters[] { parameters };
+            // The button's own collider gives its bounds (a blank one made for the field goes).
+            if (buttonSend.box_collider != null && buttonSend.box_collider.gameObject != background)
+            {
+                Destroy(buttonSend.box_collider.gameObject);
+            }
+            buttonSend.box_collider = background.transform.GetOrAddComponent<BoxCollider>();
+            buttonSend.box_collider.size = new Vector3(ResolutionManager.WidthForBoxCollider, ResolutionManager.HeightForBoxCollider, 1);
+
+            inited = true;
+        }
+    }
+
+    /// <summary>
+    /// Shows the fade again with the last message and target.
+    /// </summary>
+    public void UI_DoVisible()
+    {
+        UI_DoVisible_By_Addit_Value(message, target);
+    }
+
+    /// <summary>
+    /// Dims the screen with the step's message (a key of the language file); target is the name
+    /// of the object to point at (none when empty or not found).
+    /// </summary>
+    public void UI_DoVisible_By_Addit_Value(string tutorialMessage, string tutorialTarget)
+    {
+        message = tutorialMessage ?? string.Empty;
+        target = tutorialTarget ?? string.Empty;
+
+        TutorialData tutorialData = TutorialHandler.get.currentTutorialData;
+        shownTutorialID = tutorialData != null ? tutorialData.ID : null;
+
+        if (onLoadingScreen)
+        {
+            waitingForLoadingScreen = true;
+            return;
+        }
+
+        UI_DoInit();
+
+        panel.transform.FindChild("ui_tutorial_fade_label").GetComponent<UILabel>().text = string.IsNullOrEmpty(message) ? string.Empty : LanguageHandler.get.data.GetText(message);
+
+        GameObject ring = panel.transform.FindChild("ui_tutorial_fade_target").gameObject;
+        GameObject targetObject = string.IsNullOrEmpty(target) ? null : GameObject.Find(target);
+        ring.SetActive(targetObject != null);
+        if (targetObject != null)
+        {
+            ring.transform.position = targetObject.transform.position;
+        }
+
+        if (!visible)
+        {
+            panel.SetActive(true);
+            UI2DSprite background = panel.transform.FindChild("ui_tutorial_fade_background").GetComponent<UI2DSprite>();
+            background.color = new Color(0f, 0f, 0f, 0f);
+            HOTween.To(background, 0.35f, new TweenParms().Prop("color", new Color(0f, 0f, 0f, 0.6f)));
+            visible = true;
+        }
+    }
+
+    public void UI_DoHide()
+    {
+        waitingForLoadingScreen = false;
+
+        if (visible)
+        {
+            panel.SetActive(false);
+            visible = false;
+        }
+    }
+
+    public void UI_DoUpdate()
+    {
+    }
+
+    /// <summary>
+    /// The loading screen shows (true) or goes (false). The fade hides under it and comes back
+    /// after it.
+    /// </summary>
+    public void OnLoadingScreen(bool loadingScreenVisible)
+    {
+        onLoadingScreen = loadingScreenVisible;
+
+        if (loadingScreenVisible)
+        {
+            if (visible)
+            {
+                UI_DoHide();
+                waitingForLoadingScreen = true;
+            }
+        }
+        else if (waitingForLoadingScreen)
+        {
+            waitingForLoadingScreen = false;
+            UI_DoVisible_By_Addit_Value(message, target);
+        }
+    }
+
+    /// <summary>
+    /// A tap lifts the fade so the player can act; a step that only shows the fade ends here.
+    /// </summary>
+    public void UI_Button_Fade()
+    {
+        UI_DoHide();
+
+        TutorialData tutorialData = TutorialHandler.get.currentTutorialData;
+        if (tutorialData != null && tutorialData.UIType == TypesData.TUTORIAL_UI_FADE && string.IsNullOrEmpty(tutorialData.EventGame))
+        {
+            TutorialHandler.get.Tutorial_Stop();
+        }
+    }
+}

@@ -1,0 +1,172 @@
+using UnityEngine;
+using Holoville.HOTween;
+using Holoville.HOTween.Plugins;
+
+/// <summary>
+/// The bar shown while visiting a friend's farm: "Anna's farm" in "ui_user_map_label" and the way
+/// back, "ui_user_map_button_home". UserHandler opens it once the friend's map is built
+/// (Network_LoadUserMap) and closes it on the way home (Network_LoadMainUserMap). It is reported
+/// to the UI handler, so the back key goes home while it is the window on top
+/// (UIExitGameHandler), but it is not in the handler's list: windows opened during the visit,
+/// such as the friend's shop, do not close it. In the friends tutorial the home button blinks.
+/// </summary>
+public class UIUserMap : MonoBehaviour, IUIProvider
+{
+    public static UIUserMap get { get { return Singleton<UIUserMap>.Instance; } }
+
+    public GameObject panel;
+    public bool uiResizableByScreenSize;
+
+    /// <summary>
+    /// The login of the farmer whose farm is shown (UserHandler sets it; the friend's shop is
+    /// fetched with it).
+    /// </summary>
+    public string friendId;
+
+    private string uiAnimationBlinkTargetID;
+    private string uiAnimationHTID;
+
+    public bool inited { get; set; }
+    public bool visible { get; set; }
+    public bool resizable { get { return uiResizableByScreenSize; } set { uiResizableByScreenSize = value; } }
+    public string name { get { return transform.name; } set { transform.name = value; } }
+
+    void Awake()
+    {
+        if (panel != null && !visible)
+        {
+            panel.SetActive(false);
+        }
+    }
+
+    public void UI_DoInit()
+    {
+        if (!inited)
+        {
+            UIButtonSendParameters parameters = new UIButtonSendParameters();
+            parameters.Event = UIButtonSendEvents.CALL_METHOD;
+            parameters.TargetGameObject = gameObject;
+            parameters.CallMethod = "UI_Button_Home";
+            parameters.ValueCallMethodString = string.Empty;
+            UIButtonSend buttonSend = HomeButton.transform.GetOrAddComponent<UIButtonSend>();
+            buttonSend.parameters = new UIButtonSendParameters[] { parameters };
+            // The button's own collider gives its bounds (a blank one made for the field goes).
+            if (buttonSend.box_collider != null && buttonSend.box_collider.gameObject != HomeButton)
+            {
+                Destroy(buttonSend.box_collider.gameObject);
+            }
+            buttonSend.box_collider = HomeButton.transform.GetOrAddComponent<BoxCollider>();
+            buttonSend.box_collider.size = new Vector3(200, 200, 1);
+            HomeButton.transform.FindChild("ui_user_map_button_home_label").GetComponent<UILabel>().text = "Home";
+
+            inited = true;
+        }
+    }
+
+    public void UI_DoVisible()
+    {
+        UI_DoInit();
+
+        UserType user = UserHandler.get.visitedUser;
+        string farmName = user != null && !string.IsNullOrEmpty(user.name) ? user.name : friendId;
+        panel.transform.FindChild("ui_user_map_label").GetComponent<UILabel>().text = farmName;
+
+        if (!visible)
+        {
+            panel.SetActive(true);
+            visible = true;
+            UIHanlder.get.UI_DoVisibled(this);
+        }
+
+        UI_AnimationBlinkSendButton_Start();
+    }
+
+    public void UI_DoHide()
+    {
+        if (visible)
+        {
+            UI_AnimationBlinkSendButton_Stop();
+            panel.SetActive(false);
+            visible = false;
+            UIHanlder.get.UI_Hided(this);
+        }
+    }
+
+    public void UI_DoUpdate()
+    {
+    }
+
+    /// <summary>
+    /// Back to the player's own farm. In the friends tutorial this ends the step that made the
+    /// button blink.
+    /// </summary>
+    public void UI_Button_Home()
+    {
+        if (!string.IsNullOrEmpty(uiAnimationBlinkTargetID))
+        {
+            UI_AnimationBlinkSendButton_Stop();
+            UI_AnimationBlinkSendButton_Remove();
+
+            TutorialData tutorialData = TutorialHandler.get.currentTutorialData;
+            if (tutorialData != null && tutorialData.UIName == name)
+            {
+                TutorialHandler.get.Tutorial_Stop();
+            }
+        }
+
+        UserHandler.get.Network_LoadMainUserMap();
+    }
+
+    #region Blink
+
+    /// <summary>
+    /// Marks the home button to blink; it blinks while the bar is shown.
+    /// </summary>
+    public void UI_AnimationBlinkSendButton_Add()
+    {
+        uiAnimationBlinkTargetID = "ok";
+    }
+
+    public void UI_AnimationBlinkSendButton_Remove()
+    {
+        uiAnimationBlinkTargetID = string.Empty;
+    }
+
+    /// <summary>
+    /// The marked button pulses ("ui_blink" shows on it) until stopped.
+    /// </summary>
+    public void UI_AnimationBlinkSendButton_Start()
+    {
+        if (string.IsNullOrEmpty(uiAnimationBlinkTargetID) || !string.IsNullOrEmpty(uiAnimationHTID) || !visible)
+        {
+            return;
+        }
+
+        uiAnimationHTID = GOM.RandomString();
+        HomeButton.transform.FindChild("ui_blink").gameObject.SetActive(true);
+
+        Vector3[] path = new Vector3[] { new Vector3(1f, 1f, 1f), new Vector3(1.15f, 1.15f, 1.15f) };
+        HOTween.To(HomeButton.transform, 0.5f, new TweenParms()
+            .Prop("localScale", new PlugVector3Path(path, PathType.Curved))
+            .Id(uiAnimationHTID)
+            .Loops(-1, LoopType.YoyoInverse));
+    }
+
+    public void UI_AnimationBlinkSendButton_Stop()
+    {
+        if (!string.IsNullOrEmpty(uiAnimationHTID))
+        {
+            GOM.HTIDKill(uiAnimationHTID);
+            uiAnimationHTID = string.Empty;
+            HomeButton.transform.localScale = Vector3.one;
+            HomeButton.transform.FindChild("ui_blink").gameObject.SetActive(false);
+        }
+    }
+
+    #endregion
+
+    private GameObject HomeButton
+    {
+        get { return panel.transform.FindChild("ui_user_map_button_home").gameObject; }
+    }
+}

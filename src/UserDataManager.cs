@@ -1,0 +1,33 @@
+using UnityEngine;
+
+/// <summary>
+/// The signed-in player's account: the login every server command is sent for, and its password.
+/// </summary>
+public class UserDataManager : MonoBehaviour
+{
+    public string login = string.Empty;
+    public string pass = string.Empty;
+
+    public string GetLogin
+    {
+        get { return login; }
+    }
+
+    public string GetPass
+    {
+        get { return pass; }
+    }
+
+    /// <summary>
+    /// Keeps the account and stores it in PlayerPrefs ("BGLogin", "BGPass"), so the next start
+    /// loads the same farm.
+    /// </summary>
+    public void SetUser(string userLogin, string userPass)
+    {
+        login = userLogin ?? string.Empty;
+        pass = userPass ?? string.Empty;
+
+        PlayerPrefs.SetString("BGLogin", login);
+        PlayerPrefs.SetString("BGPass", pass);
+    }
+}

@@ -1,0 +1,45 @@
+// Tween library replacement: the ease, loop and path kinds that tweens are given.
+namespace Holoville.HOTween
+{
+	/// <summary>How a tween's progress is shaped over its duration (see Core.Easing.EaseCurves).
+	/// After Linear the kinds come in threes per curve family: in, out, in-out.</summary>
+	public enum EaseType
+	{
+		Linear,
+		EaseInSine, EaseOutSine, EaseInOutSine,
+		EaseInQuad, EaseOutQuad, EaseInOutQuad,
+		EaseInCubic, EaseOutCubic, EaseInOutCubic,
+		EaseInQuart, EaseOutQuart, EaseInOutQuart,
+		EaseInQuint, EaseOutQuint, EaseInOutQuint,
+		EaseInExpo, EaseOutExpo, EaseInOutExpo,
+		EaseInCirc, EaseOutCirc, EaseInOutCirc,
+		EaseInElastic, EaseOutElastic, EaseInOutElastic,
+		EaseInBack, EaseOutBack, EaseInOutBack,
+		EaseInBounce, EaseOutBounce, EaseInOutBounce
+	}
+
+	/// <summary>What a tween does when a loop ends and more loops follow.</summary>
+	public enum LoopType
+	{
+		/// <summary>Jump back to the start and play forward again.</summary>
+		Restart,
+		/// <summary>Every other loop plays backwards in time (the ease is reversed too).</summary>
+		Yoyo,
+		/// <summary>Every other loop goes from the end back to the start with the same ease shape as the forward one.</summary>
+		YoyoInverse,
+		/// <summary>Each loop starts where the last one ended, adding the change again.</summary>
+		Incremental
+	}
+
+	/// <summary>How a path plugin joins its points.</summary>
+	public enum PathType
+	{
+		/// <summary>Straight segments between the points.</summary>
+		Linear,
+		/// <summary>A smooth spline through every point (uniform Catmull-Rom).</summary>
+		Curved,
+		/// <summary>A smooth spline through every point that keeps tight to unevenly spaced points
+		/// (centripetal Catmull-Rom: no loops or cusps).</summary>
+		CatmullRom
+	}
+}
