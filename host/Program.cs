@@ -52,7 +52,7 @@ public static class HostCommands
 		if (words.Count > 2 && (command == "click" || command == "press" || command == "release" || command == "show"))
 			words = new List<string> { words[0], string.Join(" ", words.GetRange(1, words.Count - 1)) };
 		int needed = command == "click" || command == "press" || command == "release" || command == "key" || command == "wait" ? 2
-			: command == "drag" ? 3 : command == "mouse" ? 4 : 1;
+			: command == "drag" || command == "type" ? 3 : command == "mouse" ? 4 : 1;
 		if (words.Count < needed) { output.WriteLine("error: " + command + ": missing argument"); return; }
 		switch (command)
 		{
@@ -85,6 +85,17 @@ public static class HostCommands
 				else if (command == "press") UICamera.Press(go);
 				else if (command == "release") UICamera.Release(go);
 				else if (!Drag(go, words[2], output)) return;
+				break;
+			case "type":
+				GameObject field = Find(words[1], output);
+				if (field == null) return;
+				UIInput input = UICamera.Existing<UIInput>(field);
+				if (input == null) { output.WriteLine("error: no input field at " + words[1]); return; }
+				input.value = words[2];
+				break;
+			case "restart":
+				// The game starts again as after quitting it: the stored log-in, progress and server stay.
+				Application.LoadLevel("Main");
 				break;
 			default:
 				output.WriteLine("error: unknown command " + words[0]);
@@ -136,12 +147,26 @@ public static class HostCommands
 		return true;
 	}
 
-	// The active object at path (a name, or a/b/c; a leading '/' asks for a scene root), as GameObject.Find finds it.
+	// The active object at path (a name, or a/b/c; a leading '/' asks for a scene root), as GameObject.Find finds it;
+	// "path[N]" is the Nth active one of that name beside it, in the order show lists them (clones share a name).
 	public static GameObject Find(string path, TextWriter output)
 	{
+		int open = path.LastIndexOf('['), nth;
+		// An object whose own name ends in [ID] (the context menus' ITEM_[7001]) is found first.
 		GameObject go = GameObject.Find(path);
+		if (go == null && open > 0 && path.EndsWith("]") && int.TryParse(path.Substring(open + 1, path.Length - open - 2), out nth))
+			go = Nth(path.Substring(0, open), nth);
 		if (go == null && output != null) output.WriteLine("error: no active object " + path);
 		return go;
+	}
+
+	static GameObject Nth(string path, int n)
+	{
+		GameObject first = GameObject.Find(path);
+		if (first == null || first.transform.parent == null) return n == 1 ? first : null;
+		foreach (Transform sibling in first.transform.parent)
+			if (sibling.gameObject.activeInHierarchy && sibling.name == first.name && --n == 0) return sibling.gameObject;
+		return null;
 	}
 
 	// Every active object under path (all roots when null), one a line: its full path and its label's text.
@@ -162,7 +187,9 @@ public static class HostCommands
 		string full = t.name;
 		for (Transform p = t.parent; p != null; p = p.parent) full = p.name + "/" + full;
 		UILabel label = UICamera.Existing<UILabel>(t.gameObject);
-		output.WriteLine(label != null ? full + " : \"" + label.text.Replace("\n", "\\n") + "\"" : full);
+		// A camera shows where it is (the map's camera moves with a drag).
+		string at = UICamera.Existing<Camera>(t.gameObject) != null ? " @ " + t.position : "";
+		output.WriteLine((label != null ? full + " : \"" + label.text.Replace("\n", "\\n") + "\"" : full) + at);
 		for (int i = 0; i < t.childCount; i++) List(t.GetChild(i), output);
 	}
 }

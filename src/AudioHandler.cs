@@ -17,6 +17,11 @@ public class AudioHandler : MonoBehaviour
 	/// </summary>
 	public AudioSource loopSource;
 
+	/// <summary>
+	/// The music; the music switch mutes it.
+	/// </summary>
+	public AudioSource musicSource;
+
 	public bool musicPlaying;
 
 	/// <summary>
@@ -30,8 +35,11 @@ public class AudioHandler : MonoBehaviour
 		if (loopSource == null)
 			loopSource = gameObject.AddComponent<AudioSource>();
 
+		if (musicSource == null)
+			musicSource = gameObject.AddComponent<AudioSource>();
+
 		loopSource.mute = !SettingsHandler.get.data.GetSoundEnable;
-		musicPlaying = SettingsHandler.get.data.GetMusicEnable;
+		MusicToggle();
 	}
 
 	public void AudioPlay(string audioName, GameObject source)
@@ -65,6 +73,7 @@ public class AudioHandler : MonoBehaviour
 	public void MusicToggle()
 	{
 		musicPlaying = SettingsHandler.get.data.GetMusicEnable;
+		musicSource.mute = !musicPlaying;
 	}
 
 	private void Play(string soundName)

@@ -61,6 +61,7 @@ public class BGFacebook : MonoBehaviour
 		}
 
 		LoadProfile();
+		FacebookSession.RequestFriends(LoadFriends_Complete);
 		BGClientHandler.get.LoadUserBySocial(ACCOUNT_PREFIX + FacebookSession.UserId, Network_LoadSavedFarm_Complete);
 	}
 
@@ -129,6 +130,33 @@ public class BGFacebook : MonoBehaviour
 		{
 			profilePictureURL = pictureData["url"].ToString();
 		}
+	}
+
+	/// <summary>
+	/// The account's friends (id and picture) go to UserHandler, which lists those who play.
+	/// </summary>
+	private void LoadFriends_Complete(IGraphResult result)
+	{
+		Dictionary<string, object> answer = Json.Deserialize(result.RawResult) as Dictionary<string, object>;
+		List<object> friends = answer != null && answer.ContainsKey("data") ? answer["data"] as List<object> : null;
+		if (!string.IsNullOrEmpty(result.Error) || friends == null)
+		{
+			Debug.LogWarning("BGFacebook: friends request failed: " + result.Error);
+			return;
+		}
+
+		Dictionary<string, string> friendPictures = new Dictionary<string, string>();
+		foreach (object item in friends)
+		{
+			Dictionary<string, object> friend = item as Dictionary<string, object>;
+			Dictionary<string, object> picture = friend != null && friend.ContainsKey("picture") ? friend["picture"] as Dictionary<string, object> : null;
+			Dictionary<string, object> pictureData = picture != null && picture.ContainsKey("data") ? picture["data"] as Dictionary<string, object> : null;
+			if (friend != null && friend.ContainsKey("id"))
+			{
+				friendPictures[friend["id"].ToString()] = pictureData != null && pictureData.ContainsKey("url") ? pictureData["url"].ToString() : string.Empty;
+			}
+		}
+		UserHandler.get.Facebook_UpdateUsers(friendPictures);
 	}
 
 	/// <summary>

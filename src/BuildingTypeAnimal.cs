@@ -167,6 +167,7 @@ public class BuildingTypeAnimal : MonoBehaviour, BuildingType, CellObject
         if (onDragLock)
             return;
 
+        UIBuildingDragArrow.get.UI_DoHide();
         if (Moving)
         {
             var cellObject = CellHandler.get.GetBuildingAtPosition(GetCellPosition);
@@ -270,7 +271,7 @@ public class BuildingTypeAnimal : MonoBehaviour, BuildingType, CellObject
                 BGClientHandler.get.AnimalFeed(data.UID, buildingAnimalPaddock.data.UID, data.ID,
                     Network_Inventory_Add_Complete);
 
-                GameLogic.get.Update_Building_Inventory_Add(_inventoryItem.ID, _inventoryItem.UID);
+                GameLogic.get.Update_Building_Inventory_Add(item.ID, item.UID);
 
                 UIAnimation.get.MoveItemToObject(_inventoryItem.ID, transform);
                 InventoryAffected = true;
@@ -316,7 +317,7 @@ public class BuildingTypeAnimal : MonoBehaviour, BuildingType, CellObject
                 UIAnimation.get.MoveInventoryItem(inventoryCurrent.InventoryType[0].objectName,
                     transform.position,
                     UIAnimation.get.mInventoryIconParent.transform.position,
-                    UIAnimation.get.mInventoryIconSiloScale);
+                    UIAnimation.get.mInventoryIconBarnScale);
 
                 Building_Move_Stop();
                 anim.SetTrigger(destroy);
@@ -479,7 +480,7 @@ public class BuildingTypeAnimal : MonoBehaviour, BuildingType, CellObject
                 // The remaining percentage is read before SpeedUp finishes the timer, e.g. 30%
                 // complete gives 70.
                 remainedTime =
-                    (int) (100 - TimeActionHandler.get.GetTimeActionByUID(inventoryCurrent.UID).PercentageComplete);
+                    (int) (100 * (1 - TimeActionHandler.get.GetTimeActionByUID(inventoryCurrent.UID).PercentageComplete));
                 TimeActionHandler.get.SpeedUp(inventoryCurrent.UID);
             }
             else
@@ -951,7 +952,7 @@ public class BuildingTypeAnimal : MonoBehaviour, BuildingType, CellObject
 
     public void GI_Animation_Stop(string animationName)
     {
-        AnimationHandler.get.Play(buildingObject, animationName, 0f);
+        AnimationHandler.get.Stop(buildingObject, animationName);
     }
 
     public void Building_Common()

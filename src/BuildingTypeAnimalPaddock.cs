@@ -100,6 +100,8 @@ public class BuildingTypeAnimalPaddock : MonoBehaviour, BuildingType, CellObject
 	private void Building_Child_Attach(BuildingTypeAnimal animal, CellVector cell)
 	{
 		animal.buildingAnimalPaddock = this;
+		// An animal that lives here stays here: dragging it no longer moves (or re-buys) it.
+		animal.onDragLock = true;
 
 		if (!buildingChilds.Contains(animal))
 		{

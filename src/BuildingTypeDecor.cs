@@ -388,13 +388,6 @@ public class BuildingTypeDecor : MonoBehaviour, BuildingType, CellObject
             return;
         }
 
-        // One unit of the item is removed before the required inputs are checked. If the inputs
-        // fall short, that unit is not given back.
-        if (!InventoryHandler.get.data.RemoveInventory(inventoryItem, 1))
-        {
-            return;
-        }
-
         List<InventoryTypeData> needInventoryTypeDatas = inventoryItem.requireObject;
         bool okay = true;
         for (int i = 0; i < needInventoryTypeDatas.Count; i++)
@@ -406,7 +399,8 @@ public class BuildingTypeDecor : MonoBehaviour, BuildingType, CellObject
                 okay = false;
             }
         }
-        if (okay)
+        // One unit of the item is taken only once the required inputs are known to be there.
+        if (okay && InventoryHandler.get.data.RemoveInventory(inventoryItem, 1))
         {
             inventoryItem.UID = Guid.NewGuid().ToString();
             inventoryItem.TimeAction.StartTime = DateTime.Now;
@@ -672,9 +666,8 @@ public class BuildingTypeDecor : MonoBehaviour, BuildingType, CellObject
     {
         buildingRoot = transform.gameObject;
 
-        // Only the production dictionary is created here. inventoryInReady must be set elsewhere
-        // before Inventory_Remove uses it.
         inventoryInProduction = new Dictionary<string, InventoryData>();
+        inventoryInReady = new Dictionary<string, InventoryData>();
 
         buildingObject = transform.gameObject;
 

@@ -432,6 +432,7 @@ public class BuildingTypeField : MonoBehaviour, BuildingType, CellObject
 		BGCommand.BGCommandResponse BGcommandResponse = (BGCommand.BGCommandResponse) networkResponseData;
 		if (BGcommandResponse.isDone)
 		{
+			Inventory_Remove_Complete();
 			// Any response other than empty or "1000001" is passed on as a special gift for the
 			// silo.
 			if (!BGcommandResponse.data.Equals("1000001") && !BGcommandResponse.data.Equals(string.Empty))
@@ -567,11 +568,9 @@ public class BuildingTypeField : MonoBehaviour, BuildingType, CellObject
 				// The ruby is deducted locally before the server reply arrives. A failed response
 				// does not refund it here.
 				ResourceHandler.get.data.RemoveRuby (speedUpCost);
-				// Stores how much growth was still left, for analytics only. For example, 35
-				// percent complete gives 65 remaining, assuming PercentageComplete is on a 0–100
-				// scale here. The growth stage thresholds compare the same property against 0–1
-				// fractions.
-				remainedTime = (int)(100.0f - TimeActionHandler.get.GetTimeActionByUID(inventoryCurrent.UID).PercentageComplete);
+				// Stores how much growth was still left, for analytics only, in percent. For
+				// example, 35 percent complete (0.35) gives 65 remaining.
+				remainedTime = (int)(100.0f * (1f - TimeActionHandler.get.GetTimeActionByUID(inventoryCurrent.UID).PercentageComplete));
                 currentName = inventoryCurrent.Name;
 				TimeActionHandler.get.SpeedUp (inventoryCurrent.UID);
                 rubyGA = speedUpCost;
@@ -719,6 +718,7 @@ public class BuildingTypeField : MonoBehaviour, BuildingType, CellObject
         buildingRoot = this.transform.gameObject;
         
         inventoryInProduction = new Dictionary<string, InventoryData>();
+        inventoryInReady = new Dictionary<string, InventoryData>();
         
 		buildingObject = this.transform.gameObject;
         buildingObjectParent = GOM.CreateObjectLocal(this.transform.gameObject, Vector3.zero, Vector3.one, GameObjectHandler.get.buildingObjectParent);

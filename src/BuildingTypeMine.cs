@@ -514,7 +514,7 @@ public class BuildingTypeMine : MonoBehaviour, BuildingType
 			ResourceHandler.get.data.RemoveRuby (speedUpCost);
 
 			// Stores the percent still left. Example: 35% complete gives 65.
-			remainedTime = (int)(100 - TimeActionHandler.get.GetTimeActionByUID (data.UID).PercentageComplete);
+			remainedTime = (int)(100 * (1 - TimeActionHandler.get.GetTimeActionByUID (data.UID).PercentageComplete));
 
 			TimeActionHandler.get.SpeedUp (data.UID);
 

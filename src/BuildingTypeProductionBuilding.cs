@@ -76,7 +76,7 @@ public class BuildingTypeProductionBuilding : MonoBehaviour, BuildingType, CellO
 	public bool Worked = false;
 	public bool HasAddInventory = false;
 
-	public GameObject inventoryReadyGlowObject;
+	[System.NonSerialized] public GameObject inventoryReadyGlowObject;
 
 	public GameObject strokeObject;
 
@@ -845,7 +845,7 @@ public class BuildingTypeProductionBuilding : MonoBehaviour, BuildingType, CellO
 				
 				// Stores the percent left for analytics. For example, 30% complete gives
 				// remainedTime 70.
-				remainedTime = (int)(100f - TimeActionHandler.get.GetTimeActionByUID(inventoryCurrent.UID).PercentageComplete);
+				remainedTime = (int)(100f * (1f - TimeActionHandler.get.GetTimeActionByUID(inventoryCurrent.UID).PercentageComplete));
 
 				TimeActionHandler.get.SpeedUp (inventoryCurrent.UID);
 			} else
@@ -982,7 +982,7 @@ public class BuildingTypeProductionBuilding : MonoBehaviour, BuildingType, CellO
 			{
 				ResourceHandler.get.data.RemoveRuby (speedUpCost);
 				// Percent left at the moment of purchase. It is sent with the reply analytics.
-				remainedBuildingTime = (int)(100f - TimeActionHandler.get.GetTimeActionByUID (data.UID).PercentageComplete);
+				remainedBuildingTime = (int)(100f * (1f - TimeActionHandler.get.GetTimeActionByUID (data.UID).PercentageComplete));
 				TimeActionHandler.get.SpeedUp (data.UID);
 				
 				rubyGA = speedUpCost;
@@ -995,7 +995,7 @@ public class BuildingTypeProductionBuilding : MonoBehaviour, BuildingType, CellO
 		} else if (ResourceHandler.get.data.RubyCheckPrice (speedUpCost))
 		{
 			ResourceHandler.get.data.RemoveRuby (speedUpCost);
-			remainedBuildingTime = (int)(100f - TimeActionHandler.get.GetTimeActionByUID (data.UID).PercentageComplete);
+			remainedBuildingTime = (int)(100f * (1f - TimeActionHandler.get.GetTimeActionByUID (data.UID).PercentageComplete));
 			TimeActionHandler.get.SpeedUp (data.UID);
 				
 			rubyGA = speedUpCost;

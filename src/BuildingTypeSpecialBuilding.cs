@@ -57,7 +57,11 @@ public class BuildingTypeSpecialBuilding : MonoBehaviour, BuildingType, CellObje
 		switch (data.ID)
 		{
 			case ID_SHELLS:
-				UIAchievements.get.UI_DoVisible();
+				// The achievements need the play services; without them the link is offered.
+				if (BGPlayServices.Instance.IsConnected())
+					UIAchievements.get.UI_DoVisible();
+				else
+					UIGoogleConnect.get.UI_DoVisible();
 				break;
 			case ID_BARN:
 				UIBarn.get.UI_DoVisible_ByType(TypesData.TYPE_INVENTORY_BARN);

@@ -26,8 +26,8 @@ public class CharacterNeighborHandler : MonoBehaviour
 	/// <summary>
 	/// Seconds between two visits, drawn between these bounds.
 	/// </summary>
-	public float visitTimeMin = 60f;
-	public float visitTimeMax = 180f;
+	public float visitTimeMin = 10f;
+	public float visitTimeMax = 20f;
 
 	/// <summary>
 	/// Neighbours come on their own from this level on (the tutorial brings one earlier).

@@ -538,7 +538,7 @@ public class CharacterOrderCourier : MonoBehaviour
 	
 	public void GI_Animation_Get_Goods(Action returnMethod)
 	{
-		anim.SetTrigger(work);
+		AnimationHandler.get.Play(characterObject, "work", returnMethod);
 	}
 	
 	public void GI_Animation_Walk_With_Goods()
@@ -645,13 +645,14 @@ public class CharacterOrderCourier : MonoBehaviour
 	{
 		BGOrderTable.BGOrderTableResponse orderTableResponse = networkResponseData as BGOrderTable.BGOrderTableResponse;
 
-		// Only the first order entry is examined. When it is already done and the courier has not
-		// left, the courier waits with gold.
-		if (!CharacterOrderCourierHandler.get.characterOrderCourierGetOut && orderTableResponse.isDone[0]) {
+		// When an order is already done and the courier has not left, the courier waits with
+		// its gold.
+		int done = orderTableResponse.isDone.IndexOf(true);
+		if (!CharacterOrderCourierHandler.get.characterOrderCourierGetOut && done >= 0) {
 			OrderTableType lastOrder = new OrderTableType ();
-			lastOrder.itemAddXp = orderTableResponse.exp [0];
-			lastOrder.itemCoastGold = orderTableResponse.gold [0];
-			lastOrder.UID = orderTableResponse.id_obj [0];
+			lastOrder.itemAddXp = orderTableResponse.exp [done];
+			lastOrder.itemCoastGold = orderTableResponse.gold [done];
+			lastOrder.UID = orderTableResponse.id_obj [done];
 			// Golden orders are recognised only from level 6. Below that, isGolden stays at its
 			// default.
 			if (LevelHandler.get.Level >= 6) {

@@ -9,7 +9,7 @@ public class CharacterOrderCourierHandler : MonoBehaviour
 	
 	public Dictionary<string, CharacterOrderCourierData> characterOrderCouriersData;
 
-	public CharacterOrderCourier currentCharacterOrderCourier;
+	[System.NonSerialized] public CharacterOrderCourier currentCharacterOrderCourier;
 	public bool characterOrderCourierGetOut;
 	
 	public OrderTableType lastOrder;

@@ -41,8 +41,8 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 	// Main panel with it's parents
 	public GameObject panel;
 
-	public GameObject[] starsObjects;
-	public UILabel[] starsLabels;
+	public GameObject[] starsObjects = new GameObject[3];
+	public UILabel[] starsLabels = new UILabel[3];
 
 	public GameObject ui_send_button;
 	public UILabel rewardLabel;
@@ -100,6 +100,8 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 	{
 		if(!inited)
 		{
+			UIRewardScreenPrefabs.FortuneBox(this);
+
 			// One time iniatializations here
 			fortuneBoxes = new List<FortuneBox>();
 			fortuneBoxObjects = new GameObject[9];
@@ -108,6 +110,7 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 			for(int i = 0; i < 9; ++i) {
 				// Instance template boxItem
 				fortuneBoxObjects[i] = Instantiate(fortuneBoxItem) as GameObject;
+				fortuneBoxObjects[i].name = "fortune_box_" + i;
 
 				// Set parent
 				fortuneBoxObjects[i].transform.SetParent(fortuneBoxParent.transform);
@@ -311,9 +314,9 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 					StopCoroutine(closeCoroutine);
 				}
 
-				// timeEnd is divided by 1000 on the assumption that the server sends milliseconds;
-				// for example, 45000 gives a 45 second wait before the cube closes.
-				closeCoroutine = WaitToClose(response.timeEnd / 1000.0f);
+				// timeEnd is the server's absolute close time in milliseconds; the wait is what is left
+				// of it after the reply's timeCurrent.
+				closeCoroutine = WaitToClose((response.timeEnd - response.timeCurrent) / 1000.0f);
 				StartCoroutine(closeCoroutine);
 
 				ui_send_button.transform.FindChild("sprite_background_grey").gameObject.SetActive(false);
@@ -1081,6 +1084,7 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
         // screen is reopened.
         cubeEnabled = true;
 		fortuneCube.SetActive(true);
+		fortuneCube.GetComponent<PolygonCollider2D>().enabled = true;
 		cubesAnimation.Play("go_special_animation_forune_cube_open");
 		yield return new WaitForSeconds(cubesAnimation.GetClip("go_special_animation_forune_cube_open").length);
 		AnimationIdle();

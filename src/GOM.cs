@@ -127,7 +127,8 @@ public static class GOM
 			created.transform.SetParent(parent.transform, false);
 			created.layer = parent.layer;
 		}
-		created.transform.localScale = localScale;
+		// A zero scale (a GameObjectType without ScaleVector) means unit scale.
+		created.transform.localScale = localScale == Vector3.zero ? Vector3.one : localScale;
 	}
 
 	private static Vector3 WorldPosition(GameObject parent, Vector3 offset)

@@ -6,8 +6,8 @@ using System;
 /// the loading screen, the tutorial and item data, the log-in with the stored account (a new farm
 /// when there is none) and the farm's values, the farm's map, the screens, the courier, the
 /// effects, the map's life, the level display; then the loading screen goes and the tutorial
-/// looks for its next step. Every frame the registered screens are updated. The buildings report
-/// their events here and they are passed to the tutorial.
+/// looks for its next step. Every frame the screens that show a running time are updated. The
+/// buildings report their events here and they are passed to the tutorial.
 /// </summary>
 public class GameLogic : MonoBehaviour
 {
@@ -34,6 +34,7 @@ public class GameLogic : MonoBehaviour
 	void Start()
 	{
 		Services_Init();
+		Display_Init();
 		LoadingScreen_Show();
 
 		TutorialHandler.get.Initialization();
@@ -47,9 +48,17 @@ public class GameLogic : MonoBehaviour
 	{
 		if (gameStarted)
 		{
-			UIHanlder.get.UI_DoUpdate();
+			// Only the screens that show a running time or follow a building are updated every
+			// frame; the others (the tree's menu rebuilds itself on an update) on their own events.
+			foreach (IUIProvider provider in UIHanlder.get._providers.FindAll(p => Array.IndexOf(updatedEveryFrame, p.GetType()) >= 0))
+			{
+				UIHanlder.get.UI_DoUpdate(provider);
+			}
 		}
 	}
+
+	private static readonly Type[] updatedEveryFrame = { typeof(UIBuildingProgressBar), typeof(UIInventoryProgressBar), typeof(UICMProductionBuilding),
+		typeof(UICMAnimalPaddock), typeof(UICMField), typeof(UICMDecor), typeof(UICMInvertField), typeof(UICMInvertProductionBuilding) };
 
 	#region Start
 
@@ -74,6 +83,40 @@ public class GameLogic : MonoBehaviour
 			UIExitGameHandler.get,
 			CameraViewHandler.get
 		};
+		UIExitGameHandler.get.UI_DoInit();
+	}
+
+	/// <summary>
+	/// The display and the tooltip as the scene lays them out.
+	/// </summary>
+	private void Display_Init()
+	{
+		// The tooltip's parts lie inside its panel, which the scene holds closed.
+		UIInfoPanel infoPanel = UIInfoPanel.get;
+		InPanel(infoPanel.panel, infoPanel.ui_info_panel_window.transform, infoPanel.ui_info_panel_name, infoPanel.ui_info_panel_description, infoPanel.ui_info_panel_build_time);
+		infoPanel.panel.SetActive(infoPanel.visible);
+
+		// The display at the top of the screen: the level on the left; gold and rubies on the
+		// right, each with its icon, its count and its "+" button.
+		UILevel.get.transform.localPosition = new Vector3(-520f, 320f, 0f);
+		UICoin coin = Singleton<UICoin>.Instance;
+		coin.transform.localPosition = new Vector3(240f, 320f, 0f);
+		GameObject[] coinParts = { coin.uiGoldIconButtonOpen, coin.GoldLabel.gameObject, coin.uiGoldAddButtonOpen, coin.uiRubyIconButtonOpen, coin.RubyLabel.gameObject, coin.uiRubyAddButtonOpen };
+		for (int i = 0; i < coinParts.Length; i++)
+		{
+			coinParts[i].transform.localPosition = new Vector3(70f * i, 0f, 0f);
+		}
+	}
+
+	/// <summary>
+	/// Puts a screen's parts inside its panel, as the scene holds them, so that they hide with it.
+	/// </summary>
+	private static void InPanel(GameObject panel, params Component[] parts)
+	{
+		foreach (Component part in parts)
+		{
+			part.transform.SetParent(panel.transform, false);
+		}
 	}
 
 	private void LoadingScreen_Show()
@@ -85,6 +128,9 @@ public class GameLogic : MonoBehaviour
 		{
 			loadingScreen.barAmountMax = 1f;
 		}
+
+		InPanel(loadingScreen.panel, loadingScreen.loadScreenVersionLabel, loadingScreen.loadScreenBar, loadingScreen.loadScreenBackground,
+			loadingScreen.loadScreenLabelText, loadingScreen.loadScreenLabelDots, loadingScreen.loadScreenHint);
 
 		loadingScreen.UI_DoVisible();
 		loadingScreen.UI_ProgressBar_Init(loadingSteps);
@@ -132,11 +178,18 @@ public class GameLogic : MonoBehaviour
 		Start_Step(UIFriends.get.UI_DoInit);
 		Start_Step(Singleton<UISettings>.Instance.UI_DoInit);
 		Start_Step(UIGoogleConnect.get.UI_DoInit);
+		Start_Step(UIPrefabButtons.Initialization);
+		Start_Step(() => UIRewardScreenPrefabs.CoinButtons(Singleton<UICoin>.Instance));
+		Start_Step(UIAchievements.get.UI_DoInit);
+		Start_Step(UIGiftCards.get.UI_DoInit);
 		UILoadingScreen.get.UI_ProgressBar_Add();
 
 		Start_Step(CharacterOrderCourierHandler.get.Initialization);
+		Start_Step(UIRoadsideShop.get.UpdateData);
 		Start_Step(VFXHandler.get.Initialization);
 		Start_Step(() => MapLifeHandler.get.InitMapLife(loadingData.crabTime, loadingData.lilyTime));
+		Start_Step(UIFortuneBox.get.CheckFortuneCube);
+		Start_Step(UIFortuneBox.get.Network_GetData);
 		Start_Step(UILevel.get.UI_DoUpdate_Value);
 		UILoadingScreen.get.UI_ProgressBar_Add();
 

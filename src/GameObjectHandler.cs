@@ -5,8 +5,8 @@ using System.Collections;
 /// The fixed objects of the scene and the names the game gives to the objects it builds. On its
 /// first use it finds or builds: the UI root (UIRoot, which scales it so that one UI unit is one
 /// screen pixel, and its root UIPanel) with the UI camera (Camera + UICamera) under it, and the
-/// "Map" root with the parents of the world effects and of the couriers. The screens themselves
-/// are found or created by their singletons.
+/// "Map" root with the parents of the world effects and of the couriers, and the water. The
+/// screens themselves are found or created by their singletons.
 /// </summary>
 public class GameObjectHandler : MonoBehaviour
 {
@@ -21,6 +21,7 @@ public class GameObjectHandler : MonoBehaviour
 	private const string mapObjectName = "Map";
 	private const string vfxObjectParentName = "VFX";
 	private const string characterCourierObjectsParentName = "Characters";
+	private const string waterObjectName = "vfx_water_target";
 
 	// Names of the child objects every building makes for its model and for its goods.
 	public string buildingObjectParent = "building_object_parent";
@@ -120,6 +121,8 @@ public class GameObjectHandler : MonoBehaviour
 			}
 			vfxObjectParent = ChildOf(mapObject, vfxObjectParentName);
 			courierObjectsParent = ChildOf(mapObject, characterCourierObjectsParentName);
+			// The water around the farm, which a tap splashes (the target of the effects data).
+			ChildOf(mapObject, waterObjectName);
 		}
 	}
 

@@ -6,7 +6,7 @@ public class InputTouchTypeStandalone : IInputTouchProvider
     public float drag_threshold = 4;
     public float click_threshold = 10;
     
-    private InputTouchData current_touch_data;
+    private InputTouchData current_touch_data = new InputTouchData();
 
     public bool is_dragged;
     public bool pressed;
@@ -23,9 +23,8 @@ public class InputTouchTypeStandalone : IInputTouchProvider
 
     public void Process()
     {
-        // Only the held-button state drives the touch; release is inferred when GetMouseButtonDown
-        // is false, so the frame after a press already counts as released.
-        bool _pressed = Input.GetMouseButtonDown(0);
+        // Only the held-button state drives the touch; release is inferred when the button is up.
+        bool _pressed = Input.GetMouseButton(0);
         bool _unpress = Input.GetMouseButtonUp(0);
         ProcessTouch(_pressed, Input.mousePosition);
     }
@@ -36,6 +35,11 @@ public class InputTouchTypeStandalone : IInputTouchProvider
     /// </summary>
     public void ProcessTouch(bool _pressed, Vector3 _input_touch_position)
     {
+        current_touch_data.position_current = _input_touch_position;
+        // The object under the mouse, looked for while a press lasts and on its release.
+        if (_pressed || pressed)
+            current_touch_data.object_current = UICamera.Raycast(_input_touch_position);
+
         if (_pressed)
         {
             pressed = true;
@@ -44,12 +48,18 @@ public class InputTouchTypeStandalone : IInputTouchProvider
                 move_start = true;
                 move_touch_position = _input_touch_position;
                 move_touch_delta = Vector2.zero;
+
+                current_touch_data.object_pressed = current_touch_data.object_dragged = current_touch_data.object_last = current_touch_data.object_current;
+                current_touch_data.total_delta = Vector2.zero;
+                current_touch_data.press_started = true;
+                drag_is_canceled = false;
+                Send(current_touch_data.object_pressed, "OnPress", true);
             }
             else
             {
                 move_touch_position_last = _input_touch_position;
-                // Delta is previous position minus current, so moving the mouse right by 5 pixels
-                // gives x = -5, which is passed straight to the camera.
+                // Delta is current position minus previous, so moving the mouse right by 5 pixels
+                // gives x = 5; the camera moves the other way.
                 move_touch_delta = move_touch_position_last - move_touch_position;
                 move_touch_position = _input_touch_position;
             }
@@ -58,10 +68,11 @@ public class InputTouchTypeStandalone : IInputTouchProvider
         {
             pressed = false;
             move_start = false;
+            move_touch_delta = Vector2.zero;
         }
+        current_touch_data.delta = move_touch_delta;
 
-        // Called every frame, pressed or not; after release the last delta is still sent because
-        // move_touch_delta is not reset.
+        // Called every frame, pressed or not; after release the delta is zero.
         CameraViewHandler.get.MainCamera_MoveTouchDelta(move_touch_delta);
 
         // Deltas under 0.001 squared (about 0.03 pixels) count as no movement.
@@ -82,17 +93,20 @@ public class InputTouchTypeStandalone : IInputTouchProvider
             current_touch_data.total_delta += current_touch_data.delta;
             float mag = current_touch_data.total_delta.sqrMagnitude;
             bool justStarted = false;
+
+            // A move past the click threshold cancels the click on release.
+            if (mag > click_threshold * click_threshold)
+                drag_is_canceled = true;
                 
-            // Either branch sets drag_started, so a drag starts on the first pressed frame
-            // regardless of distance; this branch sends OnDragStart twice with the one below.
+            // Moving off the pressed object starts the drag at once; otherwise it starts past the
+            // threshold.
             if (!current_touch_data.drag_started && current_touch_data.object_last != current_touch_data.object_current)
             {
-                justStarted = true;
                 current_touch_data.drag_started = true;
                 current_touch_data.delta = current_touch_data.total_delta;
                 Send(current_touch_data.object_dragged, "OnDragStart", null);
             }
-            else if (!current_touch_data.drag_started)
+            else if (!current_touch_data.drag_started && mag > drag_threshold_sqr)
             {
                 justStarted = true;
                 current_touch_data.drag_started = true;
@@ -128,6 +142,7 @@ public class InputTouchTypeStandalone : IInputTouchProvider
                 }
 
                 // Notify the widget of a release
+                Send(current_touch_data.object_pressed, "OnPress", false);
                 if (current_touch_data.object_dragged == current_touch_data.object_current ||
                     current_touch_data.total_delta.sqrMagnitude < drag_threshold_sqr)
                 {
@@ -158,5 +173,17 @@ public class InputTouchTypeStandalone : IInputTouchProvider
 
     public void Send(GameObject _object, string _method_name, object _value)
     {
+        if (_object == null)
+            return;
+
+        // The toolkit's touch follows the mouse while the message runs, as the receivers read it.
+        CameraHandler.get.currentTouch.pos = current_touch_data.position_current;
+        CameraHandler.get.currentTouch.delta = current_touch_data.delta;
+        UICamera.hoveredObject = current_touch_data.object_current;
+
+        if (_value == null)
+            _object.SendMessage(_method_name, SendMessageOptions.DontRequireReceiver);
+        else
+            _object.SendMessage(_method_name, _value, SendMessageOptions.DontRequireReceiver);
     }
 }

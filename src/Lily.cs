@@ -60,9 +60,10 @@ public class Lily : MonoBehaviour {
         moving = false;
         transform.gameObject.SetActive(false);
         // A tapped lily has already asked the server for its next time, so only an untapped one
-        // schedules its own return here.
+        // schedules its own return here; a time that came during the drift brings it back now.
         if (clickable) {
             MapLifeHandler.get.OnLilyOut();
         }
+        MapLifeHandler.get.CheckLily();
     }
 }

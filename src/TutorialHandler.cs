@@ -383,6 +383,7 @@ public class TutorialHandler : MonoBehaviour
                 if (BuildingHandler.get.data.GetBuildingOnMapByUID(currentTutorialData.TargetUID[0]).data.TimeAction.State == TypesData.STATE_BUILT)
                 {
                     Tutorial_Stop();
+                    return;
                 }
             }
             else if (currentTutorialData.EventGame == TypesData.TUTORIAL_EVENT_BUILDING_INVENTORY_ADD)
@@ -577,6 +578,7 @@ public class TutorialHandler : MonoBehaviour
                 if (dockBuilt)
                 {
                     Tutorial_Stop();
+                    return;
                 }
             }
         }
@@ -677,6 +679,16 @@ public class TutorialHandler : MonoBehaviour
                         UIOrders.get.UI_AnimationBlinkSendButton_Remove();
                         UIOrders.get.UI_AnimationBlinkSendButton_Stop();
                     }
+                }
+                else if (currentTutorialData.UIName == UIFriends.get.transform.name)
+                {
+                    UIFriends.get.UI_AnimationBlinkSendButton_Remove();
+                    UIFriends.get.UI_AnimationBlinkSendButton_Stop();
+                }
+                else if (currentTutorialData.UIName == UIUserMap.get.transform.name)
+                {
+                    UIUserMap.get.UI_AnimationBlinkSendButton_Remove();
+                    UIUserMap.get.UI_AnimationBlinkSendButton_Stop();
                 }
             }
         }

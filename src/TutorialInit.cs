@@ -45,6 +45,7 @@ public class TutorialInit : MonoBehaviour {
 					}
 				}
 
+				inited = true;
 				return;
 			}
 

@@ -57,6 +57,7 @@ public class UIAchievements : MonoBehaviour, IUIProvider
     {
         if (!inited)
         {
+            UIRewardScreenPrefabs.Achievements(this);
             inited = true;
         }
     }
@@ -525,8 +526,8 @@ public class UIAchievements : MonoBehaviour, IUIProvider
     }
 
     /// <summary>
-    /// This pays each unlocked, unclaimed tier in the group, with rubies equal to its level,
-    /// reports it to the service, then resets the row and the shells.
+    /// This pays each unlocked, unclaimed tier in the group, with rubies equal to its level, records
+    /// it as claimed and reports it to the service, then resets the row and the shells.
     /// </summary>
     public void UI_Claim_Reward(string id)
     {
@@ -544,6 +545,7 @@ public class UIAchievements : MonoBehaviour, IUIProvider
             else
             {
                 UI_MoveRubyAnimation(name, g.Level);
+                BGPlayServices.Instance.achievementsFormLoadingData.id_achievement.Add(g.ID);
                 StartCoroutine(BGPlayServices.Instance.SendAchievementUnlocked(gpAchievement.Id));
             }
         }
@@ -554,10 +556,6 @@ public class UIAchievements : MonoBehaviour, IUIProvider
         UIAchievements.get.HighlightShells();
         UI_HighlightAchievement(name, false);
         HighlightShells();
-
-        // Only the tapped achievement's ID is recorded as claimed here.
-        if (!BGPlayServices.Instance.achievementsFormLoadingData.id_achievement.Contains(id))
-            BGPlayServices.Instance.achievementsFormLoadingData.id_achievement.Add(id);
     }
 
     public void UI_MoveRubyAnimation(string name, int ruby)

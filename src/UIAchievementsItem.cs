@@ -2,8 +2,8 @@ using UnityEngine;
 using Holoville.HOTween;
 
 /// <summary>
-/// One achievement row. A press claims its reward, and a release within 5 units of the press point
-/// counts as a tap rather than a drag.
+/// One achievement row. A tap claims its reward: a release within 5 units of the press point counts
+/// as a tap rather than a drag.
 /// </summary>
 public class UIAchievementsItem : MonoBehaviour
 {
@@ -64,13 +64,12 @@ public class UIAchievementsItem : MonoBehaviour
 
     private void UI_Select()
     {
+        UIAchievements.get.UI_Claim_Reward(achievement.Id);
     }
 
     private void UI_Button_Pressed_Animation()
     {
         HOTween.To(transform, 0.25f, new TweenParms().Prop("localScale", size_target));
-        // Claiming happens on press, not on release, so starting a drag on a row also claims it.
-        UIAchievements.get.UI_Claim_Reward(achievement.Id);
     }
 
     private void UI_Button_Unpressed_Animation()

@@ -131,7 +131,8 @@ public class UIBarn : MonoBehaviour, IUIProvider
         GameObject itemsParent = ItemsParent;
         itemsParent.transform.localPosition = Vector3.zero;
 
-        InventoryData[] inventories = IsSilo ? InventoryHandler.get.data.GetItemsTypeSiloSortedByCountAndRequireLevel : InventoryHandler.get.data.GetItemsTypeBarnSortedByCountAndRequireLevel;
+        // Every good in store shows, also one above the player's level (a carrot won early).
+        InventoryData[] inventories = IsSilo ? InventoryHandler.get.data.GetSiloItemsSortedByCount : InventoryHandler.get.data.GetBarnItemsSortedByCount;
         for (int i = 0; i < inventories.Length; i++)
         {
             if (inventories[i].Count > 0)

@@ -36,10 +36,9 @@ public class UIBarnItem : MonoBehaviour {
     UI_Button_Pressed_Animation ();
     string the_name = inventory_data.Name;
     string the_description = inventory_data.Description;
-    string the_time = TimeActionHandler.get.TimeToString(inventory_data.TimeAction.DurationInSeconds);
-    the_time = TimeActionHandler.get.GetTimeText(inventory_data.Type,inventory_data.ForType)+the_time;
-    if(inventory_data.Type==TypesData.TYPE_INVENTORY_DESTROYER){
-      the_time = string.Empty;
+    string the_time = string.Empty;
+    if(inventory_data.Type!=TypesData.TYPE_INVENTORY_DESTROYER){
+      the_time = TimeActionHandler.get.GetTimeText(inventory_data.Type,inventory_data.ForType)+TimeActionHandler.get.TimeToString(inventory_data.TimeAction.DurationInSeconds);
     }
     UIInfoPanel.get.DoVisible_ByType(the_name,the_description,the_time,item_object!=null?item_object:gameObject);
   }

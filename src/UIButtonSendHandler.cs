@@ -94,7 +94,7 @@ public class UIButtonSend:MonoBehaviour{
   public void SendUnpressed_CallMethod(UIButtonSendParameters parameter){
       // A non-empty string argument wins over the int one; either way no error arises if the
       // target lacks the method.
-      if(parameter.ValueCallMethodString!=string.Empty){
+      if(!string.IsNullOrEmpty(parameter.ValueCallMethodString)){
         parameter.TargetGameObject.SendMessage(parameter.CallMethod,parameter.ValueCallMethodString,SendMessageOptions.DontRequireReceiver);
       } else {
         parameter.TargetGameObject.SendMessage(parameter.CallMethod,parameter.ValueCallMethodInt,SendMessageOptions.DontRequireReceiver);

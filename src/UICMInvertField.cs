@@ -12,6 +12,8 @@ public class UICMInvertField : MonoBehaviour, IUIProvider
 
 	[System.NonSerialized] public BuildingTypeField buildingType;
 
+	private GameObject invertButton;
+
 	public static UICMInvertField get
 	{
 		get { return Singleton<UICMInvertField>.Instance; }
@@ -53,7 +55,8 @@ public class UICMInvertField : MonoBehaviour, IUIProvider
 	/// </summary>
 	private void UI_DoBuild()
 	{
-		if (panel != null && panel.transform.Find("ui_cm_invert_button") != null)
+		// (A lookup by name would not do: on the scene's blank panel it makes a blank child.)
+		if (invertButton != null)
 		{
 			return;
 		}
@@ -63,7 +66,7 @@ public class UICMInvertField : MonoBehaviour, IUIProvider
 			panel = GOM.CreateObjectLocal(gameObject, Vector3.zero, Vector3.one, "panel");
 		}
 
-		GameObject invertButton = GOM.CreateObjectLocal(panel, new Vector3(0f, 150f, 0f), Vector3.one, "ui_cm_invert_button");
+		invertButton = GOM.CreateObjectLocal(panel, new Vector3(0f, 150f, 0f), Vector3.one, "ui_cm_invert_button");
 		invertButton.AddComponent<UI2DSprite>();
 		invertButton.AddComponent<BoxCollider>().size = new Vector3(100, 100, 3);
 

@@ -13,6 +13,8 @@ public class UICMInvertProductionBuilding : MonoBehaviour, IUIProvider
 
 	[System.NonSerialized] public BuildingTypeProductionBuilding buildingType;
 
+	private GameObject invertButton;
+
 	public static UICMInvertProductionBuilding get
 	{
 		get { return Singleton<UICMInvertProductionBuilding>.Instance; }
@@ -54,7 +56,8 @@ public class UICMInvertProductionBuilding : MonoBehaviour, IUIProvider
 	/// </summary>
 	private void UI_DoBuild()
 	{
-		if (panel != null && panel.transform.Find("ui_cm_invert_button") != null)
+		// (A lookup by name would not do: on the scene's blank panel it makes a blank child.)
+		if (invertButton != null)
 		{
 			return;
 		}
@@ -64,7 +67,7 @@ public class UICMInvertProductionBuilding : MonoBehaviour, IUIProvider
 			panel = GOM.CreateObjectLocal(gameObject, Vector3.zero, Vector3.one, "panel");
 		}
 
-		GameObject invertButton = GOM.CreateObjectLocal(panel, new Vector3(0f, 250f, 0f), Vector3.one, "ui_cm_invert_button");
+		invertButton = GOM.CreateObjectLocal(panel, new Vector3(0f, 250f, 0f), Vector3.one, "ui_cm_invert_button");
 		invertButton.AddComponent<UI2DSprite>();
 		invertButton.AddComponent<BoxCollider>().size = new Vector3(100, 100, 3);
 

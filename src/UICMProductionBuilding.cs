@@ -51,14 +51,14 @@ public class UICMProductionBuilding : MonoBehaviour, IUIProvider
 	public GameObject uiCMPageBigChangeButtonObject;
 	public UI2DSprite uiCMBackground;
 	
-	public Sprite[] uiCMBackgroundSprites;
+	public Sprite[] uiCMBackgroundSprites = new Sprite[2];
 	public GameObject uiCMSelectorPanel;
 	
 	public BuildingTypeProductionBuilding buildingType;
 	public int currentPage = 0;
 	public int maxPages = 0;
 	public string uiCMDropSlotNamePart = "cm_slot_";
-	public GameObject[] uiCMDropSlotsObjects;
+	public GameObject[] uiCMDropSlotsObjects = new GameObject[7];
 	public int uiCMBuildingSlotsCount;
 	public int uiCMBuildingSlotAddRubyPrice;
 	public GameObject uiCMSelectorItemPrefab;
@@ -74,7 +74,7 @@ public class UICMProductionBuilding : MonoBehaviour, IUIProvider
 	public string uiAnimationBlinkTargetID;
 	public string uiAnimationHTID;
 	
-	public List<string> uiAnimationBlinkTargetsID;
+	public List<string> uiAnimationBlinkTargetsID = new List<string>();
 	
 	public Dictionary<string, string> uiAnimationBlinkInProccessesID;
 	
@@ -86,6 +86,11 @@ public class UICMProductionBuilding : MonoBehaviour, IUIProvider
 		if (!this.inited) {
 			uiCMDragInventories = new Dictionary<string, GameObject>();
 			uiAnimationBlinkInProccessesID = new Dictionary<string, string>();
+			// The prefab's buttons: the page buttons, the speed-up and each slot's add-slot button.
+			UIButtonCall.Add(uiCMPageBigChangeButtonObject, gameObject, "Page_Change_Next");
+			UIButtonCall.Add(uiCMPageLittleChangeButtonObject, gameObject, "Page_Change_Next");
+			UIButtonCall.Add(uiCMMainItemSpeedUpButon, gameObject, "SpeedUp_Inventory");
+			foreach (GameObject slot in uiCMDropSlotsObjects) UIButtonCall.Add(slot.transform.FindChild("cm_slot_CMAddSlot").gameObject, gameObject, "UI_AddSlot");
 			UIHanlder.get.UI_Add(this);
 			this.inited = true;
 		}
@@ -436,7 +441,7 @@ public class UICMProductionBuilding : MonoBehaviour, IUIProvider
 	}
 
 	/// <summary>
-	/// Pages hold five items: page 1 is 0..4, page 2 from 5, page 3 from 10; other page numbers are
+	/// Pages hold five items: page 1 is 0..4, page 2 is 5..9, page 3 is 10..14; other page numbers are
 	/// not handled here. Also shows the big or little page button as a side effect.
 	/// </summary>
 	public InventoryData[] GetPageInventories {
@@ -462,10 +467,10 @@ public class UICMProductionBuilding : MonoBehaviour, IUIProvider
 					inventoriesPageSorted = GOM.InventoriesRange(inventoriesSorted, 0, 5);
 					inventoriesLength = inventoriesPageSorted.Length;
 				} else if(currentPage == 2) {
-					inventoriesPageSorted = GOM.InventoriesRange(inventoriesSorted, 5, inventoriesLength);
+					inventoriesPageSorted = GOM.InventoriesRange(inventoriesSorted, 5, Mathf.Min(10, inventoriesLength));
 					inventoriesLength = inventoriesPageSorted.Length;
 				} else if(currentPage == 3) {
-					inventoriesPageSorted = GOM.InventoriesRange(inventoriesSorted, 10, inventoriesLength);	
+					inventoriesPageSorted = GOM.InventoriesRange(inventoriesSorted, 10, Mathf.Min(15, inventoriesLength));	
 					inventoriesLength = inventoriesPageSorted.Length;
 				}
 			} else {

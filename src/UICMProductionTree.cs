@@ -18,7 +18,7 @@ public class UICMProductionTree : MonoBehaviour, IUIProvider
     public GameObject inventoriesObjects;
     public GameObject uiCMDragItemPrefab;
 
-    public BuildingTypeProductionTree buildingType;
+    [System.NonSerialized] public BuildingTypeProductionTree buildingType;
 
     public GameObject helperObject;
 

@@ -133,7 +133,7 @@ public class UIChooseFarm : MonoBehaviour, IUIProvider
 			UI_DoVisible();
 		}else
 		{
-			UIPopupMessage.get.UI_DoVisible("Sorry, we couldn't find your farm attached to Google account.");
+			UIPopupMessage.get.UI_DoVisible("Sorry, we couldn't find your farm attached to " + (isFacebook ? "Facebook" : "Google") + " account.");
 		}
 		
 		// Cleared on both paths, so a new load can start whether a farm was found or not.

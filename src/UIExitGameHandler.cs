@@ -22,6 +22,14 @@ public class UIExitGameHandler : MonoBehaviour, IUIProvider
     {
         if (!inited)
         {
+            // The dialog's confirm button (in its panel, hidden until shown) quits the game.
+            UIButtonSendParameters confirm = new UIButtonSendParameters();
+            confirm.Event = UIButtonSendEvents.CALL_METHOD;
+            confirm.TargetGameObject = gameObject;
+            confirm.CallMethod = "Close_Game";
+            confirm.ValueCallMethodString = string.Empty;
+            panel.transform.FindChild("ui_exit_game_button_confirm").GetOrAddComponent<UIButtonSend>().parameters = new UIButtonSendParameters[] { confirm };
+            panel.SetActive(visible);
             inited = true;
         }
     }

@@ -239,7 +239,7 @@ public class UIFarmName : MonoBehaviour, IUIProvider
 	{
 		uiFarmName = inputLabel.value;
 		
-		string _newData = farmNameField.text;
+		string _newData = inputLabel.value;
 		
 		BGClientHandler.get.SetFarmName(PrepareForSQL(_newData), Network_FarmName_Set_Complete);
 

@@ -36,6 +36,7 @@ public class UIFriends : MonoBehaviour, IUIProvider
     public List<UIFriendsTab> uiFriendsTabData;
 
     public string[] uiFriendsTabTitles = new string[] { "Need help", "Helpers", "Followed", "Friends" };
+    public string[] uiFriendsTabDescriptions = new string[] { "Friends who ask for your help", "Farmers who helped your trees", "Farmers you follow", "Your friends' farms" };
 
     /// <summary>
     /// The menu's items by login (need-help and helper items are kept by the data manager).
@@ -116,6 +117,10 @@ public class UIFriends : MonoBehaviour, IUIProvider
             {
                 UI_Button(uiFriendsTabData[i].Button, "UI_Tab_Select", i);
                 uiFriendsTabData[i].Button.transform.FindChild("ui_friends_tab_label").GetComponent<UILabel>().text = uiFriendsTabTitles[i];
+                // Holding the tab shows its tooltip.
+                UIFriendsTabHandler tooltip = uiFriendsTabData[i].Button.transform.GetOrAddComponent<UIFriendsTabHandler>();
+                tooltip.name = uiFriendsTabTitles[i];
+                tooltip.description = uiFriendsTabDescriptions[i];
             }
             GameObject closeButton = panel.transform.FindChild("ui_friends_button_close").gameObject;
             UI_Button(closeButton, "UI_DoHide", 0);
@@ -251,8 +256,15 @@ public class UIFriends : MonoBehaviour, IUIProvider
     /// server marked, and the helpers of the player's trees (a tree with six slots names the farmer
     /// who helps, HelperID, and the farm, FarmName).
     /// </summary>
-    private void UI_Items_Update()
+    public void UI_Items_Update()
     {
+        // Signed in, the friends take the connect item's place.
+        if (BGFacebook.Instance.isLoggedIn() && uiItems.ContainsKey("Facebook"))
+        {
+            Destroy(uiItems["Facebook"].uiItemObject);
+            uiItems.Remove("Facebook");
+        }
+
         List<string> needHelpIDs = new List<string>();
         UI_NeedHelp_Add(needHelpIDs, UserHandler.get.usersData);
         UI_NeedHelp_Add(needHelpIDs, UserHandler.get.facebookUsers);
@@ -337,7 +349,12 @@ public class UIFriends : MonoBehaviour, IUIProvider
             .Loops(-1, LoopType.YoyoInverse));
     }
 
-    private void UI_AnimationBlinkSendButton_Stop()
+    public void UI_AnimationBlinkSendButton_Remove()
+    {
+        uiAnimationBlinkTargetID = string.Empty;
+    }
+
+    public void UI_AnimationBlinkSendButton_Stop()
     {
         if (!string.IsNullOrEmpty(uiAnimationHTID))
         {

@@ -404,10 +404,6 @@ public class UIFriendsDataManager : MonoBehaviour {
 					helpers[i].name = UserHandler.get.facebookUsers.Find(b =>
 						b.m_Login == helpers[i].m_Login).name;
 					helpers[i].m_URLImage = UserHandler.get.facebookUsers.Find(b => b.m_Login == helpers[i].m_Login).m_URLImage;
-					// A helper found among the social friends is given that friend's name and
-					// picture and added again after the add above, so the same login can appear
-					// twice in helperFriendsData.
-					helperFriendsData.Add(helpers[i]);
 				}
 			}
 		}

@@ -17,8 +17,7 @@ public class UIFriendsTabHandler : MonoBehaviour {
 	}
 
 	public void OnDrag(Vector2 delta) {
-		// The drag start is recorded only while PressedTime is 0; UnPressed resets it only after
-		// the tooltip was shown.
+		// The drag start is recorded only while PressedTime is 0; UnPressed resets it.
 		if (!isShown && PressedTime == 0) {
 			PressedTime = RealTime.time;
 		}
@@ -32,8 +31,8 @@ public class UIFriendsTabHandler : MonoBehaviour {
 		if (isShown) {
 			UIInfoPanel.get.UI_DoHide();
 			isShown = false ;
-			PressedTime = 0 ;
 		}
+		PressedTime = 0 ;
 	}
 
 }

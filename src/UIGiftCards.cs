@@ -75,6 +75,7 @@ public class UIGiftCards : MonoBehaviour, IUIProvider
     {
         if(!inited)
         {
+            UIScreenPrefabs.Newspaper(this);
             UIHanlder.get.UI_Add(this);
 
             visitedItems = new List<string>();
@@ -105,6 +106,7 @@ public class UIGiftCards : MonoBehaviour, IUIProvider
             UIHanlder.get.UI_Close_BesidesThis(this);
 
             UI_DoInit();
+            Network_GetData();
             UI_DarkBackground(true);
             VisibleAnimation();
             // currentPage is zero or negative, so its absolute value indexes newspaperData; after
@@ -199,11 +201,11 @@ public class UIGiftCards : MonoBehaviour, IUIProvider
 
     public void UI_Papers_Create()
     {
-        // Fixed at five pages regardless of maxPageCount; page changes index newspaperData, so a
-        // page index past four has no object to centre on.
-        for (int i=0; i<5; i++)
+        // One page for each page number that paging can reach; the pages after the first hold the
+        // goods on sale.
+        for (int i=0; i<maxPageCount; i++)
         {
-            UI_Paper_Create(i, new NewspaperTypeData());
+            UI_Paper_Create(i, GetPageItems(i, newspaperItems.ToArray()));
         }
     }
 
@@ -231,6 +233,20 @@ public class UIGiftCards : MonoBehaviour, IUIProvider
         {
             maxPageCount++;
         }
+
+        newspaperItems = new List<RoadSideTypeData>();
+        for (int i = 0; i < response.id_obj.Count; i++)
+        {
+            newspaperItems.Add(new RoadSideTypeData { UID = response.id_obj[i], ID = response.typeID[i], Type = response.typeID[i], Count = response.count[i],
+                Price = response.price[i], UserID = response.userID[i], FriendID = response.userID[i], UserName = response.farmName[i] });
+        }
+
+        networkLoadComplete = true;
+        networkLoadedLastTime = RealTime.time;
+
+        UI_Paper_Items_Clear();
+        newspaperData = new List<NewspaperTypeData>();
+        UI_Papers_Create();
 
         // Half a second later the screen steps one page to the right and refreshes the buttons.
         StartCoroutine(UI_AutoScroll());
@@ -303,6 +319,7 @@ public class UIGiftCards : MonoBehaviour, IUIProvider
         bc.isTrigger = true;
 
         paperObject.AddComponent<UIDragScrollView>();
+        uiNewspaperPaper.UI_Items_Create(paperTypeData.PaperOnSales, paperItemsObjectParent, paperItemOnSalePrefab);
         paperItemNumber.text = (paperPageNumber + 1).ToString();
 
         // The first page is full size and keeps its text; the others start at the 0.75 resting

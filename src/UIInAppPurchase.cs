@@ -13,8 +13,8 @@ public class UIInAppPurchase : MonoBehaviour, IUIProvider
 	/// Filled by ProductIDFromID(i), so entries 0-5 take ruby SKUs and 6-11 take coin SKUs; the
 	/// array may be at most 12 long for every label to find a price.
 	/// </summary>
-	public UILabel[] prices;
-	public UILabel[] goldAmounts;
+	public UILabel[] prices = new UILabel[12];
+	public UILabel[] goldAmounts = new UILabel[6];
 	/// <summary>
 	/// Recomputed from rubies and the player level on first init; PurchaseCompleted and
 	/// RetrieveResourceCountBySKU read indices 0-5, so they need UI_DoInit to have run first.
@@ -86,6 +86,7 @@ public class UIInAppPurchase : MonoBehaviour, IUIProvider
         if(inited == false)
         {
             inited = true;
+            UIRewardScreenPrefabs.InAppPurchase(this);
 
 			// Prices stay as authored in the labels when the store has not delivered localized
 			// prices, or when a SKU is absent.

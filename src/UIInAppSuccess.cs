@@ -69,6 +69,7 @@ public class UIInAppSuccess : MonoBehaviour, IUIProvider
     {
         if(inited == false)
         {
+            UIRewardScreenPrefabs.InAppSuccess(this);
             UIHanlder.get.UI_Add(this);
             inited = true;
         }

@@ -189,10 +189,10 @@ public class UIInfoPanel : MonoBehaviour, IUIProvider
 
 
 
-            // Past the right limit x is pinned to 317 and y also drops by 100 each frame.
+            // Past the right limit x is pinned to 317.
             if (ui_info_panel_window.transform.position.x >= infoPanelMaxRight)
             {
-                ui_info_panel_window.transform.localPosition = new Vector3(317, ui_info_panel_window.transform.localPosition.y - 100, ui_info_panel_window.transform.localPosition.z);
+                ui_info_panel_window.transform.localPosition = new Vector3(317, ui_info_panel_window.transform.localPosition.y, ui_info_panel_window.transform.localPosition.z);
             }
             else if (ui_info_panel_window.transform.position.x <= infoPanelThresholdRight)
             {

@@ -95,6 +95,8 @@ public class UIInventoryBar : MonoBehaviour, IUIProvider
 		GOM.KillAnimationsByID(animation_id);
 		animation_id = GOM.RandomString();
 		
+		// The panel is on while it fades in.
+		panel.gameObject.SetActive(true);
 		HOTween.To(ui_panel, 0.5f, new TweenParms()
 		    .Prop("alpha", 1)
 		    .Id(animation_id)
@@ -115,10 +117,6 @@ public class UIInventoryBar : MonoBehaviour, IUIProvider
 				}
 			}
 		}
-		
-		// The panel is turned on only after the fade-in completes. The fade-in runs while the
-		// panel is still inactive.
-		panel.gameObject.SetActive(true);
 	}
 	
 	private void UI_DoHide_Animation()
@@ -160,7 +158,8 @@ public class UIInventoryBar : MonoBehaviour, IUIProvider
 	{
 		bool uiSpriteBarnState = false;
 		
-		if (inventory_type == TypesData.TYPE_INVENTORY_BARN)
+		// Every store other than the silo is the barn's (the barn holds all non-silo goods).
+		if (inventory_type != TypesData.TYPE_INVENTORY_SILO)
 		{
 			uiSpriteBarnState = true;
 			

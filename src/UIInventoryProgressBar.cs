@@ -36,6 +36,7 @@ public class UIInventoryProgressBar : MonoBehaviour, IUIProvider
 	{
 		if (!inited)
 		{
+			UIButtonCall.Add(ui_speedup_button, gameObject, "UI_Button_SpeedUp");
 			UIHanlder.get.UI_Add(this);
 			inited = true;
 		}
@@ -126,8 +127,6 @@ public class UIInventoryProgressBar : MonoBehaviour, IUIProvider
 	{
 		if (!ui_load_once)
 		{
-			ui_load_once = true;
-			
 			ui_speedup_button.SetActive(true);
 		}
 		
@@ -185,6 +184,7 @@ public class UIInventoryProgressBar : MonoBehaviour, IUIProvider
 		{
 			if (canSpeedUp)
 			{
+				BuildingType buildingType = this.buildingType; // kept: a field's speed-up hides the panel, which clears the member
 				// The cost is taken from the current time action at the moment of the second tap,
 				// not from the label that is displayed.
 				buildingType.Inventory_SpeedUp(TimeActionHandler.get.SpeedUp_Coast(buildingTimeAction));

@@ -89,7 +89,7 @@ public class UIOrders : MonoBehaviour, IUIProvider
     private List<long> timeEnd;
 
     private string[] itemWhoBuysSpriteNames = new string[] {"Hugo's Farm", "Leia's House", "Brog's Cave", "Stein's House", "Eva's Studio", "Post Office"};
-    public Sprite[] items_who_buys_sprites;
+    public Sprite[] items_who_buys_sprites = new Sprite[6];
     public bool newItem;
 
     public string goldenUID;
@@ -107,6 +107,7 @@ public class UIOrders : MonoBehaviour, IUIProvider
     {
         if (!inited && LevelHandler.get.Level >= 4)
         {
+            UIScreenPrefabs.Orders(this);
             UIHanlder.get.UI_Add(this);
 
             UI_DoHide();
@@ -1741,14 +1742,12 @@ public class UIOrders : MonoBehaviour, IUIProvider
                     }
                 }
             }
+        }
 
-            // This check sits inside the loop, so a reminder may be added once per order visited
-            // after the first candidate is found.
-            if (orderToComplete != null && minimalTimeAction != null)
-            {
-                BGNotificationPooler.get.AddNotification(BGNotificationPooler.NotificationEvent.ORDERS_COMPLETED,
-                    minimalTimeAction);
-            }
+        if (orderToComplete != null && minimalTimeAction != null)
+        {
+            BGNotificationPooler.get.AddNotification(BGNotificationPooler.NotificationEvent.ORDERS_COMPLETED,
+                minimalTimeAction);
         }
     }
 

@@ -142,6 +142,7 @@ public class UIRoadsideShop : MonoBehaviour,IUIProvider
 	{
 		if(!this.inited)
 		{
+			UIScreenPrefabs.RoadsideShop(this);
 			UIHanlder.get.UI_Add(this);
 			this.inited = true;
 
@@ -316,6 +317,8 @@ public class UIRoadsideShop : MonoBehaviour,IUIProvider
     }
 
     public void UpdateData() {
+        StopCoroutine("UpdateDataCoroutine");
+        StartCoroutine("UpdateDataCoroutine");
     }
 
     public IEnumerator UpdateDataCoroutine()
@@ -1158,7 +1161,7 @@ public class UIRoadsideShop : MonoBehaviour,IUIProvider
 
             GameObject tempGo = GOM.FindChild(itemObjects[i], "item_sold");
             ResourceHandler.get.data.RemoveGold(this.itemsData[i].Price);
-            if (inventoryData.Type == "TYPE_SILO")
+            if (inventoryData.Type == TypesData.TYPE_INVENTORY_SILO)
             {
 				UIInventoryBar.get.DoVisible_ByType(TypesData.TYPE_INVENTORY_SILO);
                 UIAnimation.get.MoveInventoryItem(

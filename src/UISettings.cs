@@ -50,11 +50,8 @@ public class UISettings : MonoBehaviour, IUIProvider
     public UILabel          settingsHeaderLabel             = null;
     public GameObject       uiSettingsButtonOpen            = null;
 
-    /// <summary>
-    /// Color takes components from 0 to 1, so values such as 229 and 255 are above that range.
-    /// </summary>
-    public Color connectionOnColor  = new Color(229, 255, 111, 255);
-    public Color connectionOffColor = new Color(255, 133, 98, 255);
+    public Color connectionOnColor  = new Color32(229, 255, 111, 255);
+    public Color connectionOffColor = new Color32(255, 133, 98, 255);
 
     public SettingsMenuWindow winState                      = UISettings.SettingsMenuWindow.mainWindow;
 

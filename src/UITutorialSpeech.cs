@@ -56,6 +56,8 @@ public class UITutorialSpeech : MonoBehaviour, IUIProvider
             }
             buttonSend.box_collider = bubble.transform.GetOrAddComponent<BoxCollider>();
             buttonSend.box_collider.size = new Vector3(700, 250, 1);
+            // At the bottom of the screen, clear of the middle where the camera brings the step's target.
+            panel.transform.localPosition = new Vector3(0f, -230f, 0f);
 
             inited = true;
         }

@@ -100,6 +100,27 @@ public class UserHandler : MonoBehaviour
     }
 
     /// <summary>
+    /// The signed-in social account's friends who play: the friends above whose social ID is among
+    /// the account's friends (social ID to picture address), with their social pictures.
+    /// </summary>
+    public void Facebook_UpdateUsers(Dictionary<string, string> friendPictures)
+    {
+        facebookUsers = new List<UserType>();
+        foreach (UserType user in usersData)
+        {
+            if (!string.IsNullOrEmpty(user.m_SocialID) && friendPictures.ContainsKey(user.m_SocialID))
+            {
+                UserType friend = new UserType(user.m_Login, user.m_SocialID, false, TypesData.FRIEND_TYPE_FRIEND, friendPictures[user.m_SocialID], user.m_Experience);
+                friend.name = user.name;
+                friend.needHelp = user.needHelp;
+                facebookUsers.Add(friend);
+            }
+        }
+        // The menu's items follow at once (logging out removes them by login).
+        UIFriends.get.UI_Items_Update();
+    }
+
+    /// <summary>
     /// Shows a friend's farm: the friend's map replaces the player's, the visit window opens and
     /// the friend's shop is fetched. The crab and lily, the courier and the neighbour stay away
     /// while visiting.
@@ -154,6 +175,7 @@ public class UserHandler : MonoBehaviour
     {
         Characters_SetVisible(true);
         MapLife_Check();
+        UIRoadsideShop.get.UpdateData();
     }
 
     /// <summary>

@@ -45,14 +45,14 @@ public class VFXEffectsCloud : MonoBehaviour
         buildingRoot.transform.localPosition = GetRandomPosition;
 
 
-        // With slope 1 and a start of (100, 1000): toPosition x = (1000 + 450) - 100 = 1350, and
-        // fromPosition x = (1000 - 4150) - 100 = -3250.
-        float x = (buildingRoot.transform.localPosition.y - minY) / slope - buildingRoot.transform.localPosition.x;
+        // With slope 1 and a start of (100, 1000): toPosition x = (1000 + 450) + 100 = 1550, and
+        // fromPosition x = (1000 - 4150) + 100 = -3050, on one line with the start.
+        float x = (buildingRoot.transform.localPosition.y - minY) / slope + buildingRoot.transform.localPosition.x;
 
         toPosition = new Vector3(x, minY, 0);
 
 
-        x = (buildingRoot.transform.localPosition.y - maxY) / slope - buildingRoot.transform.localPosition.x;
+        x = (buildingRoot.transform.localPosition.y - maxY) / slope + buildingRoot.transform.localPosition.x;
 
         fromPosition = new Vector3(x, maxY, 0);
 

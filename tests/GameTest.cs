@@ -21,10 +21,14 @@ public abstract class GameTest : IDisposable
 		PlayerPrefs.DeleteAll();
 		GameServer.Reset();
 		ServiceStandIns.ResetAll();
+		BeforeStart();
 		Application.logMessageReceived += OnLog;
 		HostCommands.StartGame();
 		Assert.True(EngineLoop.RunUntil(() => GameStarted, 10f), "the game did not start");
 	}
+
+	/// <summary>Runs on the fresh server before the game starts (e.g. to change GameServer.Config.newFarm).</summary>
+	protected virtual void BeforeStart() { }
 
 	public virtual void Dispose()
 	{
@@ -54,7 +58,10 @@ public abstract class GameTest : IDisposable
 	protected static void Click(GameObject go) { UICamera.Click(go); Frames(0.1f); }
 	protected static void Click(string path) { Click(Find(path)); }
 	protected static void Drag(GameObject go, GameObject target) { UICamera.Drag(go, target); Frames(0.1f); }
+	protected static void Drag(GameObject go, Vector3 worldTarget) { UICamera.Drag(go, worldTarget); Frames(0.1f); }
 	protected static void Frames(float seconds) { EngineLoop.Run(seconds); }
+	// The scene loaded again (Application.LoadLevel("Main"), as the farm choice does): the game starts anew with the stored log-in.
+	protected static void Restart() { Application.LoadLevel("Main"); Frames(0.1f); Assert.True(Until(() => GameStarted, 10f), "the game did not start again"); }
 	protected static bool Until(Func<bool> condition, float seconds = 5f) { return EngineLoop.RunUntil(condition, seconds); }
 
 	protected static int Count(string itemId) { return InventoryHandler.get.data.GetInventoryCount(itemId); }

@@ -1,6 +1,8 @@
 // Stand-in for the store's billing service (in-app purchases): every purchase answers unpaid; only a test's own call (MarkNextPurchasePaid) lets one purchase of a SKU complete.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
 
 /// <summary>A product the store lists: its SKU and, when the store gives one, its price.</summary>
 public class GoogleProductTemplate
@@ -14,10 +16,30 @@ public class GoogleProductTemplate
 	public string PriceCurrencyCode = string.Empty;
 }
 
-/// <summary>The products the store lists (none at the start).</summary>
+/// <summary>The products the store lists: at the start those of the stand-in's data file Data/billing.json.</summary>
 public class BillingInventory
 {
 	private readonly List<GoogleProductTemplate> products = new List<GoogleProductTemplate>();
+
+	public BillingInventory()
+	{
+		foreach (string folder in new string[] { AppContext.BaseDirectory, Path.GetDirectoryName(typeof(BillingInventory).Assembly.Location) ?? string.Empty })
+		{
+			string path = Path.Combine(folder, "Data", "billing.json");
+			if (File.Exists(path))
+			{
+				JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
+				using (JsonDocument document = JsonDocument.Parse(File.ReadAllText(path)))
+				{
+					foreach (JsonElement product in document.RootElement.GetProperty("products").EnumerateArray())
+					{
+						products.Add(product.Deserialize<GoogleProductTemplate>(options));
+					}
+				}
+				return;
+			}
+		}
+	}
 
 	public List<GoogleProductTemplate> Products
 	{

@@ -42,6 +42,8 @@ namespace Facebook.Unity
 		public const string StandInUserId = "1000000001";
 		public const string StandInFirstName = "Robin";
 		public const string StandInPictureUrl = "standin://social/1000000001/picture.png";
+		/// <summary>A friend of the stand-in user who plays (server.json links a farm to this id).</summary>
+		public const string StandInFriendId = "1000000002";
 
 		private static readonly Dictionary<string, SocialUser> users = new Dictionary<string, SocialUser>();
 		private static SocialUser loggedInUser;
@@ -131,11 +133,35 @@ namespace Facebook.Unity
 			}
 		}
 
-		/// <summary>Back to the start: logged out, only the stand-in user known.</summary>
+		/// <summary>
+		/// The logged-in user's friends (every other user the stand-in knows), answered at once as
+		/// JSON: {"data": [{"id": ..., "first_name": ..., "picture": {"data": {"url": ...}}}, ...]}.
+		/// </summary>
+		public static void RequestFriends(Action<IGraphResult> callback)
+		{
+			Requests.Add("me/friends");
+			List<object> friends = new List<object>();
+			foreach (SocialUser user in users.Values)
+			{
+				if (loggedInUser != null && user != loggedInUser)
+				{
+					var picture = new Dictionary<string, object> { { "data", new Dictionary<string, object> { { "url", user.PictureUrl } } } };
+					friends.Add(new Dictionary<string, object> { { "id", user.Id }, { "first_name", user.FirstName }, { "picture", picture } });
+				}
+			}
+			string error = loggedInUser == null ? "Not logged in" : string.Empty;
+			if (callback != null)
+			{
+				callback(new GraphResult(JsonSerializer.Serialize(new Dictionary<string, object> { { "data", friends } }), error));
+			}
+		}
+
+		/// <summary>Back to the start: logged out, only the stand-in user and the friend known.</summary>
 		public static void Reset()
 		{
 			users.Clear();
 			users[StandInUserId] = new SocialUser(StandInUserId, StandInFirstName, StandInPictureUrl);
+			users[StandInFriendId] = new SocialUser(StandInFriendId, "Bruno", "standin://social/1000000002/picture.png");
 			loggedInUser = null;
 			LogInAvailable = true;
 			Requests.Clear();

@@ -37,6 +37,7 @@ namespace GameServerStandIn
 			public const int SetFarmName = 10000003;
 			public const int TutorialProgress = 10000004;
 			public const int LoadUserBySocial = 10000005;
+			public const int GetFriends = 10200001;
 
 			public const int BuildingPositionOnMap = 10010001;
 			public const int BuildingRepositionOnMap = 10010002;
@@ -264,6 +265,7 @@ namespace GameServerStandIn
 			{
 				case Commands.SetFarmName: return SetFarmName(farm, r.S(0));
 				case Commands.TutorialProgress: return TutorialProgress(farm, r.S(0));
+				case Commands.GetFriends: return GetFriends(farm);
 
 				case Commands.BuildingPositionOnMap: return BuildingPosition(farm, r.S(0), r.S(1), r.I(0), r.I(1), false);
 				case Commands.BuildingPositionOnMapDecor: return BuildingPosition(farm, r.S(0), r.S(1), r.I(0), r.I(1), true);
@@ -388,6 +390,24 @@ namespace GameServerStandIn
 				return new LoadingReply { timeCurrent = NowMs() };
 			}
 			return LoadingReplyOf(farm);
+		}
+
+		/// <summary>
+		/// The friends' farms (server.json "friends"), one a line: login, farm name, level, social ID
+		/// and "1" when the friend asks for help (else "0"), split by tabs.
+		/// </summary>
+		private static CommandReply GetFriends(Farm farm)
+		{
+			List<string> lines = new List<string>();
+			foreach (FarmSpec spec in config.friends)
+			{
+				Farm friend = GetFarm(spec.login);
+				if (friend != null && friend != farm)
+				{
+					lines.Add(string.Join("\t", friend.login, friend.name, friend.level.ToString(), friend.facebookID, spec.needHelp ? "1" : "0"));
+				}
+			}
+			return Done(string.Join("\n", lines));
 		}
 
 		private static LoadingReply LoadingReplyOf(Farm farm)

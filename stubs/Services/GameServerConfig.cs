@@ -91,6 +91,8 @@ namespace GameServerStandIn
 		/// <summary>For a cloud farm: the linked account ID it is found by.</summary>
 		public string account;
 		public string facebookID = string.Empty;
+		/// <summary>For a friend: asks the player for help (listed on the friends menu's need-help tab).</summary>
+		public bool needHelp;
 		public string name = string.Empty;
 		public int level = 1;
 		public int xp;

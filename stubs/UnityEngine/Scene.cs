@@ -306,15 +306,26 @@ namespace UnityEngine
 				try { return Activator.CreateInstance(t, v); }
 				catch (Exception) { return v; }
 			}
-			return v;
+			return CopyPlain(v, map);
 		}
 
 		static object RemapElement(object e, Dictionary<Object, Object> map)
 		{
 			Object o = e as Object;
-			if (o == null) return e;
+			if (o == null) return CopyPlain(e, map);
 			Object m;
 			return map.TryGetValue(o, out m) ? m : o;
+		}
+
+		static readonly MethodInfo s_memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+
+		/// <summary>A [Serializable] object of the game is the clone's own copy, as the engine serializes it by value.</summary>
+		static object CopyPlain(object v, Dictionary<Object, Object> map)
+		{
+			if (v == null || v is string || v.GetType().IsValueType || !v.GetType().IsDefined(typeof(SerializableAttribute), false)) return v;
+			object copy = s_memberwiseClone.Invoke(v, null);
+			foreach (FieldInfo f in CopiedFields(v.GetType())) f.SetValue(copy, Remap(f.GetValue(v), map));
+			return copy;
 		}
 	}
 }

@@ -1,0 +1,90 @@
+using UnityEngine;
+using Xunit;
+
+// J12: achievement progress, the unlock banner, the list and the rubies a claim pays.
+public class AchievementTests : GameTest
+{
+	const string Shells = "BuildingHandler/buildingsParent/Achievements";
+
+	public AchievementTests()
+	{
+		GooglePlayManager.Instance.Connect();
+	}
+
+	// What a collect from a building or an animal reports, as often as the first harvest tier needs.
+	static void Harvest(int times)
+	{
+		for (int i = 0; i < times; i++) AchievementHandler.get.Inventory(true, "7061", 1);
+	}
+
+	static GameObject HarvestRow()
+	{
+		return UIAchievements.get.FindAchievementPrefabByName("Harvest");
+	}
+
+	[Fact]
+	public void ProgressUnlocksATierAndShowsTheBanner()
+	{
+		Harvest(GooglePlayManager.Instance.GetAchievement("ach_harvest_1").TotalSteps);
+
+		Assert.Equal(AchievementState.Unlocked, GooglePlayManager.Instance.GetAchievement("ach_harvest_1").State);
+		Assert.True(UIAchievementUnlocked.get.visible);
+		Assert.Equal("Harvest_1", UIAchievementUnlocked.get.achievementNameLabel.text);
+		NoErrors();
+	}
+
+	[Fact]
+	public void AClaimPaysOnceAndASecondPaysNothing()
+	{
+		Harvest(GooglePlayManager.Instance.GetAchievement("ach_harvest_1").TotalSteps);
+		int rubies = ResourceHandler.get.Ruby;
+
+		Click(Shells);
+		Assert.True(UIAchievements.get.visible);
+		GameObject claim = HarvestRow().transform.FindChild("achievement_claim_reward").gameObject;
+		Assert.True(claim.activeSelf);
+		Assert.Equal("1", HarvestRow().transform.FindChild("achievement_item_label_ruby").GetComponent<UILabel>().text);
+
+		Click(claim);
+		Assert.True(Until(() => ResourceHandler.get.Ruby == rubies + 1), "the claim paid nothing");
+		Assert.False(claim.activeSelf);
+
+		UIAchievements.get.UI_Claim_Reward("ach_harvest_2");
+		Frames(2f);
+		Assert.Equal(rubies + 1, ResourceHandler.get.Ruby);
+		NoErrors();
+	}
+
+	[Fact]
+	public void ATierShownLockedAtAClaimIsPaidOnceItUnlocks()
+	{
+		Harvest(GooglePlayManager.Instance.GetAchievement("ach_harvest_1").TotalSteps);
+		int rubies = ResourceHandler.get.Ruby;
+		Click(Shells);
+		Click(HarvestRow().transform.FindChild("achievement_claim_reward").gameObject);
+		Assert.True(Until(() => ResourceHandler.get.Ruby == rubies + 1));
+		UIAchievements.get.UI_DoHide();
+
+		Harvest(GooglePlayManager.Instance.GetAchievement("ach_harvest_2").TotalSteps);
+		Click(Shells);
+		Click(HarvestRow().transform.FindChild("achievement_claim_reward").gameObject);
+		Assert.True(Until(() => ResourceHandler.get.Ruby == rubies + 3), "the second tier was not paid");
+		NoErrors();
+	}
+
+	[Fact]
+	public void ScrollingOverARowClaimsNothing()
+	{
+		Harvest(GooglePlayManager.Instance.GetAchievement("ach_harvest_1").TotalSteps);
+		int rubies = ResourceHandler.get.Ruby;
+		Click(Shells);
+		GameObject other = UIAchievements.get.FindAchievementPrefabByName("Orders");
+
+		Drag(HarvestRow(), other);
+		Frames(1f);
+
+		Assert.Equal(rubies, ResourceHandler.get.Ruby);
+		Assert.True(HarvestRow().transform.FindChild("achievement_claim_reward").gameObject.activeSelf);
+		NoErrors();
+	}
+}
