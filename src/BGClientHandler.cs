@@ -9,77 +9,16 @@ using GameServerStandIn;
 /// The game's client for its server. Every call builds a request (the login, a command code, its
 /// string and int parameters) and hands it to the server; the reply (JSON text) is read into the
 /// reply type the caller expects and given to the callback on a later frame, in the order the
-/// requests were sent.
-/// Command codes are 10GGCCCC: GG the group (00 account, 01 buildings, 02 fields, 03 animals,
-/// 04 production, 05 mine, 06 roadside shop, 07 newspaper, 08 fortune cube, 09 purchases and
-/// storage, 12 orders, 18 crab and lily, 19 visiting neighbours), CCCC the command in it.
+/// requests were sent. The command codes are the server's (GameServer.Commands, see ServerRequest).
 /// </summary>
 public class BGClientHandler : MonoBehaviour
 {
 	public static BGClientHandler get { get { return Singleton<BGClientHandler>.Instance; } }
 
-	#region Command codes
-	public const int COMMAND_LOAD_USER = 10000001;
-	public const int COMMAND_GET_USER_MAP = 10000002;
-	public const int COMMAND_SET_FARM_NAME = 10000003;
-	public const int COMMAND_TUTORIAL_PROGRESS = 10000004;
-	public const int COMMAND_LOAD_USER_BY_SOCIAL = 10000005;
-
-	public const int COMMAND_BUILDING_POSITION_ON_MAP = 10010001;
-	public const int COMMAND_BUILDING_REPOSITION_ON_MAP = 10010002;
-	public const int COMMAND_DECOR_TO_STORE = 10010003;
-	public const int COMMAND_BUILDING_POSITION_ON_MAP_DECOR = 10010004;
-	public const int COMMAND_CHECK_ON_MAP = 10010005;
-	public const int COMMAND_BUILDING_SPEED_UP = 10010006;
-	public const int COMMAND_TUTORIAL_BUILDING_SPEED_UP = 10010007;
-	public const int COMMAND_BUILDING_INVERT = 10010008;
-	public const int COMMAND_DECOR_FROM_STORE = 10010010;
-
-	public const int COMMAND_FIELD_CULTURE_PLANT = 10020001;
-	public const int COMMAND_FIELD_CULTURE_COLLECT = 10020002;
-	public const int COMMAND_FIELD_CULTURE_SPEED_UP = 10020003;
-
-	public const int COMMAND_ANIMAL_FEED = 10030001;
-	public const int COMMAND_ANIMAL_COLLECT = 10030002;
-	public const int COMMAND_ANIMAL_PRODUCT_SPEED_UP = 10030003;
-	public const int COMMAND_TUTORIAL_ANIMAL_PRODUCT_SPEED_UP = 10030004;
-
-	public const int COMMAND_PRODUCTION_PRODUCE = 10040001;
-	public const int COMMAND_PRODUCTION_COLLECT = 10040002;
-	public const int COMMAND_PRODUCTION_SPEED_UP = 10040003;
-	public const int COMMAND_TUTORIAL_PRODUCTION_SPEED_UP = 10040004;
-	public const int COMMAND_PRODUCTION_SLOTS_ADD = 10040005;
-
-	public const int COMMAND_COLLECT_MINE = 10050001;
-
-	public const int COMMAND_SHOP_ADD_ITEM = 10060001;
-	public const int COMMAND_SHOP_BUY_FROM_FRIEND = 10060002;
-	public const int COMMAND_SHOP_COLLECT = 10060003;
-	public const int COMMAND_SHOP_DELETE = 10060004;
-	public const int COMMAND_SHOP_ADVERTISE = 10060005;
-	public const int COMMAND_SHOP_BUY_FROM_BOT = 10060006;
-	public const int COMMAND_SHOP_ADD_SLOT = 10060007;
-	public const int COMMAND_SHOP_SPEED_UP_ADVERTISING = 10060008;
-	public const int COMMAND_GET_MARKET = 10060009;
-	public const int COMMAND_GET_MARKET_FRIEND = 10060010;
-
-	public const int COMMAND_GET_MAGAZINE = 10070001;
-
-	public const int COMMAND_GET_FORTUNE_BOX = 10080001;
-	public const int COMMAND_GET_OPENED_FORTUNE_BOX = 10080002;
-
-	public const int COMMAND_GET_ORDER_TABLE = 10120001;
-	public const int COMMAND_ORDER_TABLE_DONE = 10120002;
-	public const int COMMAND_ORDER_TABLE_REMOVE = 10120003;
-	public const int COMMAND_ORDER_TABLE_SPEED_UP = 10120004;
-	public const int COMMAND_ORDER_TABLE_COLLECT = 10120005;
-	#endregion
-
 	/// <summary>
 	/// The account this client plays, taken from the log-in reply.
 	/// </summary>
 	public string login = string.Empty;
-	public string pass = string.Empty;
 
 	private static readonly JsonSerializerOptions jsonOptions = new JsonSerializerOptions { IncludeFields = true };
 
@@ -150,12 +89,11 @@ public class BGClientHandler : MonoBehaviour
 	public void LoadUser(string userLogin, string userPass, Action<object> callback)
 	{
 		BGLoadingData.BGLoadingDataResponse reply = Request<BGLoadingData.BGLoadingDataResponse>(
-			userLogin, COMMAND_LOAD_USER, new string[] { userLogin, userPass }, null);
+			userLogin, GameServer.Commands.LoadUser, new string[] { userLogin, userPass }, null);
 
 		if (reply.data != null && reply.data.name.Count > 0)
 		{
 			login = reply.login;
-			pass = reply.pass;
 		}
 		Reply(reply, callback);
 	}
@@ -167,7 +105,7 @@ public class BGClientHandler : MonoBehaviour
 	/// </summary>
 	public void LoadUserBySocial(string accountID, Action<object> callback)
 	{
-		Send<BGLoadingData.BGLoadingDataResponse>(COMMAND_LOAD_USER_BY_SOCIAL, new string[] { accountID }, null, callback);
+		Send<BGLoadingData.BGLoadingDataResponse>(GameServer.Commands.LoadUserBySocial, new string[] { accountID }, null, callback);
 	}
 
 	/// <summary>
@@ -175,17 +113,17 @@ public class BGClientHandler : MonoBehaviour
 	/// </summary>
 	public void GetUserMap(string userLogin, Action<object> callback)
 	{
-		Send<BGLoadingData.BGUserMapResponse>(COMMAND_GET_USER_MAP, new string[] { userLogin }, null, callback);
+		Send<BGLoadingData.BGUserMapResponse>(GameServer.Commands.GetUserMap, new string[] { userLogin }, null, callback);
 	}
 
 	public void SetFarmName(string farmName, Action<object> callback)
 	{
-		Command(COMMAND_SET_FARM_NAME, new string[] { farmName }, null, callback);
+		Command(GameServer.Commands.SetFarmName, new string[] { farmName }, null, callback);
 	}
 
 	public void TutorialProgress(string tutorialID, Action<object> callback)
 	{
-		Command(COMMAND_TUTORIAL_PROGRESS, new string[] { tutorialID }, null, callback);
+		Command(GameServer.Commands.TutorialProgress, new string[] { tutorialID }, null, callback);
 	}
 
 	#endregion
@@ -222,17 +160,17 @@ public class BGClientHandler : MonoBehaviour
 
 	public void BuildingPositionOnMap(string buildingUID, string buildingID, CellVector position, Action<object> callback)
 	{
-		Command(COMMAND_BUILDING_POSITION_ON_MAP, new string[] { buildingUID, buildingID }, new int[] { position.x, position.y }, callback);
+		Command(GameServer.Commands.BuildingPositionOnMap, new string[] { buildingUID, buildingID }, new int[] { position.x, position.y }, callback);
 	}
 
 	public void BuildingPositionOnMapDecor(string buildingUID, string buildingID, CellVector position, Action<object> callback)
 	{
-		Command(COMMAND_BUILDING_POSITION_ON_MAP_DECOR, new string[] { buildingUID, buildingID }, new int[] { position.x, position.y }, callback);
+		Command(GameServer.Commands.BuildingPositionOnMapDecor, new string[] { buildingUID, buildingID }, new int[] { position.x, position.y }, callback);
 	}
 
 	public void BuildingRepositionOnMap(string buildingUID, string buildingID, CellVector position, Action<object> callback)
 	{
-		Command(COMMAND_BUILDING_REPOSITION_ON_MAP, new string[] { buildingUID, buildingID }, new int[] { position.x, position.y }, callback);
+		Command(GameServer.Commands.BuildingRepositionOnMap, new string[] { buildingUID, buildingID }, new int[] { position.x, position.y }, callback);
 	}
 
 	/// <summary>
@@ -240,17 +178,17 @@ public class BGClientHandler : MonoBehaviour
 	/// </summary>
 	public void CheckOnMap(string buildingUID, Action<object> callback)
 	{
-		Command(COMMAND_CHECK_ON_MAP, new string[] { buildingUID }, null, callback);
+		Command(GameServer.Commands.CheckOnMap, new string[] { buildingUID }, null, callback);
 	}
 
 	public void BuildingSpeedUp(string buildingUID, Action<object> callback)
 	{
-		Command(COMMAND_BUILDING_SPEED_UP, new string[] { buildingUID }, null, callback);
+		Command(GameServer.Commands.BuildingSpeedUp, new string[] { buildingUID }, null, callback);
 	}
 
 	public void TutorialBuildingSpeedUp(string buildingUID, Action<object> callback)
 	{
-		Command(COMMAND_TUTORIAL_BUILDING_SPEED_UP, new string[] { buildingUID }, null, callback);
+		Command(GameServer.Commands.TutorialBuildingSpeedUp, new string[] { buildingUID }, null, callback);
 	}
 
 	#endregion
@@ -259,7 +197,7 @@ public class BGClientHandler : MonoBehaviour
 
 	public void FieldCulturePlant(string cultureUID, string fieldUID, string cultureID, Action<object> callback)
 	{
-		Command(COMMAND_FIELD_CULTURE_PLANT, new string[] { cultureUID, fieldUID, cultureID }, null, callback);
+		Command(GameServer.Commands.FieldCulturePlant, new string[] { cultureUID, fieldUID, cultureID }, null, callback);
 	}
 
 	/// <summary>
@@ -267,12 +205,12 @@ public class BGClientHandler : MonoBehaviour
 	/// </summary>
 	public void FieldCultureCollect(string cultureUID, string fieldUID, string cultureID, Action<object> callback)
 	{
-		Command(COMMAND_FIELD_CULTURE_COLLECT, new string[] { cultureUID, fieldUID, cultureID }, null, callback);
+		Command(GameServer.Commands.FieldCultureCollect, new string[] { cultureUID, fieldUID, cultureID }, null, callback);
 	}
 
 	public void FieldCultureSpeedUp(string cultureUID, string fieldUID, Action<object> callback)
 	{
-		Command(COMMAND_FIELD_CULTURE_SPEED_UP, new string[] { cultureUID, fieldUID }, null, callback);
+		Command(GameServer.Commands.FieldCultureSpeedUp, new string[] { cultureUID, fieldUID }, null, callback);
 	}
 
 	#endregion
@@ -281,22 +219,22 @@ public class BGClientHandler : MonoBehaviour
 
 	public void AnimalFeed(string animalUID, string paddockUID, string animalID, Action<object> callback)
 	{
-		Command(COMMAND_ANIMAL_FEED, new string[] { animalUID, paddockUID, animalID }, null, callback);
+		Command(GameServer.Commands.AnimalFeed, new string[] { animalUID, paddockUID, animalID }, null, callback);
 	}
 
 	public void AnimalCollect(string animalUID, string paddockUID, string animalID, Action<object> callback)
 	{
-		Command(COMMAND_ANIMAL_COLLECT, new string[] { animalUID, paddockUID, animalID }, null, callback);
+		Command(GameServer.Commands.AnimalCollect, new string[] { animalUID, paddockUID, animalID }, null, callback);
 	}
 
 	public void AnimalProductSpeedUp(string animalUID, string paddockUID, Action<object> callback)
 	{
-		Command(COMMAND_ANIMAL_PRODUCT_SPEED_UP, new string[] { animalUID, paddockUID }, null, callback);
+		Command(GameServer.Commands.AnimalProductSpeedUp, new string[] { animalUID, paddockUID }, null, callback);
 	}
 
 	public void TutorialAnimalProductSpeedUp(string animalUID, string paddockUID, Action<object> callback)
 	{
-		Command(COMMAND_TUTORIAL_ANIMAL_PRODUCT_SPEED_UP, new string[] { animalUID, paddockUID }, null, callback);
+		Command(GameServer.Commands.TutorialAnimalProductSpeedUp, new string[] { animalUID, paddockUID }, null, callback);
 	}
 
 	#endregion
@@ -305,27 +243,27 @@ public class BGClientHandler : MonoBehaviour
 
 	public void ProductionBuildingProduceProd(string productUID, string buildingUID, string productID, Action<object> callback)
 	{
-		Command(COMMAND_PRODUCTION_PRODUCE, new string[] { productUID, buildingUID, productID }, null, callback);
+		Command(GameServer.Commands.ProductionBuildingProduceProd, new string[] { productUID, buildingUID, productID }, null, callback);
 	}
 
 	public void ProductionBuildingCollectProd(string productUID, string buildingUID, string productID, Action<object> callback)
 	{
-		Command(COMMAND_PRODUCTION_COLLECT, new string[] { productUID, buildingUID, productID }, null, callback);
+		Command(GameServer.Commands.ProductionBuildingCollectProd, new string[] { productUID, buildingUID, productID }, null, callback);
 	}
 
 	public void ProductionBuildingProductSpeedUp(string productUID, string buildingUID, Action<object> callback)
 	{
-		Command(COMMAND_PRODUCTION_SPEED_UP, new string[] { productUID, buildingUID }, null, callback);
+		Command(GameServer.Commands.ProductionBuildingProductSpeedUp, new string[] { productUID, buildingUID }, null, callback);
 	}
 
 	public void TutorialProductionBuildingProductSpeedUp(string productUID, string buildingUID, Action<object> callback)
 	{
-		Command(COMMAND_TUTORIAL_PRODUCTION_SPEED_UP, new string[] { productUID, buildingUID }, null, callback);
+		Command(GameServer.Commands.TutorialProductionBuildingProductSpeedUp, new string[] { productUID, buildingUID }, null, callback);
 	}
 
 	public void ProductionBuildingSlotsAdd(string buildingUID, Action<object> callback)
 	{
-		Command(COMMAND_PRODUCTION_SLOTS_ADD, new string[] { buildingUID }, null, callback);
+		Command(GameServer.Commands.ProductionBuildingSlotsAdd, new string[] { buildingUID }, null, callback);
 	}
 
 	/// <summary>
@@ -333,7 +271,7 @@ public class BGClientHandler : MonoBehaviour
 	/// </summary>
 	public void CollectMine(string toolID, Action<object> callback)
 	{
-		Send<BGMine.BGMineResponse>(COMMAND_COLLECT_MINE, new string[] { toolID }, null, callback);
+		Send<BGMine.BGMineResponse>(GameServer.Commands.CollectMine, new string[] { toolID }, null, callback);
 	}
 
 	#endregion
@@ -345,7 +283,7 @@ public class BGClientHandler : MonoBehaviour
 	/// </summary>
 	public void GetMarket(Action<object> callback)
 	{
-		Send<BGMarket.BGMarketResponse>(COMMAND_GET_MARKET, null, null, callback);
+		Send<BGMarket.BGMarketResponse>(GameServer.Commands.GetMarket, null, null, callback);
 	}
 
 	/// <summary>
@@ -353,7 +291,7 @@ public class BGClientHandler : MonoBehaviour
 	/// </summary>
 	public void GetMarketFriend(string friendID, Action<object> callback)
 	{
-		Send<BGMarket.BGMarketResponse>(COMMAND_GET_MARKET_FRIEND, new string[] { friendID }, null, callback);
+		Send<BGMarket.BGMarketResponse>(GameServer.Commands.GetMarketFriend, new string[] { friendID }, null, callback);
 	}
 
 	/// <summary>
@@ -361,22 +299,22 @@ public class BGClientHandler : MonoBehaviour
 	/// </summary>
 	public void RoadsideShopAddItem(string listingUID, string advertised, string itemID, int count, int price, Action<object> callback)
 	{
-		Command(COMMAND_SHOP_ADD_ITEM, new string[] { listingUID, advertised, itemID }, new int[] { count, price }, callback);
+		Command(GameServer.Commands.ShopAddItem, new string[] { listingUID, advertised, itemID }, new int[] { count, price }, callback);
 	}
 
 	public void RoadsideShopAdvertise(string listingUID)
 	{
-		Command(COMMAND_SHOP_ADVERTISE, new string[] { listingUID }, null, null);
+		Command(GameServer.Commands.ShopAdvertise, new string[] { listingUID }, null, null);
 	}
 
 	public void RoadsideShopAddSlotsCount(Action<object> callback)
 	{
-		Command(COMMAND_SHOP_ADD_SLOT, null, null, callback);
+		Command(GameServer.Commands.ShopAddSlot, null, null, callback);
 	}
 
 	public void SpeedUpAdvertisingTime(Action<object> callback)
 	{
-		Command(COMMAND_SHOP_SPEED_UP_ADVERTISING, null, null, callback);
+		Command(GameServer.Commands.ShopSpeedUpAdvertising, null, null, callback);
 	}
 
 	/// <summary>
@@ -384,7 +322,7 @@ public class BGClientHandler : MonoBehaviour
 	/// </summary>
 	public void GetMagazine(string userLogin, Action<object> callback)
 	{
-		Reply(Request<BGMagazine.BGMagazineResponse>(userLogin, COMMAND_GET_MAGAZINE, new string[] { userLogin }, null), callback);
+		Reply(Request<BGMagazine.BGMagazineResponse>(userLogin, GameServer.Commands.GetMagazine, new string[] { userLogin }, null), callback);
 	}
 
 	#endregion
@@ -396,7 +334,7 @@ public class BGClientHandler : MonoBehaviour
 	/// </summary>
 	public void GetFortuneBox(Action<object> callback)
 	{
-		Send<BGFortuneBox.BGFortuneBoxResponse>(COMMAND_GET_FORTUNE_BOX, null, null, callback);
+		Send<BGFortuneBox.BGFortuneBoxResponse>(GameServer.Commands.GetFortuneBox, null, null, callback);
 	}
 
 	/// <summary>
@@ -405,7 +343,7 @@ public class BGClientHandler : MonoBehaviour
 	/// </summary>
 	public void GetOpenedFortuneBox(string id_obj, Action<object> callback)
 	{
-		Send<BGFortuneBox.BGFortuneBoxResponse>(COMMAND_GET_OPENED_FORTUNE_BOX, new string[] { id_obj }, null, callback);
+		Send<BGFortuneBox.BGFortuneBoxResponse>(GameServer.Commands.GetOpenedFortuneBox, new string[] { id_obj }, null, callback);
 	}
 
 	#endregion
@@ -417,22 +355,22 @@ public class BGClientHandler : MonoBehaviour
 	/// </summary>
 	public void GetOrderTable(Action<object> callback)
 	{
-		Send<BGOrderTable.BGOrderTableResponse>(COMMAND_GET_ORDER_TABLE, null, null, callback);
+		Send<BGOrderTable.BGOrderTableResponse>(GameServer.Commands.GetOrderTable, null, null, callback);
 	}
 
 	public void OrderTableDone(string orderUID, Action<object> callback)
 	{
-		Command(COMMAND_ORDER_TABLE_DONE, new string[] { orderUID }, null, callback);
+		Command(GameServer.Commands.OrderTableDone, new string[] { orderUID }, null, callback);
 	}
 
 	public void OrderTableCollect(string orderUID, Action<object> callback)
 	{
-		Command(COMMAND_ORDER_TABLE_COLLECT, new string[] { orderUID }, null, callback);
+		Command(GameServer.Commands.OrderTableCollect, new string[] { orderUID }, null, callback);
 	}
 
 	public void OrderTableRemove(string orderUID, Action<object> callback)
 	{
-		Command(COMMAND_ORDER_TABLE_REMOVE, new string[] { orderUID }, null, callback);
+		Command(GameServer.Commands.OrderTableRemove, new string[] { orderUID }, null, callback);
 	}
 
 	#endregion

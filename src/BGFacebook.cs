@@ -122,14 +122,17 @@ public class BGFacebook : MonoBehaviour
 
 		profileUserID = profile.ContainsKey("id") ? profile["id"].ToString() : FacebookSession.UserId;
 		profileFirstName = profile.ContainsKey("first_name") ? profile["first_name"].ToString() : string.Empty;
-		profilePictureURL = string.Empty;
+		profilePictureURL = PictureURL(profile);
+	}
 
-		Dictionary<string, object> picture = profile.ContainsKey("picture") ? profile["picture"] as Dictionary<string, object> : null;
+	/// <summary>
+	/// The address of a user's picture (picture.data.url), empty when the user has none.
+	/// </summary>
+	private static string PictureURL(Dictionary<string, object> user)
+	{
+		Dictionary<string, object> picture = user.ContainsKey("picture") ? user["picture"] as Dictionary<string, object> : null;
 		Dictionary<string, object> pictureData = picture != null && picture.ContainsKey("data") ? picture["data"] as Dictionary<string, object> : null;
-		if (pictureData != null && pictureData.ContainsKey("url"))
-		{
-			profilePictureURL = pictureData["url"].ToString();
-		}
+		return pictureData != null && pictureData.ContainsKey("url") ? pictureData["url"].ToString() : string.Empty;
 	}
 
 	/// <summary>
@@ -149,37 +152,38 @@ public class BGFacebook : MonoBehaviour
 		foreach (object item in friends)
 		{
 			Dictionary<string, object> friend = item as Dictionary<string, object>;
-			Dictionary<string, object> picture = friend != null && friend.ContainsKey("picture") ? friend["picture"] as Dictionary<string, object> : null;
-			Dictionary<string, object> pictureData = picture != null && picture.ContainsKey("data") ? picture["data"] as Dictionary<string, object> : null;
 			if (friend != null && friend.ContainsKey("id"))
 			{
-				friendPictures[friend["id"].ToString()] = pictureData != null && pictureData.ContainsKey("url") ? pictureData["url"].ToString() : string.Empty;
+				friendPictures[friend["id"].ToString()] = PictureURL(friend);
 			}
 		}
 		UserHandler.get.Facebook_UpdateUsers(friendPictures);
 	}
 
-	/// <summary>
-	/// The farm saved for the account: UIChooseFarm offers it (or says none was found). Nothing is
-	/// offered when the saved farm is the one being played.
-	/// </summary>
 	public void Network_LoadSavedFarm_Complete(object networkResponseData)
+	{
+		OfferSavedFarm(networkResponseData, isLoggedIn(), true);
+	}
+
+	/// <summary>
+	/// The farm saved for a linked account (social or play services): UIChooseFarm offers it (or
+	/// says none was found). Nothing is offered (false) when the account is no longer linked or the
+	/// saved farm is the one being played.
+	/// </summary>
+	public static bool OfferSavedFarm(object networkResponseData, bool linked, bool isFacebook)
 	{
 		BGLoadingData.BGLoadingDataResponse response = networkResponseData as BGLoadingData.BGLoadingDataResponse;
 
-		if (response == null || response.data == null || !isLoggedIn())
+		if (response == null || response.data == null || !linked
+			|| (response.data.name.Count > 0 && response.login == UserHandler.get.data.GetLogin))
 		{
-			return;
-		}
-
-		if (response.data.name.Count > 0 && response.login == UserHandler.get.data.GetLogin)
-		{
-			return;
+			return false;
 		}
 
 		UIChooseFarm.get.cloudLogin = response.login;
 		UIChooseFarm.get.cloudPass = response.pass;
-		UIChooseFarm.get.isFacebook = true;
+		UIChooseFarm.get.isFacebook = isFacebook;
 		UIChooseFarm.get.Network_LoadUser_Complete(response);
+		return true;
 	}
 }

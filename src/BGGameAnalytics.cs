@@ -6,19 +6,7 @@ using GameAnalyticsSDK.Events;
 /// </summary>
 public class BGGameAnalytics
 {
-	private static BGGameAnalytics instance;
-
-	public static BGGameAnalytics Instance
-	{
-		get
-		{
-			if (instance == null)
-			{
-				instance = new BGGameAnalytics();
-			}
-			return instance;
-		}
-	}
+	public static readonly BGGameAnalytics Instance = new BGGameAnalytics();
 
 	public void SubmitIAPOpen()
 	{

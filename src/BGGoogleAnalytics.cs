@@ -7,19 +7,7 @@ using GameAnalyticsSDK.Events;
 /// </summary>
 public class BGGoogleAnalytics
 {
-	private static BGGoogleAnalytics instance;
-
-	public static BGGoogleAnalytics Instance
-	{
-		get
-		{
-			if (instance == null)
-			{
-				instance = new BGGoogleAnalytics();
-			}
-			return instance;
-		}
-	}
+	public static readonly BGGoogleAnalytics Instance = new BGGoogleAnalytics();
 
 	/// <summary>A pack of the store tapped.</summary>
 	public void PackTap(string productID, int level)

@@ -27,9 +27,6 @@ public partial class BGLoadingData
 		[ProtoMember(2)]
 		public string pass;
 
-		[ProtoMember(3)]
-		public long timeCurrent;
-
 		[ProtoMember(4)]
 		public long crabTime;
 
@@ -56,9 +53,6 @@ public partial class BGLoadingData
 	[ProtoContract()]
 	public class BGUserMapResponse
 	{
-		[ProtoMember(1)]
-		public long timeCurrent;
-
 		[ProtoMember(2)]
 		public List<BGMapObject> item = new List<BGMapObject>();
 	}
@@ -67,7 +61,7 @@ public partial class BGLoadingData
 	/// One object on the map: building ID (id_type), its UID (id_obj), its bottom-left cell,
 	/// whether it is mirrored, its state (TypesData.STATE_IN_PROGRESS while being built,
 	/// STATE_READY when the building is finished but not yet opened, STATE_BUILT after; a mine
-	/// not yet bought is "STILL_NOT_BUILT"), the construction times, the goods in it and its
+	/// not yet bought is "STILL_NOT_BUILT"), the construction start, the goods in it and its
 	/// production slots.
 	/// </summary>
 	[ProtoContract()]
@@ -93,9 +87,6 @@ public partial class BGLoadingData
 
 		[ProtoMember(7)]
 		public long timeStart;
-
-		[ProtoMember(8)]
-		public long timeEnd;
 
 		[ProtoMember(9)]
 		public List<BGMapInventory> inventory = new List<BGMapInventory>();
@@ -123,9 +114,6 @@ public partial class BGLoadingData
 
 		[ProtoMember(4)]
 		public long timeStart;
-
-		[ProtoMember(5)]
-		public long timeEnd;
 	}
 
 	#endregion

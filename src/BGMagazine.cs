@@ -4,7 +4,7 @@ using ProtoBuf;
 
 /// <summary>
 /// The newspaper: other farmers' unsold listings as parallel lists (listing UID, item ID, count,
-/// price, the seller's ID, farm name and social ID), advertised ones first.
+/// price, the seller's ID and farm name), advertised ones first.
 /// </summary>
 public partial class BGMagazine
 {
@@ -30,9 +30,6 @@ public partial class BGMagazine
 
 		[ProtoMember(6)]
 		public List<string> farmName = new List<string>();
-
-		[ProtoMember(7)]
-		public List<string> facebookID = new List<string>();
 	}
 
 	#endregion

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// Gathers the reminders of the jobs under way (crops, animals, buildings, orders) while the game
@@ -54,36 +55,20 @@ public class BGNotificationPooler : MonoBehaviour
 	public void ActivateNotifications()
 	{
 		LocalNotifications.CancelAll();
+		DropEnded();
 
-		DateTime now = DateTime.Now;
-		Dictionary<string, PooledNotification> earliest = new Dictionary<string, PooledNotification>();
-		List<string> order = new List<string>();
-
-		foreach (PooledNotification pooled in pool)
+		foreach (IGrouping<string, PooledNotification> kind in pool.GroupBy(p => p.notificationEvent + "|" + p.name))
 		{
-			if (pooled.timeAction.SpeedUp || pooled.timeAction.EndTime <= now)
-			{
-				continue;
-			}
-
-			string key = pooled.notificationEvent + "|" + pooled.name;
-			PooledNotification current;
-			if (!earliest.TryGetValue(key, out current))
-			{
-				earliest[key] = pooled;
-				order.Add(key);
-			}
-			else if (pooled.timeAction.EndTime < current.timeAction.EndTime)
-			{
-				earliest[key] = pooled;
-			}
-		}
-
-		foreach (string key in order)
-		{
-			PooledNotification pooled = earliest[key];
+			PooledNotification pooled = kind.OrderBy(p => p.timeAction.EndTime).First();
 			LocalNotifications.Schedule(NOTIFICATION_TITLE, GetText(pooled.notificationEvent, pooled.name), pooled.timeAction.EndTime);
 		}
+	}
+
+	// Jobs that were sped up or are over.
+	private void DropEnded()
+	{
+		DateTime now = DateTime.Now;
+		pool.RemoveAll(p => p.timeAction.SpeedUp || p.timeAction.EndTime <= now);
 	}
 
 	private void Add(NotificationEvent notificationEvent, string name, TimeAction timeAction)
@@ -100,8 +85,7 @@ public class BGNotificationPooler : MonoBehaviour
 		}
 
 		// Jobs that are over are dropped, so the pool does not grow for the whole game.
-		DateTime now = DateTime.Now;
-		pool.RemoveAll(p => p.timeAction.SpeedUp || p.timeAction.EndTime <= now);
+		DropEnded();
 
 		pool.Add(new PooledNotification { notificationEvent = notificationEvent, name = name, timeAction = timeAction });
 	}

@@ -43,7 +43,7 @@ public partial class BGOrderTable
 		[ProtoMember(9)]
 		public List<long> timeEnd = new List<long>();
 
-		[ProtoMember(10)]
+		[ProtoMember(10, IsRequired = true)]
 		public BGOrderTableGoldItem itemGold = new BGOrderTableGoldItem();
 	}
 

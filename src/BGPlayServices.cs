@@ -151,28 +151,14 @@ public class BGPlayServices : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The farm saved for the account: UIChooseFarm offers it (or says none was found). Nothing is
-	/// offered when the saved farm is the one being played.
+	/// The farm saved for the account (BGFacebook.OfferSavedFarm); UIChooseFarm ends the loading when
+	/// it offered one.
 	/// </summary>
 	public void Network_LoadSavedGames_Complete(object networkResponseData)
 	{
-		BGLoadingData.BGLoadingDataResponse response = networkResponseData as BGLoadingData.BGLoadingDataResponse;
-
-		if (response == null || response.data == null || !IsConnected())
+		if (!BGFacebook.OfferSavedFarm(networkResponseData, IsConnected(), false))
 		{
 			loadingSavedGames = false;
-			return;
 		}
-
-		if (response.data.name.Count > 0 && response.login == UserHandler.get.data.GetLogin)
-		{
-			loadingSavedGames = false;
-			return;
-		}
-
-		UIChooseFarm.get.cloudLogin = response.login;
-		UIChooseFarm.get.cloudPass = response.pass;
-		UIChooseFarm.get.isFacebook = false;
-		UIChooseFarm.get.Network_LoadUser_Complete(response);
 	}
 }

@@ -7,41 +7,21 @@ using GameAnalyticsSDK.Events;
 /// </summary>
 public class BGUnityAnalytics
 {
-	private static BGUnityAnalytics instance;
+	public static readonly BGUnityAnalytics Instance = new BGUnityAnalytics();
 
-	public static BGUnityAnalytics Instance
+	/// <summary>
+	/// The parts: category, event name, value and, optionally, a parameter's name and value.
+	/// </summary>
+	public void SubmitEvent(params string[] parts)
 	{
-		get
-		{
-			if (instance == null)
-			{
-				instance = new BGUnityAnalytics();
-			}
-			return instance;
-		}
-	}
-
-	public void SubmitEvent(string category, string eventName, string value)
-	{
-		GA_Design.NewEvent(string.Join(":", category, eventName, value));
-	}
-
-	public void SubmitEvent(string category, string eventName, string value, string parameterName, string parameterValue)
-	{
-		GA_Design.NewEvent(string.Join(":", category, eventName, value, parameterName, parameterValue));
+		GA_Design.NewEvent(string.Join(":", parts));
 	}
 
 	/// <summary>
-	/// The first ruby spend after a purchase: what the rubies were spent on, optionally with one
-	/// named parameter.
+	/// The first ruby spend after a purchase: the value is what the rubies were spent on.
 	/// </summary>
-	public void SubmitFirstBuyEvent(string category, string eventName, string spentOn)
+	public void SubmitFirstBuyEvent(params string[] parts)
 	{
-		GA_Design.NewEvent(string.Join(":", category, eventName, spentOn));
-	}
-
-	public void SubmitFirstBuyEvent(string category, string eventName, string spentOn, string parameterName, string parameterValue)
-	{
-		GA_Design.NewEvent(string.Join(":", category, eventName, spentOn, parameterName, parameterValue));
+		SubmitEvent(parts);
 	}
 }

@@ -150,9 +150,7 @@ public class BuildingHandler : MonoBehaviour
             buildingData.SlotsCount = mapObject.slots;
         }
 
-        buildingData.TimeAction.State = mapObject.state;
-        buildingData.TimeAction.StartTime = mapObject.timeStart > 0 ? TimeConverter.LongToDateTime(mapObject.timeStart) : DateTime.Now;
-        buildingData.TimeAction.EndTime = buildingData.TimeAction.StartTime.AddSeconds(buildingData.TimeAction.DurationInSeconds);
+        TimeAction_FromMap(buildingData.TimeAction, mapObject.state, mapObject.timeStart);
 
         return buildingData;
     }
@@ -176,11 +174,19 @@ public class BuildingHandler : MonoBehaviour
         }
 
         inventoryData.UID = mapInventory.id_obj;
-        inventoryData.TimeAction.State = string.IsNullOrEmpty(mapInventory.state) ? TypesData.STATE_IN_PROGRESS : mapInventory.state;
-        inventoryData.TimeAction.StartTime = mapInventory.timeStart > 0 ? TimeConverter.LongToDateTime(mapInventory.timeStart) : DateTime.Now;
-        inventoryData.TimeAction.EndTime = inventoryData.TimeAction.StartTime.AddSeconds(inventoryData.TimeAction.DurationInSeconds);
+        TimeAction_FromMap(inventoryData.TimeAction, string.IsNullOrEmpty(mapInventory.state) ? TypesData.STATE_IN_PROGRESS : mapInventory.state, mapInventory.timeStart);
 
         return inventoryData;
+    }
+
+    /// <summary>
+    /// The saved state and start (ms; none: now) of a timer, which then ends its duration later.
+    /// </summary>
+    private void TimeAction_FromMap(TimeAction timeAction, string state, long timeStart)
+    {
+        timeAction.State = state;
+        timeAction.StartTime = timeStart > 0 ? TimeConverter.LongToDateTime(timeStart) : DateTime.Now;
+        timeAction.EndTime = timeAction.StartTime.AddSeconds(timeAction.DurationInSeconds);
     }
 
     /// <summary>
@@ -250,25 +256,15 @@ public class BuildingHandler : MonoBehaviour
             paddock.Network_Building_Child_Add(animal, animal);
             Inventories_Restore(animal, inventories);
         }
-        else if (buildingType is BuildingTypeAnimalPaddock)
+        else if (buildingType is BuildingTypeBase)
         {
-            ((BuildingTypeAnimalPaddock)buildingType).Building_Place();
-        }
-        else if (buildingType is BuildingTypeProductionTree)
-        {
-            BuildingTypeProductionTree tree = (BuildingTypeProductionTree)buildingType;
-            tree.Building_Place();
-            Inventories_Restore(tree, inventories);
-        }
-        else if (buildingType is BuildingTypeObstacle)
-        {
-            ((BuildingTypeObstacle)buildingType).Building_Place();
-        }
-        else if (buildingType is BuildingTypeSpecialBuilding)
-        {
-            BuildingTypeSpecialBuilding specialBuilding = (BuildingTypeSpecialBuilding)buildingType;
-            specialBuilding.Building_Place();
-            Inventories_Restore(specialBuilding, inventories);
+            // Paddock, tree, obstacle, special building. An item handed to an obstacle is a
+            // clearing tool, so it gets no saved goods.
+            ((BuildingTypeBase)buildingType).Building_Place();
+            if (!(buildingType is BuildingTypeObstacle))
+            {
+                Inventories_Restore(buildingType, inventories);
+            }
         }
 
         BuildingsOnMap[buildingData.UID] = buildingType;
@@ -397,17 +393,11 @@ public class BuildingHandler : MonoBehaviour
         }
         else if (buildingData.Type == TypesData.TYPE_ANIMAL_PADDOCK)
         {
-            BuildingTypeAnimalPaddock paddock = buildingObject.AddComponent<BuildingTypeAnimalPaddock>();
-            paddock.data = buildingData;
-            paddock.GI_Init();
-            buildingType = paddock;
+            buildingType = Building_Init(buildingObject.AddComponent<BuildingTypeAnimalPaddock>(), buildingData);
         }
         else if (buildingData.Type == TypesData.TYPE_PRODUCTION_TREE)
         {
-            BuildingTypeProductionTree tree = buildingObject.AddComponent<BuildingTypeProductionTree>();
-            tree.data = buildingData;
-            tree.GI_Init();
-            buildingType = tree;
+            buildingType = Building_Init(buildingObject.AddComponent<BuildingTypeProductionTree>(), buildingData);
         }
         else if (buildingData.Type == TypesData.TYPE_MINE)
         {
@@ -418,17 +408,11 @@ public class BuildingHandler : MonoBehaviour
         }
         else if (buildingData.Type == TypesData.TYPE_OBSTACLE)
         {
-            BuildingTypeObstacle obstacle = buildingObject.AddComponent<BuildingTypeObstacle>();
-            obstacle.data = buildingData;
-            obstacle.GI_Init();
-            buildingType = obstacle;
+            buildingType = Building_Init(buildingObject.AddComponent<BuildingTypeObstacle>(), buildingData);
         }
         else if (buildingData.Type == TypesData.TYPE_SPECIAL_BUILDING)
         {
-            BuildingTypeSpecialBuilding specialBuilding = buildingObject.AddComponent<BuildingTypeSpecialBuilding>();
-            specialBuilding.data = buildingData;
-            specialBuilding.GI_Init();
-            buildingType = specialBuilding;
+            buildingType = Building_Init(buildingObject.AddComponent<BuildingTypeSpecialBuilding>(), buildingData);
         }
         else
         {
@@ -437,6 +421,13 @@ public class BuildingHandler : MonoBehaviour
         }
 
         return buildingType;
+    }
+
+    private BuildingType Building_Init(BuildingTypeBase building, BuildingData buildingData)
+    {
+        building.data = buildingData;
+        building.GI_Init();
+        return building;
     }
 
     #endregion

@@ -7,13 +7,8 @@ using System.Linq;
 /// holds up to SlotsCount animals, keeps the pool of cells they walk to, keeps them drawn in front
 /// of each other by depth, and a tap opens the paddock menu with the feed and the collect tool.
 /// </summary>
-public class BuildingTypeAnimalPaddock : MonoBehaviour, BuildingType, CellObject
+public class BuildingTypeAnimalPaddock : BuildingTypeBase
 {
-	[System.NonSerialized] public GameObject buildingObjectParent;
-	[System.NonSerialized] public ViewTool buildingObjectViewTool;
-	[System.NonSerialized] public PolygonCollider2D polygonCollider;
-	public bool Placed;
-
 	/// <summary>
 	/// The animals living here, in the order they came.
 	/// </summary>
@@ -24,28 +19,6 @@ public class BuildingTypeAnimalPaddock : MonoBehaviour, BuildingType, CellObject
 	/// back the cell it leaves, so two animals never head for the same cell.
 	/// </summary>
 	public List<CellVector> buildingChildsMovePositions = new List<CellVector>();
-
-	public List<CellVector> Shape
-	{
-		get { return data.BuildingCellShape; }
-		set { data.BuildingCellShape = value; }
-	}
-
-	public CellVector Position
-	{
-		get { return data.BuildingPosition; }
-		set { data.BuildingPosition = value; }
-	}
-
-	public BuildingData data { get; set; }
-
-	public Dictionary<string, InventoryData> inventoryInReady { get; set; }
-
-	public InventoryData inventoryCurrent { get; set; }
-
-	public GameObject buildingRoot { get; set; }
-
-	public GameObject buildingObject { get; set; }
 
 	/// <summary>
 	/// True while fewer animals live here than the paddock has slots. A paddock without a slot
@@ -64,11 +37,6 @@ public class BuildingTypeAnimalPaddock : MonoBehaviour, BuildingType, CellObject
 	public void OnClick()
 	{
 		UICMAnimalPaddock.get.UI_DoVisible_ByType(this);
-	}
-
-	public void OnPress(bool pressed)
-	{
-		GI_Object_SetColor(pressed ? Color.gray : Color.white);
 	}
 
 	/// <summary>
@@ -111,7 +79,7 @@ public class BuildingTypeAnimalPaddock : MonoBehaviour, BuildingType, CellObject
 		// Animals stand on the paddock's cells without taking them on the grid, so the paddock
 		// stays the building found there. A cell outside the paddock is replaced by a random one
 		// of the walk pool.
-		if (!GetPaddockCells().Contains(cell))
+		if (!CellHandler.get.ShapeCells(Shape, Position).Contains(cell))
 		{
 			cell = buildingChildsMovePositions.Count > 0
 				? buildingChildsMovePositions[Random.Range(0, buildingChildsMovePositions.Count)]
@@ -152,93 +120,18 @@ public class BuildingTypeAnimalPaddock : MonoBehaviour, BuildingType, CellObject
 		}
 	}
 
-	public void Network_Inventory_Add(InventoryData inventoryItem)
+	public override void GI_Init()
 	{
-	}
-
-	public void Inventory_SpeedUp(int speedUpCost)
-	{
-	}
-
-	public void Building_SpeedUp(int speedUpCost)
-	{
-	}
-
-	public void Building_Place()
-	{
-		CellHandler.get.AddObjectAtPosition(this, GetCellPosition);
-		Placed = true;
-	}
-
-	public void Building_SetCollision()
-	{
-		polygonCollider = GOM.CreatePolygonCollider(buildingRoot, GOM.SerializableVectorToVector(data.BuildingCollisionVectors));
-	}
-
-	public void Building_ResetPosition()
-	{
-		GetBuildingWorldPosition = CellHandler.get.CellVectorToWorldPosition(Position, Shape);
-		GI_Object_SetDepth();
+		base.GI_Init();
+		buildingChildsMovePositions = CellHandler.get.ShapeCells(Shape, Position);
 	}
 
 	/// <summary>
-	/// The paddock's cells on the map: its shape counted from its position.
+	/// The animals are drawn in front of the paddock.
 	/// </summary>
-	public List<CellVector> GetPaddockCells()
+	public override void GI_Object_SetDepth()
 	{
-		return Shape.Select(b => new CellVector(Position.x + b.x, Position.y + b.y)).ToList();
-	}
-
-	public void GI_Init()
-	{
-		buildingRoot = gameObject;
-		inventoryInReady = new Dictionary<string, InventoryData>();
-
-		buildingObjectParent = GOM.CreateObjectLocal(gameObject, Vector3.zero, Vector3.one, GameObjectHandler.get.buildingObjectParent);
-
-		GI_Object_Load(data.BuildingType);
-		Building_SetCollision();
-		Building_ResetPosition();
-
-		buildingChildsMovePositions = GetPaddockCells();
-	}
-
-	public void GI_Object_Load(GameObjectType objectType)
-	{
-		buildingObject = GOM.InstantiatePoolObjectWorld(buildingObjectParent, objectType.Vector, objectType.ScaleVector, objectType.objectName);
-		buildingObjectViewTool = buildingObject.AddComponent<ViewTool>();
-		GI_Object_SetDepth();
-	}
-
-	public void GI_Object_SetDepth()
-	{
-		buildingObjectViewTool.SetDepth(GetDepthByPosition);
+		base.GI_Object_SetDepth();
 		Building_Child_Handle();
-	}
-
-	public void GI_Object_SetColor(Color buildingColor)
-	{
-		buildingObjectViewTool.SetColor(buildingColor);
-	}
-
-	public CellVector GetCellPosition
-	{
-		get { return CellHandler.get.WorldPositionToCellVector(GetBuildingWorldPosition); }
-	}
-
-	public Vector3 GetWorldPosition
-	{
-		get { return CellHandler.get.CellVectorToWorldPosition(GetCellPosition, Shape); }
-	}
-
-	public Vector3 GetBuildingWorldPosition
-	{
-		get { return buildingRoot.transform.position; }
-		set { buildingRoot.transform.position = GOM.ZeroY(value); }
-	}
-
-	public int GetDepthByPosition
-	{
-		get { return CellHandler.get.cellDepthMinusValue - (int)GetWorldPosition.z; }
 	}
 }

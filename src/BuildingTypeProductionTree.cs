@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using System.Collections.Generic;
 
 /// <summary>
 /// A fruit tree. It grows its fruit (the item data.CreateID) on a timer, and the fruit is picked
@@ -8,14 +7,10 @@ using System.Collections.Generic;
 /// no fruit at all (BUILT, e.g. a dead tree from the saved map) can only be cut down with a
 /// destroyer tool. Growth, pick and cut are sent to the server.
 /// </summary>
-public class BuildingTypeProductionTree : MonoBehaviour, BuildingType, CellObject
+public class BuildingTypeProductionTree : BuildingTypeBase
 {
-	[NonSerialized] public GameObject buildingObjectParent;
 	[NonSerialized] public GameObject buildingInventoryObjectsParent;
 	[NonSerialized] public GameObject buildingInventoryObject;
-	[NonSerialized] public ViewTool buildingObjectViewTool;
-	[NonSerialized] public PolygonCollider2D polygonCollider;
-	public bool Placed;
 
 	/// <summary>
 	/// STATE_IN_PROGRESS while the fruit grows, STATE_READY when it can be picked, STATE_BUILT for
@@ -26,28 +21,6 @@ public class BuildingTypeProductionTree : MonoBehaviour, BuildingType, CellObjec
 	public TimeAction inventoryTimeAction;
 
 	private int rubyGA;
-
-	public List<CellVector> Shape
-	{
-		get { return data.BuildingCellShape; }
-		set { data.BuildingCellShape = value; }
-	}
-
-	public CellVector Position
-	{
-		get { return data.BuildingPosition; }
-		set { data.BuildingPosition = value; }
-	}
-
-	public BuildingData data { get; set; }
-
-	public Dictionary<string, InventoryData> inventoryInReady { get; set; }
-
-	public InventoryData inventoryCurrent { get; set; }
-
-	public GameObject buildingRoot { get; set; }
-
-	public GameObject buildingObject { get; set; }
 
 	/// <summary>
 	/// A growing tree shows its timer; a ripe or bare tree opens the tree menu with its tools.
@@ -64,11 +37,6 @@ public class BuildingTypeProductionTree : MonoBehaviour, BuildingType, CellObjec
 		}
 	}
 
-	public void OnPress(bool pressed)
-	{
-		GI_Object_SetColor(pressed ? Color.gray : Color.white);
-	}
-
 	/// <summary>
 	/// A tool from the tree menu: a gather tool picks the ripe fruit, a destroyer tool cuts a bare
 	/// tree down.
@@ -81,7 +49,7 @@ public class BuildingTypeProductionTree : MonoBehaviour, BuildingType, CellObjec
 		}
 		else if (_inventoryItem.Type == TypesData.TYPE_INVENTORY_DESTROYER && buildingState == TypesData.STATE_BUILT)
 		{
-			Building_Cut(_inventoryItem);
+			Building_Clear(_inventoryItem, Inventory_Add);
 		}
 	}
 
@@ -96,12 +64,8 @@ public class BuildingTypeProductionTree : MonoBehaviour, BuildingType, CellObjec
 
 		Inventory_Production(inventoryItem);
 
-		BGClientHandler.get.ProductionBuildingProduceProd(inventoryItem.UID, data.UID, inventoryItem.ID, Network_Inventory_Add_Complete);
+		BGClientHandler.get.ProductionBuildingProduceProd(inventoryItem.UID, data.UID, inventoryItem.ID, null);
 		GameLogic.get.Update_Building_Inventory_Add(inventoryItem.ID, inventoryItem.UID, 1);
-	}
-
-	public void Network_Inventory_Add_Complete(object networkResponseData)
-	{
 	}
 
 	/// <summary>
@@ -131,7 +95,7 @@ public class BuildingTypeProductionTree : MonoBehaviour, BuildingType, CellObjec
 			return;
 		}
 
-		BGClientHandler.get.ProductionBuildingCollectProd(inventoryRemoved.UID, data.UID, inventoryRemoved.ID, Network_Inventory_Remove_Complete);
+		BGClientHandler.get.ProductionBuildingCollectProd(inventoryRemoved.UID, data.UID, inventoryRemoved.ID, Network_Command_Complete);
 		GameLogic.get.Update_Building_Inventory_Remove(inventoryRemoved.ID, inventoryRemoved.UID, 1);
 
 		UILevel.get.UI_Resource_Add(TypesData.TYPE_LEVEL_XP, inventoryRemoved.ExperienceData.AddedExperienceForBuy, transform.position, false);
@@ -146,19 +110,10 @@ public class BuildingTypeProductionTree : MonoBehaviour, BuildingType, CellObjec
 		Inventory_Grow();
 	}
 
-	public void Network_Inventory_Remove_Complete(object networkResponseData)
-	{
-		BGCommand.BGCommandResponse response = networkResponseData as BGCommand.BGCommandResponse;
-		if (!response.isDone)
-		{
-			UIConnectionLost.get.UI_DoVisible();
-		}
-	}
-
 	/// <summary>
 	/// Restores the fruit saved on the server map, with its own start time.
 	/// </summary>
-	public void Network_Inventory_Add(InventoryData inventoryItem)
+	public override void Network_Inventory_Add(InventoryData inventoryItem)
 	{
 		if (inventoryCurrent == null)
 		{
@@ -182,11 +137,7 @@ public class BuildingTypeProductionTree : MonoBehaviour, BuildingType, CellObjec
 		inventoryTimeAction = timeAction;
 
 		// Keyed by the fruit's UID, which the speed-up finds it by.
-		TimeActionHandler.get.TimeAction_Add(inventoryItem.UID, timeAction, inventoryItem, Inventory_Production_Complete, Inventory_Production_Update);
-	}
-
-	public void Inventory_Production_Update(object returnObject)
-	{
+		TimeActionHandler.get.TimeAction_Add(inventoryItem.UID, timeAction, inventoryItem, Inventory_Production_Complete, null);
 	}
 
 	/// <summary>
@@ -202,7 +153,7 @@ public class BuildingTypeProductionTree : MonoBehaviour, BuildingType, CellObjec
 		buildingInventoryObject = GOM.InstantiatePoolObjectLocal(buildingInventoryObjectsParent, Vector3.zero, Vector3.one, inventoryCurrent.InventoryType[0].objectName);
 	}
 
-	public void Inventory_SpeedUp(int speedUpCost)
+	public override void Inventory_SpeedUp(int speedUpCost)
 	{
 		if (inventoryCurrent == null || buildingState != TypesData.STATE_IN_PROGRESS)
 		{
@@ -232,123 +183,13 @@ public class BuildingTypeProductionTree : MonoBehaviour, BuildingType, CellObjec
 		}
 	}
 
-	public void Building_SpeedUp(int speedUpCost)
-	{
-	}
-
-	/// <summary>
-	/// Cuts the tree down with one destroyer tool: the tool is used up, the tree leaves the map and
-	/// gives its experience. Without the tool the player is offered to buy one.
-	/// </summary>
-	public void Building_Cut(InventoryData _inventoryItem)
-	{
-		InventoryData tool = InventoryHandler.get.data.GetInventoryDataByID(_inventoryItem.ID);
-
-		if (!InventoryHandler.get.data.RemoveInventory(tool, 1))
-		{
-			List<InventoryTypeData> needInventories = new List<InventoryTypeData>();
-			InventoryTypeData needTool = new InventoryTypeData();
-			needTool.ID = tool.ID;
-			needTool.Count = 1;
-			needInventories.Add(needTool);
-			UINotEnoughInventory.get.UI_DoVisible_ByData(needInventories, Inventory_Add, _inventoryItem);
-			return;
-		}
-
-		UIAnimation.get.MoveItemToObject(tool.ID, transform);
-		BGClientHandler.get.SetCommand(UserHandler.get.data.GetLogin, 10010009, data.UID, tool.ID, string.Empty, 0, 0);
-		BGClientHandler.get.SendCommand(Network_Inventory_Remove_Complete);
-
-		UILevel.get.UI_Resource_Add(TypesData.TYPE_LEVEL_XP, data.ExperienceData.AddedExperienceForBuy, transform.position, false);
-
-		Building_Up();
-		BuildingHandler.get.BuildingsOnMap.Remove(data.UID);
-		buildingObjectViewTool.SetColorDisappear(0.5f, GI_Destroy);
-	}
-
-	public void Building_Up()
-	{
-		if (Placed)
-		{
-			CellHandler.get.RemoveObject(this);
-		}
-	}
-
-	public void Building_Place()
-	{
-		CellHandler.get.AddObjectAtPosition(this, GetCellPosition);
-		Placed = true;
-	}
-
-	public void Building_SetCollision()
-	{
-		polygonCollider = GOM.CreatePolygonCollider(buildingRoot, GOM.SerializableVectorToVector(data.BuildingCollisionVectors));
-	}
-
-	public void Building_ResetPosition()
-	{
-		GetBuildingWorldPosition = CellHandler.get.CellVectorToWorldPosition(Position, Shape);
-		GI_Object_SetDepth();
-	}
-
 	/// <summary>
 	/// Until a fruit is restored or grown the tree is bare.
 	/// </summary>
-	public void GI_Init()
+	public override void GI_Init()
 	{
-		buildingRoot = gameObject;
-		inventoryInReady = new Dictionary<string, InventoryData>();
-
-		buildingObjectParent = GOM.CreateObjectLocal(gameObject, Vector3.zero, Vector3.one, GameObjectHandler.get.buildingObjectParent);
+		base.GI_Init();
 		buildingInventoryObjectsParent = GOM.CreateObjectLocal(gameObject, Vector3.zero, Vector3.one, GameObjectHandler.get.buildingObjectInventoryParent);
-
-		GI_Object_Load(data.BuildingType);
-		Building_SetCollision();
-		Building_ResetPosition();
-
 		buildingState = TypesData.STATE_BUILT;
-	}
-
-	public void GI_Object_Load(GameObjectType objectType)
-	{
-		buildingObject = GOM.InstantiatePoolObjectWorld(buildingObjectParent, objectType.Vector, objectType.ScaleVector, objectType.objectName);
-		buildingObjectViewTool = buildingObject.AddComponent<ViewTool>();
-		GI_Object_SetDepth();
-	}
-
-	public void GI_Object_SetDepth()
-	{
-		buildingObjectViewTool.SetDepth(GetDepthByPosition);
-	}
-
-	public void GI_Object_SetColor(Color buildingColor)
-	{
-		buildingObjectViewTool.SetColor(buildingColor);
-	}
-
-	public void GI_Destroy()
-	{
-		Destroy(gameObject);
-	}
-
-	public CellVector GetCellPosition
-	{
-		get { return CellHandler.get.WorldPositionToCellVector(GetBuildingWorldPosition); }
-	}
-
-	public Vector3 GetWorldPosition
-	{
-		get { return CellHandler.get.CellVectorToWorldPosition(GetCellPosition, Shape); }
-	}
-
-	public Vector3 GetBuildingWorldPosition
-	{
-		get { return buildingRoot.transform.position; }
-		set { buildingRoot.transform.position = GOM.ZeroY(value); }
-	}
-
-	public int GetDepthByPosition
-	{
-		get { return CellHandler.get.cellDepthMinusValue - (int)GetWorldPosition.z; }
 	}
 }

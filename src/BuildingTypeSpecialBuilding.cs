@@ -9,7 +9,7 @@ using System.Linq;
 /// roadside shop while a sold item waits to be collected. The order board carries the cards of the
 /// orders on it.
 /// </summary>
-public class BuildingTypeSpecialBuilding : MonoBehaviour, BuildingType, CellObject
+public class BuildingTypeSpecialBuilding : BuildingTypeBase
 {
 	public const string ID_SHELLS = "5001";
 	public const string ID_BARN = "5002";
@@ -17,40 +17,7 @@ public class BuildingTypeSpecialBuilding : MonoBehaviour, BuildingType, CellObje
 	public const string ID_ORDERS = "5004";
 	public const string ID_ROADSIDE_SHOP = "5005";
 
-	[System.NonSerialized] public GameObject buildingObjectParent;
-
-	/// <summary>
-	/// The building's model. buildingObject is the root itself, so that this component can be
-	/// found from it.
-	/// </summary>
-	[System.NonSerialized] public GameObject buildingModelObject;
-	[System.NonSerialized] public ViewTool buildingObjectViewTool;
-	[System.NonSerialized] public PolygonCollider2D polygonCollider;
-	public bool Placed;
-
 	public bool highlighted;
-
-	public List<CellVector> Shape
-	{
-		get { return data.BuildingCellShape; }
-		set { data.BuildingCellShape = value; }
-	}
-
-	public CellVector Position
-	{
-		get { return data.BuildingPosition; }
-		set { data.BuildingPosition = value; }
-	}
-
-	public BuildingData data { get; set; }
-
-	public Dictionary<string, InventoryData> inventoryInReady { get; set; }
-
-	public InventoryData inventoryCurrent { get; set; }
-
-	public GameObject buildingRoot { get; set; }
-
-	public GameObject buildingObject { get; set; }
 
 	public void OnClick()
 	{
@@ -76,11 +43,6 @@ public class BuildingTypeSpecialBuilding : MonoBehaviour, BuildingType, CellObje
 				UIRoadsideShop.get.UI_DoVisible();
 				break;
 		}
-	}
-
-	public void OnPress(bool pressed)
-	{
-		GI_Object_SetColor(pressed ? Color.gray : Color.white);
 	}
 
 	/// <summary>
@@ -120,59 +82,20 @@ public class BuildingTypeSpecialBuilding : MonoBehaviour, BuildingType, CellObje
 		}
 	}
 
-	public void Network_Inventory_Add(InventoryData inventoryItem)
+	/// <summary>
+	/// buildingObject is the root itself, so that this component can be found from it; the model
+	/// carries the ViewTool (and the order board's cards).
+	/// </summary>
+	public override void GI_Object_Load(GameObjectType objectType)
 	{
-	}
-
-	public void Inventory_SpeedUp(int speedUpCost)
-	{
-	}
-
-	public void Building_SpeedUp(int speedUpCost)
-	{
-	}
-
-	public void Building_Place()
-	{
-		CellHandler.get.AddObjectAtPosition(this, GetCellPosition);
-		Placed = true;
-	}
-
-	public void Building_SetCollision()
-	{
-		polygonCollider = GOM.CreatePolygonCollider(buildingRoot, GOM.SerializableVectorToVector(data.BuildingCollisionVectors));
-	}
-
-	public void Building_ResetPosition()
-	{
-		GetBuildingWorldPosition = CellHandler.get.CellVectorToWorldPosition(Position, Shape);
-		GI_Object_SetDepth();
-	}
-
-	public void GI_Init()
-	{
-		buildingRoot = gameObject;
-		buildingObject = gameObject;
-		inventoryInReady = new Dictionary<string, InventoryData>();
-
-		buildingObjectParent = GOM.CreateObjectLocal(gameObject, Vector3.zero, Vector3.one, GameObjectHandler.get.buildingObjectParent);
-
-		GI_Object_Load(data.BuildingType);
-		Building_SetCollision();
-		Building_ResetPosition();
-	}
-
-	public void GI_Object_Load(GameObjectType objectType)
-	{
-		buildingModelObject = GOM.InstantiatePoolObjectWorld(buildingObjectParent, objectType.Vector, objectType.ScaleVector, objectType.objectName);
+		base.GI_Object_Load(objectType);
 
 		if (data.ID == ID_ORDERS)
 		{
-			GI_Order_Cards_Create();
+			GI_Order_Cards_Create(buildingObject);
 		}
 
-		buildingObjectViewTool = buildingModelObject.AddComponent<ViewTool>();
-		GI_Object_SetDepth();
+		buildingObject = gameObject;
 	}
 
 	/// <summary>
@@ -180,7 +103,7 @@ public class BuildingTypeSpecialBuilding : MonoBehaviour, BuildingType, CellObje
 	/// board can hold, each with its golden mark ("gold") and its done mark ("check_sprite").
 	/// UIOrders finds them by name and shows one card for each order.
 	/// </summary>
-	private void GI_Order_Cards_Create()
+	private void GI_Order_Cards_Create(GameObject buildingModelObject)
 	{
 		int cardsCount = UIOrders.get.ordersTableMaxCount;
 
@@ -193,36 +116,5 @@ public class BuildingTypeSpecialBuilding : MonoBehaviour, BuildingType, CellObje
 			GOM.CreateObjectLocal(card, Vector3.zero, Vector3.one, "gold").SetActive(false);
 			GOM.CreateObjectLocal(card, Vector3.zero, Vector3.one, "check_sprite").SetActive(false);
 		}
-	}
-
-	public void GI_Object_SetDepth()
-	{
-		buildingObjectViewTool.SetDepth(GetDepthByPosition);
-	}
-
-	public void GI_Object_SetColor(Color buildingColor)
-	{
-		buildingObjectViewTool.SetColor(buildingColor);
-	}
-
-	public CellVector GetCellPosition
-	{
-		get { return CellHandler.get.WorldPositionToCellVector(GetBuildingWorldPosition); }
-	}
-
-	public Vector3 GetWorldPosition
-	{
-		get { return CellHandler.get.CellVectorToWorldPosition(GetCellPosition, Shape); }
-	}
-
-	public Vector3 GetBuildingWorldPosition
-	{
-		get { return buildingRoot.transform.position; }
-		set { buildingRoot.transform.position = GOM.ZeroY(value); }
-	}
-
-	public int GetDepthByPosition
-	{
-		get { return CellHandler.get.cellDepthMinusValue - (int)GetWorldPosition.z; }
 	}
 }

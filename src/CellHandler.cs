@@ -142,11 +142,6 @@ public class CellHandler : MonoBehaviour
         Release(cellObject);
     }
 
-    public void RemoveBuilding(BuildingType building)
-    {
-        Release(building);
-    }
-
     /// <summary>
     /// The building standing on the cell: the first object put there (a paddock before the animals
     /// on it), or null for an empty cell or a cell outside the map.
@@ -222,18 +217,22 @@ public class CellHandler : MonoBehaviour
         occupiedCells.Remove(occupant);
     }
 
-    private List<CellVector> ShapeCells(List<CellVector> shape, CellVector cellPosition)
+    /// <summary>
+    /// The map cells of the shape put at the position; a null or empty shape stands for the
+    /// position's own cell.
+    /// </summary>
+    public List<CellVector> ShapeCells(List<CellVector> shape, CellVector cellPosition)
     {
         List<CellVector> result = new List<CellVector>();
         if (shape == null || shape.Count == 0)
         {
-            result.Add(new CellVector(cellPosition.x, cellPosition.y));
+            result.Add(cellPosition);
             return result;
         }
 
         for (int i = 0; i < shape.Count; i++)
         {
-            result.Add(new CellVector(cellPosition.x + shape[i].x, cellPosition.y + shape[i].y));
+            result.Add(cellPosition + shape[i]);
         }
         return result;
     }

@@ -179,7 +179,7 @@ public class CharacterNeighborHandler : MonoBehaviour
 		}
 	}
 
-	private CharacterNeighbor CreateCharacter(CharacterNeighborData characterNeighborData)
+	private void CreateCharacter(CharacterNeighborData characterNeighborData)
 	{
 		GameObject characterNeighborGameObject = GOM.CreateObjectWorld(GameObjectHandler.get.characterCourierObjectsParent, Vector3.zero, Vector3.one, "CharacterNeighbor_" + characterNeighborData.Name);
 
@@ -189,8 +189,6 @@ public class CharacterNeighborHandler : MonoBehaviour
 		currentCharacterNeighbor = characterNeighbor;
 
 		characterNeighbor.GI_Init();
-
-		return characterNeighbor;
 	}
 
 	/// <summary>

@@ -100,7 +100,7 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 	{
 		if(!inited)
 		{
-			UIRewardScreenPrefabs.FortuneBox(this);
+			UIScreenPrefabs.FortuneBox(this);
 
 			// One time iniatializations here
 			fortuneBoxes = new List<FortuneBox>();

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Holoville.HOTween;
+using Holoville.HOTween.Plugins;
 
 /// <summary>
 /// Game object helpers: finding and making objects, pool objects, materials of sprites, tween ids,
@@ -187,6 +188,39 @@ public static class GOM
 			return;
 
 		HTIDKill(tweenEvent.parms[0].ToString());
+	}
+
+	/// <summary>
+	/// The object pulses and its "ui_blink" child shows (the tutorial's pointer at a button) until
+	/// BlinkStop with the tween id given back.
+	/// </summary>
+	public static string BlinkStart(GameObject target)
+	{
+		string tweenID = RandomString();
+		BlinkMarker(target).SetActive(true);
+
+		Vector3[] path = new Vector3[] { new Vector3(1f, 1f, 1f), new Vector3(1.15f, 1.15f, 1.15f) };
+		HOTween.To(target.transform, 0.5f, new TweenParms()
+			.Prop("localScale", new PlugVector3Path(path, PathType.Curved))
+			.Id(tweenID)
+			.Loops(-1, LoopType.YoyoInverse));
+		return tweenID;
+	}
+
+	public static void BlinkStop(GameObject target, string tweenID)
+	{
+		HTIDKill(tweenID);
+		target.transform.localScale = Vector3.one;
+		BlinkMarker(target).SetActive(false);
+	}
+
+	/// <summary>
+	/// The object's "ui_blink" child, made when it has none.
+	/// </summary>
+	private static GameObject BlinkMarker(GameObject target)
+	{
+		Transform marker = target.transform.FindChild("ui_blink");
+		return marker != null ? marker.gameObject : CreateObjectLocal(target, Vector3.zero, Vector3.one, "ui_blink");
 	}
 
 	#endregion

@@ -93,7 +93,7 @@ public class GameLogic : MonoBehaviour
 	{
 		// The tooltip's parts lie inside its panel, which the scene holds closed.
 		UIInfoPanel infoPanel = UIInfoPanel.get;
-		InPanel(infoPanel.panel, infoPanel.ui_info_panel_window.transform, infoPanel.ui_info_panel_name, infoPanel.ui_info_panel_description, infoPanel.ui_info_panel_build_time);
+		UIScreenPrefabs.Under(infoPanel.panel, infoPanel.ui_info_panel_window, infoPanel.ui_info_panel_name, infoPanel.ui_info_panel_description, infoPanel.ui_info_panel_build_time);
 		infoPanel.panel.SetActive(infoPanel.visible);
 
 		// The display at the top of the screen: the level on the left; gold and rubies on the
@@ -108,17 +108,6 @@ public class GameLogic : MonoBehaviour
 		}
 	}
 
-	/// <summary>
-	/// Puts a screen's parts inside its panel, as the scene holds them, so that they hide with it.
-	/// </summary>
-	private static void InPanel(GameObject panel, params Component[] parts)
-	{
-		foreach (Component part in parts)
-		{
-			part.transform.SetParent(panel.transform, false);
-		}
-	}
-
 	private void LoadingScreen_Show()
 	{
 		UILoadingScreen loadingScreen = UILoadingScreen.get;
@@ -129,7 +118,7 @@ public class GameLogic : MonoBehaviour
 			loadingScreen.barAmountMax = 1f;
 		}
 
-		InPanel(loadingScreen.panel, loadingScreen.loadScreenVersionLabel, loadingScreen.loadScreenBar, loadingScreen.loadScreenBackground,
+		UIScreenPrefabs.Under(loadingScreen.panel, loadingScreen.loadScreenVersionLabel, loadingScreen.loadScreenBar, loadingScreen.loadScreenBackground,
 			loadingScreen.loadScreenLabelText, loadingScreen.loadScreenLabelDots, loadingScreen.loadScreenHint);
 
 		loadingScreen.UI_DoVisible();
@@ -178,8 +167,8 @@ public class GameLogic : MonoBehaviour
 		Start_Step(UIFriends.get.UI_DoInit);
 		Start_Step(Singleton<UISettings>.Instance.UI_DoInit);
 		Start_Step(UIGoogleConnect.get.UI_DoInit);
-		Start_Step(UIPrefabButtons.Initialization);
-		Start_Step(() => UIRewardScreenPrefabs.CoinButtons(Singleton<UICoin>.Instance));
+		Start_Step(UIScreenPrefabs.Initialization);
+		Start_Step(() => UIScreenPrefabs.CoinButtons(Singleton<UICoin>.Instance));
 		Start_Step(UIAchievements.get.UI_DoInit);
 		Start_Step(UIGiftCards.get.UI_DoInit);
 		UILoadingScreen.get.UI_ProgressBar_Add();

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 /// <summary>
 /// Holds the player's level and the experience gathered inside that level, and the table of how
@@ -10,8 +9,8 @@ public class LevelHandler : MonoBehaviour
     #region Members
     public LevelDataManager levelDataManager;
 
-    public int level = 1;
-    public int experience;
+    public int Level = 1;
+    public int Experience;
 
     /// <summary>
     /// Indexed by level: the experience needed to go from that level to the next. Entry 0 is
@@ -24,18 +23,6 @@ public class LevelHandler : MonoBehaviour
     public static LevelHandler get { get { return Singleton<LevelHandler>.Instance; } }
 
     public LevelDataManager data { get { return levelDataManager; } }
-
-    public int Level
-    {
-        get { return level; }
-        set { level = value; }
-    }
-
-    public int Experience
-    {
-        get { return experience; }
-        set { experience = value; }
-    }
 
     /// <summary>
     /// Read from the level data file the first time it is asked for.

@@ -9,26 +9,14 @@ public class ResourceHandler : MonoBehaviour
     #region Members
     public ResourceDataManager resourceDataManager;
 
-    public int gold;
-    public int ruby;
+    public int Gold;
+    public int Ruby;
     #endregion
 
     #region Accessors
     public static ResourceHandler get { get { return Singleton<ResourceHandler>.Instance; } }
 
     public ResourceDataManager data { get { return resourceDataManager; } }
-
-    public int Gold
-    {
-        get { return gold; }
-        set { gold = value; }
-    }
-
-    public int Ruby
-    {
-        get { return ruby; }
-        set { ruby = value; }
-    }
     #endregion
 
     /// <summary>

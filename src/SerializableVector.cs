@@ -16,15 +16,4 @@ public class SerializableVector
 
 	[XmlAttribute]
 	public float z;
-
-	public SerializableVector()
-	{
-	}
-
-	public SerializableVector(float x, float y, float z = 0f)
-	{
-		this.x = x;
-		this.y = y;
-		this.z = z;
-	}
 }

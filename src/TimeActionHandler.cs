@@ -29,8 +29,8 @@ public class TimeActionHandler : MonoBehaviour
     /// <summary>
     /// Starts following a timer. A timer already kept under the same UID is replaced. The item
     /// (an InventoryData, or null for a construction) is what onDone receives; onUpdate receives
-    /// the TimeAction. The type (TIME_ACTION_TYPE_BUILDING for a construction) does not change how
-    /// the timer runs.
+    /// the TimeAction. The type (TIME_ACTION_TYPE_BUILDING for a construction) is not kept: it does
+    /// not change how the timer runs.
     /// </summary>
     public void TimeAction_Add(string uid, TimeAction timeAction, InventoryData inventoryData, Action<object> onDone, Action<object> onUpdate, string timeActionType = "")
     {
@@ -40,12 +40,10 @@ public class TimeActionHandler : MonoBehaviour
         }
 
         TimeActionData timeActionData = new TimeActionData();
-        timeActionData.UID = uid;
         timeActionData.timeAction = timeAction;
         timeActionData.inventoryData = inventoryData;
         timeActionData.onComplete = onDone;
         timeActionData.onUpdate = onUpdate;
-        timeActionData.type = timeActionType;
 
         timeActionsCache[uid] = timeActionData;
     }
@@ -173,7 +171,8 @@ public class TimeActionHandler : MonoBehaviour
                 continue;
             }
 
-            if (timeActionData.timeAction.SpeedUp || timeActionData.timeAction.PercentageComplete >= 1f)
+            // A sped-up timer counts as complete.
+            if (timeActionData.timeAction.PercentageComplete >= 1f)
             {
                 Complete(uids[i]);
             }

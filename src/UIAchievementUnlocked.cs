@@ -39,7 +39,7 @@ public class UIAchievementUnlocked : MonoBehaviour, IUIProvider{
             return;
         
         inited = true;
-        UIRewardScreenPrefabs.AchievementUnlocked(this);
+        UIScreenPrefabs.AchievementUnlocked(this);
 
         // The panel's placement at first init becomes the point the banner slides back to.
         panelStartPosition = panel.transform.localPosition;

@@ -57,7 +57,7 @@ public class UIAchievements : MonoBehaviour, IUIProvider
     {
         if (!inited)
         {
-            UIRewardScreenPrefabs.Achievements(this);
+            UIScreenPrefabs.Achievements(this);
             inited = true;
         }
     }

@@ -319,7 +319,7 @@ public class UIBarn : MonoBehaviour, IUIProvider
         }
 
         BGClientHandler.get.SetCommand(UserHandler.get.data.GetLogin, 10090001, BuildingID, string.Empty, string.Empty, storedMax, 0);
-        BGClientHandler.get.SendCommand(Network_Upgrade_Complete);
+        BGClientHandler.get.SendCommand(UIConnectionLost.Network_Command_Complete);
 
         AudioHandler.get.AudioPlay("store_buy", gameObject);
         UIPopupMessage.get.UI_DoVisible((IsSilo ? "Silo" : "Barn") + " upgraded to " + storedMax + "!");
@@ -339,34 +339,12 @@ public class UIBarn : MonoBehaviour, IUIProvider
         UI_Upgrade();
     }
 
-    public void Network_Upgrade_Complete(object networkResponseData)
-    {
-        BGCommand.BGCommandResponse response = networkResponseData as BGCommand.BGCommandResponse;
-        if (response == null || !response.isDone)
-        {
-            UIConnectionLost.get.UI_DoVisible();
-        }
-    }
-
     #endregion
 
     private void UI_Button(string childName, string methodName, string text)
     {
         GameObject button = panel.transform.FindChild(childName).gameObject;
-        UIButtonSendParameters parameters = new UIButtonSendParameters();
-        parameters.Event = UIButtonSendEvents.CALL_METHOD;
-        parameters.TargetGameObject = gameObject;
-        parameters.CallMethod = methodName;
-        parameters.ValueCallMethodString = string.Empty;
-        UIButtonSend buttonSend = button.transform.GetOrAddComponent<UIButtonSend>();
-        buttonSend.parameters = new UIButtonSendParameters[] { parameters };
-        // The button's own collider gives its bounds (a blank one made for the field goes).
-        if (buttonSend.box_collider != null && buttonSend.box_collider.gameObject != button)
-        {
-            Destroy(buttonSend.box_collider.gameObject);
-        }
-        buttonSend.box_collider = button.transform.GetOrAddComponent<BoxCollider>();
-        buttonSend.box_collider.size = new Vector3(300, 100, 1);
+        UIScreenPrefabs.Button(button, gameObject, methodName, 0, new Vector3(300, 100, 1));
         button.transform.FindChild(childName + "_label").GetComponent<UILabel>().text = text;
     }
 }

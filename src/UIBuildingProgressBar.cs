@@ -33,7 +33,7 @@ public class UIBuildingProgressBar: MonoBehaviour, IUIProvider {
   public string name{get{return transform.name;}set{transform.name = value;}}
   public void UI_DoInit() {
     if (!inited) {
-      UIButtonCall.Add(speedUpButton, gameObject, "SpeedUp_Building");
+      UIScreenPrefabs.Button(speedUpButton, gameObject, "SpeedUp_Building");
       UIHanlder.get.UI_Add(this);
       inited = true;
     }

@@ -6,41 +6,26 @@ using UnityEngine;
 /// which checks the slots and the ingredients and starts or queues it. Anywhere else it just goes
 /// back.
 /// </summary>
-public class UICMDADProductionBuilding : MonoBehaviour
+public class UICMDADProductionBuilding : UICMDADItem
 {
-	public InventoryData inventoryData;
 	[System.NonSerialized] public BuildingTypeProductionBuilding buildingType;
 
 	[System.NonSerialized] public UILabel uiItemCountLabel;
 	[System.NonSerialized] public GameObject uiItemCountObject;
 	[System.NonSerialized] public GameObject uiStoreItemArrowObject;
 
-	public Vector3 sourcePosition;
-
 	private bool onSlotPreview;
-
-	/// <summary>
-	/// Keeps the item's place to return to; the menu calls this after placing the item.
-	/// </summary>
-	public void UI_DoInit()
-	{
-		sourcePosition = transform.position;
-	}
 
 	public void OnDragStart()
 	{
 		onSlotPreview = false;
-		// The collider is off while dragging, so the hovered object is what lies under the item.
 		UI_Collider_Visible(false);
 		uiStoreItemArrowObject.SetActive(false);
 	}
 
 	public void OnDrag(Vector2 delta)
 	{
-		transform.position = CameraHandler.get.uiCamera.ScreenToWorldPoint(delta);
-
-		// The building's collider is on its root, so the root is what the touch is over.
-		bool onBuilding = CameraHandler.get.hoveredObject != null && CameraHandler.get.hoveredObject == buildingType.buildingRoot;
+		bool onBuilding = UI_Drag_Over(delta, buildingType.buildingRoot);
 
 		if (onBuilding && !onSlotPreview)
 		{
@@ -56,8 +41,7 @@ public class UICMDADProductionBuilding : MonoBehaviour
 
 	public void OnDragEnd()
 	{
-		transform.position = sourcePosition;
-		UI_Collider_Visible(true);
+		UI_Drag_Back();
 		uiStoreItemArrowObject.SetActive(true);
 
 		if (onSlotPreview)
@@ -67,10 +51,5 @@ public class UICMDADProductionBuilding : MonoBehaviour
 			onSlotPreview = false;
 			buildingType.Inventory_Add(inventoryData);
 		}
-	}
-
-	public void UI_Collider_Visible(bool colliderVisible)
-	{
-		GetComponent<BoxCollider>().enabled = colliderVisible;
 	}
 }

@@ -4,14 +4,8 @@ using UnityEngine;
 /// The menu over a placed decor while it is moved: a button that sends the decor back to the store
 /// and a mirror button, which the decor shows only where its flipped footprint fits.
 /// </summary>
-public class UICMDecor : MonoBehaviour, IUIProvider
+public class UICMDecor : UICMMoveMenu<BuildingTypeDecor>
 {
-	public GameObject panel;
-
-	public bool uiResizableByScreenSize;
-
-	[System.NonSerialized] public BuildingTypeDecor buildingType;
-
 	private GameObject uiInvertButton;
 
 	public static UICMDecor get
@@ -19,74 +13,13 @@ public class UICMDecor : MonoBehaviour, IUIProvider
 		get { return Singleton<UICMDecor>.Instance; }
 	}
 
-	public bool inited { get; set; }
-
-	public bool visible { get; set; }
-
-	public bool resizable
+	protected override void UI_Build()
 	{
-		get { return uiResizableByScreenSize; }
-		set { uiResizableByScreenSize = value; }
+		uiInvertButton = UI_Button_Create("ui_cm_decor_invert_button", new Vector3(-60f, 150f, 0f), new Vector3(100, 100, 3), "UI_Invert");
+		UI_Button_Create("ui_cm_decor_store_button", new Vector3(60f, 150f, 0f), new Vector3(100, 100, 3), "UI_ReturnToStore");
 	}
 
-	public string name
-	{
-		get { return transform.name; }
-		set { transform.name = value; }
-	}
-
-	void Awake()
-	{
-		UI_DoBuild();
-	}
-
-	public void UI_DoInit()
-	{
-		if (!inited)
-		{
-			UI_DoBuild();
-			UIHanlder.get.UI_Add(this);
-			inited = true;
-		}
-	}
-
-	private void UI_DoBuild()
-	{
-		if (uiInvertButton != null)
-		{
-			return;
-		}
-
-		if (panel == null)
-		{
-			panel = GOM.CreateObjectLocal(gameObject, Vector3.zero, Vector3.one, "panel");
-		}
-
-		uiInvertButton = UI_Button_Create("ui_cm_decor_invert_button", new Vector3(-60f, 150f, 0f), "UI_Invert");
-		UI_Button_Create("ui_cm_decor_store_button", new Vector3(60f, 150f, 0f), "UI_ReturnToStore");
-
-		panel.SetActive(false);
-	}
-
-	/// <summary>
-	/// A button under the panel that calls the named method of this object when tapped.
-	/// </summary>
-	private GameObject UI_Button_Create(string buttonName, Vector3 localPosition, string callMethod)
-	{
-		GameObject button = GOM.CreateObjectLocal(panel, localPosition, Vector3.one, buttonName);
-		button.AddComponent<UI2DSprite>();
-		button.AddComponent<BoxCollider>().size = new Vector3(100, 100, 3);
-
-		UIButtonSendParameters parameter = new UIButtonSendParameters();
-		parameter.Event = UIButtonSendEvents.CALL_METHOD;
-		parameter.TargetGameObject = gameObject;
-		parameter.CallMethod = callMethod;
-		button.AddComponent<UIButtonSend>().parameters = new UIButtonSendParameters[] { parameter };
-
-		return button;
-	}
-
-	public void UI_DoVisible()
+	public override void UI_DoVisible()
 	{
 		if (buildingType != null)
 		{
@@ -96,29 +29,9 @@ public class UICMDecor : MonoBehaviour, IUIProvider
 
 	public void UI_DoVisible_Decor(BuildingTypeDecor _buildingType)
 	{
-		UI_DoInit();
-
-		buildingType = _buildingType;
-
-		if (!visible)
-		{
-			UIHanlder.get.UI_Close_BesidesThis(this);
-			visible = true;
-			UIHanlder.get.UI_DoVisibled(this);
-		}
-
+		UI_DoVisible_Building(_buildingType);
 		panel.SetActive(true);
 		UI_SetPosition();
-	}
-
-	public void UI_DoHide()
-	{
-		if (visible)
-		{
-			panel.SetActive(false);
-			visible = false;
-			UIHanlder.get.UI_Hided(this);
-		}
 	}
 
 	public void UI_DoHide_Animation()
@@ -136,32 +49,6 @@ public class UICMDecor : MonoBehaviour, IUIProvider
 	{
 		UI_DoInit();
 		uiInvertButton.SetActive(false);
-	}
-
-	public void UI_DoUpdate()
-	{
-		if (visible)
-		{
-			UI_SetPosition();
-		}
-	}
-
-	public void UI_DoResizeByScreenSize()
-	{
-	}
-
-	/// <summary>
-	/// Puts the buttons over the decor's screen position.
-	/// </summary>
-	public void UI_SetPosition()
-	{
-		if (buildingType == null)
-		{
-			return;
-		}
-
-		Vector3 buildingPosition = CameraHandler.get.uiCamera.ScreenToWorldPoint(CameraHandler.get.mainCamera.WorldToScreenPoint(buildingType.buildingRoot.transform.position));
-		panel.transform.position = new Vector3(buildingPosition.x, buildingPosition.y, 0f);
 	}
 
 	/// <summary>

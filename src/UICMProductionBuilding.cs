@@ -87,10 +87,10 @@ public class UICMProductionBuilding : MonoBehaviour, IUIProvider
 			uiCMDragInventories = new Dictionary<string, GameObject>();
 			uiAnimationBlinkInProccessesID = new Dictionary<string, string>();
 			// The prefab's buttons: the page buttons, the speed-up and each slot's add-slot button.
-			UIButtonCall.Add(uiCMPageBigChangeButtonObject, gameObject, "Page_Change_Next");
-			UIButtonCall.Add(uiCMPageLittleChangeButtonObject, gameObject, "Page_Change_Next");
-			UIButtonCall.Add(uiCMMainItemSpeedUpButon, gameObject, "SpeedUp_Inventory");
-			foreach (GameObject slot in uiCMDropSlotsObjects) UIButtonCall.Add(slot.transform.FindChild("cm_slot_CMAddSlot").gameObject, gameObject, "UI_AddSlot");
+			UIScreenPrefabs.Button(uiCMPageBigChangeButtonObject, gameObject, "Page_Change_Next");
+			UIScreenPrefabs.Button(uiCMPageLittleChangeButtonObject, gameObject, "Page_Change_Next");
+			UIScreenPrefabs.Button(uiCMMainItemSpeedUpButon, gameObject, "SpeedUp_Inventory");
+			foreach (GameObject slot in uiCMDropSlotsObjects) UIScreenPrefabs.Button(slot.transform.FindChild("cm_slot_CMAddSlot").gameObject, gameObject, "UI_AddSlot");
 			UIHanlder.get.UI_Add(this);
 			this.inited = true;
 		}

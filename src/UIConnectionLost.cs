@@ -33,21 +33,7 @@ public class UIConnectionLost : MonoBehaviour, IUIProvider
         if (!inited)
         {
             // Not added to the handler's list: no other window may close it.
-            GameObject retryButton = panel.transform.FindChild("ui_connection_lost_button_retry").gameObject;
-            UIButtonSendParameters parameters = new UIButtonSendParameters();
-            parameters.Event = UIButtonSendEvents.CALL_METHOD;
-            parameters.TargetGameObject = gameObject;
-            parameters.CallMethod = "UI_Button_Retry";
-            parameters.ValueCallMethodString = string.Empty;
-            UIButtonSend buttonSend = retryButton.transform.GetOrAddComponent<UIButtonSend>();
-            buttonSend.parameters = new UIButtonSendParameters[] { parameters };
-            // The button's own collider gives its bounds (a blank one made for the field goes).
-            if (buttonSend.box_collider != null && buttonSend.box_collider.gameObject != retryButton)
-            {
-                Destroy(buttonSend.box_collider.gameObject);
-            }
-            buttonSend.box_collider = retryButton.transform.GetOrAddComponent<BoxCollider>();
-            buttonSend.box_collider.size = new Vector3(300, 100, 1);
+            UIScreenPrefabs.Button(panel.transform.FindChild("ui_connection_lost_button_retry").gameObject, gameObject, "UI_Button_Retry", 0, new Vector3(300, 100, 1));
 
             inited = true;
         }
@@ -87,6 +73,19 @@ public class UIConnectionLost : MonoBehaviour, IUIProvider
 
     public void UI_DoUpdate()
     {
+    }
+
+    /// <summary>
+    /// The callback of a command whose reply is only checked: a refused or missing reply shows
+    /// the window.
+    /// </summary>
+    public static void Network_Command_Complete(object networkResponseData)
+    {
+        BGCommand.BGCommandResponse response = networkResponseData as BGCommand.BGCommandResponse;
+        if (response == null || !response.isDone)
+        {
+            get.UI_DoVisible();
+        }
     }
 
     /// <summary>

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Holoville.HOTween;
-using Holoville.HOTween.Plugins;
 
 /// <summary>
 /// The friends menu. "ui_friends_button_open" in the display opens and closes it. It has four
@@ -339,14 +337,7 @@ public class UIFriends : MonoBehaviour, IUIProvider
 
         UI_DoInit();
 
-        uiAnimationHTID = GOM.RandomString();
-        ui_friends_button_open.transform.FindChild("ui_blink").gameObject.SetActive(true);
-
-        Vector3[] path = new Vector3[] { new Vector3(1f, 1f, 1f), new Vector3(1.15f, 1.15f, 1.15f) };
-        HOTween.To(ui_friends_button_open.transform, 0.5f, new TweenParms()
-            .Prop("localScale", new PlugVector3Path(path, PathType.Curved))
-            .Id(uiAnimationHTID)
-            .Loops(-1, LoopType.YoyoInverse));
+        uiAnimationHTID = GOM.BlinkStart(ui_friends_button_open);
     }
 
     public void UI_AnimationBlinkSendButton_Remove()
@@ -358,10 +349,8 @@ public class UIFriends : MonoBehaviour, IUIProvider
     {
         if (!string.IsNullOrEmpty(uiAnimationHTID))
         {
-            GOM.HTIDKill(uiAnimationHTID);
+            GOM.BlinkStop(ui_friends_button_open, uiAnimationHTID);
             uiAnimationHTID = string.Empty;
-            ui_friends_button_open.transform.localScale = Vector3.one;
-            ui_friends_button_open.transform.FindChild("ui_blink").gameObject.SetActive(false);
         }
     }
 
@@ -369,20 +358,6 @@ public class UIFriends : MonoBehaviour, IUIProvider
 
     private void UI_Button(GameObject button, string methodName, int value)
     {
-        UIButtonSendParameters parameters = new UIButtonSendParameters();
-        parameters.Event = UIButtonSendEvents.CALL_METHOD;
-        parameters.TargetGameObject = gameObject;
-        parameters.CallMethod = methodName;
-        parameters.ValueCallMethodInt = value;
-        parameters.ValueCallMethodString = string.Empty;
-        UIButtonSend buttonSend = button.transform.GetOrAddComponent<UIButtonSend>();
-        buttonSend.parameters = new UIButtonSendParameters[] { parameters };
-        // The button's own collider gives its bounds (a blank one made for the field goes).
-        if (buttonSend.box_collider != null && buttonSend.box_collider.gameObject != button)
-        {
-            Destroy(buttonSend.box_collider.gameObject);
-        }
-        buttonSend.box_collider = button.transform.GetOrAddComponent<BoxCollider>();
-        buttonSend.box_collider.size = new Vector3(150, 150, 1);
+        UIScreenPrefabs.Button(button, gameObject, methodName, value, new Vector3(150, 150, 1));
     }
 }

@@ -86,7 +86,7 @@ public class UIInAppPurchase : MonoBehaviour, IUIProvider
         if(inited == false)
         {
             inited = true;
-            UIRewardScreenPrefabs.InAppPurchase(this);
+            UIScreenPrefabs.InAppPurchase(this);
 
 			// Prices stay as authored in the labels when the store has not delivered localized
 			// prices, or when a SKU is absent.

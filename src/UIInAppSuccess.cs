@@ -69,7 +69,7 @@ public class UIInAppSuccess : MonoBehaviour, IUIProvider
     {
         if(inited == false)
         {
-            UIRewardScreenPrefabs.InAppSuccess(this);
+            UIScreenPrefabs.InAppSuccess(this);
             UIHanlder.get.UI_Add(this);
             inited = true;
         }

@@ -36,7 +36,7 @@ public class UIInventoryProgressBar : MonoBehaviour, IUIProvider
 	{
 		if (!inited)
 		{
-			UIButtonCall.Add(ui_speedup_button, gameObject, "UI_Button_SpeedUp");
+			UIScreenPrefabs.Button(ui_speedup_button, gameObject, "UI_Button_SpeedUp");
 			UIHanlder.get.UI_Add(this);
 			inited = true;
 		}

@@ -33,20 +33,7 @@ public class UINewLevel : MonoBehaviour, IUIProvider
             UIHanlder.get.UI_Add(this);
 
             GameObject button = panel.transform.FindChild("ui_new_level_button_continue").gameObject;
-            UIButtonSendParameters parameters = new UIButtonSendParameters();
-            parameters.Event = UIButtonSendEvents.CALL_METHOD;
-            parameters.TargetGameObject = gameObject;
-            parameters.CallMethod = "UI_DoHide";
-            parameters.ValueCallMethodString = string.Empty;
-            UIButtonSend buttonSend = button.transform.GetOrAddComponent<UIButtonSend>();
-            buttonSend.parameters = new UIButtonSendParameters[] { parameters };
-            // The button's own collider gives its bounds (a blank one made for the field goes).
-            if (buttonSend.box_collider != null && buttonSend.box_collider.gameObject != button)
-            {
-                Destroy(buttonSend.box_collider.gameObject);
-            }
-            buttonSend.box_collider = button.transform.GetOrAddComponent<BoxCollider>();
-            buttonSend.box_collider.size = new Vector3(300, 100, 1);
+            UIScreenPrefabs.Button(button, gameObject, "UI_DoHide", 0, new Vector3(300, 100, 1));
             button.transform.FindChild("ui_new_level_button_continue_label").GetComponent<UILabel>().text = "Continue";
 
             inited = true;

@@ -182,7 +182,7 @@ public class UINotEnough : MonoBehaviour, IUIProvider
                 ResourceHandler.get.data.AddGold(goldCount);
 
                 BGClientHandler.get.SetCommand(UserHandler.get.data.GetLogin, 10090002, TypesData.TYPE_RESOURCE_GOLD, string.Empty, string.Empty, goldCount, rubyPrice);
-                BGClientHandler.get.SendCommand(Network_Purchase_Complete);
+                BGClientHandler.get.SendCommand(UIConnectionLost.Network_Command_Complete);
 
                 answer(false);
             }
@@ -201,15 +201,6 @@ public class UINotEnough : MonoBehaviour, IUIProvider
         if (action != null)
         {
             action();
-        }
-    }
-
-    public void Network_Purchase_Complete(object networkResponseData)
-    {
-        BGCommand.BGCommandResponse response = networkResponseData as BGCommand.BGCommandResponse;
-        if (response == null || !response.isDone)
-        {
-            UIConnectionLost.get.UI_DoVisible();
         }
     }
 
@@ -260,20 +251,6 @@ public class UINotEnough : MonoBehaviour, IUIProvider
 
     private void UI_Button(string childName, string methodName)
     {
-        GameObject button = panel.transform.FindChild(childName).gameObject;
-        UIButtonSendParameters parameters = new UIButtonSendParameters();
-        parameters.Event = UIButtonSendEvents.CALL_METHOD;
-        parameters.TargetGameObject = gameObject;
-        parameters.CallMethod = methodName;
-        parameters.ValueCallMethodString = string.Empty;
-        UIButtonSend buttonSend = button.transform.GetOrAddComponent<UIButtonSend>();
-        buttonSend.parameters = new UIButtonSendParameters[] { parameters };
-        // The button's own collider gives its bounds (a blank one made for the field goes).
-        if (buttonSend.box_collider != null && buttonSend.box_collider.gameObject != button)
-        {
-            Destroy(buttonSend.box_collider.gameObject);
-        }
-        buttonSend.box_collider = button.transform.GetOrAddComponent<BoxCollider>();
-        buttonSend.box_collider.size = new Vector3(300, 100, 1);
+        UIScreenPrefabs.Button(panel.transform.FindChild(childName).gameObject, gameObject, methodName, 0, new Vector3(300, 100, 1));
     }
 }

@@ -187,7 +187,7 @@ public class UINotEnoughInventory : MonoBehaviour, IUIProvider
             InventoryHandler.get.data.AddInventoryWithoutCheck(stock, missingInventories[i].Count);
 
             BGClientHandler.get.SetCommand(UserHandler.get.data.GetLogin, 10090003, stock.ID, string.Empty, string.Empty, missingInventories[i].Count, missingInventories[i].Count * missingInventories[i].PurchaseRubyPrice);
-            BGClientHandler.get.SendCommand(Network_Purchase_Complete);
+            BGClientHandler.get.SendCommand(UIConnectionLost.Network_Command_Complete);
         }
 
         if (retry != null)
@@ -196,31 +196,8 @@ public class UINotEnoughInventory : MonoBehaviour, IUIProvider
         }
     }
 
-    public void Network_Purchase_Complete(object networkResponseData)
-    {
-        BGCommand.BGCommandResponse response = networkResponseData as BGCommand.BGCommandResponse;
-        if (response == null || !response.isDone)
-        {
-            UIConnectionLost.get.UI_DoVisible();
-        }
-    }
-
     private void UI_Button(string childName, string methodName)
     {
-        GameObject button = panel.transform.FindChild(childName).gameObject;
-        UIButtonSendParameters parameters = new UIButtonSendParameters();
-        parameters.Event = UIButtonSendEvents.CALL_METHOD;
-        parameters.TargetGameObject = gameObject;
-        parameters.CallMethod = methodName;
-        parameters.ValueCallMethodString = string.Empty;
-        UIButtonSend buttonSend = button.transform.GetOrAddComponent<UIButtonSend>();
-        buttonSend.parameters = new UIButtonSendParameters[] { parameters };
-        // The button's own collider gives its bounds (a blank one made for the field goes).
-        if (buttonSend.box_collider != null && buttonSend.box_collider.gameObject != button)
-        {
-            Destroy(buttonSend.box_collider.gameObject);
-        }
-        buttonSend.box_collider = button.transform.GetOrAddComponent<BoxCollider>();
-        buttonSend.box_collider.size = new Vector3(300, 100, 1);
+        UIScreenPrefabs.Button(panel.transform.FindChild(childName).gameObject, gameObject, methodName, 0, new Vector3(300, 100, 1));
     }
 }

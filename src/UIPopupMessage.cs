@@ -40,20 +40,7 @@ public class UIPopupMessage : MonoBehaviour, IUIProvider
         if (!inited)
         {
             // A tap anywhere on the message closes it.
-            UIButtonSendParameters parameters = new UIButtonSendParameters();
-            parameters.Event = UIButtonSendEvents.CALL_METHOD;
-            parameters.TargetGameObject = gameObject;
-            parameters.CallMethod = "UI_DoHide";
-            parameters.ValueCallMethodString = string.Empty;
-            UIButtonSend buttonSend = panel.transform.GetOrAddComponent<UIButtonSend>();
-            buttonSend.parameters = new UIButtonSendParameters[] { parameters };
-            // The button's own collider gives its bounds (a blank one made for the field goes).
-            if (buttonSend.box_collider != null && buttonSend.box_collider.gameObject != panel)
-            {
-                Destroy(buttonSend.box_collider.gameObject);
-            }
-            buttonSend.box_collider = panel.transform.GetOrAddComponent<BoxCollider>();
-            buttonSend.box_collider.size = new Vector3(900, 250, 1);
+            UIScreenPrefabs.Button(panel, gameObject, "UI_DoHide", 0, new Vector3(900, 250, 1));
 
             inited = true;
         }

@@ -57,13 +57,13 @@ public class UIPutOnSale : MonoBehaviour, IUIProvider
         {
             UIHanlder.get.UI_Add(this);
 
-            UI_Button(panel, "ui_put_on_sale_button_count_minus", "UI_Count_Change", -1, "-");
-            UI_Button(panel, "ui_put_on_sale_button_count_plus", "UI_Count_Change", 1, "+");
-            UI_Button(panel, "ui_put_on_sale_button_price_minus", "UI_Price_Change", -1, "-");
-            UI_Button(panel, "ui_put_on_sale_button_price_plus", "UI_Price_Change", 1, "+");
-            UI_Button(panel, "ui_put_on_sale_button_advertise", "UI_Advertise_Change", 0, string.Empty);
-            UI_Button(panel, "ui_put_on_sale_button_sell", "UI_Button_Sell", 0, "Put on sale");
-            UI_Button(panel, "ui_put_on_sale_button_close", "UI_DoHide", 0, "Close");
+            UI_Button("ui_put_on_sale_button_count_minus", "UI_Count_Change", -1, "-");
+            UI_Button("ui_put_on_sale_button_count_plus", "UI_Count_Change", 1, "+");
+            UI_Button("ui_put_on_sale_button_price_minus", "UI_Price_Change", -1, "-");
+            UI_Button("ui_put_on_sale_button_price_plus", "UI_Price_Change", 1, "+");
+            UI_Button("ui_put_on_sale_button_advertise", "UI_Advertise_Change", 0, string.Empty);
+            UI_Button("ui_put_on_sale_button_sell", "UI_Button_Sell", 0, "Put on sale");
+            UI_Button("ui_put_on_sale_button_close", "UI_DoHide", 0, "Close");
 
             inited = true;
         }
@@ -132,20 +132,7 @@ public class UIPutOnSale : MonoBehaviour, IUIProvider
                 SpriteSize.SetMiddle(sprite, 120);
             }
 
-            UIButtonSendParameters parameters = new UIButtonSendParameters();
-            parameters.Event = UIButtonSendEvents.CALL_METHOD;
-            parameters.TargetGameObject = gameObject;
-            parameters.CallMethod = "UI_Item_Select";
-            parameters.ValueCallMethodString = inventories[i].ID;
-            UIButtonSend buttonSend = item.transform.GetOrAddComponent<UIButtonSend>();
-            buttonSend.parameters = new UIButtonSendParameters[] { parameters };
-            // The button's own collider gives its bounds (a blank one made for the field goes).
-            if (buttonSend.box_collider != null && buttonSend.box_collider.gameObject != item)
-            {
-                Destroy(buttonSend.box_collider.gameObject);
-            }
-            buttonSend.box_collider = item.transform.GetOrAddComponent<BoxCollider>();
-            buttonSend.box_collider.size = new Vector3(180, 180, 1);
+            UIScreenPrefabs.Button(item, gameObject, "UI_Item_Select", 0, new Vector3(180, 180, 1)).parameters[0].ValueCallMethodString = inventories[i].ID;
 
             itemObjects.Add(item);
 
@@ -268,24 +255,10 @@ public class UIPutOnSale : MonoBehaviour, IUIProvider
         advertiseButton.transform.FindChild("ui_put_on_sale_button_advertise_label").GetComponent<UILabel>().text = advertise ? "Advertise: on" : "Advertise: off";
     }
 
-    private void UI_Button(GameObject parent, string childName, string methodName, int value, string text)
+    private void UI_Button(string childName, string methodName, int value, string text)
     {
-        GameObject button = parent.transform.FindChild(childName).gameObject;
-        UIButtonSendParameters parameters = new UIButtonSendParameters();
-        parameters.Event = UIButtonSendEvents.CALL_METHOD;
-        parameters.TargetGameObject = gameObject;
-        parameters.CallMethod = methodName;
-        parameters.ValueCallMethodInt = value;
-        parameters.ValueCallMethodString = string.Empty;
-        UIButtonSend buttonSend = button.transform.GetOrAddComponent<UIButtonSend>();
-        buttonSend.parameters = new UIButtonSendParameters[] { parameters };
-        // The button's own collider gives its bounds (a blank one made for the field goes).
-        if (buttonSend.box_collider != null && buttonSend.box_collider.gameObject != button)
-        {
-            Destroy(buttonSend.box_collider.gameObject);
-        }
-        buttonSend.box_collider = button.transform.GetOrAddComponent<BoxCollider>();
-        buttonSend.box_collider.size = new Vector3(150, 100, 1);
+        GameObject button = panel.transform.FindChild(childName).gameObject;
+        UIScreenPrefabs.Button(button, gameObject, methodName, value, new Vector3(150, 100, 1));
         if (!string.IsNullOrEmpty(text))
         {
             button.transform.FindChild(childName + "_label").GetComponent<UILabel>().text = text;

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Holoville.HOTween;
-using Holoville.HOTween.Plugins;
 
 /// <summary>
 /// The building store. "ui_store_button_open" in the display opens and closes it. Every building
@@ -373,44 +371,20 @@ public class UIStore : MonoBehaviour, IUIProvider
 
     private void Blink_Start(GameObject target)
     {
-        if (target == null || blinkTweenIDs.ContainsKey(target))
+        if (target != null && !blinkTweenIDs.ContainsKey(target))
         {
-            return;
+            blinkTweenIDs[target] = GOM.BlinkStart(target);
         }
-
-        string tweenID = GOM.RandomString();
-        blinkTweenIDs[target] = tweenID;
-        Blink_Marker(target).SetActive(true);
-
-        Vector3[] path = new Vector3[] { new Vector3(1f, 1f, 1f), new Vector3(1.15f, 1.15f, 1.15f) };
-        HOTween.To(target.transform, 0.5f, new TweenParms()
-            .Prop("localScale", new PlugVector3Path(path, PathType.Curved))
-            .Id(tweenID)
-            .Loops(-1, LoopType.YoyoInverse));
     }
 
     private void Blink_Stop(GameObject target)
     {
         string tweenID;
-        if (target == null || !blinkTweenIDs.TryGetValue(target, out tweenID))
+        if (target != null && blinkTweenIDs.TryGetValue(target, out tweenID))
         {
-            return;
+            blinkTweenIDs.Remove(target);
+            GOM.BlinkStop(target, tweenID);
         }
-
-        GOM.HTIDKill(tweenID);
-        blinkTweenIDs.Remove(target);
-        target.transform.localScale = Vector3.one;
-        Blink_Marker(target).SetActive(false);
-    }
-
-    private GameObject Blink_Marker(GameObject target)
-    {
-        Transform marker = target.transform.FindChild("ui_blink");
-        if (marker == null)
-        {
-            marker = GOM.CreateObjectLocal(target, Vector3.zero, Vector3.one, "ui_blink").transform;
-        }
-        return marker.gameObject;
     }
 
     #endregion
@@ -423,19 +397,6 @@ public class UIStore : MonoBehaviour, IUIProvider
 
     private void UI_Button(GameObject button, string methodName)
     {
-        UIButtonSendParameters parameters = new UIButtonSendParameters();
-        parameters.Event = UIButtonSendEvents.CALL_METHOD;
-        parameters.TargetGameObject = gameObject;
-        parameters.CallMethod = methodName;
-        parameters.ValueCallMethodString = string.Empty;
-        UIButtonSend buttonSend = button.transform.GetOrAddComponent<UIButtonSend>();
-        buttonSend.parameters = new UIButtonSendParameters[] { parameters };
-        // The button's own collider gives its bounds (a blank one made for the field goes).
-        if (buttonSend.box_collider != null && buttonSend.box_collider.gameObject != button)
-        {
-            Destroy(buttonSend.box_collider.gameObject);
-        }
-        buttonSend.box_collider = button.transform.GetOrAddComponent<BoxCollider>();
-        buttonSend.box_collider.size = new Vector3(200, 200, 1);
+        UIScreenPrefabs.Button(button, gameObject, methodName, 0, new Vector3(200, 200, 1));
     }
 }

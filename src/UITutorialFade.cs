@@ -47,20 +47,7 @@ public class UITutorialFade : MonoBehaviour, IUIProvider
         if (!inited)
         {
             GameObject background = panel.transform.FindChild("ui_tutorial_fade_background").gameObject;
-            UIButtonSendParameters parameters = new UIButtonSendParameters();
-            parameters.Event = UIButtonSendEvents.CALL_METHOD;
-            parameters.TargetGameObject = gameObject;
-            parameters.CallMethod = "UI_Button_Fade";
-            parameters.ValueCallMethodString = string.Empty;
-            UIButtonSend buttonSend = background.transform.GetOrAddComponent<UIButtonSend>();
-            buttonSend.parameters = new UIButtonSendParameters[] { parameters };
-            // The button's own collider gives its bounds (a blank one made for the field goes).
-            if (buttonSend.box_collider != null && buttonSend.box_collider.gameObject != background)
-            {
-                Destroy(buttonSend.box_collider.gameObject);
-            }
-            buttonSend.box_collider = background.transform.GetOrAddComponent<BoxCollider>();
-            buttonSend.box_collider.size = new Vector3(ResolutionManager.WidthForBoxCollider, ResolutionManager.HeightForBoxCollider, 1);
+            UIScreenPrefabs.Button(background, gameObject, "UI_Button_Fade", 0, new Vector3(ResolutionManager.WidthForBoxCollider, ResolutionManager.HeightForBoxCollider, 1));
 
             inited = true;
         }

@@ -42,20 +42,7 @@ public class UITutorialSpeech : MonoBehaviour, IUIProvider
         if (!inited)
         {
             GameObject bubble = Bubble;
-            UIButtonSendParameters parameters = new UIButtonSendParameters();
-            parameters.Event = UIButtonSendEvents.CALL_METHOD;
-            parameters.TargetGameObject = gameObject;
-            parameters.CallMethod = "UI_Button_Bubble";
-            parameters.ValueCallMethodString = string.Empty;
-            UIButtonSend buttonSend = bubble.transform.GetOrAddComponent<UIButtonSend>();
-            buttonSend.parameters = new UIButtonSendParameters[] { parameters };
-            // The button's own collider gives its bounds (a blank one made for the field goes).
-            if (buttonSend.box_collider != null && buttonSend.box_collider.gameObject != bubble)
-            {
-                Destroy(buttonSend.box_collider.gameObject);
-            }
-            buttonSend.box_collider = bubble.transform.GetOrAddComponent<BoxCollider>();
-            buttonSend.box_collider.size = new Vector3(700, 250, 1);
+            UIScreenPrefabs.Button(bubble, gameObject, "UI_Button_Bubble", 0, new Vector3(700, 250, 1));
             // At the bottom of the screen, clear of the middle where the camera brings the step's target.
             panel.transform.localPosition = new Vector3(0f, -230f, 0f);
 

@@ -44,20 +44,7 @@ public class UITutorialWindow : MonoBehaviour, IUIProvider
         if (!inited)
         {
             GameObject button = panel.transform.FindChild("ui_tutorial_window_button_ok").gameObject;
-            UIButtonSendParameters parameters = new UIButtonSendParameters();
-            parameters.Event = UIButtonSendEvents.CALL_METHOD;
-            parameters.TargetGameObject = gameObject;
-            parameters.CallMethod = "UI_Button_Ok";
-            parameters.ValueCallMethodString = string.Empty;
-            UIButtonSend buttonSend = button.transform.GetOrAddComponent<UIButtonSend>();
-            buttonSend.parameters = new UIButtonSendParameters[] { parameters };
-            // The button's own collider gives its bounds (a blank one made for the field goes).
-            if (buttonSend.box_collider != null && buttonSend.box_collider.gameObject != button)
-            {
-                Destroy(buttonSend.box_collider.gameObject);
-            }
-            buttonSend.box_collider = button.transform.GetOrAddComponent<BoxCollider>();
-            buttonSend.box_collider.size = new Vector3(300, 100, 1);
+            UIScreenPrefabs.Button(button, gameObject, "UI_Button_Ok", 0, new Vector3(300, 100, 1));
             button.transform.FindChild("ui_tutorial_window_button_ok_label").GetComponent<UILabel>().text = "OK";
 
             inited = true;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Holoville.HOTween;
-using Holoville.HOTween.Plugins;
 
 /// <summary>
 /// The bar shown while visiting a friend's farm: "Anna's farm" in "ui_user_map_label" and the way
@@ -43,20 +41,7 @@ public class UIUserMap : MonoBehaviour, IUIProvider
     {
         if (!inited)
         {
-            UIButtonSendParameters parameters = new UIButtonSendParameters();
-            parameters.Event = UIButtonSendEvents.CALL_METHOD;
-            parameters.TargetGameObject = gameObject;
-            parameters.CallMethod = "UI_Button_Home";
-            parameters.ValueCallMethodString = string.Empty;
-            UIButtonSend buttonSend = HomeButton.transform.GetOrAddComponent<UIButtonSend>();
-            buttonSend.parameters = new UIButtonSendParameters[] { parameters };
-            // The button's own collider gives its bounds (a blank one made for the field goes).
-            if (buttonSend.box_collider != null && buttonSend.box_collider.gameObject != HomeButton)
-            {
-                Destroy(buttonSend.box_collider.gameObject);
-            }
-            buttonSend.box_collider = HomeButton.transform.GetOrAddComponent<BoxCollider>();
-            buttonSend.box_collider.size = new Vector3(200, 200, 1);
+            UIScreenPrefabs.Button(HomeButton, gameObject, "UI_Button_Home", 0, new Vector3(200, 200, 1));
             HomeButton.transform.FindChild("ui_user_map_button_home_label").GetComponent<UILabel>().text = "Home";
 
             inited = true;
@@ -142,24 +127,15 @@ public class UIUserMap : MonoBehaviour, IUIProvider
             return;
         }
 
-        uiAnimationHTID = GOM.RandomString();
-        HomeButton.transform.FindChild("ui_blink").gameObject.SetActive(true);
-
-        Vector3[] path = new Vector3[] { new Vector3(1f, 1f, 1f), new Vector3(1.15f, 1.15f, 1.15f) };
-        HOTween.To(HomeButton.transform, 0.5f, new TweenParms()
-            .Prop("localScale", new PlugVector3Path(path, PathType.Curved))
-            .Id(uiAnimationHTID)
-            .Loops(-1, LoopType.YoyoInverse));
+        uiAnimationHTID = GOM.BlinkStart(HomeButton);
     }
 
     public void UI_AnimationBlinkSendButton_Stop()
     {
         if (!string.IsNullOrEmpty(uiAnimationHTID))
         {
-            GOM.HTIDKill(uiAnimationHTID);
+            GOM.BlinkStop(HomeButton, uiAnimationHTID);
             uiAnimationHTID = string.Empty;
-            HomeButton.transform.localScale = Vector3.one;
-            HomeButton.transform.FindChild("ui_blink").gameObject.SetActive(false);
         }
     }
 

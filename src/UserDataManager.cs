@@ -1,21 +1,15 @@
 using UnityEngine;
 
 /// <summary>
-/// The signed-in player's account: the login every server command is sent for, and its password.
+/// The signed-in player's account: the login every server command is sent for.
 /// </summary>
 public class UserDataManager : MonoBehaviour
 {
     public string login = string.Empty;
-    public string pass = string.Empty;
 
     public string GetLogin
     {
         get { return login; }
-    }
-
-    public string GetPass
-    {
-        get { return pass; }
     }
 
     /// <summary>
@@ -25,9 +19,8 @@ public class UserDataManager : MonoBehaviour
     public void SetUser(string userLogin, string userPass)
     {
         login = userLogin ?? string.Empty;
-        pass = userPass ?? string.Empty;
 
         PlayerPrefs.SetString("BGLogin", login);
-        PlayerPrefs.SetString("BGPass", pass);
+        PlayerPrefs.SetString("BGPass", userPass ?? string.Empty);
     }
 }

@@ -1,14 +1,13 @@
 /// <summary>
 /// A player in the friends lists: login, social ID, list type (TypesData.FRIEND_TYPE_*), picture
 /// (a sprite name such as "ui_friends_menu_friend_slot_default_avatar", or a URL) and level
-/// (m_Experience). m_Friend is set for the entries of the own friends panel (the player's own slot,
-/// the connect button). name is the name shown and needHelp is set while the player asks for help.
+/// (m_Experience); the friend flag of the constructor is not kept. name is the name shown and
+/// needHelp is set while the player asks for help.
 /// </summary>
 public class UserType
 {
 	public string m_Login;
 	public string m_SocialID;
-	public bool m_Friend;
 	public string m_Type;
 	public string m_URLImage;
 	public int m_Experience;
@@ -20,7 +19,6 @@ public class UserType
 	{
 		m_Login = login;
 		m_SocialID = socialID;
-		m_Friend = friend;
 		m_Type = type;
 		m_URLImage = urlImage;
 		m_Experience = experience;

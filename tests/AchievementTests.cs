@@ -11,10 +11,10 @@ public class AchievementTests : GameTest
 		GooglePlayManager.Instance.Connect();
 	}
 
-	// What a collect from a building or an animal reports, as often as the first harvest tier needs.
-	static void Harvest(int times)
+	// What a collect from a building or an animal reports, as often as the harvest tier needs.
+	static void Harvest(string tier)
 	{
-		for (int i = 0; i < times; i++) AchievementHandler.get.Inventory(true, "7061", 1);
+		for (int i = GooglePlayManager.Instance.GetAchievement(tier).TotalSteps; i > 0; i--) AchievementHandler.get.Inventory(true, "7061", 1);
 	}
 
 	static GameObject HarvestRow()
@@ -25,7 +25,7 @@ public class AchievementTests : GameTest
 	[Fact]
 	public void ProgressUnlocksATierAndShowsTheBanner()
 	{
-		Harvest(GooglePlayManager.Instance.GetAchievement("ach_harvest_1").TotalSteps);
+		Harvest("ach_harvest_1");
 
 		Assert.Equal(AchievementState.Unlocked, GooglePlayManager.Instance.GetAchievement("ach_harvest_1").State);
 		Assert.True(UIAchievementUnlocked.get.visible);
@@ -36,7 +36,7 @@ public class AchievementTests : GameTest
 	[Fact]
 	public void AClaimPaysOnceAndASecondPaysNothing()
 	{
-		Harvest(GooglePlayManager.Instance.GetAchievement("ach_harvest_1").TotalSteps);
+		Harvest("ach_harvest_1");
 		int rubies = ResourceHandler.get.Ruby;
 
 		Click(Shells);
@@ -52,20 +52,10 @@ public class AchievementTests : GameTest
 		UIAchievements.get.UI_Claim_Reward("ach_harvest_2");
 		Frames(2f);
 		Assert.Equal(rubies + 1, ResourceHandler.get.Ruby);
-		NoErrors();
-	}
 
-	[Fact]
-	public void ATierShownLockedAtAClaimIsPaidOnceItUnlocks()
-	{
-		Harvest(GooglePlayManager.Instance.GetAchievement("ach_harvest_1").TotalSteps);
-		int rubies = ResourceHandler.get.Ruby;
-		Click(Shells);
-		Click(HarvestRow().transform.FindChild("achievement_claim_reward").gameObject);
-		Assert.True(Until(() => ResourceHandler.get.Ruby == rubies + 1));
+		// The tier still locked at those claims is paid once it unlocks.
 		UIAchievements.get.UI_DoHide();
-
-		Harvest(GooglePlayManager.Instance.GetAchievement("ach_harvest_2").TotalSteps);
+		Harvest("ach_harvest_2");
 		Click(Shells);
 		Click(HarvestRow().transform.FindChild("achievement_claim_reward").gameObject);
 		Assert.True(Until(() => ResourceHandler.get.Ruby == rubies + 3), "the second tier was not paid");
@@ -75,7 +65,7 @@ public class AchievementTests : GameTest
 	[Fact]
 	public void ScrollingOverARowClaimsNothing()
 	{
-		Harvest(GooglePlayManager.Instance.GetAchievement("ach_harvest_1").TotalSteps);
+		Harvest("ach_harvest_1");
 		int rubies = ResourceHandler.get.Ruby;
 		Click(Shells);
 		GameObject other = UIAchievements.get.FindAchievementPrefabByName("Orders");

@@ -33,7 +33,7 @@ public class AnimalTests : GameTest
 	[Fact]
 	public void FeedingWithNoFeedOffersToBuyIt()
 	{
-		InventoryHandler.get.data.RemoveInventory(InventoryHandler.get.data.GetInventoryDataByID("7026"), Count("7026"));
+		RemoveAll("7026");
 
 		Click("ChickenPaddock1");
 		Drag(Find(Items + "ITEM_[7026]"), Find("Chicken_0"));

@@ -34,7 +34,7 @@ public class FieldTests : GameTest
 	[Fact]
 	public void PlantingWithNoSeedsOffersToBuyThem()
 	{
-		InventoryHandler.get.data.RemoveInventory(InventoryHandler.get.data.GetInventoryDataByID("7001"), Count("7001"));
+		RemoveAll("7001");
 
 		Click("Field_0");
 		Drag(Find(Items + "ITEM_[7001]"), Find("Field_0"));

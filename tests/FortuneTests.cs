@@ -24,12 +24,6 @@ public class FortuneTests : GameTest
 		Frames(0.2f);
 	}
 
-	static void BuyTry()
-	{
-		Click("UI Root/UIFortuneBox/panel/ui_send_button");
-		Click("UI Root/UIFortuneBox/panel/ui_send_button");
-	}
-
 	[Fact]
 	public void TappingTheCubeAndABoxCreditsItsBooster()
 	{
@@ -121,7 +115,8 @@ public class FortuneTests : GameTest
 		OpenBox(0);
 		ResourceHandler.get.data.RemoveRuby(ResourceHandler.get.Ruby - 1);
 
-		BuyTry();
+		Click("UI Root/UIFortuneBox/panel/ui_send_button");
+		Click("UI Root/UIFortuneBox/panel/ui_send_button");
 
 		Assert.True(UIInAppPurchase.get.visible);
 		Assert.Equal(1, ResourceHandler.get.Ruby);

@@ -93,9 +93,13 @@ public class FriendsTests : GameTest
 		UIChooseFarm.get.ChooseCloudFarmConfirmed();
 		Assert.True(Until(() => GameStarted && LevelHandler.get.Level == 7, 10f));
 
+		// The neighbour walks in and out quickly.
+		Time.timeScale = 10f;
 		CharacterNeighborHandler.get.Character_Visit();
 		CharacterNeighbor neighbour = CharacterNeighborHandler.get.currentCharacterNeighbor;
 		Assert.True(Until(() => neighbour.characterState == "STAND"), "the neighbour did not arrive");
+		Time.timeScale = 1f;
+		neighbour.data.CharacterLocalMoveOutTime = 0.3f;
 		neighbour.data.InventoryID = "7001";
 		neighbour.data.InventoryCount = enoughGoods ? 2 : Count("7001") + 2;
 		Click(neighbour.gameObject);

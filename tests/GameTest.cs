@@ -65,6 +65,15 @@ public abstract class GameTest : IDisposable
 	protected static bool Until(Func<bool> condition, float seconds = 5f) { return EngineLoop.RunUntil(condition, seconds); }
 
 	protected static int Count(string itemId) { return InventoryHandler.get.data.GetInventoryCount(itemId); }
+	protected static InventoryData Item(string itemId) { return InventoryHandler.get.data.GetInventoryDataByID(itemId); }
+	protected static void RemoveAll(string itemId) { InventoryHandler.get.data.RemoveInventory(Item(itemId), Count(itemId)); }
+
+	// The tutorial's first step sends the camera to its field at the start; mouse and map drags wait until it rests.
+	protected static void CameraAtRest()
+	{
+		Vector3 camera;
+		do { camera = Camera.main.transform.position; Frames(0.2f); } while (camera != Camera.main.transform.position);
+	}
 
 	protected static string Label(string path) { return Find(path).GetComponent<UILabel>().text; }
 

@@ -7,22 +7,20 @@ public class InputTests : GameTest
 	// The order board (ButtonsHandler cards) comes at level 4.
 	protected override void BeforeStart() { GameServerStandIn.GameServer.Config.newFarm.level = 4; }
 
-	static void Mouse(Vector2 position, bool held) { Input.SetMouse(position, held); }
-
 	[Fact]
 	public void ADragPansTheCameraByItsDeltaAndStopsOnRelease()
 	{
-		Assert.True(Until(() => !CameraHandler.get.moveToObject), "the camera kept moving");
+		CameraAtRest();
 		Transform cameraTransform = CameraHandler.get.mainCamera.transform;
 		float start = cameraTransform.position.x;
 		float worldPerPixel = CameraHandler.get.mainCamera.orthographicSize / (Screen.height / 2f);
 
-		Mouse(new Vector2(100f, 100f), true);
+		Input.SetMouse(new Vector2(100f, 100f), true);
 		Frames(0.1f);
-		Mouse(new Vector2(200f, 100f), true);
+		Input.SetMouse(new Vector2(200f, 100f), true);
 		EngineLoop.Step();
 		// Let go on the next frame, right after the move.
-		Mouse(new Vector2(200f, 100f), false);
+		Input.SetMouse(new Vector2(200f, 100f), false);
 		Frames(0.2f);
 
 		Assert.Equal(start - 100f * worldPerPixel, cameraTransform.position.x, 3);
@@ -31,12 +29,12 @@ public class InputTests : GameTest
 	[Fact]
 	public void AClickWithoutADragReachesTheObject()
 	{
-		Assert.True(Until(() => !CameraHandler.get.moveToObject), "the camera kept moving");
+		CameraAtRest();
 		Vector2 field = UICamera.ScreenPoint(Find("Field_1"));
 
-		Mouse(field, true);
+		Input.SetMouse(field, true);
 		Frames(0.1f);
-		Mouse(field, false);
+		Input.SetMouse(field, false);
 		Frames(0.1f);
 
 		Assert.True(UICMField.get.visible);

@@ -39,7 +39,6 @@ public class OrderTests : GameTest
 		OpenBoard();
 		OrderTableType order = UIOrders.get.ordersTables[1];
 		Click(UIOrders.get.ordersObjects[1]);
-		Assert.Equal(1, UIOrders.get.selectedItem);
 		Assert.Equal(order.itemCoastGold.ToString(), UIOrders.get.orderGoldCoastSelectedItem.text);
 		List<int> before = order.itemId.Select(Count).ToList();
 		int gold = ResourceHandler.get.Gold;
@@ -70,7 +69,7 @@ public class OrderTests : GameTest
 		OrderTableType order = UIOrders.get.ordersTables[0];
 		foreach (string id in order.itemId)
 		{
-			InventoryHandler.get.data.RemoveInventory(InventoryHandler.get.data.GetInventoryDataByID(id), Count(id));
+			RemoveAll(id);
 			Farm.items.Remove(id);
 		}
 

@@ -6,12 +6,8 @@ using Xunit;
 // J6: placing buildings — buy from the store, move, store and re-place a decoration.
 public class PlacementTests : GameTest
 {
-	// The tutorial's first step sends the camera to its field; drags aim at world points once it rests.
-	public PlacementTests()
-	{
-		Vector3 camera;
-		do { camera = Camera.main.transform.position; Frames(0.2f); } while (camera != Camera.main.transform.position);
-	}
+	// Drags aim at world points once the camera rests.
+	public PlacementTests() { CameraAtRest(); }
 
 	static Vector3 World(int x, int y) { return CellHandler.get.CellVectorToWorldPosition(new CellVector(x, y)); }
 

@@ -63,7 +63,7 @@ public class RoadsideShopTests : GameTest
 		Assert.True(Until(() => UIUserMap.get.visible && Shop.friendData != null));
 		OpenShop();
 		// A good of the player's level.
-		int i = Shop.itemsData.FindIndex(d => d.State == TypesData.TYPE_RSSHOP_TO_SELL && InventoryHandler.get.data.GetInventoryDataByID(d.ID).RequireLevel <= LevelHandler.get.Level);
+		int i = Shop.itemsData.FindIndex(d => d.State == TypesData.TYPE_RSSHOP_TO_SELL && Item(d.ID).RequireLevel <= LevelHandler.get.Level);
 		Listing listing = GameServer.GetFarm("friend_anna").Listing(Shop.itemsData[i].UID);
 		int stock = Count(listing.item);
 		int gold = ResourceHandler.get.Gold;

@@ -7,8 +7,6 @@ public class StorageTests : GameTest
 {
 	const string Panel = "UI Root/UIBarn/panel/";
 
-	static InventoryData Item(string id) { return InventoryHandler.get.data.GetInventoryDataByID(id); }
-
 	[Fact]
 	public void TheBarnShowsItsGoodsHighestCountFirst()
 	{

@@ -2,20 +2,18 @@
 namespace Holoville.HOTween
 {
 	/// <summary>How a tween's progress is shaped over its duration (see Core.Easing.EaseCurves).
-	/// After Linear the kinds come in threes per curve family: in, out, in-out.</summary>
+	/// After Linear the kinds come in threes per curve family (Sine, Quad, Cubic, Quart, Quint, Expo, Circ,
+	/// Elastic, Back, Bounce): in, out, in-out. Only the kinds that the game uses are named.</summary>
 	public enum EaseType
 	{
 		Linear,
-		EaseInSine, EaseOutSine, EaseInOutSine,
-		EaseInQuad, EaseOutQuad, EaseInOutQuad,
-		EaseInCubic, EaseOutCubic, EaseInOutCubic,
-		EaseInQuart, EaseOutQuart, EaseInOutQuart,
-		EaseInQuint, EaseOutQuint, EaseInOutQuint,
-		EaseInExpo, EaseOutExpo, EaseInOutExpo,
-		EaseInCirc, EaseOutCirc, EaseInOutCirc,
-		EaseInElastic, EaseOutElastic, EaseInOutElastic,
-		EaseInBack, EaseOutBack, EaseInOutBack,
-		EaseInBounce, EaseOutBounce, EaseInOutBounce
+		EaseInSine = 1,
+		EaseInQuad = 4, EaseOutQuad,
+		EaseInOutCubic = 9,
+		EaseInExpo = 16, EaseInOutExpo = 18,
+		EaseOutElastic = 23, EaseInOutElastic,
+		EaseInBack, EaseOutBack,
+		EaseOutBounce = 29
 	}
 
 	/// <summary>What a tween does when a loop ends and more loops follow.</summary>

@@ -51,12 +51,6 @@ namespace Holoville.HOTween
 			return To(p_target, p_duration, p_parms);
 		}
 
-		/// <summary>Kills every tween; returns how many.</summary>
-		public static int Kill()
-		{
-			return KillWhere(t => true);
-		}
-
 		/// <summary>Kills the tweens with that id; returns how many.</summary>
 		public static int Kill(string p_id)
 		{

@@ -91,22 +91,10 @@ namespace Holoville.HOTween
 			return this;
 		}
 
-		public TweenParms OnUpdate(TweenDelegate.TweenCallbackWParms p_function, params object[] p_funcParms)
-		{
-			onUpdate = new TweenCallbackSlot(p_function, p_funcParms);
-			return this;
-		}
-
 		/// <summary>Called at the end of each loop (the last one too).</summary>
 		public TweenParms OnStepComplete(TweenDelegate.TweenCallback p_function)
 		{
 			onStepComplete = new TweenCallbackSlot(p_function);
-			return this;
-		}
-
-		public TweenParms OnStepComplete(TweenDelegate.TweenCallbackWParms p_function, params object[] p_funcParms)
-		{
-			onStepComplete = new TweenCallbackSlot(p_function, p_funcParms);
 			return this;
 		}
 
@@ -142,10 +130,10 @@ namespace Holoville.HOTween
 			parms = funcParms != null && funcParms.Length > 0 ? funcParms : null;
 		}
 
-		internal void Invoke(Tweener tween)
+		internal void Invoke()
 		{
 			if (plain != null) plain();
-			else if (withEvent != null) withEvent(new TweenEvent(tween, parms));
+			else if (withEvent != null) withEvent(new TweenEvent(parms));
 		}
 	}
 }

@@ -163,7 +163,7 @@ namespace Holoville.HOTween
 		void Fire(TweenCallbackSlot slot)
 		{
 			if (slot == null) return;
-			try { slot.Invoke(this); }
+			try { slot.Invoke(); }
 			catch (Exception e) { Debug.LogException(e); }
 		}
 	}

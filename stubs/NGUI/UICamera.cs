@@ -9,14 +9,12 @@ public class UICamera : MonoBehaviour
 {
 	public class MouseOrTouch
 	{
-		public Vector2 pos, lastPos, delta, totalDelta;
-		public GameObject pressed, current, dragged;
-		public bool dragStarted;
+		public Vector2 pos, delta, totalDelta;
+		public GameObject pressed, dragged;
 	}
 
-	public static MouseOrTouch currentTouch = new MouseOrTouch();
+	public static readonly MouseOrTouch currentTouch = new MouseOrTouch();
 	public static GameObject hoveredObject;
-	public static Camera currentCamera;
 
 	// A drag holds still this long after OnDragStart (buildings lift after 0.5 s), then moves over MoveFrames frames.
 	public const float HoldSeconds = 0.65f;
@@ -76,17 +74,16 @@ public class UICamera : MonoBehaviour
 	// OnDrag, OnDragEnd and the release go to currentTouch.dragged / pressed, so a handler may hand the drag on.
 	static void DragTo(GameObject go, GameObject target, Vector2 end)
 	{
-		MouseOrTouch t = Touch;
+		MouseOrTouch t = currentTouch;
 		Press(go);
 		Frame();
-		t.dragStarted = true;
 		Send(t.dragged, "OnDragStart", null);
 		Stopwatch hold = Stopwatch.StartNew();
 		while (hold.Elapsed.TotalSeconds < HoldSeconds)
 		{
 			Frame();
 			MoveTo(t.pos);
-			hoveredObject = t.current = go;
+			hoveredObject = go;
 			Send(t.dragged, "OnDrag", t.pos);
 		}
 		Vector2 start = t.pos;
@@ -105,31 +102,26 @@ public class UICamera : MonoBehaviour
 		End();
 	}
 
-	static MouseOrTouch Touch { get { if (currentTouch == null) currentTouch = new MouseOrTouch(); return currentTouch; } }
-
 	static void Begin(GameObject go)
 	{
-		MouseOrTouch t = Touch;
-		t.pos = t.lastPos = ScreenPoint(go);
+		MouseOrTouch t = currentTouch;
+		t.pos = ScreenPoint(go);
 		t.delta = t.totalDelta = Vector2.zero;
-		t.pressed = t.current = t.dragged = go;
-		t.dragStarted = false;
+		t.pressed = t.dragged = go;
 		Over(go);
 	}
 
 	// The touch is over go (a release elsewhere than the press keeps the touch where it was).
 	static void Over(GameObject go)
 	{
-		MouseOrTouch t = Touch;
-		if (go != null && t.pressed == null) t.pos = t.lastPos = ScreenPoint(go);
-		hoveredObject = t.current = go;
-		currentCamera = CameraFor(go != null ? go : t.dragged);
+		MouseOrTouch t = currentTouch;
+		if (go != null && t.pressed == null) t.pos = ScreenPoint(go);
+		hoveredObject = go;
 	}
 
 	static void MoveTo(Vector2 p)
 	{
-		MouseOrTouch t = Touch;
-		t.lastPos = t.pos;
+		MouseOrTouch t = currentTouch;
 		t.delta = p - t.pos;
 		t.totalDelta += t.delta;
 		t.pos = p;
@@ -137,9 +129,8 @@ public class UICamera : MonoBehaviour
 
 	static void End()
 	{
-		MouseOrTouch t = Touch;
+		MouseOrTouch t = currentTouch;
 		t.pressed = t.dragged = null;
-		t.dragStarted = false;
 	}
 
 	static void Send(GameObject go, string message, object arg)
@@ -161,9 +152,7 @@ public class UICamera : MonoBehaviour
 	// The component of that type already on go; never adds one (a placeholder's GetComponent would).
 	public static T Existing<T>(GameObject go) where T : Component
 	{
-		if (go == null) return null;
-		T[] all = go.GetComponents<T>();
-		return all.Length > 0 ? all[0] : null;
+		return go == null ? null : go.FindComponent(typeof(T)) as T;
 	}
 
 	public static bool IsUI(GameObject go)
@@ -274,20 +263,8 @@ public class UICamera : MonoBehaviour
 		near = along;
 		Vector3 l = tr.InverseTransformPoint(o + d * along);
 		Vector2 p = ground ? new Vector2(l.x, l.z) : new Vector2(l.x, l.y);
-		if (c is BoxCollider2D)
-		{
-			BoxCollider2D b = (BoxCollider2D)c;
-			Vector2 q = p - b.offset;
-			return Mathf.Abs(q.x) <= b.size.x * 0.5f && Mathf.Abs(q.y) <= b.size.y * 0.5f;
-		}
-		if (c is PolygonCollider2D)
-		{
-			PolygonCollider2D poly = (PolygonCollider2D)c;
-			for (int i = 0; i < poly.pathCount; i++)
-				if (Inside(poly.GetPath(i), p - poly.offset)) return true;
-			return false;
-		}
-		return !ground && ((Collider2D)c).OverlapPoint(new Vector2(o.x, o.y));
+		Collider2D c2 = (Collider2D)c;
+		return c2.ContainsLocal(p - c2.offset);
 	}
 
 	static bool RayHitsBox(Bounds b, Vector3 o, Vector3 d, out float near)
@@ -307,19 +284,6 @@ public class UICamera : MonoBehaviour
 		}
 		near = lo;
 		return lo <= hi;
-	}
-
-	// Even-odd rule.
-	static bool Inside(Vector2[] poly, Vector2 p)
-	{
-		bool inside = false;
-		for (int i = 0, j = poly.Length - 1; i < poly.Length; j = i++)
-		{
-			if ((poly[i].y > p.y) != (poly[j].y > p.y) &&
-			    p.x < (poly[j].x - poly[i].x) * (p.y - poly[i].y) / (poly[j].y - poly[i].y) + poly[i].x)
-				inside = !inside;
-		}
-		return inside;
 	}
 
 	static int PanelDepth(GameObject go)

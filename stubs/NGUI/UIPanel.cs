@@ -11,10 +11,7 @@ public class UIPanel : MonoBehaviour
 	public int sortingOrder;
 	public Vector2 clipOffset;
 
-	// Dims every widget below the panel (see UIWidget.finalAlpha).
 	public float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
-
-	public float finalAlpha { get { return AlphaAbove(transform); } }
 
 	// A panel without clipping covers what its camera sees: bottom-left, top-left, top-right, bottom-right.
 	public Vector3[] worldCorners
@@ -36,18 +33,6 @@ public class UIPanel : MonoBehaviour
 				cam.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, z)), cam.ScreenToWorldPoint(new Vector3(Screen.width, 0f, z)) };
 		}
 	}
-
-	// Product of the alphas of the panels on t and above it.
-	public static float AlphaAbove(Transform t)
-	{
-		float a = 1f;
-		for (; t != null; t = t.parent)
-		{
-			UIPanel p = UICamera.Existing<UIPanel>(t.gameObject);
-			if (p != null) a *= p.alpha;
-		}
-		return a;
-	}
 }
 
 public class UIRoot : MonoBehaviour
@@ -62,11 +47,7 @@ public class UIRoot : MonoBehaviour
 	void OnDisable() { roots.Remove(this); }
 
 	// One UI unit is one screen pixel under a UI camera of orthographic size 1.
-	void Awake() { Rescale(); }
-
-	void Update() { Rescale(); }
-
-	void Rescale()
+	void Awake()
 	{
 		float s = 2f / Screen.height;
 		transform.localScale = new Vector3(s, s, s);
@@ -75,7 +56,7 @@ public class UIRoot : MonoBehaviour
 
 public class UIStretch : MonoBehaviour
 {
-	public enum Style { None, Horizontal, Vertical, Both }
+	public enum Style { None, Both }
 
 	public Style style = Style.None;
 	// Kept free on each side; a negative value reaches past the screen's edge.
@@ -95,9 +76,9 @@ public class UIStretch : MonoBehaviour
 		Vector3 a = cam.ScreenToWorldPoint(new Vector3(0f, 0f, z));
 		Vector3 b = cam.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, z));
 		Vector3 s = transform.lossyScale;
-		if (style != Style.Vertical && s.x != 0f)
+		if (s.x != 0f)
 			w.width = Mathf.RoundToInt(Mathf.Abs((b.x - a.x) / s.x) - 2f * borderPadding.x);
-		if (style != Style.Horizontal && s.y != 0f)
+		if (s.y != 0f)
 			w.height = Mathf.RoundToInt(Mathf.Abs((b.y - a.y) / s.y) - 2f * borderPadding.y);
 	}
 }

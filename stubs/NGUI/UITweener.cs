@@ -3,7 +3,7 @@ using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Style { Once, Loop, PingPong }
+	public enum Style { Once, Loop }
 
 	public Style style = Style.Once;
 	public float duration = 1f;
@@ -22,8 +22,7 @@ public abstract class UITweener : MonoBehaviour
 			Apply(Mathf.Clamp01(f));
 			if (f >= 1f) enabled = false;
 		}
-		else if (style == Style.Loop) Apply(f - Mathf.Floor(f));
-		else { float g = f % 2f; Apply(g > 1f ? 2f - g : g); }
+		else Apply(f - Mathf.Floor(f));
 	}
 
 	// Applies the tween at factor f (0 = start, 1 = end).

@@ -16,9 +16,6 @@ public class UIWidget : MonoBehaviour
 		set { mColor.a = Mathf.Clamp01(value); }
 	}
 
-	// What is seen: own alpha times the alpha of every panel above (and on) this object.
-	public float finalAlpha { get { return alpha * UIPanel.AlphaAbove(transform); } }
-
 	// When set, a BoxCollider on the same object follows the widget's size.
 	public bool autoResizeBoxCollider;
 

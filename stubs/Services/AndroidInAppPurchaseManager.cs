@@ -8,8 +8,6 @@ using System.Text.Json;
 public class GoogleProductTemplate
 {
 	public string SKU = string.Empty;
-	public string Title = string.Empty;
-	public string Description = string.Empty;
 	/// <summary>The price as the store shows it (e.g. "$0.99"); empty when the store gave none.</summary>
 	public string LocalizedPrice = string.Empty;
 	public long PriceAmountMicros;
@@ -23,20 +21,17 @@ public class BillingInventory
 
 	public BillingInventory()
 	{
-		foreach (string folder in new string[] { AppContext.BaseDirectory, Path.GetDirectoryName(typeof(BillingInventory).Assembly.Location) ?? string.Empty })
+		string path = ServiceStandIns.DataFile("billing.json");
+		if (path == null)
 		{
-			string path = Path.Combine(folder, "Data", "billing.json");
-			if (File.Exists(path))
+			return;
+		}
+		JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
+		using (JsonDocument document = JsonDocument.Parse(File.ReadAllText(path)))
+		{
+			foreach (JsonElement product in document.RootElement.GetProperty("products").EnumerateArray())
 			{
-				JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
-				using (JsonDocument document = JsonDocument.Parse(File.ReadAllText(path)))
-				{
-					foreach (JsonElement product in document.RootElement.GetProperty("products").EnumerateArray())
-					{
-						products.Add(product.Deserialize<GoogleProductTemplate>(options));
-					}
-				}
-				return;
+				products.Add(product.Deserialize<GoogleProductTemplate>(options));
 			}
 		}
 	}
@@ -55,47 +50,33 @@ public class BillingInventory
 		GoogleProductTemplate product = products.Find(p => p.SKU == sku);
 		return product ?? new GoogleProductTemplate { SKU = sku ?? string.Empty };
 	}
-
-	/// <summary>Test hook: lists a product (replacing one with the same SKU).</summary>
-	public void AddProduct(GoogleProductTemplate product)
-	{
-		products.RemoveAll(p => p.SKU == product.SKU);
-		products.Add(product);
-	}
 }
 
 /// <summary>A completed purchase.</summary>
 public class BillingPurchase
 {
 	public string SKU;
-	public string OrderId;
-	public string Token;
-	/// <summary>The purchase data as JSON text.</summary>
+	/// <summary>The purchase data (order id, product id, token) as JSON text.</summary>
 	public string Receipt;
 	/// <summary>The stand-in signs nothing: always empty.</summary>
 	public string Signature = string.Empty;
-	public DateTime Time;
 }
 
 /// <summary>The answer to a purchase: a success carries the purchase.</summary>
 public class BillingResult
 {
-	public string SKU;
 	public bool IsSuccess;
 	public string Message;
 	public BillingPurchase Purchase;
 }
 
 /// <summary>
-/// The billing service. Connect connects it (unless a test made it unavailable). Purchase answers
+/// The billing service. Connect connects it. Purchase answers
 /// at once: unpaid (IsSuccess false, nothing bought) unless a test called MarkNextPurchasePaid for
 /// that SKU, which lets exactly one following purchase of it complete.
 /// </summary>
 public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseManager>
 {
-	/// <summary>Test hook: when false, Connect fails.</summary>
-	public bool ServiceAvailable = true;
-
 	private readonly BillingInventory inventory = new BillingInventory();
 	private readonly Dictionary<string, int> paidMarks = new Dictionary<string, int>();
 	private readonly List<BillingResult> history = new List<BillingResult>();
@@ -110,16 +91,8 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 
 	public bool Connect()
 	{
-		if (!IsConnected && ServiceAvailable)
-		{
-			IsConnected = true;
-		}
-		return IsConnected;
-	}
-
-	public void Disconnect()
-	{
-		IsConnected = false;
+		IsConnected = true;
+		return true;
 	}
 
 	/// <summary>
@@ -135,7 +108,7 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 	/// <summary>Asks for a purchase of the SKU; the answer reaches the callback at once.</summary>
 	public void Purchase(string sku, Action<BillingResult> callback)
 	{
-		BillingResult result = new BillingResult { SKU = sku };
+		BillingResult result = new BillingResult();
 		int marks;
 
 		if (!IsConnected)
@@ -153,10 +126,7 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 			result.Purchase = new BillingPurchase
 			{
 				SKU = sku,
-				OrderId = orderId,
-				Token = token,
-				Receipt = System.Text.Json.JsonSerializer.Serialize(new Dictionary<string, string> { { "orderId", orderId }, { "productId", sku }, { "purchaseToken", token } }),
-				Time = DateTime.Now
+				Receipt = JsonSerializer.Serialize(new Dictionary<string, string> { { "orderId", orderId }, { "productId", sku }, { "purchaseToken", token } }),
 			};
 		}
 		else

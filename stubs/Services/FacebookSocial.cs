@@ -33,26 +33,18 @@ namespace Facebook.Unity
 	}
 
 	/// <summary>
-	/// The stand-in session. Nobody is logged in at the start; LogIn logs the stand-in user in
-	/// (unless a test made log-ins fail), LogOut logs out. RequestUser answers at once with the
-	/// user's data as JSON: {"id": ..., "first_name": ..., "picture": {"data": {"url": ...}}}.
+	/// The stand-in session. Nobody is logged in at the start; LogIn logs the stand-in user in,
+	/// LogOut logs out. RequestUser answers at once with the user's data as JSON:
+	/// {"id": ..., "first_name": ..., "picture": {"data": {"url": ...}}}.
 	/// </summary>
 	public static class FacebookSession
 	{
 		public const string StandInUserId = "1000000001";
-		public const string StandInFirstName = "Robin";
-		public const string StandInPictureUrl = "standin://social/1000000001/picture.png";
 		/// <summary>A friend of the stand-in user who plays (server.json links a farm to this id).</summary>
 		public const string StandInFriendId = "1000000002";
 
 		private static readonly Dictionary<string, SocialUser> users = new Dictionary<string, SocialUser>();
 		private static SocialUser loggedInUser;
-
-		/// <summary>Test hook: when false, a log-in is refused (as if the player cancelled it).</summary>
-		public static bool LogInAvailable = true;
-
-		/// <summary>Every request made (the user id asked for), for tests.</summary>
-		public static readonly List<string> Requests = new List<string>();
 
 		static FacebookSession()
 		{
@@ -64,17 +56,14 @@ namespace Facebook.Unity
 		/// <summary>The logged-in user's id, or empty.</summary>
 		public static string UserId { get { return loggedInUser != null ? loggedInUser.Id : string.Empty; } }
 
-		/// <summary>The stand-in user (who logs in).</summary>
-		public static SocialUser StandInUser { get { return users[StandInUserId]; } }
-
 		/// <summary>Logs the stand-in user in; answers whether the session is logged in.</summary>
 		public static bool LogIn()
 		{
-			if (loggedInUser == null && LogInAvailable)
+			if (loggedInUser == null)
 			{
 				loggedInUser = users[StandInUserId];
 			}
-			return loggedInUser != null;
+			return true;
 		}
 
 		public static void LogOut()
@@ -83,21 +72,11 @@ namespace Facebook.Unity
 		}
 
 		/// <summary>
-		/// Test hook: makes another user known (for example a friend who bought in the shop), so
-		/// a request for that id answers with these data.
-		/// </summary>
-		public static void AddUser(string id, string firstName, string pictureUrl)
-		{
-			users[id] = new SocialUser(id, firstName, pictureUrl);
-		}
-
-		/// <summary>
 		/// The data of the user with that id ("me" = the logged-in user). Needs a logged-in
 		/// session; an unknown id answers with an error.
 		/// </summary>
 		public static void RequestUser(string userId, Action<IGraphResult> callback)
 		{
-			Requests.Add(userId);
 			SocialUser user = null;
 			string error = null;
 
@@ -117,9 +96,7 @@ namespace Facebook.Unity
 			GraphResult result;
 			if (user != null)
 			{
-				var picture = new Dictionary<string, object> { { "data", new Dictionary<string, object> { { "url", user.PictureUrl } } } };
-				var data = new Dictionary<string, object> { { "id", user.Id }, { "first_name", user.FirstName }, { "picture", picture } };
-				result = new GraphResult(JsonSerializer.Serialize(data), string.Empty);
+				result = new GraphResult(JsonSerializer.Serialize(DataOf(user)), string.Empty);
 			}
 			else
 			{
@@ -139,14 +116,12 @@ namespace Facebook.Unity
 		/// </summary>
 		public static void RequestFriends(Action<IGraphResult> callback)
 		{
-			Requests.Add("me/friends");
 			List<object> friends = new List<object>();
 			foreach (SocialUser user in users.Values)
 			{
 				if (loggedInUser != null && user != loggedInUser)
 				{
-					var picture = new Dictionary<string, object> { { "data", new Dictionary<string, object> { { "url", user.PictureUrl } } } };
-					friends.Add(new Dictionary<string, object> { { "id", user.Id }, { "first_name", user.FirstName }, { "picture", picture } });
+					friends.Add(DataOf(user));
 				}
 			}
 			string error = loggedInUser == null ? "Not logged in" : string.Empty;
@@ -156,15 +131,20 @@ namespace Facebook.Unity
 			}
 		}
 
+		// A user's data as the SDK answers them.
+		private static Dictionary<string, object> DataOf(SocialUser user)
+		{
+			var picture = new Dictionary<string, object> { { "data", new Dictionary<string, object> { { "url", user.PictureUrl } } } };
+			return new Dictionary<string, object> { { "id", user.Id }, { "first_name", user.FirstName }, { "picture", picture } };
+		}
+
 		/// <summary>Back to the start: logged out, only the stand-in user and the friend known.</summary>
 		public static void Reset()
 		{
 			users.Clear();
-			users[StandInUserId] = new SocialUser(StandInUserId, StandInFirstName, StandInPictureUrl);
+			users[StandInUserId] = new SocialUser(StandInUserId, "Robin", "standin://social/1000000001/picture.png");
 			users[StandInFriendId] = new SocialUser(StandInFriendId, "Bruno", "standin://social/1000000002/picture.png");
 			loggedInUser = null;
-			LogInAvailable = true;
-			Requests.Clear();
 		}
 
 		private class GraphResult : IGraphResult

@@ -3,30 +3,12 @@ using System.Collections.Generic;
 
 namespace GameAnalyticsSDK
 {
-	public enum GAErrorSeverity
-	{
-		Undefined,
-		Debug,
-		Info,
-		Warning,
-		Error,
-		Critical
-	}
+	// The game passes these on without naming a value.
+	public enum GAErrorSeverity { }
 
-	public enum GAProgressionStatus
-	{
-		Undefined,
-		Start,
-		Complete,
-		Fail
-	}
+	public enum GAProgressionStatus { }
 
-	public enum GAResourceFlowType
-	{
-		Undefined,
-		Source,
-		Sink
-	}
+	public enum GAResourceFlowType { }
 }
 
 namespace GameAnalyticsSDK.Wrapper

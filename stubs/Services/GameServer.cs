@@ -202,30 +202,6 @@ namespace GameServerStandIn
 			}
 		}
 
-		/// <summary>Test hook: the bot buys every unsold listing of the farm now; returns how many.</summary>
-		public static int SellAllListingsNow(string login)
-		{
-			lock (sync)
-			{
-				Farm farm = GetFarm(login);
-				if (farm == null)
-				{
-					return 0;
-				}
-				int count = 0;
-				long now = NowMs();
-				foreach (Listing listing in farm.shop)
-				{
-					if (!listing.sold)
-					{
-						SellToBot(listing, now);
-						count++;
-					}
-				}
-				return count;
-			}
-		}
-
 		/// <summary>
 		/// Handles one request and answers with the JSON text of its reply.
 		/// </summary>
@@ -234,10 +210,6 @@ namespace GameServerStandIn
 			lock (sync)
 			{
 				Init();
-				if (request == null)
-				{
-					request = new ServerRequest();
-				}
 				requests.Add(request);
 
 				object reply = Dispatch(request);
@@ -366,7 +338,7 @@ namespace GameServerStandIn
 			{
 				if (farm.isBot || (!string.IsNullOrEmpty(farm.pass) && farm.pass != pass))
 				{
-					return new LoadingReply { timeCurrent = NowMs() };
+					return new LoadingReply();
 				}
 			}
 			else
@@ -385,11 +357,7 @@ namespace GameServerStandIn
 		private static LoadingReply LoadUserBySocial(string account)
 		{
 			Farm farm = string.IsNullOrEmpty(account) ? null : farms.Values.FirstOrDefault(f => f.account == account);
-			if (farm == null)
-			{
-				return new LoadingReply { timeCurrent = NowMs() };
-			}
-			return LoadingReplyOf(farm);
+			return farm == null ? new LoadingReply() : LoadingReplyOf(farm);
 		}
 
 		/// <summary>
@@ -416,7 +384,6 @@ namespace GameServerStandIn
 			LoadingReply reply = new LoadingReply();
 			reply.login = farm.login;
 			reply.pass = farm.pass;
-			reply.timeCurrent = now;
 			reply.crabTime = Math.Max(0, farm.crabAt - now);
 			reply.lilyTime = Math.Max(0, farm.lilyAt - now);
 
@@ -438,8 +405,6 @@ namespace GameServerStandIn
 		{
 			long now = NowMs();
 			UserMapReply reply = new UserMapReply();
-			reply.timeCurrent = now;
-
 			Farm farm = GetFarm(login);
 			if (farm == null)
 			{
@@ -448,25 +413,18 @@ namespace GameServerStandIn
 
 			foreach (MapObject o in farm.map)
 			{
-				MapObjectReply item = new MapObjectReply();
-				item.id_type = o.id;
-				item.id_obj = o.uid;
-				item.x = o.x;
-				item.y = o.y;
-				item.invert = o.invert;
-				item.state = (o.state == STATE_IN_PROGRESS && now >= o.timeEnd) ? STATE_READY : o.state;
-				item.timeStart = o.timeStart;
-				item.timeEnd = o.timeEnd;
-				item.slots = o.slots;
+				MapObjectReply item = new MapObjectReply
+				{
+					id_type = o.id, id_obj = o.uid, x = o.x, y = o.y, invert = o.invert,
+					state = (o.state == STATE_IN_PROGRESS && now >= o.timeEnd) ? STATE_READY : o.state,
+					timeStart = o.timeStart, slots = o.slots,
+				};
 				foreach (Good g in o.inventory.OrderBy(g => g.timeStart))
 				{
-					MapInventoryReply good = new MapInventoryReply();
-					good.id_type = g.id;
-					good.id_obj = g.uid;
-					good.state = g.IsReady(now) ? STATE_READY : STATE_IN_PROGRESS;
-					good.timeStart = g.timeStart;
-					good.timeEnd = g.timeEnd;
-					item.inventory.Add(good);
+					item.inventory.Add(new MapInventoryReply
+					{
+						id_type = g.id, id_obj = g.uid, state = g.IsReady(now) ? STATE_READY : STATE_IN_PROGRESS, timeStart = g.timeStart,
+					});
 				}
 				reply.item.Add(item);
 			}
@@ -475,11 +433,7 @@ namespace GameServerStandIn
 			{
 				foreach (StoredDecor d in farm.storedDecor)
 				{
-					MapObjectReply item = new MapObjectReply();
-					item.id_type = d.id;
-					item.id_obj = d.uid;
-					item.state = STATE_STORED;
-					reply.item.Add(item);
+					reply.item.Add(new MapObjectReply { id_type = d.id, id_obj = d.uid, state = STATE_STORED });
 				}
 			}
 			return reply;
@@ -519,9 +473,7 @@ namespace GameServerStandIn
 
 		private static CommandReply MapLife(Farm farm, bool crab)
 		{
-			long now = NowMs();
-			long at = crab ? farm.crabAt : farm.lilyAt;
-			if (now + GraceMs < at)
+			if (TooEarly(crab ? farm.crabAt : farm.lilyAt))
 			{
 				return Fail();
 			}
@@ -530,13 +482,14 @@ namespace GameServerStandIn
 
 			MapLifeSpec spec = crab ? config.crab : config.lily;
 			long wait = 1000L * RandomRange(spec.minSeconds, spec.maxSeconds);
+			long next = NowMs() + wait;
 			if (crab)
 			{
-				farm.crabAt = now + wait;
+				farm.crabAt = next;
 			}
 			else
 			{
-				farm.lilyAt = now + wait;
+				farm.lilyAt = next;
 			}
 			return Done(wait.ToString());
 		}
@@ -638,14 +591,12 @@ namespace GameServerStandIn
 			foreach (MapSpec m in spec.map)
 			{
 				BuildingSpec building = config.Building(m.id);
-				MapObject o = new MapObject();
-				o.id = m.id;
-				o.uid = string.IsNullOrEmpty(m.uid) ? NewUid(m.id) : m.uid;
-				o.x = m.x;
-				o.y = m.y;
-				o.invert = m.invert;
-				o.state = string.IsNullOrEmpty(m.state) ? STATE_BUILT : m.state;
-				o.slots = m.slots > 0 ? m.slots : (building != null ? building.slots : 0);
+				MapObject o = new MapObject
+				{
+					id = m.id, uid = string.IsNullOrEmpty(m.uid) ? NewUid(m.id) : m.uid, x = m.x, y = m.y, invert = m.invert,
+					state = string.IsNullOrEmpty(m.state) ? STATE_BUILT : m.state,
+					slots = m.slots > 0 ? m.slots : (building != null ? building.slots : 0),
+				};
 				if (o.state == STATE_IN_PROGRESS)
 				{
 					o.timeStart = now;
@@ -653,27 +604,16 @@ namespace GameServerStandIn
 				}
 				foreach (GoodSpec g in m.inventory)
 				{
-					ItemSpec item = config.Item(g.id);
-					Good good = new Good();
-					good.id = g.id;
-					good.uid = string.IsNullOrEmpty(g.uid) ? NewUid(g.id) : g.uid;
-					good.timeEnd = now + 1000L * g.secondsLeft;
-					good.timeStart = good.timeEnd - 1000L * (item != null ? item.seconds : 0);
-					o.inventory.Add(good);
+					long end = now + 1000L * g.secondsLeft;
+					o.inventory.Add(NewGood(g.id, g.uid, end - 1000L * ItemSeconds(g.id), end));
 				}
 				farm.map.Add(o);
 			}
 
 			foreach (ListingSpec l in spec.shop)
 			{
-				Listing listing = new Listing();
-				listing.uid = NewUid("Listing");
-				listing.item = l.item;
-				listing.count = l.count;
-				listing.price = l.price;
-				listing.createdAt = now;
 				// Listings that come with a farm are not bought by the bot.
-				listing.sellAt = long.MaxValue;
+				Listing listing = new Listing { uid = NewUid("Listing"), item = l.item, count = l.count, price = l.price, sellAt = long.MaxValue };
 				if (l.ad)
 				{
 					listing.ad = true;
@@ -792,6 +732,44 @@ namespace GameServerStandIn
 			}
 			int minutes = (int)Math.Ceiling(remainingMs / 60000.0);
 			return Math.Max(1, (int)Math.Pow(minutes, 0.37593984962406));
+		}
+
+		/// <summary>A good of a map object, under its UID (a new one when none is given).</summary>
+		private static Good NewGood(string id, string uid, long timeStart, long timeEnd)
+		{
+			return new Good { id = id, uid = string.IsNullOrEmpty(uid) ? NewUid(id) : uid, timeStart = timeStart, timeEnd = timeEnd };
+		}
+
+		/// <summary>A timer that ends at end has not yet run out (with the grace of GraceMs).</summary>
+		private static bool TooEarly(long end)
+		{
+			return NowMs() + GraceMs < end;
+		}
+
+		/// <summary>A speed-up: paid in rubies for the time left, free as a tutorial step below level 6.</summary>
+		private static void PaySpeedUp(Farm farm, bool paid, long remainingMs)
+		{
+			if (paid || farm.level >= TutorialFreeBelowLevel)
+			{
+				TakeRubies(farm, SpeedUpPrice(remainingMs));
+			}
+		}
+
+		/// <summary>Gold, rubies or units of an item.</summary>
+		private static void Give(Farm farm, string type, int count)
+		{
+			if (type == "gold")
+			{
+				farm.gold += count;
+			}
+			else if (type == "ruby")
+			{
+				farm.rubies += count;
+			}
+			else
+			{
+				AddItems(farm, type, count);
+			}
 		}
 
 		private static CommandReply Done(string data = "")

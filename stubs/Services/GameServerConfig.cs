@@ -48,27 +48,12 @@ namespace GameServerStandIn
 		/// </summary>
 		public static ServerConfig Load()
 		{
-			List<string> candidates = new List<string>();
-			candidates.Add(Path.Combine(AppContext.BaseDirectory, "Data", "server.json"));
-			string assemblyDir = Path.GetDirectoryName(typeof(ServerConfig).Assembly.Location);
-			if (!string.IsNullOrEmpty(assemblyDir))
+			string path = ServiceStandIns.DataFile("server.json");
+			if (path == null)
 			{
-				candidates.Add(Path.Combine(assemblyDir, "Data", "server.json"));
+				throw new FileNotFoundException("server.json of the server stand-in not found", Path.Combine(AppContext.BaseDirectory, "Data", "server.json"));
 			}
-
-			foreach (string path in candidates)
-			{
-				if (File.Exists(path))
-				{
-					return Parse(File.ReadAllText(path));
-				}
-			}
-			throw new FileNotFoundException("server.json of the server stand-in not found", candidates[0]);
-		}
-
-		public static ServerConfig Parse(string json)
-		{
-			return JsonSerializer.Deserialize<ServerConfig>(json, options);
+			return JsonSerializer.Deserialize<ServerConfig>(File.ReadAllText(path), options);
 		}
 
 		public BuildingSpec Building(string id)

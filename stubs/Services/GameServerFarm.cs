@@ -1,5 +1,4 @@
 // Stand-in for the game's server: what it keeps of one farm (tests read it through GameServer.GetFarm).
-using System;
 using System.Collections.Generic;
 
 namespace GameServerStandIn
@@ -160,7 +159,6 @@ namespace GameServerStandIn
 		public int price;
 		public bool ad;
 		public long adEnd;
-		public long createdAt;
 		public long sellAt;
 		public bool sold;
 		public long soldAt;

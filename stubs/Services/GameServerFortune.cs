@@ -155,23 +155,16 @@ namespace GameServerStandIn
 			return reply;
 		}
 
+		/// <summary>Gold, rubies, an item (a known item ID, or an ID 7...) or, for any other ID, a decor to the store.</summary>
 		private static void GivePrize(Farm farm, FortuneBoxState box)
 		{
-			if (box.type == "gold")
+			if (box.type != "gold" && box.type != "ruby" && config.Item(box.type) == null && !box.type.StartsWith("7"))
 			{
-				farm.gold += box.count;
-			}
-			else if (box.type == "ruby")
-			{
-				farm.rubies += box.count;
-			}
-			else if (config.Item(box.type) != null || box.type.StartsWith("7"))
-			{
-				AddItems(farm, box.type, box.count);
+				farm.storedDecor.Add(new StoredDecor { id = box.type, uid = box.uid });
 			}
 			else
 			{
-				farm.storedDecor.Add(new StoredDecor { id = box.type, uid = box.uid });
+				Give(farm, box.type, box.count);
 			}
 		}
 	}

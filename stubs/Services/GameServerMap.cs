@@ -31,19 +31,17 @@ namespace GameServerStandIn
 				return Fail();
 			}
 
-			long now = NowMs();
 			MapObject o = farm.Find(uid);
 			if (o != null)
 			{
 				if (o.state == STATE_STILL_NOT_BUILT)
 				{
-					BuildingSpec owned = config.Building(o.id);
+					BuildingSpec owned = SpecOf(o);
 					if (owned == null)
 					{
 						return Fail();
 					}
-					Charge(farm, owned);
-					StartConstruction(o, owned, now);
+					Buy(farm, o, owned);
 				}
 				o.x = x;
 				o.y = y;
@@ -56,14 +54,8 @@ namespace GameServerStandIn
 				return Fail();
 			}
 
-			o = new MapObject();
-			o.id = id;
-			o.uid = uid;
-			o.x = x;
-			o.y = y;
-			o.slots = spec.slots;
-			Charge(farm, spec);
-			StartConstruction(o, spec, now);
+			o = new MapObject { id = id, uid = uid, x = x, y = y, slots = spec.slots };
+			Buy(farm, o, spec);
 			farm.map.Add(o);
 
 			if (decor || spec.kind == "decor")
@@ -73,26 +65,14 @@ namespace GameServerStandIn
 			return Done(uid);
 		}
 
-		private static void Charge(Farm farm, BuildingSpec spec)
+		/// <summary>The building's price is taken and its construction starts now (built at once without a construction time).</summary>
+		private static void Buy(Farm farm, MapObject o, BuildingSpec spec)
 		{
 			TakeGold(farm, spec.gold);
 			TakeRubies(farm, spec.ruby);
-		}
-
-		private static void StartConstruction(MapObject o, BuildingSpec spec, long now)
-		{
-			if (spec.buildSeconds > 0)
-			{
-				o.state = STATE_IN_PROGRESS;
-				o.timeStart = now;
-				o.timeEnd = now + 1000L * spec.buildSeconds;
-			}
-			else
-			{
-				o.state = STATE_BUILT;
-				o.timeStart = now;
-				o.timeEnd = now;
-			}
+			o.state = spec.buildSeconds > 0 ? STATE_IN_PROGRESS : STATE_BUILT;
+			o.timeStart = NowMs();
+			o.timeEnd = o.timeStart + 1000L * spec.buildSeconds;
 		}
 
 		private static CommandReply BuildingReposition(Farm farm, string uid, int x, int y)
@@ -122,8 +102,7 @@ namespace GameServerStandIn
 		private static CommandReply DecorToStore(Farm farm, string uid)
 		{
 			MapObject o = farm.Find(uid);
-			BuildingSpec spec = o != null ? config.Building(o.id) : null;
-			if (spec == null || spec.kind != "decor")
+			if (!IsKind(o, "decor"))
 			{
 				return Fail();
 			}
@@ -153,16 +132,8 @@ namespace GameServerStandIn
 			}
 			farm.storedDecor.Remove(stored);
 
-			MapObject o = new MapObject();
-			o.id = stored.id;
-			o.uid = uid;
-			o.x = x;
-			o.y = y;
-			o.state = STATE_BUILT;
 			long now = NowMs();
-			o.timeStart = now;
-			o.timeEnd = now;
-			farm.map.Add(o);
+			farm.map.Add(new MapObject { id = stored.id, uid = uid, x = x, y = y, timeStart = now, timeEnd = now });
 			return Done(uid);
 		}
 
@@ -173,7 +144,7 @@ namespace GameServerStandIn
 		private static CommandReply ClearMapObject(Farm farm, string uid, string toolId)
 		{
 			MapObject o = farm.Find(uid);
-			BuildingSpec spec = o != null ? config.Building(o.id) : null;
+			BuildingSpec spec = SpecOf(o);
 			if (spec == null || !(spec.kind == "obstacle" || (spec.kind == "tree" && o.inventory.Count == 0)) || config.Item(toolId) == null)
 			{
 				return Fail(uid);
@@ -193,7 +164,7 @@ namespace GameServerStandIn
 			long now = NowMs();
 			foreach (MapObject o in farm.map)
 			{
-				if (o.state == STATE_IN_PROGRESS && !o.xpGiven && now >= o.timeEnd && IsKind(farm, o, "mine"))
+				if (o.state == STATE_IN_PROGRESS && !o.xpGiven && now >= o.timeEnd && IsKind(o, "mine"))
 				{
 					o.xpGiven = true;
 					AddXp(farm, config.Building(o.id).xp);
@@ -208,7 +179,7 @@ namespace GameServerStandIn
 		private static CommandReply CheckOnMap(Farm farm, string uid)
 		{
 			MapObject o = farm.Find(uid);
-			if (o == null || o.state != STATE_IN_PROGRESS || NowMs() + GraceMs < o.timeEnd)
+			if (o == null || o.state != STATE_IN_PROGRESS || TooEarly(o.timeEnd))
 			{
 				return Fail(uid);
 			}
@@ -216,7 +187,7 @@ namespace GameServerStandIn
 			if (!o.xpGiven)
 			{
 				o.xpGiven = true;
-				BuildingSpec spec = config.Building(o.id);
+				BuildingSpec spec = SpecOf(o);
 				AddXp(farm, spec != null ? spec.xp : 0);
 			}
 			return Done(uid);
@@ -230,10 +201,7 @@ namespace GameServerStandIn
 				return Fail(uid);
 			}
 			long now = NowMs();
-			if (paid || farm.level >= TutorialFreeBelowLevel)
-			{
-				TakeRubies(farm, SpeedUpPrice(o.timeEnd - now));
-			}
+			PaySpeedUp(farm, paid, o.timeEnd - now);
 			if (o.timeEnd > now)
 			{
 				o.timeEnd = now;
@@ -266,10 +234,7 @@ namespace GameServerStandIn
 			{
 				return Done(good.uid);
 			}
-			if (paid || farm.level >= TutorialFreeBelowLevel)
-			{
-				TakeRubies(farm, SpeedUpPrice(good.timeEnd - now));
-			}
+			PaySpeedUp(farm, paid, good.timeEnd - now);
 
 			long shift = good.timeEnd - now;
 			good.timeEnd = now;
@@ -281,9 +246,14 @@ namespace GameServerStandIn
 			return Done(good.uid);
 		}
 
-		private static bool IsKind(Farm farm, MapObject o, string kind)
+		private static BuildingSpec SpecOf(MapObject o)
 		{
-			BuildingSpec spec = o != null ? config.Building(o.id) : null;
+			return o != null ? config.Building(o.id) : null;
+		}
+
+		private static bool IsKind(MapObject o, string kind)
+		{
+			BuildingSpec spec = SpecOf(o);
 			return spec != null && spec.kind == kind;
 		}
 
@@ -326,18 +296,14 @@ namespace GameServerStandIn
 		private static CommandReply FieldPlant(Farm farm, string cropUid, string fieldUid, string cropId)
 		{
 			MapObject field = farm.Find(fieldUid);
-			if (!IsKind(farm, field, "field") || field.state != STATE_BUILT || field.inventory.Count > 0 || config.Item(cropId) == null)
+			if (!IsKind(field, "field") || field.state != STATE_BUILT || field.inventory.Count > 0 || config.Item(cropId) == null)
 			{
 				return Fail();
 			}
 			TakeNeeds(farm, cropId);
 
 			long now = NowMs();
-			Good crop = new Good();
-			crop.id = cropId;
-			crop.uid = string.IsNullOrEmpty(cropUid) ? NewUid(cropId) : cropUid;
-			crop.timeStart = now;
-			crop.timeEnd = now + 1000L * ItemSeconds(cropId);
+			Good crop = NewGood(cropId, cropUid, now, now + 1000L * ItemSeconds(cropId));
 			field.inventory.Add(crop);
 			return Done(crop.uid);
 		}
@@ -349,12 +315,12 @@ namespace GameServerStandIn
 		private static CommandReply FieldCollect(Farm farm, string cropUid, string fieldUid, string cropId)
 		{
 			MapObject field = farm.Find(fieldUid);
-			if (!IsKind(farm, field, "field"))
+			if (!IsKind(field, "field"))
 			{
 				return Fail();
 			}
 			Good crop = field.Good(cropUid) ?? field.inventory.FirstOrDefault(g => g.id == cropId);
-			if (crop == null || NowMs() + GraceMs < crop.timeEnd)
+			if (crop == null || TooEarly(crop.timeEnd))
 			{
 				return Fail();
 			}
@@ -377,7 +343,7 @@ namespace GameServerStandIn
 		private static CommandReply AnimalFeed(Farm farm, string animalUid, string animalId)
 		{
 			MapObject animal = farm.Find(animalUid);
-			BuildingSpec spec = animal != null ? config.Building(animal.id) : null;
+			BuildingSpec spec = SpecOf(animal);
 			if (spec == null || spec.kind != "animal" || animal.inventory.Count > 0 || string.IsNullOrEmpty(spec.makes))
 			{
 				return Fail();
@@ -385,11 +351,7 @@ namespace GameServerStandIn
 			TakeItems(farm, spec.eats, 1);
 
 			long now = NowMs();
-			Good product = new Good();
-			product.id = spec.makes;
-			product.uid = NewUid(spec.makes);
-			product.timeStart = now;
-			product.timeEnd = now + 1000L * ItemSeconds(spec.makes);
+			Good product = NewGood(spec.makes, null, now, now + 1000L * ItemSeconds(spec.makes));
 			animal.inventory.Add(product);
 			return Done(product.uid);
 		}
@@ -397,12 +359,12 @@ namespace GameServerStandIn
 		private static CommandReply AnimalCollect(Farm farm, string animalUid)
 		{
 			MapObject animal = farm.Find(animalUid);
-			if (!IsKind(farm, animal, "animal") || animal.inventory.Count == 0)
+			if (!IsKind(animal, "animal") || animal.inventory.Count == 0)
 			{
 				return Fail();
 			}
 			Good product = animal.inventory[0];
-			if (NowMs() + GraceMs < product.timeEnd)
+			if (TooEarly(product.timeEnd))
 			{
 				return Fail();
 			}
@@ -422,8 +384,7 @@ namespace GameServerStandIn
 		private static CommandReply Produce(Farm farm, string itemUid, string buildingUid, string itemId)
 		{
 			MapObject building = farm.Find(buildingUid);
-			BuildingSpec spec = building != null ? config.Building(building.id) : null;
-			if (spec == null || building.state != STATE_BUILT || config.Item(itemId) == null)
+			if (SpecOf(building) == null || building.state != STATE_BUILT || config.Item(itemId) == null)
 			{
 				return Fail();
 			}
@@ -435,11 +396,8 @@ namespace GameServerStandIn
 			}
 			TakeNeeds(farm, itemId);
 
-			Good good = new Good();
-			good.id = itemId;
-			good.uid = string.IsNullOrEmpty(itemUid) ? NewUid(itemId) : itemUid;
-			good.timeStart = queued.Count > 0 ? Math.Max(now, queued.Max(g => g.timeEnd)) : now;
-			good.timeEnd = good.timeStart + 1000L * ItemSeconds(itemId);
+			long start = queued.Count > 0 ? Math.Max(now, queued.Max(g => g.timeEnd)) : now;
+			Good good = NewGood(itemId, itemUid, start, start + 1000L * ItemSeconds(itemId));
 			building.inventory.Add(good);
 			return Done(good.uid);
 		}
@@ -456,13 +414,13 @@ namespace GameServerStandIn
 				return Fail();
 			}
 			Good good = building.Good(itemUid);
-			if (good == null || NowMs() + GraceMs < good.timeEnd)
+			if (good == null || TooEarly(good.timeEnd))
 			{
 				return Fail();
 			}
 			building.inventory.Remove(good);
 
-			BuildingSpec spec = config.Building(building.id);
+			BuildingSpec spec = SpecOf(building);
 			int units = spec != null && spec.yield > 0 ? spec.yield : ItemYield(good.id);
 			Collected(farm, good.id, units);
 			return Done(good.uid);
@@ -492,7 +450,7 @@ namespace GameServerStandIn
 		private static MineReply CollectMine(Farm farm, string toolId)
 		{
 			MineReply reply = new MineReply();
-			MapObject mine = farm.map.Find(o => IsKind(farm, o, "mine"));
+			MapObject mine = farm.map.Find(o => IsKind(o, "mine"));
 			if (mine == null || mine.state != STATE_BUILT || toolId != config.mine.tool || config.mine.finds.Count == 0)
 			{
 				return reply;
@@ -507,11 +465,7 @@ namespace GameServerStandIn
 				int pick = random.Next(total);
 				WeightSpec found = config.mine.finds.First(f => (pick -= Math.Max(0, f.weight)) < 0);
 
-				Good good = new Good();
-				good.id = found.item;
-				good.uid = NewUid(found.item);
-				good.timeStart = now;
-				good.timeEnd = now;
+				Good good = NewGood(found.item, null, now, now);
 				mine.inventory.Add(good);
 
 				reply.id_type.Add(good.id);

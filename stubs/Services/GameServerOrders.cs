@@ -144,11 +144,11 @@ namespace GameServerStandIn
 		private static CommandReply OrderDone(Farm farm, string uid)
 		{
 			Order order = farm.Order(uid);
-			long now = NowMs();
-			if (order == null || order.done || now + GraceMs < order.waitUntil)
+			if (order == null || order.done || TooEarly(order.waitUntil))
 			{
 				return Fail(uid);
 			}
+			long now = NowMs();
 			for (int n = 0; n < order.items.Count; n++)
 			{
 				TakeItems(farm, order.items[n], order.counts[n]);
@@ -184,24 +184,9 @@ namespace GameServerStandIn
 			AddXp(farm, order.xp * times);
 			if (order.golden && order.bonusCount > 0)
 			{
-				if (order.bonusType == "ruby")
-				{
-					farm.rubies += order.bonusCount;
-				}
-				else if (order.bonusType == "gold")
-				{
-					farm.gold += order.bonusCount;
-				}
-				else
-				{
-					AddItems(farm, order.bonusType, order.bonusCount);
-				}
+				Give(farm, order.bonusType, order.bonusCount);
 			}
-			farm.orders.Remove(order);
-			if (farm.golden != null && farm.golden.uid == uid)
-			{
-				farm.golden = null;
-			}
+			RemoveOrder(farm, order);
 			return Done(uid);
 		}
 
@@ -215,13 +200,19 @@ namespace GameServerStandIn
 			{
 				return Fail(uid);
 			}
+			RemoveOrder(farm, order);
+			farm.orders.Add(NewOrder(farm, order.slot, NowMs() + 1000L * config.orders.removeWaitSeconds));
+			return Done(uid);
+		}
+
+		/// <summary>The order leaves the board (and stops being the golden one).</summary>
+		private static void RemoveOrder(Farm farm, Order order)
+		{
 			farm.orders.Remove(order);
-			if (farm.golden != null && farm.golden.uid == uid)
+			if (farm.golden != null && farm.golden.uid == order.uid)
 			{
 				farm.golden = null;
 			}
-			farm.orders.Add(NewOrder(farm, order.slot, NowMs() + 1000L * config.orders.removeWaitSeconds));
-			return Done(uid);
 		}
 
 		/// <summary>

@@ -15,7 +15,6 @@ namespace GameServerStandIn
 	{
 		public string login = string.Empty;
 		public string pass = string.Empty;
-		public long timeCurrent;
 		public long crabTime;
 		public long lilyTime;
 		public LoadingData data = new LoadingData();
@@ -29,7 +28,6 @@ namespace GameServerStandIn
 
 	public class UserMapReply
 	{
-		public long timeCurrent;
 		public List<MapObjectReply> item = new List<MapObjectReply>();
 	}
 
@@ -42,7 +40,6 @@ namespace GameServerStandIn
 		public bool invert;
 		public string state;
 		public long timeStart;
-		public long timeEnd;
 		public List<MapInventoryReply> inventory = new List<MapInventoryReply>();
 		public int slots;
 	}
@@ -53,7 +50,6 @@ namespace GameServerStandIn
 		public string id_obj;
 		public string state;
 		public long timeStart;
-		public long timeEnd;
 	}
 
 	public class OrderTableReply
@@ -109,7 +105,6 @@ namespace GameServerStandIn
 		public List<int> price = new List<int>();
 		public List<string> userID = new List<string>();
 		public List<string> farmName = new List<string>();
-		public List<string> facebookID = new List<string>();
 	}
 
 	public class MineReply

@@ -12,14 +12,10 @@ namespace GameServerStandIn
 	/// </summary>
 	public class ServerRequest
 	{
-		public string login = string.Empty;
+		public string login;
 		public int command;
-		public string[] s = new string[0];
-		public int[] i = new int[0];
-
-		public ServerRequest()
-		{
-		}
+		public string[] s;
+		public int[] i;
 
 		public ServerRequest(string login, int command, string[] s, int[] i)
 		{

@@ -25,27 +25,35 @@ namespace GameServerStandIn
 		private static void SellToBot(Listing listing, long at)
 		{
 			Farm bot = GetFarm(config.shop.botId);
-			listing.sold = true;
-			listing.soldAt = at;
-			listing.buyerId = config.shop.botId;
-			listing.buyerName = bot != null ? bot.name : string.Empty;
-			listing.buyerFacebookID = string.Empty;
+			SetBuyer(listing, at, config.shop.botId, bot != null ? bot.name : null, null);
 		}
 
-		/// <summary>A bot puts its sold listings up again after botRestockSeconds.</summary>
-		private static void RestockBot(Farm bot)
+		/// <summary>The listing is sold at that time to that buyer (unsold again for a null buyer).</summary>
+		private static void SetBuyer(Listing listing, long at, string id, string name, string facebookID)
 		{
+			listing.sold = id != null;
+			listing.soldAt = at;
+			listing.buyerId = id ?? string.Empty;
+			listing.buyerName = name ?? string.Empty;
+			listing.buyerFacebookID = facebookID ?? string.Empty;
+		}
+
+		/// <summary>Brings a shop up to date before it is shown: a bot puts its sold listings up again after
+		/// botRestockSeconds; a player's listings whose time has come are bought by the bot.</summary>
+		private static void RefreshShop(Farm farm)
+		{
+			if (!farm.isBot)
+			{
+				UpdateShop(farm);
+				return;
+			}
 			long now = NowMs();
-			foreach (Listing listing in bot.shop)
+			foreach (Listing listing in farm.shop)
 			{
 				if (listing.sold && now - listing.soldAt >= 1000L * config.shop.botRestockSeconds)
 				{
 					listing.uid = NewUid("Listing");
-					listing.sold = false;
-					listing.soldAt = 0;
-					listing.buyerId = string.Empty;
-					listing.buyerName = string.Empty;
-					listing.buyerFacebookID = string.Empty;
+					SetBuyer(listing, 0, null, null, null);
 				}
 			}
 		}
@@ -85,14 +93,7 @@ namespace GameServerStandIn
 			{
 				return new MarketReply();
 			}
-			if (friend.isBot)
-			{
-				RestockBot(friend);
-			}
-			else
-			{
-				UpdateShop(friend);
-			}
+			RefreshShop(friend);
 			return MarketOf(friend);
 		}
 
@@ -110,13 +111,7 @@ namespace GameServerStandIn
 			TakeItems(farm, itemId, count);
 
 			long now = NowMs();
-			Listing listing = new Listing();
-			listing.uid = uid;
-			listing.item = itemId;
-			listing.count = count;
-			listing.price = price;
-			listing.createdAt = now;
-			listing.sellAt = now + 1000L * config.shop.botSeconds;
+			Listing listing = new Listing { uid = uid, item = itemId, count = count, price = price, sellAt = now + 1000L * config.shop.botSeconds };
 			farm.shop.Add(listing);
 
 			if (string.Equals(isAd, "true", StringComparison.OrdinalIgnoreCase))
@@ -196,11 +191,7 @@ namespace GameServerStandIn
 				return Fail(uid);
 			}
 
-			listing.sold = true;
-			listing.soldAt = NowMs();
-			listing.buyerId = buyer.login;
-			listing.buyerName = buyer.name;
-			listing.buyerFacebookID = buyer.facebookID ?? string.Empty;
+			SetBuyer(listing, NowMs(), buyer.login, buyer.name, buyer.facebookID);
 
 			AddItems(buyer, listing.item, listing.count);
 			TakeGold(buyer, listing.price);
@@ -248,14 +239,7 @@ namespace GameServerStandIn
 				{
 					continue;
 				}
-				if (farm.isBot)
-				{
-					RestockBot(farm);
-				}
-				else
-				{
-					UpdateShop(farm);
-				}
+				RefreshShop(farm);
 				foreach (Listing listing in farm.shop)
 				{
 					if (!listing.sold)
@@ -274,7 +258,6 @@ namespace GameServerStandIn
 				reply.price.Add(offer.Value.price);
 				reply.userID.Add(offer.Key.login);
 				reply.farmName.Add(offer.Key.name);
-				reply.facebookID.Add(offer.Key.facebookID ?? string.Empty);
 			}
 			return reply;
 		}

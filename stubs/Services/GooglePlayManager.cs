@@ -6,7 +6,6 @@ using UnityEngine;
 
 public enum AchievementState
 {
-	Hidden,
 	Revealed,
 	Unlocked
 }
@@ -48,24 +47,20 @@ public class GooglePlayResult
 }
 
 /// <summary>
-/// The play services. Disconnected at the start; Connect signs the stand-in player in (unless a
-/// test made connections fail). The achievements (IDs, names, descriptions, steps needed) are those
-/// of the game's achievement file (Resources "Data/achievements"), unless a test defines others;
-/// the steps reported are kept until ResetInstance. Requests answer at once.
+/// The play services. Disconnected at the start; Connect signs the stand-in player in. The
+/// achievements (IDs, names, descriptions, steps needed) are those of the game's achievement file
+/// (Resources "Data/achievements"); the steps reported are kept until ResetInstance. Requests
+/// answer at once.
 /// </summary>
 public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 {
 	public const string StandInPlayerId = "stand-in-player";
-	public const string StandInPlayerName = "Stand-in Player";
 
 	/// <summary>Where the achievement definitions are read from (a Resources path).</summary>
 	public const string AchievementsResource = "Data/achievements";
 
 	/// <summary>Raised by LoadAchievements with its outcome.</summary>
 	public static event Action<GooglePlayResult> ActionAchievementsLoaded;
-
-	/// <summary>Test hook: when false, Connect fails.</summary>
-	public bool ConnectionAvailable = true;
 
 	private List<GPAchievement> achievements;
 
@@ -74,16 +69,11 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 	/// <summary>The signed-in player's id, or empty.</summary>
 	public string PlayerId { get { return IsConnected ? StandInPlayerId : string.Empty; } }
 
-	public string PlayerName { get { return IsConnected ? StandInPlayerName : string.Empty; } }
-
 	/// <summary>Signs the stand-in player in; answers whether the services are connected.</summary>
 	public bool Connect()
 	{
-		if (!IsConnected && ConnectionAvailable)
-		{
-			IsConnected = true;
-		}
-		return IsConnected;
+		IsConnected = true;
+		return true;
 	}
 
 	public void Disconnect()
@@ -152,14 +142,6 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 		achievement.CurrentSteps = achievement.TotalSteps;
 		achievement.State = AchievementState.Unlocked;
 		return true;
-	}
-
-	/// <summary>
-	/// Test hook: replaces the achievement definitions (all steps back to zero).
-	/// </summary>
-	public void DefineAchievements(IEnumerable<GPAchievement> definitions)
-	{
-		achievements = new List<GPAchievement>(definitions);
 	}
 
 	/// <summary>Back to the start: a new, disconnected instance and no listeners.</summary>

@@ -6,12 +6,27 @@
 /// </summary>
 public static class ServiceStandIns
 {
+	/// <summary>The path of a stand-in data file (Data/name beside the running program or beside this
+	/// assembly); null when there is none.</summary>
+	internal static string DataFile(string name)
+	{
+		foreach (string folder in new string[] { System.AppContext.BaseDirectory, System.IO.Path.GetDirectoryName(typeof(ServiceStandIns).Assembly.Location) ?? string.Empty })
+		{
+			string path = System.IO.Path.Combine(folder, "Data", name);
+			if (System.IO.File.Exists(path))
+			{
+				return path;
+			}
+		}
+		return null;
+	}
+
 	public static void ResetAll()
 	{
 		Facebook.Unity.FacebookSession.Reset();
 		GooglePlayManager.ResetStandIn();
 		AndroidInAppPurchaseManager.ResetInstance();
-		LocalNotifications.Reset();
+		LocalNotifications.CancelAll();
 		GameAnalyticsSDK.Wrapper.GA_Wrapper.ClearEvents();
 	}
 }

@@ -1,4 +1,4 @@
-// Engine stand-in: the coroutine scheduler, Invoke timers and SendMessage/BroadcastMessage delivery.
+// Engine stand-in: the coroutine scheduler, Invoke timers and SendMessage delivery.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -8,7 +8,7 @@ namespace UnityEngine
 {
 	internal static class Coroutines
 	{
-		const int WaitNone = 0, WaitFrame = 1, WaitSeconds = 2, WaitEndOfFrame = 3, WaitCoroutine = 4;
+		const int WaitNone = 0, WaitFrame = 1, WaitSeconds = 2, WaitEndOfFrame = 3;
 
 		static readonly List<Coroutine> s_all = new List<Coroutine>();
 		static long s_serial;
@@ -39,7 +39,6 @@ namespace UnityEngine
 		{
 			co.m_done = true;
 			co.m_stack.Clear();
-			co.m_waitFor = null;
 		}
 
 		/// <summary>Runs the coroutine until its next wait (nested routines run at once inside it).</summary>
@@ -79,13 +78,6 @@ namespace UnityEngine
 					return;
 				}
 				if (y is WaitForEndOfFrame) { co.m_waitKind = WaitEndOfFrame; return; }
-				Coroutine other = y as Coroutine;
-				if (other != null)
-				{
-					co.m_waitKind = WaitCoroutine;
-					co.m_waitFor = other;
-					return;
-				}
 				IEnumerator nested = y as IEnumerator;
 				if (nested != null) { co.m_stack.Push(nested); continue; }
 				co.m_waitKind = WaitFrame;
@@ -112,7 +104,6 @@ namespace UnityEngine
 					{
 						case WaitFrame: ready = frame > co.m_waitFrame; break;
 						case WaitSeconds: ready = frame > co.m_waitFrame && Time.realtimeSinceStartupDouble >= co.m_waitUntil; break;
-						case WaitCoroutine: ready = co.m_waitFor == null || co.m_waitFor.m_done; break;
 						default: ready = false; break;
 					}
 				}
@@ -160,17 +151,16 @@ namespace UnityEngine
 			public MonoBehaviour owner;
 			public string method;
 			public double time;
-			public float rate;
 			public int frame;
 			public bool cancelled;
 		}
 
 		static readonly List<Entry> s_all = new List<Entry>();
 
-		internal static void Add(MonoBehaviour owner, string method, float time, float rate)
+		internal static void Add(MonoBehaviour owner, string method, float time)
 		{
 			if (owner.m_destroyed) return;
-			s_all.Add(new Entry { owner = owner, method = method, time = Time.realtimeSinceStartupDouble + Math.Max(0f, time), rate = rate, frame = EngineLoop.frameCount });
+			s_all.Add(new Entry { owner = owner, method = method, time = Time.realtimeSinceStartupDouble + Math.Max(0f, time), frame = EngineLoop.frameCount });
 		}
 
 		internal static void Cancel(MonoBehaviour owner, string method)
@@ -178,13 +168,6 @@ namespace UnityEngine
 			foreach (Entry e in s_all)
 				if (ReferenceEquals(e.owner, owner) && (method == null || e.method == method)) e.cancelled = true;
 			s_all.RemoveAll(e => e.cancelled);
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			foreach (Entry e in s_all)
-				if (!e.cancelled && ReferenceEquals(e.owner, owner) && (method == null || e.method == method)) return true;
-			return false;
 		}
 
 		internal static void Clear() { s_all.Clear(); }
@@ -197,16 +180,10 @@ namespace UnityEngine
 				if (e.cancelled) continue;
 				if (e.owner.m_destroyed) { e.cancelled = true; continue; }
 				if (frame <= e.frame || Time.realtimeSinceStartupDouble < e.time) continue;
-				if (e.rate > 0f) { e.time += e.rate; e.frame = frame; }
-				else e.cancelled = true;
-				MethodInfo m = EngineLoop.FindMessage(e.owner.GetType(), e.method);
-				if (m == null)
-				{
-					Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called.");
-					e.cancelled = true;
-					continue;
-				}
-				Messages.Invoke(e.owner, m, null);
+				e.cancelled = true;
+				MethodInfo m = Messages.FindMethod(e.owner.GetType(), e.method, 0, null);
+				if (m == null) Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called.");
+				else Messages.Invoke(e.owner, m, null);
 			}
 			s_all.RemoveAll(x => x.cancelled);
 		}
@@ -214,7 +191,7 @@ namespace UnityEngine
 
 	internal static class Messages
 	{
-		static readonly Dictionary<string, MethodInfo[]> s_cache = new Dictionary<string, MethodInfo[]>();
+		static readonly Dictionary<(Type, string), MethodInfo[]> s_cache = new Dictionary<(Type, string), MethodInfo[]>();
 
 		/// <summary>The most derived instance method of that name (public or not) with 0 or 1 parameter; for 1,
 		/// one whose parameter accepts value (any, when value is null and matchValue is false).</summary>
@@ -238,9 +215,8 @@ namespace UnityEngine
 
 		static MethodInfo[] Candidates(Type type, string name)
 		{
-			string key = type.AssemblyQualifiedName + ":" + name;
 			MethodInfo[] result;
-			if (s_cache.TryGetValue(key, out result)) return result;
+			if (s_cache.TryGetValue((type, name), out result)) return result;
 			List<MethodInfo> list = new List<MethodInfo>();
 			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
 			{
@@ -254,7 +230,7 @@ namespace UnityEngine
 				}
 			}
 			result = list.ToArray();
-			s_cache[key] = result;
+			s_cache[(type, name)] = result;
 			return result;
 		}
 
@@ -266,14 +242,9 @@ namespace UnityEngine
 			{
 				result = m.Invoke(target, args);
 			}
-			catch (TargetInvocationException e)
-			{
-				Debug.LogException(e.InnerException ?? e);
-				return;
-			}
 			catch (Exception e)
 			{
-				Debug.LogException(e);
+				Debug.LogException(e is TargetInvocationException && e.InnerException != null ? e.InnerException : e);
 				return;
 			}
 			IEnumerator routine = result as IEnumerator;
@@ -281,10 +252,11 @@ namespace UnityEngine
 				Coroutines.Start(target, routine, m.Name);
 		}
 
-		/// <summary>Delivers to every MonoBehaviour of go; true if some had the method.</summary>
-		static bool Deliver(GameObject go, string methodName, object value, bool hasValue)
+		/// <summary>Delivers to every MonoBehaviour of go that has the method (no receiver is no error: the game
+		/// sends with DontRequireReceiver only).</summary>
+		internal static void Send(GameObject go, string methodName, object value, bool hasValue)
 		{
-			bool received = false;
+			if (go == null || go.m_destroyed) return;
 			foreach (Component c in go.m_components.ToArray())
 			{
 				MonoBehaviour mb = c as MonoBehaviour;
@@ -310,51 +282,8 @@ namespace UnityEngine
 						}
 					}
 				}
-				if (m == null) continue;
-				received = true;
-				Invoke(mb, m, args);
+				if (m != null) Invoke(mb, m, args);
 			}
-			return received;
-		}
-
-		static void Missing(GameObject go, string methodName, SendMessageOptions options)
-		{
-			if (options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver! (object '" + go.name + "')");
-		}
-
-		internal static void Send(GameObject go, string methodName, object value, bool hasValue, SendMessageOptions options)
-		{
-			if (go == null || go.m_destroyed) return;
-			if (!Deliver(go, methodName, value, hasValue)) Missing(go, methodName, options);
-		}
-
-		internal static void Broadcast(GameObject go, string methodName, object value, bool hasValue, SendMessageOptions options)
-		{
-			if (go == null || go.m_destroyed) return;
-			bool received = false;
-			List<GameObject> targets = new List<GameObject>();
-			CollectActive(go, targets, true);
-			foreach (GameObject t in targets)
-				if (!t.m_destroyed && Deliver(t, methodName, value, hasValue)) received = true;
-			if (!received) Missing(go, methodName, options);
-		}
-
-		static void CollectActive(GameObject go, List<GameObject> list, bool isRoot)
-		{
-			if (!isRoot && !go.m_activeSelf) return;
-			list.Add(go);
-			foreach (Transform t in go.m_transform.m_children)
-				CollectActive(t.m_gameObject, list, false);
-		}
-
-		internal static void Upwards(GameObject go, string methodName, object value, bool hasValue, SendMessageOptions options)
-		{
-			if (go == null || go.m_destroyed) return;
-			bool received = false;
-			for (Transform t = go.m_transform; t != null; t = t.m_parent)
-				if (Deliver(t.m_gameObject, methodName, value, hasValue)) received = true;
-			if (!received) Missing(go, methodName, options);
 		}
 	}
 }

@@ -33,7 +33,6 @@ namespace UnityEngine
 		{
 			public Object target;
 			public double time;
-			public int frame;
 		}
 
 		internal static void RegisterGameObject(GameObject go) { s_objects.Add(go); }
@@ -60,25 +59,21 @@ namespace UnityEngine
 			return list;
 		}
 
-		internal static int RootIndex(GameObject go) { return RootObjects().IndexOf(go); }
-
 		static void Compact()
 		{
 			s_objects.RemoveAll(g => g.m_destroyed);
 			s_behaviours.RemoveAll(b => b.m_destroyed);
 		}
 
-		internal static IEnumerable<Object> FindSceneObjects(Type type, bool includeInactive, bool firstOnly)
+		/// <summary>The components of that type on active scene objects, in creation order.</summary>
+		internal static IEnumerable<Component> FindSceneObjects(Type type)
 		{
-			List<Object> found = new List<Object>();
 			foreach (GameObject go in SceneObjects())
 			{
-				if (!includeInactive && !go.activeInHierarchy) continue;
-				if (type.IsInstanceOfType(go)) { found.Add(go); if (firstOnly) return found; }
+				if (!go.activeInHierarchy) continue;
 				foreach (Component c in go.m_components)
-					if (!c.m_destroyed && type.IsInstanceOfType(c)) { found.Add(c); if (firstOnly) return found; }
+					if (!c.m_destroyed && type.IsInstanceOfType(c)) yield return c;
 			}
-			return found;
 		}
 
 		internal static IEnumerable<Component> ComponentsInChildren(GameObject root, Type type, bool includeInactive)
@@ -99,7 +94,7 @@ namespace UnityEngine
 
 		// ---- components and the life cycle ----
 
-		internal static Component AddComponent(GameObject go, Type type, bool fill)
+		internal static Component AddComponent(GameObject go, Type type)
 		{
 			if (go == null || go.m_destroyed) { Debug.LogError("AddComponent on a destroyed GameObject."); return null; }
 			if (type == null || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface)
@@ -108,24 +103,15 @@ namespace UnityEngine
 				return null;
 			}
 			if (type == typeof(Transform)) return go.m_transform;
-			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (req != null && go.FindComponent(req) == null && GameObject.CanAutoAdd(req))
-						AddComponent(go, req, fill);
 			Component c = Construct(go, type);
 			if (c == null) return null;
 			go.m_components.Add(c);
-			if (fill) Placeholders.Fill(c);
+			Placeholders.Fill(c);
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb != null && !go.m_isAsset)
 			{
 				s_behaviours.Add(mb);
-				if (go.activeInHierarchy && !mb.m_destroyed)
-				{
-					mb.m_awoken = true;
-					CallMessage(mb, "Awake");
-					TryEnable(mb);
-				}
+				if (go.activeInHierarchy && !mb.m_destroyed) Wake(mb);
 			}
 			return c;
 		}
@@ -140,20 +126,26 @@ namespace UnityEngine
 				c.m_gameObject = go;
 				return c;
 			}
-			catch (TargetInvocationException e)
-			{
-				Debug.LogException(e.InnerException ?? e);
-				return null;
-			}
 			catch (Exception e)
 			{
-				Debug.LogException(e);
+				Debug.LogException(e is TargetInvocationException && e.InnerException != null ? e.InnerException : e);
 				return null;
 			}
 			finally
 			{
 				s_constructing = previous;
 			}
+		}
+
+		// Awake on the first activation, then OnEnable.
+		static void Wake(MonoBehaviour mb)
+		{
+			if (!mb.m_awoken)
+			{
+				mb.m_awoken = true;
+				CallMessage(mb, "Awake");
+			}
+			TryEnable(mb);
 		}
 
 		internal static void TryEnable(MonoBehaviour mb)
@@ -185,21 +177,13 @@ namespace UnityEngine
 			foreach (Component c in go.m_components.ToArray())
 			{
 				MonoBehaviour mb = c as MonoBehaviour;
-				if (mb == null || mb.m_destroyed || !go.activeInHierarchy) continue;
-				if (!mb.m_awoken)
-				{
-					mb.m_awoken = true;
-					CallMessage(mb, "Awake");
-				}
-				TryEnable(mb);
+				if (mb != null && !mb.m_destroyed && go.activeInHierarchy) Wake(mb);
 			}
 			foreach (Transform t in go.m_transform.m_children.ToArray())
 				if (go.activeInHierarchy) Activate(t.m_gameObject);
 		}
 
-		static void Deactivate(GameObject go) { Deactivate(go, true); }
-
-		static void Deactivate(GameObject go, bool isRoot)
+		static void Deactivate(GameObject go, bool isRoot = true)
 		{
 			if (!isRoot && !go.m_activeSelf) return;
 			foreach (Component c in go.m_components.ToArray())
@@ -213,29 +197,10 @@ namespace UnityEngine
 				Deactivate(t.m_gameObject, false);
 		}
 
-		static readonly Dictionary<Type, Dictionary<string, MethodInfo>> s_messageCache = new Dictionary<Type, Dictionary<string, MethodInfo>>();
-
-		internal static MethodInfo FindMessage(Type type, string name)
-		{
-			Dictionary<string, MethodInfo> map;
-			if (!s_messageCache.TryGetValue(type, out map)) s_messageCache[type] = map = new Dictionary<string, MethodInfo>();
-			MethodInfo m;
-			if (!map.TryGetValue(name, out m))
-			{
-				for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-				{
-					m = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-					if (m != null) break;
-				}
-				map[name] = m;
-			}
-			return m;
-		}
-
 		/// <summary>Calls a life-cycle message (no parameter) if the behaviour has it; errors are logged, as the engine does.</summary>
 		internal static void CallMessage(MonoBehaviour mb, string name)
 		{
-			MethodInfo m = FindMessage(mb.GetType(), name);
+			MethodInfo m = Messages.FindMethod(mb.GetType(), name, 0, null);
 			if (m == null) return;
 			Messages.Invoke(mb, m, null);
 		}
@@ -246,7 +211,7 @@ namespace UnityEngine
 		{
 			foreach (PendingDestroy p in s_destroys)
 				if (ReferenceEquals(p.target, obj)) return;
-			s_destroys.Add(new PendingDestroy { target = obj, time = Time.realtimeSinceStartupDouble + Math.Max(0f, t), frame = frameCount });
+			s_destroys.Add(new PendingDestroy { target = obj, time = Time.realtimeSinceStartupDouble + Math.Max(0f, t) });
 		}
 
 		internal static void DestroyNow(Object obj)
@@ -300,21 +265,14 @@ namespace UnityEngine
 			c.m_destroyed = true;
 		}
 
-		static void ProcessDestroys(bool all)
+		static void ProcessDestroys()
 		{
 			for (int guard = 0; guard < 100 && s_destroys.Count > 0; guard++)
 			{
 				double now = Time.realtimeSinceStartupDouble;
-				List<PendingDestroy> due = new List<PendingDestroy>();
-				for (int i = s_destroys.Count - 1; i >= 0; i--)
-				{
-					if (all || s_destroys[i].time <= now)
-					{
-						due.Insert(0, s_destroys[i]);
-						s_destroys.RemoveAt(i);
-					}
-				}
+				List<PendingDestroy> due = s_destroys.FindAll(p => p.time <= now);
 				if (due.Count == 0) break;
+				s_destroys.RemoveAll(p => p.time <= now);
 				foreach (PendingDestroy p in due) DestroyNow(p.target);
 			}
 		}
@@ -328,10 +286,8 @@ namespace UnityEngine
 			string level = s_pendingLevel;
 			s_pendingLevel = null;
 			foreach (GameObject root in RootObjects())
-				if (!root.m_dontDestroyOnLoad) DestroyNow(root);
+				DestroyNow(root);
 			Compact();
-			Application.s_loadedLevelName = level;
-			Time.OnLevelLoaded();
 			if (LevelLoader != null)
 			{
 				try { LevelLoader(level); }
@@ -372,7 +328,7 @@ namespace UnityEngine
 					if (mb.m_started && mb.m_onEnabled && !mb.m_destroyed) CallMessage(mb, "LateUpdate");
 
 				Coroutines.Process(true);
-				ProcessDestroys(false);
+				ProcessDestroys();
 				if (s_pendingLevel != null) LoadPendingLevel();
 				Coroutines.Compact();
 			}
@@ -383,19 +339,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Runs frames for that many real seconds, about 16 ms apart.</summary>
-		public static void Run(float seconds)
-		{
-			DateTime end = DateTime.Now.AddSeconds(seconds);
-			do
-			{
-				DateTime frameStart = DateTime.Now;
-				Step();
-				int sleep = 16 - (int)(DateTime.Now - frameStart).TotalMilliseconds;
-				if (sleep > 0 && DateTime.Now.AddMilliseconds(sleep) < end) Thread.Sleep(sleep);
-				else if (sleep > 0) { int rest = (int)(end - DateTime.Now).TotalMilliseconds; if (rest > 0) Thread.Sleep(rest); }
-			}
-			while (DateTime.Now < end);
-		}
+		public static void Run(float seconds) { RunUntil(() => false, seconds); }
 
 		/// <summary>Runs frames (about 16 ms apart) until cond() is true or the timeout passes; returns cond().</summary>
 		public static bool RunUntil(Func<bool> cond, float timeoutSeconds)
@@ -413,7 +357,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Destroys every scene object at once (DontDestroyOnLoad ones too) and drops pending invokes,
+		/// <summary>Destroys every scene object at once and drops pending invokes,
 		/// coroutines, destroys, a pending level load, the input state and the loaded assets. PlayerPrefs are kept
 		/// (PlayerPrefs.DeleteAll clears them).</summary>
 		public static void ResetScene()
@@ -431,15 +375,12 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in s_behaviours) mb.m_destroyed = true;
 			s_objects.Clear();
 			s_behaviours.Clear();
-			s_destroys.Clear();
-			s_pendingLevel = null;
 			Coroutines.Clear();
 			Invokes.Clear();
 			Input.Reset();
 			Resources.ClearCache();
 			Time.timeScale = 1f;
 			QuitRequested = false;
-			Application.s_loadedLevelName = "";
 		}
 	}
 }

@@ -10,7 +10,6 @@ namespace UnityEngine
 		internal Transform m_transform;
 		internal bool m_activeSelf = true;
 		internal bool m_isAsset;
-		internal bool m_dontDestroyOnLoad;
 		internal bool m_destroying;
 		internal int m_placeholderDepth;
 		string m_name;
@@ -22,20 +21,12 @@ namespace UnityEngine
 		public bool isPlaceholder;
 
 		public int layer;
-		public bool isStatic;
 
 		public GameObject() : this("New Game Object") { }
 
 		public GameObject(string name)
 		{
 			Init(name, false, true);
-		}
-
-		public GameObject(string name, params Type[] components)
-		{
-			Init(name, false, true);
-			if (components != null)
-				foreach (Type t in components) AddComponent(t);
 		}
 
 		internal GameObject(string name, bool asset, bool register)
@@ -72,16 +63,7 @@ namespace UnityEngine
 		public bool activeSelf { get { return m_activeSelf; } }
 
 		/// <summary>Active itself and all its parents, in the scene (prefabs and other assets are never active in the hierarchy).</summary>
-		public bool activeInHierarchy
-		{
-			get
-			{
-				if (m_destroyed || m_isAsset) return false;
-				for (Transform t = m_transform; t != null; t = t.m_parent)
-					if (!t.m_gameObject.m_activeSelf) return false;
-				return true;
-			}
-		}
+		public bool activeInHierarchy { get { return !m_destroyed && !m_isAsset && activeInChain; } }
 
 		/// <summary>Active itself and all its parents, ignoring whether the object is an asset.</summary>
 		internal bool activeInChain
@@ -92,12 +74,6 @@ namespace UnityEngine
 					if (!t.m_gameObject.m_activeSelf) return false;
 				return true;
 			}
-		}
-
-		public bool active
-		{
-			get { return activeInHierarchy; }
-			set { SetActive(value); }
 		}
 
 		public void SetActive(bool value)
@@ -117,7 +93,7 @@ namespace UnityEngine
 
 		public Component AddComponent(Type componentType)
 		{
-			return EngineLoop.AddComponent(this, componentType, true);
+			return EngineLoop.AddComponent(this, componentType);
 		}
 
 		internal Component FindComponent(Type type)
@@ -146,64 +122,20 @@ namespace UnityEngine
 			return c == null ? default(T) : (T)(object)c;
 		}
 
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in m_components)
-				for (Type t = c.GetType(); t != null; t = t.BaseType)
-					if (t.Name == type) return c;
-			return null;
-		}
-
-		public bool TryGetComponent<T>(out T component)
-		{
-			Component c = FindComponent(typeof(T));
-			component = c == null ? default(T) : (T)(object)c;
-			return c != null;
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			List<Component> list = new List<Component>();
-			foreach (Component c in m_components)
-				if (type.IsInstanceOfType(c)) list.Add(c);
-			return list.ToArray();
-		}
-
 		public T[] GetComponents<T>()
 		{
 			List<T> list = new List<T>();
-			GetComponents(list);
-			return list.ToArray();
-		}
-
-		public void GetComponents<T>(List<T> results)
-		{
-			results.Clear();
 			foreach (Component c in m_components)
-				if (c is T) results.Add((T)(object)c);
-		}
-
-		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-
-		public Component GetComponentInChildren(Type type, bool includeInactive)
-		{
-			foreach (Component c in EngineLoop.ComponentsInChildren(this, type, includeInactive)) return c;
-			return null;
+				if (c is T) list.Add((T)(object)c);
+			return list.ToArray();
 		}
 
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
-			Component c = GetComponentInChildren(typeof(T), includeInactive);
-			return c == null ? default(T) : (T)(object)c;
-		}
-
-		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-		{
-			return new List<Component>(EngineLoop.ComponentsInChildren(this, type, includeInactive)).ToArray();
+			foreach (Component c in EngineLoop.ComponentsInChildren(this, typeof(T), includeInactive)) return (T)(object)c;
+			return default(T);
 		}
 
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
@@ -215,70 +147,8 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public void GetComponentsInChildren<T>(List<T> results) { GetComponentsInChildren(false, results); }
-
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-		{
-			results.Clear();
-			foreach (Component c in EngineLoop.ComponentsInChildren(this, typeof(T), includeInactive)) results.Add((T)(object)c);
-		}
-
-		public Component GetComponentInParent(Type type)
-		{
-			for (Transform t = m_transform; t != null; t = t.m_parent)
-			{
-				if (!t.m_gameObject.activeInChain) continue;
-				Component c = t.m_gameObject.FindComponent(type);
-				if (c != null) return c;
-			}
-			return null;
-		}
-
-		public T GetComponentInParent<T>()
-		{
-			Component c = GetComponentInParent(typeof(T));
-			return c == null ? default(T) : (T)(object)c;
-		}
-
-		public Component[] GetComponentsInParent(Type type) { return GetComponentsInParent(type, false); }
-
-		public Component[] GetComponentsInParent(Type type, bool includeInactive)
-		{
-			List<Component> list = new List<Component>();
-			for (Transform t = m_transform; t != null; t = t.m_parent)
-			{
-				if (!includeInactive && !t.m_gameObject.activeInChain) continue;
-				foreach (Component c in t.m_gameObject.m_components)
-					if (type.IsInstanceOfType(c)) list.Add(c);
-			}
-			return list.ToArray();
-		}
-
-		public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
-
-		public T[] GetComponentsInParent<T>(bool includeInactive)
-		{
-			List<T> list = new List<T>();
-			foreach (Component c in GetComponentsInParent(typeof(T), includeInactive)) list.Add((T)(object)c);
-			return list.ToArray();
-		}
-
-		// ---- messages ----
-
-		public void SendMessage(string methodName) { Messages.Send(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { Messages.Send(this, methodName, value, true, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { Messages.Send(this, methodName, value, true, options); }
-		public void SendMessage(string methodName, SendMessageOptions options) { Messages.Send(this, methodName, null, false, options); }
-
-		public void BroadcastMessage(string methodName) { Messages.Broadcast(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { Messages.Broadcast(this, methodName, parameter, true, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { Messages.Broadcast(this, methodName, parameter, true, options); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { Messages.Broadcast(this, methodName, null, false, options); }
-
-		public void SendMessageUpwards(string methodName) { Messages.Upwards(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, object value) { Messages.Upwards(this, methodName, value, true, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { Messages.Upwards(this, methodName, value, true, options); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { Messages.Upwards(this, methodName, null, false, options); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { Messages.Send(this, methodName, value, true); }
+		public void SendMessage(string methodName, SendMessageOptions options) { Messages.Send(this, methodName, null, false); }
 
 		// ---- find ----
 
@@ -309,23 +179,6 @@ namespace UnityEngine
 				if (ok) return go;
 			}
 			return null;
-		}
-
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			foreach (GameObject go in EngineLoop.SceneObjects())
-				if (go.m_tag == tag && go.activeInHierarchy) return go;
-			return null;
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> list = new List<GameObject>();
-			foreach (GameObject go in EngineLoop.SceneObjects())
-				if (go.m_tag == tag && go.activeInHierarchy) list.Add(go);
-			return list.ToArray();
 		}
 	}
 }

@@ -1,5 +1,4 @@
 // Engine stand-in: Behaviour, MonoBehaviour (coroutines, Invoke) and the yield instructions.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
@@ -23,11 +22,6 @@ namespace UnityEngine
 				else EngineLoop.TryDisable(mb);
 			}
 		}
-
-		public bool isActiveAndEnabled
-		{
-			get { return m_enabled && m_gameObject != null && m_gameObject.activeInHierarchy; }
-		}
 	}
 
 	public abstract class MonoBehaviour : Behaviour
@@ -36,10 +30,6 @@ namespace UnityEngine
 		internal bool m_started;
 		internal bool m_onEnabled;
 
-		public bool useGUILayout { get; set; }
-
-		public static void print(object message) { Debug.Log(message); }
-
 		// ---- coroutines ----
 
 		public Coroutine StartCoroutine(IEnumerator routine)
@@ -47,12 +37,9 @@ namespace UnityEngine
 			return Coroutines.Start(this, routine, null);
 		}
 
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
-		public Coroutine StartCoroutine(string methodName, object value)
+		public Coroutine StartCoroutine(string methodName)
 		{
-			MethodInfo m = Messages.FindMethod(GetType(), methodName, value != null ? 1 : 0, value);
-			if (m == null && value == null) m = Messages.FindMethod(GetType(), methodName, 1, null);
+			MethodInfo m = Messages.FindMethod(GetType(), methodName, 0, null);
 			if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
 			{
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started: no such coroutine method on " + GetType().Name + ".");
@@ -61,8 +48,7 @@ namespace UnityEngine
 			IEnumerator routine;
 			try
 			{
-				object[] args = m.GetParameters().Length == 0 ? null : new object[] { value };
-				routine = (IEnumerator)m.Invoke(this, args);
+				routine = (IEnumerator)m.Invoke(this, null);
 			}
 			catch (TargetInvocationException e)
 			{
@@ -75,16 +61,11 @@ namespace UnityEngine
 		public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, routine); }
 		public void StopCoroutine(Coroutine routine) { Coroutines.Stop(this, routine); }
 		public void StopCoroutine(string methodName) { Coroutines.Stop(this, methodName); }
-		public void StopAllCoroutines() { Coroutines.StopAll(this); }
 
 		// ---- invoke ----
 
-		public void Invoke(string methodName, float time) { Invokes.Add(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Invokes.Add(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Invokes.Cancel(this, null); }
+		public void Invoke(string methodName, float time) { Invokes.Add(this, methodName, time); }
 		public void CancelInvoke(string methodName) { Invokes.Cancel(this, methodName); }
-		public bool IsInvoking() { return Invokes.IsInvoking(this, null); }
-		public bool IsInvoking(string methodName) { return Invokes.IsInvoking(this, methodName); }
 	}
 
 	public class YieldInstruction { }
@@ -98,9 +79,7 @@ namespace UnityEngine
 
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-	/// <summary>What StartCoroutine returns; yield it to wait for the coroutine's end.</summary>
+	/// <summary>What StartCoroutine returns (StopCoroutine takes it).</summary>
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour m_owner;
@@ -112,7 +91,6 @@ namespace UnityEngine
 		internal double m_waitUntil;
 		internal int m_waitFrame;
 		internal long m_waitSerial;
-		internal Coroutine m_waitFor;
 
 		internal Coroutine() { }
 	}

@@ -6,24 +6,14 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		static int s_nextId;
-
-		internal int m_id;
 		internal bool m_destroyed;
 		string m_name;
-
-		public Object()
-		{
-			m_id = ++s_nextId;
-		}
 
 		public virtual string name
 		{
 			get { return m_name; }
 			set { m_name = value; }
 		}
-
-		public int GetInstanceID() { return m_id; }
 
 		/// <summary>True for a live object; false for null or a destroyed object (the engine's "fake null").</summary>
 		static bool IsAlive(Object o) { return !ReferenceEquals(o, null) && !o.m_destroyed; }
@@ -37,8 +27,6 @@ namespace UnityEngine
 
 		public static bool operator !=(Object x, Object y) { return !(x == y); }
 
-		public static implicit operator bool(Object exists) { return IsAlive(exists); }
-
 		public override bool Equals(object other)
 		{
 			Object o = other as Object;
@@ -46,7 +34,7 @@ namespace UnityEngine
 			return this == o;
 		}
 
-		public override int GetHashCode() { return m_id; }
+		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 
 		public override string ToString()
 		{
@@ -56,7 +44,6 @@ namespace UnityEngine
 		internal Object ShallowCopy()
 		{
 			Object copy = (Object)MemberwiseClone();
-			copy.m_id = ++s_nextId;
 			copy.m_destroyed = false;
 			return copy;
 		}
@@ -65,27 +52,12 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original)
 		{
-			return Cloner.Clone(original, null, true, false, Vector3.zero, Quaternion.identity);
+			return Cloner.Clone(original, false, Vector3.zero, Quaternion.identity);
 		}
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			return Cloner.Clone(original, null, true, true, position, rotation);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-		{
-			return Cloner.Clone(original, parent, true, true, position, rotation);
-		}
-
-		public static Object Instantiate(Object original, Transform parent)
-		{
-			return Cloner.Clone(original, parent, false, false, Vector3.zero, Quaternion.identity);
-		}
-
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-		{
-			return Cloner.Clone(original, parent, instantiateInWorldSpace, false, Vector3.zero, Quaternion.identity);
+			return Cloner.Clone(original, true, position, rotation);
 		}
 
 		public static T Instantiate<T>(T original) where T : Object
@@ -96,21 +68,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
 			return (T)Instantiate((Object)original, position, rotation);
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-		{
-			return (T)Instantiate((Object)original, position, rotation, parent);
-		}
-
-		public static T Instantiate<T>(T original, Transform parent) where T : Object
-		{
-			return (T)Instantiate((Object)original, parent);
-		}
-
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-		{
-			return (T)Instantiate((Object)original, parent, worldPositionStays);
 		}
 
 		// ---- Destroy ----
@@ -124,60 +81,29 @@ namespace UnityEngine
 			EngineLoop.ScheduleDestroy(obj, t);
 		}
 
-		public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
-
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-		{
-			if (ReferenceEquals(obj, null) || obj.m_destroyed) return;
-			EngineLoop.DestroyNow(obj);
-		}
-
-		public static void DestroyObject(Object obj) { Destroy(obj); }
-		public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
-
-		public static void DontDestroyOnLoad(Object target)
-		{
-			GameObject go = target as GameObject;
-			if (go == null && target is Component) go = ((Component)target).gameObject;
-			if (go == null) return;
-			go.transform.root.gameObject.m_dontDestroyOnLoad = true;
-		}
-
 		// ---- Find ----
 
 		public static T FindObjectOfType<T>() where T : Object
 		{
-			return (T)FindObjectOfType(typeof(T));
-		}
-
-		public static Object FindObjectOfType(Type type)
-		{
-			foreach (Object o in EngineLoop.FindSceneObjects(type, false, true)) return o;
+			foreach (Object o in EngineLoop.FindSceneObjects(typeof(T))) return (T)o;
 			return null;
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
 			List<T> list = new List<T>();
-			foreach (Object o in EngineLoop.FindSceneObjects(typeof(T), false, false)) list.Add((T)o);
+			foreach (Object o in EngineLoop.FindSceneObjects(typeof(T))) list.Add((T)o);
 			return list.ToArray();
-		}
-
-		public static Object[] FindObjectsOfType(Type type)
-		{
-			return new List<Object>(EngineLoop.FindSceneObjects(type, false, false)).ToArray();
 		}
 	}
 
 	public enum SendMessageOptions
 	{
-		RequireReceiver = 0,
 		DontRequireReceiver = 1
 	}
 
 	public enum Space
 	{
-		World = 0,
 		Self = 1
 	}
 
@@ -186,16 +112,4 @@ namespace UnityEngine
 
 	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
 	public sealed class HideInInspector : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public sealed class RequireComponent : Attribute
-	{
-		public Type m_Type0;
-		public Type m_Type1;
-		public Type m_Type2;
-
-		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
-	}
 }

@@ -10,8 +10,15 @@ namespace UnityEngine
 	{
 		internal const int MaxDepth = 3;
 
-		static readonly Assembly s_engineAssembly = typeof(GameObject).Assembly;
+		internal static readonly Assembly s_engineAssembly = typeof(GameObject).Assembly;
 		static readonly Dictionary<Type, FieldInfo[]> s_fields = new Dictionary<Type, FieldInfo[]>();
+
+		/// <summary>Whether the engine serializes the field of a game's type: public or [SerializeField], not
+		/// [NonSerialized], not readonly.</summary>
+		internal static bool IsSerialized(FieldInfo f)
+		{
+			return !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), true));
+		}
 
 		/// <summary>A blank placeholder child of parent (an asset child when parent is an asset).</summary>
 		internal static GameObject CreateChild(GameObject parent, string name)
@@ -31,33 +38,30 @@ namespace UnityEngine
 			return go;
 		}
 
-		/// <summary>The fields of the game's own component types that a scene would have set: public or
-		/// [SerializeField], not [NonSerialized], not [HideInInspector], not readonly.</summary>
-		static FieldInfo[] SceneFields(Type type)
+		/// <summary>The instance fields of type and its bases while more(base) holds that keep(base, field) takes;
+		/// kept in cache per type.</summary>
+		internal static FieldInfo[] Fields(Dictionary<Type, FieldInfo[]> cache, Type type, Func<Type, bool> more, Func<Type, FieldInfo, bool> keep)
 		{
 			FieldInfo[] result;
-			if (s_fields.TryGetValue(type, out result)) return result;
+			if (cache.TryGetValue(type, out result)) return result;
 			List<FieldInfo> list = new List<FieldInfo>();
-			for (Type t = type; t != null && t.Assembly != s_engineAssembly; t = t.BaseType)
-			{
+			for (Type t = type; t != null && more(t); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
-					if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
-					if (f.IsDefined(typeof(HideInInspector), true)) continue;
-					list.Add(f);
-				}
-			}
-			result = list.ToArray();
-			s_fields[type] = result;
-			return result;
+					if (keep(t, f)) list.Add(f);
+			return cache[type] = list.ToArray();
+		}
+
+		/// <summary>The fields of the game's own component types that a scene would have set: serialized, not [HideInInspector].</summary>
+		static FieldInfo[] SceneFields(Type type)
+		{
+			return Fields(s_fields, type, t => t.Assembly != s_engineAssembly, (t, f) => IsSerialized(f) && !f.IsDefined(typeof(HideInInspector), true));
 		}
 
 		static bool IsFillable(Type t)
 		{
 			if (t == typeof(GameObject)) return true;
 			if (typeof(Component).IsAssignableFrom(t)) return !t.IsAbstract && !t.ContainsGenericParameters;
-			return t == typeof(Sprite) || t == typeof(Material) || typeof(Texture).IsAssignableFrom(t) || t == typeof(AudioClip);
+			return t == typeof(Sprite);
 		}
 
 		/// <summary>Fills the null engine-object fields of a newly added component of the game with blank placeholders.</summary>
@@ -105,16 +109,13 @@ namespace UnityEngine
 		static object Make(GameObject owner, string name, Type t)
 		{
 			if (t == typeof(Sprite)) return Sprite.Placeholder(name);
-			if (t == typeof(Material)) return Material.Placeholder(name);
-			if (typeof(Texture).IsAssignableFrom(t)) return Texture2D.Placeholder(name);
-			if (t == typeof(AudioClip)) return AudioClip.Placeholder(name);
 			if (owner == null || owner.m_destroyed) return null;
 			bool isComponent = typeof(Component).IsAssignableFrom(t) && t != typeof(Transform);
 			if (isComponent && owner.m_placeholderDepth >= MaxDepth) return null;
 			GameObject child = CreateChild(owner, name);
 			if (t == typeof(GameObject)) return child;
 			if (t == typeof(Transform)) return child.m_transform;
-			Component c = EngineLoop.AddComponent(child, t, true);
+			Component c = EngineLoop.AddComponent(child, t);
 			// A blank collider must not catch the pointer in place of the real object's own collider.
 			if (c is Collider) ((Collider)c).enabled = false;
 			else if (c is Collider2D) ((Collider2D)c).enabled = false;
@@ -124,10 +125,10 @@ namespace UnityEngine
 
 	internal static class Cloner
 	{
-		static readonly Assembly s_engineAssembly = typeof(GameObject).Assembly;
 		static readonly Dictionary<Type, FieldInfo[]> s_fields = new Dictionary<Type, FieldInfo[]>();
 
-		internal static Object Clone(Object original, Transform parent, bool worldSpace, bool hasPose, Vector3 position, Quaternion rotation)
+		/// <summary>A copy in the scene, at the original's world pose unless hasPose gives one.</summary>
+		internal static Object Clone(Object original, bool hasPose, Vector3 position, Quaternion rotation)
 		{
 			if (ReferenceEquals(original, null) || original.m_destroyed)
 				throw new ArgumentException("The Object you want to instantiate is null.");
@@ -148,42 +149,20 @@ namespace UnityEngine
 			root.name = go.name + "(Clone)";
 			foreach (KeyValuePair<Component, Component> p in pairs) CopyFields(p.Key, p.Value, map);
 
-			// pose and parent (the copies are still marked as assets, so nothing wakes up yet)
-			Transform src = go.m_transform, dst = root.m_transform;
-			if (hasPose)
-			{
-				if (parent != null) dst.SetParent(parent, false);
-				dst.position = position;
-				dst.rotation = rotation;
-			}
-			else if (parent != null && !worldSpace)
-			{
-				dst.SetParent(parent, false);
-			}
-			else
-			{
-				Vector3 wp = src.position;
-				Quaternion wr = src.rotation;
-				if (parent != null) dst.SetParent(parent, false);
-				dst.position = wp;
-				dst.rotation = wr;
-			}
-
-			bool asset = parent != null && parent.m_gameObject.m_isAsset;
+			// pose (the copies are still marked as assets, so nothing wakes up yet), then into the scene
+			root.m_transform.position = hasPose ? position : go.m_transform.position;
+			root.m_transform.rotation = hasPose ? rotation : go.m_transform.rotation;
 			foreach (GameObject g in created)
 			{
-				g.m_isAsset = asset;
-				if (!asset) EngineLoop.RegisterGameObject(g);
+				g.m_isAsset = false;
+				EngineLoop.RegisterGameObject(g);
 			}
-			if (!asset)
+			foreach (KeyValuePair<Component, Component> p in pairs)
 			{
-				foreach (KeyValuePair<Component, Component> p in pairs)
-				{
-					MonoBehaviour mb = p.Value as MonoBehaviour;
-					if (mb != null) EngineLoop.RegisterBehaviour(mb);
-				}
-				EngineLoop.ActivationChanged(root, false);
+				MonoBehaviour mb = p.Value as MonoBehaviour;
+				if (mb != null) EngineLoop.RegisterBehaviour(mb);
 			}
+			EngineLoop.ActivationChanged(root, false);
 			if (comp != null) return map[comp];
 			return root;
 		}
@@ -194,7 +173,6 @@ namespace UnityEngine
 			created.Add(dst);
 			dst.tag = src.tag;
 			dst.layer = src.layer;
-			dst.isStatic = src.isStatic;
 			dst.isPlaceholder = src.isPlaceholder;
 			dst.m_placeholderDepth = src.m_placeholderDepth;
 			dst.m_activeSelf = src.m_activeSelf;
@@ -226,26 +204,9 @@ namespace UnityEngine
 		/// stand-ins' own types all of their state; delegates never.</summary>
 		static FieldInfo[] CopiedFields(Type type)
 		{
-			FieldInfo[] result;
-			if (s_fields.TryGetValue(type, out result)) return result;
-			List<FieldInfo> list = new List<FieldInfo>();
-			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
-			{
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
-					if (t.Assembly != s_engineAssembly)
-					{
-						if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly) continue;
-						if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
-						if (!Serializable(f.FieldType, 0)) continue;
-					}
-					list.Add(f);
-				}
-			}
-			result = list.ToArray();
-			s_fields[type] = result;
-			return result;
+			return Placeholders.Fields(s_fields, type, t => t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component),
+				(t, f) => !typeof(Delegate).IsAssignableFrom(f.FieldType)
+					&& (t.Assembly == Placeholders.s_engineAssembly || (Placeholders.IsSerialized(f) && Serializable(f.FieldType, 0))));
 		}
 
 		static bool Serializable(Type t, int depth)

@@ -11,7 +11,8 @@ namespace Holoville.HOTween.Core.Easing
 	{
 		const float BackOvershoot = 1.70158f;
 
-		enum Family { Sine, Quad, Cubic, Quart, Quint, Expo, Circ, Elastic, Back, Bounce }
+		// Numbered as EaseType counts them; the families that no named EaseType uses are left out.
+		enum Family { Sine, Quad, Cubic, Expo = 5, Elastic = 7, Back, Bounce }
 
 		/// <summary>The progress at time fraction t (0..1). amplitude and period shape the elastic curves
 		/// (0 = their defaults: amplitude 1, period 0.3 of the duration, 0.45 for in-out).</summary>
@@ -41,10 +42,7 @@ namespace Holoville.HOTween.Core.Easing
 				case Family.Sine: return 1f - (float)Math.Cos(t * Math.PI / 2.0);
 				case Family.Quad: return t * t;
 				case Family.Cubic: return t * t * t;
-				case Family.Quart: return t * t * t * t;
-				case Family.Quint: return t * t * t * t * t;
 				case Family.Expo: return t <= 0f ? 0f : (float)Math.Pow(2.0, 10.0 * (t - 1.0));
-				case Family.Circ: return 1f - (float)Math.Sqrt(Math.Max(0.0, 1.0 - t * t));
 				case Family.Back: return t * t * ((BackOvershoot + 1f) * t - BackOvershoot);
 				case Family.Bounce: return 1f - BounceOut(1f - t);
 				default: return ElasticIn(t, amplitude, period);
