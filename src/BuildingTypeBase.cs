@@ -77,7 +77,7 @@ public abstract class BuildingTypeBase : MonoBehaviour, BuildingType, CellObject
 		UIAnimation.get.MoveItemToObject(tool.ID, transform);
 
 		BGClientHandler.get.SetCommand(UserHandler.get.data.GetLogin, 10010009, data.UID, tool.ID, string.Empty, 0, 0);
-		BGClientHandler.get.SendCommand(Network_Command_Complete);
+		BGClientHandler.get.SendCommand(UIConnectionLost.Network_Command_Complete);
 
 		UILevel.get.UI_Resource_Add(TypesData.TYPE_LEVEL_XP, data.ExperienceData.AddedExperienceForBuy, transform.position, false);
 
@@ -85,15 +85,6 @@ public abstract class BuildingTypeBase : MonoBehaviour, BuildingType, CellObject
 		BuildingHandler.get.BuildingsOnMap.Remove(data.UID);
 		buildingObjectViewTool.SetColorDisappear(0.5f, GI_Destroy);
 		return true;
-	}
-
-	public void Network_Command_Complete(object networkResponseData)
-	{
-		BGCommand.BGCommandResponse response = networkResponseData as BGCommand.BGCommandResponse;
-		if (!response.isDone)
-		{
-			UIConnectionLost.get.UI_DoVisible();
-		}
 	}
 
 	public void Building_Up()

@@ -95,7 +95,7 @@ public class BuildingTypeProductionTree : BuildingTypeBase
 			return;
 		}
 
-		BGClientHandler.get.ProductionBuildingCollectProd(inventoryRemoved.UID, data.UID, inventoryRemoved.ID, Network_Command_Complete);
+		BGClientHandler.get.ProductionBuildingCollectProd(inventoryRemoved.UID, data.UID, inventoryRemoved.ID, UIConnectionLost.Network_Command_Complete);
 		GameLogic.get.Update_Building_Inventory_Remove(inventoryRemoved.ID, inventoryRemoved.UID, 1);
 
 		UILevel.get.UI_Resource_Add(TypesData.TYPE_LEVEL_XP, inventoryRemoved.ExperienceData.AddedExperienceForBuy, transform.position, false);

@@ -11,12 +11,9 @@ using UnityEngine;
 /// more (InventoryDataManager.AddBarnMaxCount / AddSiloMaxCount, sent to the server); missing
 /// goods can be bought with rubies (UINotEnoughInventory).
 /// </summary>
-public class UIBarn : MonoBehaviour, IUIProvider
+public class UIBarn : UIPanelMenu
 {
     public static UIBarn get { get { return Singleton<UIBarn>.Instance; } }
-
-    public GameObject panel;
-    public bool uiResizableByScreenSize;
 
     /// <summary>
     /// TypesData.TYPE_INVENTORY_BARN or TYPE_INVENTORY_SILO: the store shown.
@@ -35,35 +32,15 @@ public class UIBarn : MonoBehaviour, IUIProvider
     private List<Transform> itemObjects = new List<Transform>();
     private Vector3 touchPosition;
 
-    public bool inited { get; set; }
-    public bool visible { get; set; }
-    public bool resizable { get { return uiResizableByScreenSize; } set { uiResizableByScreenSize = value; } }
-    public string name { get { return transform.name; } set { transform.name = value; } }
-
-    void Awake()
+    protected override void UI_OnInit()
     {
-        if (panel != null && !visible)
-        {
-            panel.SetActive(false);
-        }
+        UI_Button("ui_barn_button_upgrade", "UI_Upgrade", "Upgrade");
+        UI_Button("ui_barn_button_close", "UI_DoHide", "Close");
+        // A drag anywhere on the window scrolls the rows.
+        panel.transform.GetOrAddComponent<UIBarnPanel>();
     }
 
-    public void UI_DoInit()
-    {
-        if (!inited)
-        {
-            UIHanlder.get.UI_Add(this);
-
-            UI_Button("ui_barn_button_upgrade", "UI_Upgrade", "Upgrade");
-            UI_Button("ui_barn_button_close", "UI_DoHide", "Close");
-            // A drag anywhere on the window scrolls the rows.
-            panel.transform.GetOrAddComponent<UIBarnPanel>();
-
-            inited = true;
-        }
-    }
-
-    public void UI_DoVisible()
+    public override void UI_DoVisible()
     {
         UI_DoVisible_ByType(storeType);
     }
@@ -77,32 +54,17 @@ public class UIBarn : MonoBehaviour, IUIProvider
         UI_DoInit();
         storeType = inventoryType == TypesData.TYPE_INVENTORY_SILO ? TypesData.TYPE_INVENTORY_SILO : TypesData.TYPE_INVENTORY_BARN;
 
-        if (!visible)
-        {
-            UIHanlder.get.UI_Close_BesidesThis(this);
-            panel.SetActive(true);
-            visible = true;
-            UIHanlder.get.UI_DoVisibled(this);
-        }
+        UI_Register_Visible();
+        panel.SetActive(true);
 
         UI_Items_Create();
         UI_Upgrade_Update();
     }
 
-    public void UI_DoHide()
+    protected override void UI_OnHide()
     {
-        if (visible)
-        {
-            UIInfoPanel.get.UI_DoHide();
-            UI_Items_Clear();
-            panel.SetActive(false);
-            visible = false;
-            UIHanlder.get.UI_Hided(this);
-        }
-    }
-
-    public void UI_DoUpdate()
-    {
+        UIInfoPanel.get.UI_DoHide();
+        UI_Items_Clear();
     }
 
     private bool IsSilo

@@ -6,72 +6,48 @@ using UnityEngine;
 /// "Retry" button, which loads the game again from the server. While it is up the back key is
 /// ignored (UIExitGameHandler).
 /// </summary>
-public class UIConnectionLost : MonoBehaviour, IUIProvider
+public class UIConnectionLost : UIPanelMenu
 {
     public static UIConnectionLost get { get { return Singleton<UIConnectionLost>.Instance; } }
 
-    public GameObject panel;
-    public bool uiResizableByScreenSize;
-
     public string messageText = "Connection lost. Please check your connection and try again.";
 
-    public bool inited { get; set; }
-    public bool visible { get; set; }
-    public bool resizable { get { return uiResizableByScreenSize; } set { uiResizableByScreenSize = value; } }
-    public string name { get { return transform.name; } set { transform.name = value; } }
-
-    void Awake()
+    /// <summary>
+    /// Not added to the handler's list: no other window may close it.
+    /// </summary>
+    protected override bool UI_Listed
     {
-        if (panel != null && !visible)
-        {
-            panel.SetActive(false);
-        }
+        get { return false; }
     }
 
-    public void UI_DoInit()
+    protected override void UI_OnInit()
     {
-        if (!inited)
-        {
-            // Not added to the handler's list: no other window may close it.
-            UIScreenPrefabs.Button(panel.transform.FindChild("ui_connection_lost_button_retry").gameObject, gameObject, "UI_Button_Retry", 0, new Vector3(300, 100, 1));
-
-            inited = true;
-        }
+        UIScreenPrefabs.Button(panel.transform.FindChild("ui_connection_lost_button_retry").gameObject, gameObject, "UI_Button_Retry", 0, new Vector3(300, 100, 1));
     }
 
     /// <summary>
-    /// Closes every other window and stays on top until Retry. Several failed replies in a row
-    /// show it once.
+    /// Closes every other window (once the start has made the handler's list) and stays on top
+    /// until Retry. Several failed replies in a row show it once.
     /// </summary>
-    public void UI_DoVisible()
+    public override void UI_DoVisible()
     {
         UI_DoInit();
 
         if (!visible)
         {
-            if (UIHanlder.get._providers != null)
-            {
-                UIHanlder.get.UI_Close_BesidesThis(this);
-            }
+            UI_Register_Visible(UIHanlder.get._providers != null);
 
             panel.SetActive(true);
             panel.transform.FindChild("ui_connection_lost_label").GetComponent<UILabel>().text = messageText;
             GameObject retryButton = panel.transform.FindChild("ui_connection_lost_button_retry").gameObject;
             retryButton.transform.FindChild("ui_connection_lost_button_retry_label").GetComponent<UILabel>().text = "Retry";
-
-            visible = true;
-            UIHanlder.get.UI_DoVisibled(this);
         }
     }
 
     /// <summary>
     /// Only Retry closes the window.
     /// </summary>
-    public void UI_DoHide()
-    {
-    }
-
-    public void UI_DoUpdate()
+    public override void UI_DoHide()
     {
     }
 
@@ -95,10 +71,7 @@ public class UIConnectionLost : MonoBehaviour, IUIProvider
     {
         if (visible)
         {
-            panel.SetActive(false);
-            visible = false;
-            UIHanlder.get.UI_Hided(this);
-
+            base.UI_DoHide();
             Application.LoadLevel("Main");
         }
     }

@@ -6,44 +6,22 @@ using UnityEngine;
 /// "ui_new_level_button_continue" closes it. While it is up the tutorial holds back its fade and
 /// window prompts (TutorialHandler.Tutorial_Start); closing it shows the held prompt.
 /// </summary>
-public class UINewLevel : MonoBehaviour, IUIProvider
+public class UINewLevel : UIPanelMenu
 {
     public static UINewLevel get { get { return Singleton<UINewLevel>.Instance; } }
 
-    public GameObject panel;
-    public bool uiResizableByScreenSize;
-
-    public bool inited { get; set; }
-    public bool visible { get; set; }
-    public bool resizable { get { return uiResizableByScreenSize; } set { uiResizableByScreenSize = value; } }
-    public string name { get { return transform.name; } set { transform.name = value; } }
-
-    void Awake()
+    protected override void UI_OnInit()
     {
-        if (panel != null && !visible)
-        {
-            panel.SetActive(false);
-        }
-    }
-
-    public void UI_DoInit()
-    {
-        if (!inited)
-        {
-            UIHanlder.get.UI_Add(this);
-
-            GameObject button = panel.transform.FindChild("ui_new_level_button_continue").gameObject;
-            UIScreenPrefabs.Button(button, gameObject, "UI_DoHide", 0, new Vector3(300, 100, 1));
-            button.transform.FindChild("ui_new_level_button_continue_label").GetComponent<UILabel>().text = "Continue";
-
-            inited = true;
-        }
+        GameObject button = panel.transform.FindChild("ui_new_level_button_continue").gameObject;
+        UIScreenPrefabs.Button(button, gameObject, "UI_DoHide", 0, new Vector3(300, 100, 1));
+        button.transform.FindChild("ui_new_level_button_continue_label").GetComponent<UILabel>().text = "Continue";
     }
 
     /// <summary>
-    /// Shows the current level; a second level-up while it is open only updates the labels.
+    /// Shows the current level over the other windows; a second level-up while it is open only
+    /// updates the labels.
     /// </summary>
-    public void UI_DoVisible()
+    public override void UI_DoVisible()
     {
         UI_DoInit();
 
@@ -61,27 +39,19 @@ public class UINewLevel : MonoBehaviour, IUIProvider
 
         if (!visible)
         {
+            UI_Register_Visible(false);
             panel.SetActive(true);
-            visible = true;
-            UIHanlder.get.UI_DoVisibled(this);
             AudioHandler.get.AudioPlay("ui_new_level", gameObject);
         }
     }
 
-    public void UI_DoHide()
+    public override void UI_DoHide()
     {
         if (visible)
         {
-            panel.SetActive(false);
-            visible = false;
-            UIHanlder.get.UI_Hided(this);
-
+            base.UI_DoHide();
             UI_Tutorial_Show();
         }
-    }
-
-    public void UI_DoUpdate()
-    {
     }
 
     /// <summary>

@@ -9,12 +9,9 @@ using UnityEngine;
 /// ruby). The title, message and ruby price are labels on the panel; "ui_not_enough_button_yes"
 /// answers yes and "ui_not_enough_button_no" closes the window.
 /// </summary>
-public class UINotEnough : MonoBehaviour, IUIProvider
+public class UINotEnough : UIPanelMenu
 {
     public static UINotEnough get { get { return Singleton<UINotEnough>.Instance; } }
-
-    public GameObject panel;
-    public bool uiResizableByScreenSize;
 
     /// <summary>
     /// The answer the building waits for after NotEnoughGold: false builds it, true destroys it.
@@ -29,60 +26,34 @@ public class UINotEnough : MonoBehaviour, IUIProvider
     /// </summary>
     private Action yesAction;
 
-    public bool inited { get; set; }
-    public bool visible { get; set; }
-    public bool resizable { get { return uiResizableByScreenSize; } set { uiResizableByScreenSize = value; } }
-    public string name { get { return transform.name; } set { transform.name = value; } }
-
-    void Awake()
+    protected override void UI_OnInit()
     {
-        if (panel != null && !visible)
-        {
-            panel.SetActive(false);
-        }
+        UI_Button("ui_not_enough_button_yes", "UI_Button_Yes");
+        UI_Button("ui_not_enough_button_no", "UI_DoHide");
     }
 
-    public void UI_DoInit()
-    {
-        if (!inited)
-        {
-            UIHanlder.get.UI_Add(this);
-            UI_Button("ui_not_enough_button_yes", "UI_Button_Yes");
-            UI_Button("ui_not_enough_button_no", "UI_DoHide");
-            inited = true;
-        }
-    }
-
-    public void UI_DoVisible()
+    /// <summary>
+    /// Opens over the other windows.
+    /// </summary>
+    public override void UI_DoVisible()
     {
         UI_DoInit();
-
-        if (!visible)
-        {
-            panel.SetActive(true);
-            visible = true;
-            UIHanlder.get.UI_DoVisibled(this);
-        }
+        UI_Register_Visible(false);
+        panel.SetActive(true);
     }
 
     /// <summary>
     /// Closing without yes refuses: a building waiting for gold is destroyed.
     /// </summary>
-    public void UI_DoHide()
+    public override void UI_DoHide()
     {
-        if (visible)
-        {
-            panel.SetActive(false);
-            visible = false;
-            yesAction = null;
-            UIHanlder.get.UI_Hided(this);
-        }
-
+        base.UI_DoHide();
         Answer_Gold(true);
     }
 
-    public void UI_DoUpdate()
+    protected override void UI_OnHide()
     {
+        yesAction = null;
     }
 
     /// <summary>

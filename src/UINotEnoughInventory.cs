@@ -8,12 +8,9 @@ using UnityEngine;
 /// price of all of it; "ui_not_enough_inventory_button_buy" buys the missing goods and runs the
 /// action again, "ui_not_enough_inventory_button_close" gives up.
 /// </summary>
-public class UINotEnoughInventory : MonoBehaviour, IUIProvider
+public class UINotEnoughInventory : UIPanelMenu
 {
     public static UINotEnoughInventory get { get { return Singleton<UINotEnoughInventory>.Instance; } }
-
-    public GameObject panel;
-    public bool uiResizableByScreenSize;
 
     /// <summary>
     /// The goods missing (ID and count), filled by UI_DoVisible_ByData.
@@ -25,56 +22,26 @@ public class UINotEnoughInventory : MonoBehaviour, IUIProvider
     private InventoryData returnInventory;
     private int rowsShown;
 
-    public bool inited { get; set; }
-    public bool visible { get; set; }
-    public bool resizable { get { return uiResizableByScreenSize; } set { uiResizableByScreenSize = value; } }
-    public string name { get { return transform.name; } set { transform.name = value; } }
-
-    void Awake()
+    protected override void UI_OnInit()
     {
-        if (panel != null && !visible)
-        {
-            panel.SetActive(false);
-        }
+        UI_Button("ui_not_enough_inventory_button_buy", "UI_Button_Buy");
+        UI_Button("ui_not_enough_inventory_button_close", "UI_DoHide");
     }
 
-    public void UI_DoInit()
-    {
-        if (!inited)
-        {
-            UIHanlder.get.UI_Add(this);
-            UI_Button("ui_not_enough_inventory_button_buy", "UI_Button_Buy");
-            UI_Button("ui_not_enough_inventory_button_close", "UI_DoHide");
-            inited = true;
-        }
-    }
-
-    public void UI_DoVisible()
+    /// <summary>
+    /// Opens over the other windows.
+    /// </summary>
+    public override void UI_DoVisible()
     {
         UI_DoInit();
-
-        if (!visible)
-        {
-            panel.SetActive(true);
-            visible = true;
-            UIHanlder.get.UI_DoVisibled(this);
-        }
+        UI_Register_Visible(false);
+        panel.SetActive(true);
     }
 
-    public void UI_DoHide()
+    protected override void UI_OnHide()
     {
-        if (visible)
-        {
-            panel.SetActive(false);
-            visible = false;
-            returnMethod = null;
-            returnInventory = null;
-            UIHanlder.get.UI_Hided(this);
-        }
-    }
-
-    public void UI_DoUpdate()
-    {
+        returnMethod = null;
+        returnInventory = null;
     }
 
     /// <summary>

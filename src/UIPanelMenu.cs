@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// A screen that builds its parts itself under one panel (UI_Build), once, on Awake or on the first
-/// UI_DoInit, which also registers it with UIHanlder. The panel stays closed until the screen shows it.
+/// A screen whose parts lie under one panel. Parts it makes itself it builds there (UI_Build), once,
+/// on Awake or on the first UI_DoInit, which also registers it with UIHanlder (unless UI_Listed says
+/// no) and runs UI_OnInit. The panel stays closed until the screen shows it.
 /// </summary>
 public abstract class UIPanelMenu : MonoBehaviour, IUIProvider
 {
@@ -32,7 +33,11 @@ public abstract class UIPanelMenu : MonoBehaviour, IUIProvider
 		if (!inited)
 		{
 			UI_DoBuild();
-			UIHanlder.get.UI_Add(this);
+			if (UI_Listed)
+			{
+				UIHanlder.get.UI_Add(this);
+			}
+			UI_OnInit();
 			inited = true;
 		}
 	}
@@ -58,24 +63,45 @@ public abstract class UIPanelMenu : MonoBehaviour, IUIProvider
 	/// <summary>
 	/// Makes the screen's parts under the panel.
 	/// </summary>
-	protected abstract void UI_Build();
+	protected virtual void UI_Build()
+	{
+	}
+
+	/// <summary>
+	/// False for a screen kept out of UIHanlder's list, so that the others do not close it.
+	/// </summary>
+	protected virtual bool UI_Listed
+	{
+		get { return true; }
+	}
+
+	/// <summary>
+	/// What the screen sets up on the first UI_DoInit (its buttons).
+	/// </summary>
+	protected virtual void UI_OnInit()
+	{
+	}
 
 	public abstract void UI_DoVisible();
 
 	/// <summary>
-	/// A screen not shown yet closes the others and reports itself shown; the caller shows the panel.
+	/// A screen not shown yet closes the others (unless closeOthers is false: it opens over them) and
+	/// reports itself shown; the caller shows the panel.
 	/// </summary>
-	protected void UI_Register_Visible()
+	protected void UI_Register_Visible(bool closeOthers = true)
 	{
 		if (!visible)
 		{
-			UIHanlder.get.UI_Close_BesidesThis(this);
+			if (closeOthers)
+			{
+				UIHanlder.get.UI_Close_BesidesThis(this);
+			}
 			visible = true;
 			UIHanlder.get.UI_DoVisibled(this);
 		}
 	}
 
-	public void UI_DoHide()
+	public virtual void UI_DoHide()
 	{
 		if (visible)
 		{

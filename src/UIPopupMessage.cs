@@ -7,12 +7,9 @@ using Holoville.HOTween;
 /// once. It is a notice, not a window: it does not close other windows and is not reported to
 /// the UI handler, so it never becomes the window that the back key closes.
 /// </summary>
-public class UIPopupMessage : MonoBehaviour, IUIProvider
+public class UIPopupMessage : UIPanelMenu
 {
     public static UIPopupMessage get { get { return Singleton<UIPopupMessage>.Instance; } }
-
-    public GameObject panel;
-    public bool uiResizableByScreenSize;
 
     /// <summary>
     /// Seconds the message stays up; a new message starts the time again.
@@ -21,29 +18,15 @@ public class UIPopupMessage : MonoBehaviour, IUIProvider
 
     public string message = string.Empty;
 
-    public bool inited { get; set; }
-    public bool visible { get; set; }
-    public bool resizable { get { return uiResizableByScreenSize; } set { uiResizableByScreenSize = value; } }
-    public string name { get { return transform.name; } set { transform.name = value; } }
-
-    void Awake()
+    protected override bool UI_Listed
     {
-        // The window starts closed, as the scene had it.
-        if (panel != null && !visible)
-        {
-            panel.SetActive(false);
-        }
+        get { return false; }
     }
 
-    public void UI_DoInit()
+    protected override void UI_OnInit()
     {
-        if (!inited)
-        {
-            // A tap anywhere on the message closes it.
-            UIScreenPrefabs.Button(panel, gameObject, "UI_DoHide", 0, new Vector3(900, 250, 1));
-
-            inited = true;
-        }
+        // A tap anywhere on the message closes it.
+        UIScreenPrefabs.Button(panel, gameObject, "UI_DoHide", 0, new Vector3(900, 250, 1));
     }
 
     /// <summary>
@@ -71,12 +54,12 @@ public class UIPopupMessage : MonoBehaviour, IUIProvider
     /// <summary>
     /// Shows the last message again.
     /// </summary>
-    public void UI_DoVisible()
+    public override void UI_DoVisible()
     {
         UI_DoVisible(message);
     }
 
-    public void UI_DoHide()
+    public override void UI_DoHide()
     {
         CancelInvoke("UI_DoHide");
 
@@ -86,9 +69,5 @@ public class UIPopupMessage : MonoBehaviour, IUIProvider
             panel.transform.localScale = Vector3.one;
             visible = false;
         }
-    }
-
-    public void UI_DoUpdate()
-    {
     }
 }

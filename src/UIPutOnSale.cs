@@ -9,12 +9,9 @@ using UnityEngine;
 /// and "ui_put_on_sale_button_sell" lists the goods (UIRoadsideShop.UI_Window_Item_Add takes them
 /// from the stock and tells the server).
 /// </summary>
-public class UIPutOnSale : MonoBehaviour, IUIProvider
+public class UIPutOnSale : UIPanelMenu
 {
     public static UIPutOnSale get { get { return Singleton<UIPutOnSale>.Instance; } }
-
-    public GameObject panel;
-    public bool uiResizableByScreenSize;
 
     /// <summary>
     /// The shop slot the goods go into.
@@ -38,68 +35,29 @@ public class UIPutOnSale : MonoBehaviour, IUIProvider
 
     private List<GameObject> itemObjects = new List<GameObject>();
 
-    public bool inited { get; set; }
-    public bool visible { get; set; }
-    public bool resizable { get { return uiResizableByScreenSize; } set { uiResizableByScreenSize = value; } }
-    public string name { get { return transform.name; } set { transform.name = value; } }
-
-    void Awake()
+    protected override void UI_OnInit()
     {
-        if (panel != null && !visible)
-        {
-            panel.SetActive(false);
-        }
-    }
-
-    public void UI_DoInit()
-    {
-        if (!inited)
-        {
-            UIHanlder.get.UI_Add(this);
-
-            UI_Button("ui_put_on_sale_button_count_minus", "UI_Count_Change", -1, "-");
-            UI_Button("ui_put_on_sale_button_count_plus", "UI_Count_Change", 1, "+");
-            UI_Button("ui_put_on_sale_button_price_minus", "UI_Price_Change", -1, "-");
-            UI_Button("ui_put_on_sale_button_price_plus", "UI_Price_Change", 1, "+");
-            UI_Button("ui_put_on_sale_button_advertise", "UI_Advertise_Change", 0, string.Empty);
-            UI_Button("ui_put_on_sale_button_sell", "UI_Button_Sell", 0, "Put on sale");
-            UI_Button("ui_put_on_sale_button_close", "UI_DoHide", 0, "Close");
-
-            inited = true;
-        }
+        UI_Button("ui_put_on_sale_button_count_minus", "UI_Count_Change", -1, "-");
+        UI_Button("ui_put_on_sale_button_count_plus", "UI_Count_Change", 1, "+");
+        UI_Button("ui_put_on_sale_button_price_minus", "UI_Price_Change", -1, "-");
+        UI_Button("ui_put_on_sale_button_price_plus", "UI_Price_Change", 1, "+");
+        UI_Button("ui_put_on_sale_button_advertise", "UI_Advertise_Change", 0, string.Empty);
+        UI_Button("ui_put_on_sale_button_sell", "UI_Button_Sell", 0, "Put on sale");
+        UI_Button("ui_put_on_sale_button_close", "UI_DoHide", 0, "Close");
     }
 
     /// <summary>
-    /// Lists the goods in stock and chooses the first.
+    /// Opens over the roadside shop, lists the goods in stock and chooses the first.
     /// </summary>
-    public void UI_DoVisible()
+    public override void UI_DoVisible()
     {
         UI_DoInit();
-
-        if (!visible)
-        {
-            panel.SetActive(true);
-            visible = true;
-            UIHanlder.get.UI_DoVisibled(this);
-        }
+        UI_Register_Visible(false);
+        panel.SetActive(true);
 
         panel.transform.FindChild("ui_put_on_sale_title_label").GetComponent<UILabel>().text = "Put on sale";
         advertise = false;
         UI_Items_Create();
-    }
-
-    public void UI_DoHide()
-    {
-        if (visible)
-        {
-            panel.SetActive(false);
-            visible = false;
-            UIHanlder.get.UI_Hided(this);
-        }
-    }
-
-    public void UI_DoUpdate()
-    {
     }
 
     private void UI_Items_Create()

@@ -8,12 +8,9 @@ using Holoville.HOTween;
 /// that tap. It is not added to the UI handler's list, so closing the windows leaves it up, and
 /// it waits while the loading screen is shown.
 /// </summary>
-public class UITutorialFade : MonoBehaviour, IUIProvider
+public class UITutorialFade : UIPanelMenu
 {
     public static UITutorialFade get { get { return Singleton<UITutorialFade>.Instance; } }
-
-    public GameObject panel;
-    public bool uiResizableByScreenSize;
 
     public string message = string.Empty;
     public string target = string.Empty;
@@ -29,34 +26,21 @@ public class UITutorialFade : MonoBehaviour, IUIProvider
     public bool onLoadingScreen;
     private bool waitingForLoadingScreen;
 
-    public bool inited { get; set; }
-    public bool visible { get; set; }
-    public bool resizable { get { return uiResizableByScreenSize; } set { uiResizableByScreenSize = value; } }
-    public string name { get { return transform.name; } set { transform.name = value; } }
-
-    void Awake()
+    protected override bool UI_Listed
     {
-        if (panel != null && !visible)
-        {
-            panel.SetActive(false);
-        }
+        get { return false; }
     }
 
-    public void UI_DoInit()
+    protected override void UI_OnInit()
     {
-        if (!inited)
-        {
-            GameObject background = panel.transform.FindChild("ui_tutorial_fade_background").gameObject;
-            UIScreenPrefabs.Button(background, gameObject, "UI_Button_Fade", 0, new Vector3(ResolutionManager.WidthForBoxCollider, ResolutionManager.HeightForBoxCollider, 1));
-
-            inited = true;
-        }
+        GameObject background = panel.transform.FindChild("ui_tutorial_fade_background").gameObject;
+        UIScreenPrefabs.Button(background, gameObject, "UI_Button_Fade", 0, new Vector3(ResolutionManager.WidthForBoxCollider, ResolutionManager.HeightForBoxCollider, 1));
     }
 
     /// <summary>
     /// Shows the fade again with the last message and target.
     /// </summary>
-    public void UI_DoVisible()
+    public override void UI_DoVisible()
     {
         UI_DoVisible_By_Addit_Value(message, target);
     }
@@ -101,7 +85,10 @@ public class UITutorialFade : MonoBehaviour, IUIProvider
         }
     }
 
-    public void UI_DoHide()
+    /// <summary>
+    /// Like the showing, not reported to the UI handler.
+    /// </summary>
+    public override void UI_DoHide()
     {
         waitingForLoadingScreen = false;
 
@@ -110,10 +97,6 @@ public class UITutorialFade : MonoBehaviour, IUIProvider
             panel.SetActive(false);
             visible = false;
         }
-    }
-
-    public void UI_DoUpdate()
-    {
     }
 
     /// <summary>

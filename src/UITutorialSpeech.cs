@@ -10,12 +10,9 @@ using Holoville.HOTween;
 /// before a camera move) leaves it on screen. A step that waits for no game event ends with a tap
 /// on the bubble.
 /// </summary>
-public class UITutorialSpeech : MonoBehaviour, IUIProvider
+public class UITutorialSpeech : UIPanelMenu
 {
     public static UITutorialSpeech get { get { return Singleton<UITutorialSpeech>.Instance; } }
-
-    public GameObject panel;
-    public bool uiResizableByScreenSize;
 
     /// <summary>
     /// Set by the tutorial while a speech step shows.
@@ -24,49 +21,31 @@ public class UITutorialSpeech : MonoBehaviour, IUIProvider
 
     public float animationTime = 0.3f;
 
-    public bool inited { get; set; }
-    public bool visible { get; set; }
-    public bool resizable { get { return uiResizableByScreenSize; } set { uiResizableByScreenSize = value; } }
-    public string name { get { return transform.name; } set { transform.name = value; } }
-
-    void Awake()
+    protected override bool UI_Listed
     {
-        if (panel != null && !visible)
-        {
-            panel.SetActive(false);
-        }
+        get { return false; }
     }
 
-    public void UI_DoInit()
+    protected override void UI_OnInit()
     {
-        if (!inited)
-        {
-            GameObject bubble = Bubble;
-            UIScreenPrefabs.Button(bubble, gameObject, "UI_Button_Bubble", 0, new Vector3(700, 250, 1));
-            // At the bottom of the screen, clear of the middle where the camera brings the step's target.
-            panel.transform.localPosition = new Vector3(0f, -230f, 0f);
-
-            inited = true;
-        }
+        UIScreenPrefabs.Button(Bubble, gameObject, "UI_Button_Bubble", 0, new Vector3(700, 250, 1));
+        // At the bottom of the screen, clear of the middle where the camera brings the step's target.
+        panel.transform.localPosition = new Vector3(0f, -230f, 0f);
     }
 
     /// <summary>
     /// The whole speech: message, character and bubble.
     /// </summary>
-    public void UI_DoVisible()
+    public override void UI_DoVisible()
     {
         UpdateMessage();
         UI_DoVisible_Animation();
         UI_DoVisible_Animation_Speech();
     }
 
-    public void UI_DoHide()
+    public override void UI_DoHide()
     {
         UI_DoHide_();
-    }
-
-    public void UI_DoUpdate()
-    {
     }
 
     /// <summary>

@@ -10,12 +10,9 @@ using Holoville.HOTween.Plugins;
 /// key is ignored while it is the window on top) but not added to its list, so closing the
 /// windows before a camera move leaves it up.
 /// </summary>
-public class UITutorialWindow : MonoBehaviour, IUIProvider
+public class UITutorialWindow : UIPanelMenu
 {
     public static UITutorialWindow get { get { return Singleton<UITutorialWindow>.Instance; } }
-
-    public GameObject panel;
-    public bool uiResizableByScreenSize;
 
     public string message = string.Empty;
     public string target = string.Empty;
@@ -26,32 +23,19 @@ public class UITutorialWindow : MonoBehaviour, IUIProvider
     /// </summary>
     public string shownTutorialID;
 
-    public bool inited { get; set; }
-    public bool visible { get; set; }
-    public bool resizable { get { return uiResizableByScreenSize; } set { uiResizableByScreenSize = value; } }
-    public string name { get { return transform.name; } set { transform.name = value; } }
-
-    void Awake()
+    protected override bool UI_Listed
     {
-        if (panel != null && !visible)
-        {
-            panel.SetActive(false);
-        }
+        get { return false; }
     }
 
-    public void UI_DoInit()
+    protected override void UI_OnInit()
     {
-        if (!inited)
-        {
-            GameObject button = panel.transform.FindChild("ui_tutorial_window_button_ok").gameObject;
-            UIScreenPrefabs.Button(button, gameObject, "UI_Button_Ok", 0, new Vector3(300, 100, 1));
-            button.transform.FindChild("ui_tutorial_window_button_ok_label").GetComponent<UILabel>().text = "OK";
-
-            inited = true;
-        }
+        GameObject button = panel.transform.FindChild("ui_tutorial_window_button_ok").gameObject;
+        UIScreenPrefabs.Button(button, gameObject, "UI_Button_Ok", 0, new Vector3(300, 100, 1));
+        button.transform.FindChild("ui_tutorial_window_button_ok_label").GetComponent<UILabel>().text = "OK";
     }
 
-    public void UI_DoVisible()
+    public override void UI_DoVisible()
     {
         UI_DoVisible_By_Addit_Value(message, target, targetValue);
     }
@@ -87,23 +71,8 @@ public class UITutorialWindow : MonoBehaviour, IUIProvider
             Vector3[] scale = new Vector3[] { new Vector3(1.15f, 1.15f, 1f), Vector3.one };
             HOTween.To(panel.transform, 0.45f, new TweenParms().Prop("localScale", new PlugVector3Path(scale, PathType.Linear)).Ease(EaseType.EaseOutBack));
 
-            visible = true;
-            UIHanlder.get.UI_DoVisibled(this);
+            UI_Register_Visible(false);
         }
-    }
-
-    public void UI_DoHide()
-    {
-        if (visible)
-        {
-            panel.SetActive(false);
-            visible = false;
-            UIHanlder.get.UI_Hided(this);
-        }
-    }
-
-    public void UI_DoUpdate()
-    {
     }
 
     /// <summary>

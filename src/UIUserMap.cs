@@ -8,12 +8,9 @@ using UnityEngine;
 /// (UIExitGameHandler), but it is not in the handler's list: windows opened during the visit,
 /// such as the friend's shop, do not close it. In the friends tutorial the home button blinks.
 /// </summary>
-public class UIUserMap : MonoBehaviour, IUIProvider
+public class UIUserMap : UIPanelMenu
 {
     public static UIUserMap get { get { return Singleton<UIUserMap>.Instance; } }
-
-    public GameObject panel;
-    public bool uiResizableByScreenSize;
 
     /// <summary>
     /// The login of the farmer whose farm is shown (UserHandler sets it; the friend's shop is
@@ -24,31 +21,18 @@ public class UIUserMap : MonoBehaviour, IUIProvider
     private string uiAnimationBlinkTargetID;
     private string uiAnimationHTID;
 
-    public bool inited { get; set; }
-    public bool visible { get; set; }
-    public bool resizable { get { return uiResizableByScreenSize; } set { uiResizableByScreenSize = value; } }
-    public string name { get { return transform.name; } set { transform.name = value; } }
-
-    void Awake()
+    protected override bool UI_Listed
     {
-        if (panel != null && !visible)
-        {
-            panel.SetActive(false);
-        }
+        get { return false; }
     }
 
-    public void UI_DoInit()
+    protected override void UI_OnInit()
     {
-        if (!inited)
-        {
-            UIScreenPrefabs.Button(HomeButton, gameObject, "UI_Button_Home", 0, new Vector3(200, 200, 1));
-            HomeButton.transform.FindChild("ui_user_map_button_home_label").GetComponent<UILabel>().text = "Home";
-
-            inited = true;
-        }
+        UIScreenPrefabs.Button(HomeButton, gameObject, "UI_Button_Home", 0, new Vector3(200, 200, 1));
+        HomeButton.transform.FindChild("ui_user_map_button_home_label").GetComponent<UILabel>().text = "Home";
     }
 
-    public void UI_DoVisible()
+    public override void UI_DoVisible()
     {
         UI_DoInit();
 
@@ -56,29 +40,15 @@ public class UIUserMap : MonoBehaviour, IUIProvider
         string farmName = user != null && !string.IsNullOrEmpty(user.name) ? user.name : friendId;
         panel.transform.FindChild("ui_user_map_label").GetComponent<UILabel>().text = farmName;
 
-        if (!visible)
-        {
-            panel.SetActive(true);
-            visible = true;
-            UIHanlder.get.UI_DoVisibled(this);
-        }
+        UI_Register_Visible(false);
+        panel.SetActive(true);
 
         UI_AnimationBlinkSendButton_Start();
     }
 
-    public void UI_DoHide()
+    protected override void UI_OnHide()
     {
-        if (visible)
-        {
-            UI_AnimationBlinkSendButton_Stop();
-            panel.SetActive(false);
-            visible = false;
-            UIHanlder.get.UI_Hided(this);
-        }
-    }
-
-    public void UI_DoUpdate()
-    {
+        UI_AnimationBlinkSendButton_Stop();
     }
 
     /// <summary>
