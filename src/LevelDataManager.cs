@@ -80,11 +80,12 @@ public class LevelDataManager : MonoBehaviour
     }
 
     /// <summary>
-    /// What a new level opens: the new-level window, the tutorial steps of that level, the order
-    /// board and courier from level 4 and one more order slot on each level after that.
+    /// What a new level opens: its gifts, the new-level window, the tutorial steps of that level,
+    /// the order board and courier from level 4 and one more order slot on each level after that.
     /// </summary>
     private void Level_Add(int newLevel)
     {
+        Level_Gifts_Add(newLevel);
         UINewLevel.get.UI_DoVisible();
 
         if (newLevel >= 4)
@@ -109,5 +110,42 @@ public class LevelDataManager : MonoBehaviour
 
         TutorialHandler.get.Check_Level_Add();
         TutorialHandler.get.Check_Tutorial();
+    }
+
+    /// <summary>
+    /// The level's gifts (level_gifts.xml), which the server gives on its side too: gold and rubies
+    /// to the coins, goods to the barn or silo, a building to the store, where it is placed free.
+    /// </summary>
+    private void Level_Gifts_Add(int newLevel)
+    {
+        InventoryData[] gifts = InventoryHandler.get.data.GetLevelsGiftsThisLevel(newLevel);
+        for (int i = 0; i < gifts.Length; i++)
+        {
+            if (gifts[i].Type == TypesData.TYPE_GIFT_COIN_GOLD)
+            {
+                ResourceHandler.get.data.AddGold(gifts[i].Count);
+            }
+            else if (gifts[i].Type == TypesData.TYPE_GIFT_COIN_RUBY)
+            {
+                ResourceHandler.get.data.AddRuby(gifts[i].Count);
+            }
+            else if (gifts[i].Type == TypesData.TYPE_GIFT_BUILDING)
+            {
+                for (int n = 0; n < gifts[i].Count; n++)
+                {
+                    BuildingData building = BuildingHandler.get.data.GetBuildingDataByID(gifts[i].ID);
+                    building.UID = BuildingHandler.get.data.GetNewBuildingUID(building);
+                    BuildingHandler.get.data.DeletedDecorBuilding_Add(building);
+                }
+            }
+        }
+
+        InventoryData[] goods = InventoryHandler.get.data.GetLevelsInventoryGiftsThisLevel(newLevel);
+        for (int i = 0; i < goods.Length; i++)
+        {
+            InventoryData inventoryData = InventoryHandler.get.data.GetInventoryDataByID(goods[i].ID);
+            InventoryHandler.get.data.AddInventoryWithoutCheck(inventoryData, goods[i].Count);
+            UIInventoryBar.get.DoVisible_ByType(inventoryData.Type);
+        }
     }
 }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Shown on a level-up (LevelDataManager): "Level 5" and the goods the new level unlocks.
+/// Shown on a level-up (LevelDataManager): "Level 5", the goods the new level unlocks and its gifts.
 /// "ui_new_level_button_continue" closes it. While it is up the tutorial holds back its fade and
 /// window prompts (TutorialHandler.Tutorial_Start); closing it shows the held prompt.
 /// </summary>
@@ -36,6 +36,20 @@ public class UINewLevel : UIPanelMenu
         }
         panel.transform.FindChild("ui_new_level_unlocked_label").GetComponent<UILabel>().text =
             unlocked.Count > 0 ? "Unlocked: " + string.Join(", ", unlocked.ToArray()) : string.Empty;
+
+        // The level's gifts, each with its sprite and count (LevelDataManager hands them on).
+        Transform giftsParent = panel.transform.FindChild("ui_new_level_gifts");
+        for (int i = giftsParent.childCount - 1; i >= 0; i--)
+        {
+            Destroy(giftsParent.GetChild(i).gameObject);
+        }
+        InventoryData[] gifts = InventoryHandler.get.data.GetLevelsGiftsThisLevel(level);
+        for (int i = 0; i < gifts.Length; i++)
+        {
+            GameObject gift = GOM.CreateObjectLocal(giftsParent.gameObject, new Vector3((i - (gifts.Length - 1) * 0.5f) * 160f, 0f, 0f), Vector3.one, "ui_new_level_gift_" + gifts[i].ID);
+            gift.AddComponent<UI2DSprite>().sprite2D = ObjectPoolHandler.get.GetSprite(InventoryHandler.get.data.GetLevelsGiftsSpriteNameById(gifts[i]));
+            GOM.CreateObjectLocal(gift, new Vector3(0f, -70f, 0f), Vector3.one, "ui_new_level_gift_count_label").AddComponent<UILabel>().text = gifts[i].Count.ToString();
+        }
 
         if (!visible)
         {

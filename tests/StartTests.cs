@@ -28,15 +28,30 @@ public class StartTests : GameTest
 	[Fact]
 	public void ExperiencePastTheTableRaisesTheLevel()
 	{
-		int needed = LevelHandler.get.ExperienceLevelTable[1];
+		int[] table = LevelHandler.get.ExperienceLevelTable;
+		int carrots = Count("7004"), pickaxes = Count("7301");
+		const string Gifts = "UI Root/UINewLevel/panel/ui_new_level_gifts/ui_new_level_gift_";
 
-		UILevel.get.UI_Resource_Add(TypesData.TYPE_LEVEL_XP, needed + 1, Find("Field_0").transform.position);
+		UILevel.get.UI_Resource_Add(TypesData.TYPE_LEVEL_XP, table[1] + 1, Find("Field_0").transform.position);
 		Assert.True(Until(() => LevelHandler.get.Level == 2));
 
 		Assert.Equal(1, LevelHandler.get.Experience);
 		Assert.True(UINewLevel.get.visible);
-		Assert.True(Until(() => Label("UI Root/UILevel/uiExpirienceLabel") == "1 / " + LevelHandler.get.ExperienceLevelTable[2]));
+		Assert.True(Until(() => Label("UI Root/UILevel/uiExpirienceLabel") == "1 / " + table[2]));
 		Assert.Equal("2", Label("UI Root/UILevel/uiLevelLabel"));
+		// Level 2's gifts (level_gifts.xml) reach the coins and show in the window with their counts.
+		Assert.Equal("270", Label("UI Root/UICoin/GoldLabel"));
+		Assert.Equal("26", Label("UI Root/UICoin/RubyLabel"));
+		Assert.Equal("20", Label(Gifts + "gold/ui_new_level_gift_count_label"));
+		Assert.Equal("preview_icon_coin_ruby", Find(Gifts + "ruby").GetComponent<UI2DSprite>().sprite2D.name);
+
+		// Two levels at once: each level's gifts, goods to the barn and silo, the bench to the store.
+		UILevel.get.UI_Resource_Add(TypesData.TYPE_LEVEL_XP, table[2] + table[3] - 1, Find("Field_0").transform.position);
+		Assert.True(Until(() => LevelHandler.get.Level == 4));
+		Assert.Equal(carrots + 3, Count("7004"));
+		Assert.Equal(pickaxes + 2, Count("7301"));
+		Assert.Equal(1, BuildingHandler.get.data.DeletedDecorBuildingCountByID("6001"));
+		Assert.Equal("1", Label(Gifts + "6001/ui_new_level_gift_count_label"));
 		NoErrors();
 	}
 

@@ -716,10 +716,33 @@ namespace GameServerStandIn
 			{
 				farm.xp -= table[farm.level];
 				farm.level++;
+				GiveLevelGifts(farm);
 			}
 			if (farm.level >= maxLevel && farm.xp > table[maxLevel])
 			{
 				farm.xp = table[maxLevel];
+			}
+		}
+
+		/// <summary>The gifts of the level reached (levelGifts): a building goes to the store, to be placed free.</summary>
+		private static void GiveLevelGifts(Farm farm)
+		{
+			List<RewardSpec> gifts;
+			if (!config.levelGifts.TryGetValue(farm.level, out gifts))
+			{
+				return;
+			}
+			foreach (RewardSpec gift in gifts)
+			{
+				if (config.Building(gift.type) == null)
+				{
+					Give(farm, gift.type, gift.count);
+					continue;
+				}
+				for (int i = 0; i < gift.count; i++)
+				{
+					farm.storedDecor.Add(new StoredDecor { id = gift.type, uid = NewUid(gift.type) });
+				}
 			}
 		}
 

@@ -21,6 +21,8 @@ namespace GameServerStandIn
 		public Dictionary<string, ItemSpec> items = new Dictionary<string, ItemSpec>();
 		/// <summary>levels[L] = experience needed to go from level L to L + 1 (entry 0 unused).</summary>
 		public int[] levels = new int[] { 0, 10 };
+		/// <summary>What reaching a level gives (as the game's level_gifts.xml), by level.</summary>
+		public Dictionary<int, List<RewardSpec>> levelGifts = new Dictionary<int, List<RewardSpec>>();
 		public OrderSpec orders = new OrderSpec();
 		public MineSpec mine = new MineSpec();
 		public FortuneSpec fortune = new FortuneSpec();
