@@ -75,7 +75,7 @@ public class BuildingHandler : MonoBehaviour
     /// The building loader. Every map object becomes a building of its kind, put on its cell and
     /// filled with its saved goods; a paddock's animals come after all the other buildings, so
     /// their paddock exists. On the player's own map, decorations kept in the store (state
-    /// "STORED") go to the store's stock instead.
+    /// "STORED") go to the store's stock instead; a friend's map is shown without its taps.
     /// </summary>
     public void Network_UpdateUserMap(object networkResponseData)
     {
@@ -126,6 +126,15 @@ public class BuildingHandler : MonoBehaviour
         if (ownMap)
         {
             CharacterNeighborHandler.get.Initialization();
+        }
+        else
+        {
+            // A friend's map is only looked at: their buildings keep their models but lose the
+            // components that take taps and drags, all but the roadside shop that sells to the player.
+            foreach (BuildingType buildingType in BuildingsOnMap.Values.Where(b => b.data.ID != BuildingTypeSpecialBuilding.ID_ROADSIDE_SHOP))
+            {
+                Destroy((MonoBehaviour)buildingType);
+            }
         }
     }
 

@@ -50,6 +50,26 @@ public class FriendsTests : GameTest
 	}
 
 	[Fact]
+	public void AFriendsFieldTakesNoTapOrSeed()
+	{
+		int wheat = Count("7001");
+		Click("UI Root/UIFriends/ui_friends_button_open");
+		Click(Item(3, "friend_bruno"));
+		Assert.True(Until(() => UIUserMap.get.visible && BuildingHandler.get.BuildingsOnMap.ContainsKey("Chicken_0")));
+
+		// A tap on his field opens no seed menu, so no seed can be dragged onto it.
+		Click("Field_0");
+		Drag(GameObject.Find("UI Root/UICMField/panel/ui_context_menu_items/ITEM_[7001]"), Find("Field_0"));
+		Frames(0.5f);
+
+		Assert.False(UICMField.get.visible);
+		Assert.Equal(wheat, Count("7001"));
+		Assert.Equal(wheat, Farm.Item("7001"));
+		Assert.Empty(Farm.Find("Field_0").inventory);
+		NoErrors();
+	}
+
+	[Fact]
 	public void NeighbourTradeTakesTheGoodsAndPaysThePrice()
 	{
 		CharacterNeighborData offer = NeighbourWaits(true);
