@@ -73,7 +73,8 @@ public class BGNotificationPooler : MonoBehaviour
 
 	private void Add(NotificationEvent notificationEvent, string name, TimeAction timeAction)
 	{
-		if (timeAction == null)
+		// A friend's jobs, seen on a visit, are not the player's.
+		if (timeAction == null || UserHandler.get.visitedUser != null)
 		{
 			return;
 		}

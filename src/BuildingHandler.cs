@@ -130,11 +130,13 @@ public class BuildingHandler : MonoBehaviour
         else
         {
             // A friend's map is only looked at: their buildings keep their models but lose the
-            // components that take taps and drags, all but the roadside shop that sells to the player.
+            // components that take taps and drags, all but the roadside shop that sells to the player,
+            // and their timers stop (a mine's repair ending would pay the player its experience).
             foreach (BuildingType buildingType in BuildingsOnMap.Values.Where(b => b.data.ID != BuildingTypeSpecialBuilding.ID_ROADSIDE_SHOP))
             {
                 Destroy((MonoBehaviour)buildingType);
             }
+            TimeActionHandler.get.Clear();
         }
     }
 

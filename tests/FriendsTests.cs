@@ -46,6 +46,9 @@ public class FriendsTests : GameTest
 		Assert.True(Until(() => BuildingHandler.get.BuildingsOnMap.ContainsKey("Order Board")));
 		Assert.False(UIUserMap.get.visible);
 		Assert.False(BuildingHandler.get.BuildingsOnMap.ContainsKey("Barrel_0"));
+		// Anna's growing corn leaves no reminder on the player's device.
+		BGNotificationPooler.get.ActivateNotifications();
+		Assert.Empty(LocalNotifications.Scheduled);
 		NoErrors();
 	}
 
