@@ -6,8 +6,8 @@ using System.Linq;
 /// Counts the player's progress toward the achievements. Each game action adds to one achievement
 /// group ("Orders", "Harvest", ...); every tier of that group (rows "Orders_1".."Orders_3" of the
 /// achievement file) gets the steps reported to the play services, and a tier whose steps are
-/// reached is announced with the unlock banner. The progress of each group is kept in PlayerPrefs
-/// per login.
+/// reached is announced with the unlock banner. The progress is the tiers' steps on the play
+/// services (which the achievements screen reads); nothing is counted while they are not connected.
 /// </summary>
 public class AchievementHandler : MonoBehaviour
 {
@@ -117,22 +117,18 @@ public class AchievementHandler : MonoBehaviour
     /// </summary>
     private void Achievement_Add(string group, int steps)
     {
-        if (steps <= 0 || string.IsNullOrEmpty(group))
+        if (steps <= 0 || string.IsNullOrEmpty(group) || !BGPlayServices.Instance.IsConnected())
         {
             return;
         }
 
         Initialization();
 
-        string key = "Achievement_" + UserHandler.get.data.GetLogin + "_" + group;
-        int progressBefore = PlayerPrefs.GetInt(key, 0);
-        int progress = progressBefore + steps;
-        PlayerPrefs.SetInt(key, progress);
-
         List<AchievementTypeData> tiers = achievementsData.Where(b => GetGroup(b.Name) == group).OrderBy(b => b.Level).ToList();
         for (int i = 0; i < tiers.Count; i++)
         {
             int target = GetSteps(tiers[i]);
+            int progressBefore = GooglePlayManager.Instance.GetAchievement(tiers[i].ID).CurrentSteps;
             if (progressBefore >= target)
             {
                 continue;
@@ -140,7 +136,7 @@ public class AchievementHandler : MonoBehaviour
 
             BGPlayServices.Instance.IncrementAchievement(tiers[i].ID, Mathf.Min(steps, target - progressBefore));
 
-            if (progress >= target)
+            if (progressBefore + steps >= target)
             {
                 Achievement_Unlocked(group, tiers[i]);
             }

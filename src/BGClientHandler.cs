@@ -126,6 +126,14 @@ public class BGClientHandler : MonoBehaviour
 		Command(GameServer.Commands.TutorialProgress, new string[] { tutorialID }, null, callback);
 	}
 
+	/// <summary>
+	/// A claimed achievement tier with the rubies it pays (its level); the server records both.
+	/// </summary>
+	public void AchievementClaim(string achievementID, int rubies, Action<object> callback)
+	{
+		Command(GameServer.Commands.AchievementClaim, new string[] { achievementID }, new int[] { rubies }, callback);
+	}
+
 	#endregion
 
 	#region Generic command

@@ -15,8 +15,8 @@ public partial class BGLoadingData
 	/// count[0] gold, count[1] rubies, count[2] level, count[3] experience inside the level,
 	/// count[6] and count[7] the barn and silo maximum (name[1..7] hold their labels), and from
 	/// index 8 on each entry is an item ID with its count. crabTime and lilyTime are the
-	/// milliseconds until the crab and the lily may come back (0: at once). A refused log-in has
-	/// empty lists.
+	/// milliseconds until the crab and the lily may come back (0: at once). achievements holds the
+	/// IDs of the achievement tiers claimed on the farm. A refused log-in has empty lists.
 	/// </summary>
 	[ProtoContract()]
 	public class BGLoadingDataResponse
@@ -35,6 +35,9 @@ public partial class BGLoadingData
 
 		[ProtoMember(6)]
 		public Data data;
+
+		[ProtoMember(7)]
+		public BGPlayServices.AchievementsLoadingData achievements;
 
 		[ProtoContract()]
 		public class Data

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using ProtoBuf;
 
 /// <summary>
 /// The game's side of the play services: the player's connection, the achievement progress
@@ -11,15 +12,17 @@ using System.Collections.Generic;
 public class BGPlayServices : MonoBehaviour
 {
 	/// <summary>
-	/// The achievements already claimed (their IDs), kept per login in PlayerPrefs.
+	/// The achievements already claimed on the farm (their IDs), as the server sends them with the
+	/// farm's loading data.
 	/// </summary>
+	[ProtoContract()]
 	public class AchievementsLoadingData
 	{
+		[ProtoMember(1)]
 		public List<string> id_achievement = new List<string>();
 	}
 
 	public const string ACCOUNT_PREFIX = "google:";
-	private const string CLAIMED_ACHIEVEMENTS_KEY = "BGAchievementsClaimed_";
 
 	/// <summary>
 	/// Set when an achievement tier unlocks, so the achievements screen reloads when it opens.
@@ -41,31 +44,15 @@ public class BGPlayServices : MonoBehaviour
 	/// </summary>
 	public bool loadingSavedGames;
 
-	private AchievementsLoadingData claimedAchievements;
-	private string claimedAchievementsLogin;
-
 	public static BGPlayServices Instance { get { return Singleton<BGPlayServices>.Instance; } }
 
+	/// <summary>
+	/// The claimed achievements of the farm's loading data (GameLogic.loadingData); the
+	/// achievements screen adds the ones it claims.
+	/// </summary>
 	public AchievementsLoadingData achievementsFormLoadingData
 	{
-		get
-		{
-			string login = UserHandler.get.data.GetLogin;
-			if (claimedAchievements == null || claimedAchievementsLogin != login)
-			{
-				claimedAchievements = new AchievementsLoadingData();
-				claimedAchievementsLogin = login;
-				string saved = PlayerPrefs.GetString(CLAIMED_ACHIEVEMENTS_KEY + login, string.Empty);
-				foreach (string id in saved.Split(','))
-				{
-					if (!string.IsNullOrEmpty(id))
-					{
-						claimedAchievements.id_achievement.Add(id);
-					}
-				}
-			}
-			return claimedAchievements;
-		}
+		get { return GameLogic.get.loadingData.achievements; }
 	}
 
 	public bool IsConnected()
@@ -91,6 +78,7 @@ public class BGPlayServices : MonoBehaviour
 
 		// The achievements of this player are loaded again by the screen.
 		achievementsLoaded = false;
+		LoadNewAchievements();
 		LoadSavedGames();
 	}
 
@@ -115,28 +103,44 @@ public class BGPlayServices : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A claimed achievement: made sure it is unlocked on the play services, then, a frame later
-	/// (when the screen has recorded the claim), the claimed IDs are saved for this login.
+	/// A claimed achievement: made sure it is unlocked on the play services, and sent to the server
+	/// with the rubies the screen paid for it (the tier's level, UIAchievements.AchievementFromGP).
 	/// </summary>
 	public IEnumerator SendAchievementUnlocked(string achievementID)
 	{
+		GPAchievement achievement = GooglePlayManager.Instance.GetAchievement(achievementID);
 		if (IsConnected())
 		{
-			GPAchievement achievement = GooglePlayManager.Instance.GetAchievement(achievementID);
 			if (achievement != null && achievement.State != AchievementState.Unlocked)
 			{
 				GooglePlayManager.Instance.UnlockAchievement(achievementID);
 			}
 		}
 
-		yield return null;
+		BGClientHandler.get.AchievementClaim(achievementID, UIAchievements.get.AchievementFromGP(achievement).Level, UIConnectionLost.Network_Command_Complete);
+		yield break;
+	}
 
-		AchievementsLoadingData claimed = achievementsFormLoadingData;
-		if (!claimed.id_achievement.Contains(achievementID))
+	/// <summary>
+	/// Adds to newAchievements every group with a tier that the play services report unlocked and
+	/// that is not claimed (as UIAchievements.UI_HighlightAchievement counts them); nothing while
+	/// the player is not connected.
+	/// </summary>
+	public void LoadNewAchievements()
+	{
+		if (!IsConnected())
 		{
-			claimed.id_achievement.Add(achievementID);
+			return;
 		}
-		PlayerPrefs.SetString(CLAIMED_ACHIEVEMENTS_KEY + claimedAchievementsLogin, string.Join(",", claimed.id_achievement.ToArray()));
+
+		foreach (GPAchievement achievement in GooglePlayManager.Instance.Achievements)
+		{
+			string group = achievement.Name.Remove(achievement.Name.Length - 2);
+			if (achievement.State == AchievementState.Unlocked && !achievementsFormLoadingData.id_achievement.Contains(achievement.Id) && !newAchievements.Contains(group))
+			{
+				newAchievements.Add(group);
+			}
+		}
 	}
 
 	private void LoadSavedGames()

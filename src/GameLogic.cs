@@ -170,6 +170,7 @@ public class GameLogic : MonoBehaviour
 		Start_Step(UIScreenPrefabs.Initialization);
 		Start_Step(() => UIScreenPrefabs.CoinButtons(Singleton<UICoin>.Instance));
 		Start_Step(UIAchievements.get.UI_DoInit);
+		Start_Step(BGPlayServices.Instance.LoadNewAchievements);
 		Start_Step(UIGiftCards.get.UI_DoInit);
 		UILoadingScreen.get.UI_ProgressBar_Add();
 

@@ -25,6 +25,12 @@ public class AchievementTests : GameTest
 	[Fact]
 	public void ProgressUnlocksATierAndShowsTheBanner()
 	{
+		// Nothing is counted or announced while the play services are not connected.
+		GooglePlayManager.Instance.Disconnect();
+		Harvest("ach_harvest_1");
+		Assert.False(UIAchievementUnlocked.get.visible);
+		GooglePlayManager.Instance.Connect();
+
 		Harvest("ach_harvest_1");
 
 		Assert.Equal(AchievementState.Unlocked, GooglePlayManager.Instance.GetAchievement("ach_harvest_1").State);
@@ -59,6 +65,26 @@ public class AchievementTests : GameTest
 		Click(Shells);
 		Click(HarvestRow().transform.FindChild("achievement_claim_reward").gameObject);
 		Assert.True(Until(() => ResourceHandler.get.Ruby == rubies + 3), "the second tier was not paid");
+		NoErrors();
+	}
+
+	[Fact]
+	public void AReachedTierAndAClaimWithItsRubiesOutlastARestart()
+	{
+		Harvest("ach_harvest_1");
+		int rubies = ResourceHandler.get.Ruby;
+
+		Restart();
+		Click(Shells);
+		GameObject claim = HarvestRow().transform.FindChild("achievement_claim_reward").gameObject;
+		Assert.True(claim.activeSelf);
+		Click(claim);
+		Assert.True(Until(() => Farm.rubies == rubies + 1), "the server did not pay the claim");
+
+		Restart();
+		Assert.Equal(rubies + 1, ResourceHandler.get.Ruby);
+		Click(Shells);
+		Assert.False(HarvestRow().transform.FindChild("achievement_claim_reward").gameObject.activeSelf);
 		NoErrors();
 	}
 

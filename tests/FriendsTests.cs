@@ -88,7 +88,7 @@ public class FriendsTests : GameTest
 	/// </summary>
 	CharacterNeighborData NeighbourWaits(bool enoughGoods)
 	{
-		BGPlayServices.Instance.Connect();
+		BGFacebook.Instance.Login();
 		Assert.True(Until(() => UIChooseFarm.get.visible));
 		UIChooseFarm.get.ChooseCloudFarmConfirmed();
 		Assert.True(Until(() => GameStarted && LevelHandler.get.Level == 7, 10f));

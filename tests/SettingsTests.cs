@@ -43,18 +43,23 @@ public class SettingsTests : GameTest
 		Assert.Equal((Color)new Color32(255, 133, 98, 255), Find(Window + "googlePlusButton/button_label").GetComponent<UILabel>().color);
 		Click("UI Root/UISettings/uiSettingsButtonOpen");
 
-		// The achievements' shells offer the link while play services are not connected.
+		// The achievements' shells offer the link while play services are not connected; no farm is
+		// saved for the account, so none is offered.
 		Click(((Component)BuildingHandler.get.BuildingsOnMap["Achievements"]).gameObject);
 		Click("UI Root/UIGoogleConnect/panel/connect_button");
 		Assert.True(BGPlayServices.Instance.IsConnected());
 		Assert.False(UIGoogleConnect.get.visible);
+		Assert.True(Until(() => UIPopupMessage.get.visible));
+		Assert.False(UIChooseFarm.get.visible);
 
+		// The social account's saved farm is offered; keeping the current one logs out of it.
+		Click("UI Root/UISettings/uiSettingsButtonOpen");
+		Click(Window + "faceBookButton");
 		Assert.True(Until(() => UIChooseFarm.get.visible));
 		Click("UI Root/UIChooseFarm/panel/mainPanel/current_farm_button");
-		Assert.False(BGPlayServices.Instance.IsConnected());
+		Assert.False(BGFacebook.Instance.isLoggedIn());
 		Assert.Equal("My Farm", UIFarmName.get.uiFarmName);
 
-		BGPlayServices.Instance.Connect();
 		Click("UI Root/UISettings/uiSettingsButtonOpen");
 		Assert.Equal((Color)new Color32(229, 255, 111, 255), Find(Window + "googlePlusButton/button_label").GetComponent<UILabel>().color);
 	}
@@ -87,7 +92,7 @@ public class SettingsTests : GameTest
 		Assert.Equal("cloud_farmer", UserHandler.get.data.GetLogin);
 		Assert.Equal("Cloud Valley", UIFarmName.get.uiFarmName);
 		Assert.Null(TutorialHandler.get.currentTutorialData);
-		Assert.True(BGPlayServices.Instance.IsConnected());
+		Assert.True(BGFacebook.Instance.isLoggedIn());
 	}
 
 	[Fact]
@@ -106,13 +111,13 @@ public class SettingsTests : GameTest
 	}
 
 	/// <summary>
-	/// Play services linked from the settings: the saved farm is offered next to the current one,
+	/// The social sign-in from the settings: the saved farm is offered next to the current one,
 	/// and choosing it asks for the confirmation.
 	/// </summary>
 	void OpenConfirm()
 	{
 		Click("UI Root/UISettings/uiSettingsButtonOpen");
-		Click(Window + "googlePlusButton");
+		Click(Window + "faceBookButton");
 		Assert.True(Until(() => UIChooseFarm.get.visible));
 		Assert.Equal("Cloud Valley", Label("UI Root/UIChooseFarm/panel/mainPanel/cloudFarmName"));
 		Assert.Equal("7", Label("UI Root/UIChooseFarm/panel/mainPanel/cloudFarmLevel"));

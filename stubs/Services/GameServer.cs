@@ -37,6 +37,7 @@ namespace GameServerStandIn
 			public const int SetFarmName = 10000003;
 			public const int TutorialProgress = 10000004;
 			public const int LoadUserBySocial = 10000005;
+			public const int AchievementClaim = 10000006;
 			public const int GetFriends = 10200001;
 
 			public const int BuildingPositionOnMap = 10010001;
@@ -237,6 +238,7 @@ namespace GameServerStandIn
 			{
 				case Commands.SetFarmName: return SetFarmName(farm, r.S(0));
 				case Commands.TutorialProgress: return TutorialProgress(farm, r.S(0));
+				case Commands.AchievementClaim: return AchievementClaim(farm, r.S(0), r.I(0));
 				case Commands.GetFriends: return GetFriends(farm);
 
 				case Commands.BuildingPositionOnMap: return BuildingPosition(farm, r.S(0), r.S(1), r.I(0), r.I(1), false);
@@ -394,6 +396,7 @@ namespace GameServerStandIn
 				reply.data.name.Add(item.Key);
 				reply.data.count.Add(item.Value);
 			}
+			reply.achievements.id_achievement.AddRange(farm.achievements);
 			return reply;
 		}
 
@@ -468,6 +471,21 @@ namespace GameServerStandIn
 			{
 				farm.tutorial.Add(id);
 			}
+			return Done(id);
+		}
+
+		/// <summary>
+		/// A claimed achievement tier is recorded with its rubies (the tier's level, as the client
+		/// pays them); a tier claimed before is refused.
+		/// </summary>
+		private static CommandReply AchievementClaim(Farm farm, string id, int rubies)
+		{
+			if (string.IsNullOrEmpty(id) || rubies <= 0 || farm.achievements.Contains(id))
+			{
+				return Fail(id);
+			}
+			farm.achievements.Add(id);
+			farm.rubies += rubies;
 			return Done(id);
 		}
 

@@ -46,6 +46,9 @@ namespace GameServerStandIn
 		/// <summary>Tutorial step IDs reported done, in order.</summary>
 		public List<string> tutorial = new List<string>();
 
+		/// <summary>Achievement tier IDs claimed, in order.</summary>
+		public List<string> achievements = new List<string>();
+
 		/// <summary>When the crab and the lily may come back.</summary>
 		public long crabAt;
 		public long lilyAt;

@@ -18,6 +18,12 @@ namespace GameServerStandIn
 		public long crabTime;
 		public long lilyTime;
 		public LoadingData data = new LoadingData();
+		public AchievementsReply achievements = new AchievementsReply();
+	}
+
+	public class AchievementsReply
+	{
+		public List<string> id_achievement = new List<string>();
 	}
 
 	public class LoadingData
