@@ -27,16 +27,19 @@ public class MineTests : GameTest
 		Click(mine.gameObject);
 		Assert.True(Until(() => mine.mineState == BuildingTypeMine.STATE.BUILT), "the server check did not open the mine");
 
+		// The repair's experience raises the level, as on the server, and its gifts hold pickaxes.
+		Assert.True(Until(() => LevelHandler.get.Level == Farm.level));
+		int pickaxes = Count("7301");
 		Click(mine.gameObject);
 		Drag(Find("UI Root/UICMMine/panel/ui_context_menu_items/ITEM_[7301]"), mine.gameObject);
-		Assert.Equal(1, Count("7301"));
+		Assert.Equal(pickaxes - 1, Count("7301"));
 		Assert.True(Until(() => mine.inventoryInReady.Count > 0), "the mine found nothing");
 
 		string found = mine.inventoryInReady.Values.First().ID;
 		int before = Count(found);
 		Click(mine.gameObject);
 		Assert.Equal(before + 1, Count(found));
-		Assert.Equal(1, Farm.Item("7301"));
+		Assert.Equal(pickaxes - 1, Farm.Item("7301"));
 		Assert.Equal(before + 1, Farm.Item(found));
 		NoErrors();
 	}
