@@ -59,7 +59,10 @@ public class UICMDecor : UICMMoveMenu<BuildingTypeDecor>
 		if (buildingType != null)
 		{
 			buildingType.GI_Do_Invert();
+			// Asked with the decor's own cells free, as while it is lifted.
+			buildingType.Building_Up();
 			uiInvertButton.SetActive(buildingType.canInvert());
+			buildingType.Building_Place();
 		}
 	}
 

@@ -1094,7 +1094,7 @@ public class UICMProductionBuilding : MonoBehaviour, IUIProvider
 	{
 		GOM.HTIDKill( uiAnimationHTIDDTS );
 		uiAnimationHTIDDTS = string.Empty;
-		// Same reset for the add-slot button.
-		cmAddSlot.transform.localScale = new Vector3(1f, 1f, 1f);
+		// Same reset for the add-slot button, when one was shown (none at the last slot).
+		if (cmAddSlot != null) cmAddSlot.transform.localScale = new Vector3(1f, 1f, 1f);
 	}
 }

@@ -212,7 +212,8 @@ public class UIExitGameHandler : MonoBehaviour, IUIProvider
 
     public void Close_Game()
     {
-        // Notifications are activated before Application.Quit.
+        // Notifications are activated before Application.Quit; the orders reminder (once the board is open) joins them.
+        if (UIOrders.@get.inited) UIOrders.@get.NotificationOrders();
         BGNotificationPooler.@get.ActivateNotifications();
         Application.Quit();
     }

@@ -1290,7 +1290,7 @@ public class UIOrders : MonoBehaviour, IUIProvider
             DateTime timeEnd = DateTime.Now;
             timeEnd = timeEnd.AddMinutes(-LevelHandler.get.Level).AddSeconds(timeLeft);
             TimeAction ta = new TimeAction("BUILD", timeLeft, timeEnd, "");
-            int percent = (int) (100.0f - ta.PercentageComplete);
+            int percent = (int) (100.0f * (1f - ta.PercentageComplete));
 
             BGUnityAnalytics.Instance.SubmitEvent("CATEGORY_CONSUME_RUBY", "EVENT_SPEEDUP_ORDER_STRING",
                 GameLogic.get.FloatToPercentRange(percent), "PARAMETER_LEVEL_STRING",

@@ -657,7 +657,7 @@ public class UIRoadsideShop : MonoBehaviour,IUIProvider
         {
             // The share of the cooldown still left, in whole percent, is stored for the analytics
             // event sent when the speed-up succeeds.
-            remainedTime = (int)(100f - advertiseTime.PercentageComplete);
+            remainedTime = (int)(100f * (1f - advertiseTime.PercentageComplete));
             BGClientHandler.get.SpeedUpAdvertisingTime(UI_PurchaseTime_Completed );
         }
         else

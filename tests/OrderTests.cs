@@ -87,6 +87,22 @@ public class OrderTests : GameTest
 		NoErrors();
 	}
 
+	// The first order wants a bread: with none in stock and one baking, closing the game schedules its reminder.
+	[Fact]
+	public void ClosingTheGameRemindsOfAnOrderThatRunningProductionFills()
+	{
+		RemoveAll("7101");
+		Click("Bakery_0");
+		Drag(Find("UI Root/UICMProductionBuilding/uiCMInventoriesParent/ITEM_[7101]"), Find("Bakery_0"));
+		TimeAction bread = TimeActionHandler.get.GetTimeActionByUID(Find("Bakery_0").GetComponent<BuildingTypeProductionBuilding>().inventoryCurrent.UID);
+
+		// The back key closes the bakery's menu, then asks to quit.
+		for (int i = 0; i < 2; i++) { UnityEngine.Input.TapKey(UnityEngine.KeyCode.Escape); Frames(0.1f); }
+		Click("UI Root/UIExitGameHandler/panel/ui_exit_game_button_confirm");
+		Assert.Contains(LocalNotifications.Scheduled, n => n.Text == "The goods for an order are ready!" && n.FireTime == bread.EndTime);
+		NoErrors();
+	}
+
 	[Fact]
 	public void ADiscardedOrderLeavesItsSlotWaitingThenANewOneComes()
 	{

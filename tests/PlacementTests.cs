@@ -75,6 +75,20 @@ public class PlacementTests : GameTest
 	}
 
 	[Fact]
+	public void ALiftedDecorationMirrorsAndMirrorsBack()
+	{
+		Drag(Find("Bench_0"), World(20, 28));
+		Click("ui_cm_decor_invert_button");
+		Assert.Equal("Bench_0", At(21, 28).data.UID);
+		Assert.Null(At(20, 29));
+
+		Click("ui_cm_decor_invert_button");
+		Assert.Equal("Bench_0", At(20, 29).data.UID);
+		Assert.Null(At(21, 28));
+		NoErrors();
+	}
+
+	[Fact]
 	public void AStoredDecorationIsPlacedAgainForFree()
 	{
 		int gold = ResourceHandler.get.Gold;

@@ -50,6 +50,19 @@ public class ProductionTests : GameTest
 	}
 
 	[Fact]
+	public void AfterARestartAtTheLastSlotTheMenuClosesForTheNext()
+	{
+		Farm.Find("Bakery_0").slots = 7;
+		Restart();
+		Click("Bakery_0");
+		Click("Field_0");
+
+		Assert.True(UICMField.get.visible);
+		Assert.False(UICMProductionBuilding.get.visible);
+		NoErrors();
+	}
+
+	[Fact]
 	public void MissingIngredientsOfferThemAndQueueNothing()
 	{
 		BuildingTypeProductionBuilding bakery = Bakery;
