@@ -7,6 +7,9 @@ public class FortuneTests : GameTest
 {
 	static UIFortuneBox Fortune { get { return UIFortuneBox.get; } }
 
+	// Enough rubies for the tries of a full round.
+	protected override void BeforeStart() { GameServer.Config.newFarm.rubies = 200; }
+
 	public FortuneTests()
 	{
 		Assert.True(Until(() => GameObject.Find("UI Root/UIFortuneBox/fortuneCube") != null), "the cube did not open");
@@ -22,6 +25,13 @@ public class FortuneTests : GameTest
 	{
 		Click(Fortune.fortuneBoxObjects[i]);
 		Frames(0.2f);
+	}
+
+	// The first tap on the try button only asks to tap again.
+	static void BuyTry()
+	{
+		Click("UI Root/UIFortuneBox/panel/ui_send_button");
+		Click("UI Root/UIFortuneBox/panel/ui_send_button");
 	}
 
 	[Fact]
@@ -50,7 +60,7 @@ public class FortuneTests : GameTest
 		OpenBox(0);
 
 		int won = int.Parse(Label("UI Root/UIFortuneBox/panel/rewardLabel"));
-		Assert.InRange(won, 10, 30);
+		Assert.Equal(Label("UI Root/UIFortuneBox/panel/starsLabels_0"), won.ToString());
 		Assert.True(Until(() => ResourceHandler.get.Gold == gold + won), "the gold was not credited");
 		Assert.Equal(Farm.gold, ResourceHandler.get.Gold);
 		NoErrors();
@@ -73,6 +83,8 @@ public class FortuneTests : GameTest
 	[Fact]
 	public void APaidTryChargesTheIterationInRubies()
 	{
+		// Each open restarts the cube's time: the third open comes after the first one's time and grace.
+		GameServer.Config.fortune.openSeconds = 1;
 		Prizes("7201");
 		int rubies = ResourceHandler.get.Ruby;
 		Click("UI Root/UIFortuneBox/fortuneCube");
@@ -85,10 +97,38 @@ public class FortuneTests : GameTest
 		Assert.Equal(rubies - 2, ResourceHandler.get.Ruby);
 
 		int axes = Count("7201");
+		Frames(1.5f);
 		OpenBox(1);
 		Assert.Equal(axes + 1, Count("7201"));
 		Assert.Equal(rubies - 2, Farm.rubies);
 		Assert.Equal("3", Label("UI Root/UIFortuneBox/panel/ui_send_button/ruby_cost_label"));
+
+		BuyTry();
+		Frames(1.5f);
+		OpenBox(2);
+		Assert.Equal(axes + 2, Count("7201"));
+		Assert.Equal(rubies - 5, Farm.rubies);
+		NoErrors();
+	}
+
+	[Fact]
+	public void TheRoundAfterAFullRoundOpensAfterABoughtTry()
+	{
+		Prizes("7201");
+		Click("UI Root/UIFortuneBox/fortuneCube");
+		OpenBox(0);
+		for (int i = 1; i < 9; i++) { BuyTry(); OpenBox(i); }
+
+		// The boxes fly out and the next round loads while the cube is open: the try button is on.
+		Assert.True(Until(() => Label("UI Root/UIFortuneBox/panel/ui_send_button/ruby_cost_label") == "1"), "the next round did not load");
+		Assert.True(Find("UI Root/UIFortuneBox/panel/ui_send_button").GetComponent<BoxCollider>().enabled);
+		Prizes("7201");
+		int axes = Count("7201"), rubies = ResourceHandler.get.Ruby;
+		BuyTry();
+		OpenBox(4);
+		Assert.Equal(axes + 1, Count("7201"));
+		Assert.Equal(rubies - 1, ResourceHandler.get.Ruby);
+		Assert.Equal(rubies - 1, Farm.rubies);
 		NoErrors();
 	}
 

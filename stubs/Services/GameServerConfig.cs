@@ -208,14 +208,12 @@ namespace GameServerStandIn
 
 	public class FortuneSpec
 	{
-		/// <summary>How long the cube stays open after the first box of a round is opened.</summary>
+		/// <summary>How long the cube stays open after each box opened.</summary>
 		public int openSeconds = 300;
 		/// <summary>Pause after a round ends by time before the next one starts.</summary>
 		public int closedSeconds = 10;
 		/// <summary>Stars the star box gives before it is done.</summary>
 		public int stars = 3;
-		public int goldMin = 10;
-		public int goldMax = 30;
 		/// <summary>The eight other boxes are drawn from these.</summary>
 		public List<RewardSpec> prizes = new List<RewardSpec>();
 	}

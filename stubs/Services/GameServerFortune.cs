@@ -9,8 +9,10 @@ namespace GameServerStandIn
 	{
 		/// <summary>
 		/// Brings the farm's round up to date: a new round (READY) when there is none, when all its
-		/// boxes are done, or when its pause after running out of time is over. An open round
-		/// (BUILT) whose time has run out closes (IN_PROGRESS) for fortune.closedSeconds.
+		/// boxes are done, or when its pause after running out of time is over. The round after a
+		/// full one while the cube is still open is open too (BUILT, its time left): the client
+		/// buys a try at the iteration for its first box. An open round (BUILT) whose time has run
+		/// out closes (IN_PROGRESS) for fortune.closedSeconds.
 		/// </summary>
 		private static FortuneRound UpdateFortune(Farm farm, long now)
 		{
@@ -18,6 +20,12 @@ namespace GameServerStandIn
 			if (round == null || round.boxes.All(b => b.opened))
 			{
 				round = NewFortuneRound(now);
+				if (farm.fortune != null && farm.fortune.state == STATE_BUILT && now < farm.fortune.timeEnd)
+				{
+					round.state = STATE_BUILT;
+					round.timeEnd = farm.fortune.timeEnd;
+					round.freeOpen = false;
+				}
 			}
 			else if (round.state == STATE_BUILT && now >= round.timeEnd)
 			{
@@ -97,12 +105,13 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Opens a box of the round: the server draws one of the boxes not done. The first open of a
-		/// round is free and starts its time (fortune.openSeconds); later ones cost the round's
-		/// iteration in rubies, except right after gold. The star box gives gold and a star (done
-		/// after fortune.stars stars, the next open stays free); any other box gives its prize (an
-		/// item to the barn or silo, a decor to the store under the box's UID) and raises the
-		/// iteration. The reply's item[0] is what was won.
+		/// Opens a box of the round: the server draws one of the boxes not done. Each open restarts the
+		/// cube's time (fortune.openSeconds), as the client's close timer does. The first open of a
+		/// new cube is free; later ones cost the round's iteration in rubies, except right after gold.
+		/// The star box gives the gold that the window's star labels show, (10 + 5 * stars taken) *
+		/// (12 + sqrt(2 * level)), and a star (done after fortune.stars stars, the next open stays
+		/// free); any other box gives its prize (an item to the barn or silo, a decor to the store
+		/// under the box's UID) and raises the iteration. The reply's item[0] is what was won.
 		/// </summary>
 		private static FortuneBoxReply OpenFortuneBox(Farm farm, string roundUid)
 		{
@@ -123,18 +132,15 @@ namespace GameServerStandIn
 			{
 				TakeRubies(farm, round.iteration);
 			}
-			if (round.state == STATE_READY)
-			{
-				round.state = STATE_BUILT;
-				round.timeStart = now;
-				round.timeEnd = now + 1000L * config.fortune.openSeconds;
-			}
+			round.state = STATE_BUILT;
+			round.timeStart = now;
+			round.timeEnd = now + 1000L * config.fortune.openSeconds;
 
 			FortuneBoxState box = closed[random.Next(closed.Count)];
 			FortuneReply won;
 			if (box.type == "star")
 			{
-				int gold = RandomRange(config.fortune.goldMin, config.fortune.goldMax);
+				int gold = (int)((10 + 5 * (box.count - 1)) * (12f + MathF.Sqrt(2f * farm.level)));
 				farm.gold += gold;
 				box.count++;
 				box.opened = box.count > config.fortune.stars;
