@@ -125,6 +125,8 @@ public class FortuneTests : GameTest
 		Prizes("7201");
 		int axes = Count("7201"), rubies = ResourceHandler.get.Ruby;
 		BuyTry();
+		// The bought try shuffles the boxes; they take taps again when it ends.
+		Assert.True(Until(() => Fortune.fortuneBoxObjects[4].GetComponent<BoxCollider>().enabled, 8f), "the boxes stayed locked");
 		OpenBox(4);
 		Assert.Equal(axes + 1, Count("7201"));
 		Assert.Equal(rubies - 1, ResourceHandler.get.Ruby);

@@ -30,7 +30,7 @@ public class UICamera : MonoBehaviour
 
 	public static void Press(GameObject go)
 	{
-		if (go == null) return;
+		if (go == null || Untouchable(go)) return;
 		Begin(go);
 		Send(go, "OnPress", true);
 	}
@@ -45,7 +45,7 @@ public class UICamera : MonoBehaviour
 
 	public static void Click(GameObject go)
 	{
-		if (go == null) return;
+		if (go == null || Untouchable(go)) return;
 		Press(go);
 		Frame();
 		if (go == null) { End(); return; }
@@ -74,6 +74,7 @@ public class UICamera : MonoBehaviour
 	// OnDrag, OnDragEnd and the release go to currentTouch.dragged / pressed, so a handler may hand the drag on.
 	static void DragTo(GameObject go, GameObject target, Vector2 end)
 	{
+		if (Untouchable(go)) return;
 		MouseOrTouch t = currentTouch;
 		Press(go);
 		Frame();
@@ -150,6 +151,13 @@ public class UICamera : MonoBehaviour
 	// ---- cameras and screen positions ----
 
 	// The component of that type already on go; never adds one (a placeholder's GetComponent would).
+	// A touch reaches an object through its collider: one whose collider is switched off takes none.
+	static bool Untouchable(GameObject go)
+	{
+		Collider collider = Existing<Collider>(go);
+		return collider != null && !collider.enabled;
+	}
+
 	public static T Existing<T>(GameObject go) where T : Component
 	{
 		return go == null ? null : go.FindComponent(typeof(T)) as T;

@@ -109,9 +109,10 @@ namespace GameServerStandIn
 		/// cube's time (fortune.openSeconds), as the client's close timer does. The first open of a
 		/// new cube is free; later ones cost the round's iteration in rubies, except right after gold.
 		/// The star box gives the gold that the window's star labels show, (10 + 5 * stars taken) *
-		/// (12 + sqrt(2 * level)), and a star (done after fortune.stars stars, the next open stays
-		/// free); any other box gives its prize (an item to the barn or silo, a decor to the store
-		/// under the box's UID) and raises the iteration. The reply's item[0] is what was won.
+		/// (12 + sqrt(2 * level)), and a star (the next open stays free until fortune.stars stars
+		/// are taken); any other box, and the star box done, gives its prize (an item to the barn or
+		/// silo, a decor to the store under the box's UID) and raises the iteration. The reply's
+		/// item[0] is what was won.
 		/// </summary>
 		private static FortuneBoxReply OpenFortuneBox(Farm farm, string roundUid)
 		{
@@ -144,7 +145,12 @@ namespace GameServerStandIn
 				farm.gold += gold;
 				box.count++;
 				box.opened = box.count > config.fortune.stars;
-				round.freeOpen = true;
+				// The star box done is paid on as any other box; a star before that leaves the next open free.
+				round.freeOpen = !box.opened;
+				if (box.opened)
+				{
+					round.iteration++;
+				}
 				won = new FortuneReply { id_sub = box.uid, id_type = "gold", count = gold, state = box.opened ? STATE_BUILT : STATE_READY };
 			}
 			else
