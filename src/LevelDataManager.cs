@@ -134,7 +134,8 @@ public class LevelDataManager : MonoBehaviour
                 for (int n = 0; n < gifts[i].Count; n++)
                 {
                     BuildingData building = BuildingHandler.get.data.GetBuildingDataByID(gifts[i].ID);
-                    building.UID = BuildingHandler.get.data.GetNewBuildingUID(building);
+                    // Named as the server names the level's gift, so that placing it names the same decor.
+                    building.UID = gifts[i].ID + "_level" + newLevel + "_" + n;
                     BuildingHandler.get.data.DeletedDecorBuilding_Add(building);
                 }
             }

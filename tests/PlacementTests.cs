@@ -117,4 +117,25 @@ public class PlacementTests : GameTest
 		Assert.Equal(gold, Farm.gold);
 		NoErrors();
 	}
+
+	[Fact]
+	public void ALevelsGiftDecorPlacedFromTheStoreIsTheGiftOnTheServer()
+	{
+		// A stored barrel, and a farm three experience points short of level 4, whose gift is a bench.
+		Farm.storedDecor.Add(new StoredDecor { id = "6002", uid = "Barrel_0" });
+		Farm.level = 3;
+		Farm.xp = 5;
+		Restart();
+		Click("Bush_0");
+		Drag(Find("UI Root/UICMObstacle/panel/ui_context_menu_items/ITEM_[7201]"), Find("Bush_0"));
+		Assert.True(Until(() => LevelHandler.get.Level == 4 && Farm.level == 4));
+
+		Click("ui_store_button_open");
+		Drag(Find("ui_store_item_6001"), World(22, 22));
+		string uid = At(22, 22).data.UID;
+		Assert.True(Until(() => Farm.Find(uid) != null));
+		Assert.Equal("6001", Farm.Find(uid).id);
+		Assert.Equal("6002", Farm.storedDecor.Single().id);
+		NoErrors();
+	}
 }

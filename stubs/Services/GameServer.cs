@@ -742,7 +742,10 @@ namespace GameServerStandIn
 			}
 		}
 
-		/// <summary>The gifts of the level reached (levelGifts): a building goes to the store, to be placed free.</summary>
+		/// <summary>
+		/// The gifts of the level reached (levelGifts): a building goes to the store, to be placed free,
+		/// under the UID the client gives it (LevelDataManager.Level_Gifts_Add).
+		/// </summary>
 		private static void GiveLevelGifts(Farm farm)
 		{
 			List<RewardSpec> gifts;
@@ -759,7 +762,7 @@ namespace GameServerStandIn
 				}
 				for (int i = 0; i < gift.count; i++)
 				{
-					farm.storedDecor.Add(new StoredDecor { id = gift.type, uid = NewUid(gift.type) });
+					farm.storedDecor.Add(new StoredDecor { id = gift.type, uid = gift.type + "_level" + farm.level + "_" + i });
 				}
 			}
 		}
