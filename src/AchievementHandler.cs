@@ -145,13 +145,14 @@ public class AchievementHandler : MonoBehaviour
 
     private void Achievement_Unlocked(string group, AchievementTypeData achievementTypeData)
     {
-        // The group's row on the achievements screen shows its claim button, and the screen
-        // reloads the tiers when it opens next.
+        // The group's row on the achievements screen shows its claim button, the shells glow, and
+        // the screen reloads the tiers when it opens next.
         if (!BGPlayServices.Instance.newAchievements.Contains(group))
         {
             BGPlayServices.Instance.newAchievements.Add(group);
         }
         BGPlayServices.Instance.achievementUpdated = true;
+        UIAchievements.get.HighlightShells();
 
         UIAchievementUnlocked.get.UI_DoVisibleByAchievementName(achievementTypeData.Name);
     }

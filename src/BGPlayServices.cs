@@ -123,8 +123,8 @@ public class BGPlayServices : MonoBehaviour
 
 	/// <summary>
 	/// Adds to newAchievements every group with a tier that the play services report unlocked and
-	/// that is not claimed (as UIAchievements.UI_HighlightAchievement counts them); nothing while
-	/// the player is not connected.
+	/// that is not claimed (as UIAchievements.UI_HighlightAchievement counts them), and lets the
+	/// shells glow for them; nothing while the player is not connected.
 	/// </summary>
 	public void LoadNewAchievements()
 	{
@@ -141,6 +141,7 @@ public class BGPlayServices : MonoBehaviour
 				newAchievements.Add(group);
 			}
 		}
+		UIAchievements.get.HighlightShells();
 	}
 
 	private void LoadSavedGames()

@@ -75,7 +75,8 @@ public class BuildingHandler : MonoBehaviour
     /// The building loader. Every map object becomes a building of its kind, put on its cell and
     /// filled with its saved goods; a paddock's animals come after all the other buildings, so
     /// their paddock exists. On the player's own map, decorations kept in the store (state
-    /// "STORED") go to the store's stock instead; a friend's map is shown without its taps.
+    /// "STORED") go to the store's stock instead, and the shells glow for an unclaimed achievement;
+    /// a friend's map is shown without its taps.
     /// </summary>
     public void Network_UpdateUserMap(object networkResponseData)
     {
@@ -126,6 +127,7 @@ public class BuildingHandler : MonoBehaviour
         if (ownMap)
         {
             CharacterNeighborHandler.get.Initialization();
+            UIAchievements.get.HighlightShells();
         }
         else
         {

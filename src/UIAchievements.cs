@@ -578,6 +578,12 @@ public class UIAchievements : MonoBehaviour, IUIProvider
 
     public void HighlightShells()
     {
+        // A friend's shells are not the player's.
+        if (UserHandler.get.visitedUser != null)
+        {
+            return;
+        }
+
         // The shell highlight lives on the map building with ID "5001". The cast throws if that
         // building is of another type.
         BuildingTypeSpecialBuilding building = (BuildingTypeSpecialBuilding)BuildingHandler.get.buildingDataManager.Building_OnMap_Get_By_ID("5001");

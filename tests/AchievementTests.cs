@@ -17,6 +17,9 @@ public class AchievementTests : GameTest
 		for (int i = GooglePlayManager.Instance.GetAchievement(tier).TotalSteps; i > 0; i--) AchievementHandler.get.Inventory(true, "7061", 1);
 	}
 
+	// The shells glow while an unlocked tier is not claimed.
+	static bool Glowing() { return Find(Shells).GetComponent<BuildingTypeSpecialBuilding>().highlighted; }
+
 	static GameObject HarvestRow()
 	{
 		return UIAchievements.get.FindAchievementPrefabByName("Harvest");
@@ -73,13 +76,23 @@ public class AchievementTests : GameTest
 	{
 		Harvest("ach_harvest_1");
 		int rubies = ResourceHandler.get.Ruby;
+		Assert.True(Glowing());
 
 		Restart();
+		Assert.True(Glowing());
+		// A friend's map is shown, then the player's own again.
+		Click("UI Root/UIFriends/ui_friends_button_open");
+		Click("UI Root/UIFriends/panel/uiFriendsContentViewParents_3/uiFriendsContentPanels_3/ui_friends_item_friend_anna");
+		Assert.True(Until(() => UIUserMap.get.visible));
+		Click("UI Root/UIUserMap/panel/ui_user_map_button_home");
+		Assert.True(Until(() => BuildingHandler.get.BuildingsOnMap.ContainsKey("Achievements")));
+		Assert.True(Glowing());
 		Click(Shells);
 		GameObject claim = HarvestRow().transform.FindChild("achievement_claim_reward").gameObject;
 		Assert.True(claim.activeSelf);
 		Click(claim);
 		Assert.True(Until(() => Farm.rubies == rubies + 1), "the server did not pay the claim");
+		Assert.False(Glowing());
 
 		Restart();
 		Assert.Equal(rubies + 1, ResourceHandler.get.Ruby);

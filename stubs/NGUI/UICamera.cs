@@ -150,7 +150,6 @@ public class UICamera : MonoBehaviour
 
 	// ---- cameras and screen positions ----
 
-	// The component of that type already on go; never adds one (a placeholder's GetComponent would).
 	// A touch reaches an object through its collider: one whose collider is switched off takes none.
 	static bool Untouchable(GameObject go)
 	{
@@ -158,6 +157,7 @@ public class UICamera : MonoBehaviour
 		return collider != null && !collider.enabled;
 	}
 
+	// The component of that type already on go; never adds one (a placeholder's GetComponent would).
 	public static T Existing<T>(GameObject go) where T : Component
 	{
 		return go == null ? null : go.FindComponent(typeof(T)) as T;
