@@ -89,9 +89,9 @@ public class InventoryDataManager : MonoBehaviour
     }
     public bool GetInventoryIsRequireLevel(string buildingID)
     {
-        // True only when the player's level is strictly above RequireLevel. At level 5, an item
-        // needing level 5 gives false.
-        return GetInventoryDataByID(buildingID).RequireLevel >= LevelHandler.get.Level ? false : true;
+        // True when the player's level is at least RequireLevel. At level 5, an item needing
+        // level 5 gives true.
+        return GetInventoryDataByID(buildingID).RequireLevel > LevelHandler.get.Level ? false : true;
     }
 
 

@@ -1135,9 +1135,8 @@ public class TutorialHandler : MonoBehaviour
         // serverTutorial.RequireLevel.
         TutorialData serverTutorial = tutorialsData.Find(b => b.ID == ID);
         TutorialData[] tutorialDatasFilter = tutorialsData.Where(b => b.RequireLevel <= serverTutorial.RequireLevel).ToArray();
-        // IDs are compared as strings, not numbers, so "10" sorts before "9". Steps are disabled
-        // in that string order.
-        Array.Sort(tutorialDatasFilter, delegate (TutorialData p1, TutorialData p2) { return p1.ID.CompareTo(p2.ID); });
+        // IDs are compared as numbers, so "9" sorts before "10". Steps are disabled in that order.
+        Array.Sort(tutorialDatasFilter, delegate (TutorialData p1, TutorialData p2) { return int.Parse(p1.ID).CompareTo(int.Parse(p2.ID)); });
         for (int i = 0; i < tutorialDatasFilter.Length; i++)
         {
             // Every step ordered before ID is disabled, and the loop stops at ID itself, so that

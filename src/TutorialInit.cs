@@ -32,9 +32,9 @@ public class TutorialInit : MonoBehaviour {
 
 				TutorialHandler.get.tutorialsData = data.tutorialData;
 
-				// Saved entries are kept as they are; only when the save has fewer entries are
-				// type entries with unsaved IDs appended.
-				if(TutorialHandler.get.tutorialsData.Count < tutorialsTypeData.Count) {
+				// Saved entries are kept as they are; type entries whose IDs the save lacks are
+				// appended, even when the save holds as many entries (an old ID that was removed).
+				if(tutorialsTypeData.Exists(tt => TutorialHandler.get.tutorialsData.Exists(t => t.ID.Equals(tt.ID)) == false)) {
 
 					for(int i = 0; i < tutorialsTypeData.Count; i ++) {
 

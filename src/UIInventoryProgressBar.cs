@@ -132,7 +132,7 @@ public class UIInventoryProgressBar : MonoBehaviour, IUIProvider
 		
 		// While the tutorial step for this inventory is active, the cost label shows 0 instead of
 		// the real speed-up cost. TargetID must have at least two entries.
-		if (TutorialHandler.get.currentTutorialData != null && TutorialHandler.get.currentTutorialData.EventGame == TypesData.TUTORIAL_EVENT_INVENTORY_READY && TutorialHandler.get.currentTutorialData.TargetID[1].Equals(buildingType.inventoryCurrent.ID))
+		if (TutorialHandler.get.currentTutorialData != null && TutorialHandler.get.currentTutorialData.EventGame == TypesData.TUTORIAL_EVENT_INVENTORY_READY && buildingType.inventoryCurrent != null && TutorialHandler.get.currentTutorialData.TargetID[1].Equals(buildingType.inventoryCurrent.ID))
 		{
 			uiInventoryTimeLabel.text = TimeActionHandler.get.TimeToString(buildingTimeAction.RemainingTime);
 			uiInventorySpeedUpCoastLabel.text = "" + 0 + (string.Empty);
