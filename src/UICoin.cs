@@ -82,8 +82,8 @@ public class UICoin: MonoBehaviour, IUIProvider
 		UI_DoInit();
 		Vector3 oldScale;
 		oldScale = uiGoldAddButtonOpen.transform.localScale;
-		// Each scale is recomputed from its current value, so every call scales again on top of
-		// the last.
+		// Each scale is recomputed from its current value, so resizing is turned off once done
+		// (below): a later call does not scale again on top of the last.
 		float futureScalePositionXX = ResolutionManager.DPIByValueFloat(oldScale.x);
 		float futureScalePositionYY = ResolutionManager.DPIByValueFloat(oldScale.y);
 		// Z is set to 1 so only the on-screen size follows the density.
@@ -106,6 +106,6 @@ public class UICoin: MonoBehaviour, IUIProvider
 		futureScalePositionYY =ResolutionManager.DPIByValueFloat(oldScale.y);
 		uiRubyIconButtonOpen.transform.localScale = new Vector3(futureScalePositionXX, futureScalePositionYY, 1);
 		
-		uiResizableByScreenSize = true;
+		uiResizableByScreenSize = false;
 	}
 }

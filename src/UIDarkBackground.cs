@@ -75,6 +75,7 @@ public class UIDarkBackground : MonoBehaviour, IUIProvider
         {
             VisibleAnimation();
             visible = true;
+            UIHanlder.@get.UI_DoVisibled(this);
         }
     }
 

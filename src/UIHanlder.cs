@@ -24,6 +24,8 @@ public class UIHanlder : MonoBehaviour
 
     public IUIProvider current_visible;
 
+    private bool closing_all;
+
     #region methods from UIProvider
 
     public void Initialization()
@@ -61,8 +63,10 @@ public class UIHanlder : MonoBehaviour
 
     /// <summary>
     /// Hides every provider and drops it from the visible list without waiting for UI_Hided.
+    /// Held providers stay held: none is shown while the others close.
     /// </summary>
     public void CloseAll() {
+        closing_all = true;
         for (int i = 0; i < _providers.Count; i++) {
             _providers[i].UI_DoHide();
 
@@ -70,6 +74,7 @@ public class UIHanlder : MonoBehaviour
                 visibled_ui_providers.Remove(_providers[i]);
             }
         }
+        closing_all = false;
     }
 
     public void UI_Close_BesidesThis(IUIProvider uiProvider) {
@@ -119,13 +124,14 @@ public class UIHanlder : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows at once when no panel is visible; otherwise the provider is held.
+    /// Shows at once when no panel is visible; otherwise the provider is held, unless it is the top
+    /// visible one already.
     /// </summary>
     public void UI_Delay_DoVisible(IUIProvider uiProvider) {
 
         if (visibled_ui_providers.Count > 0) {
             
-            if (visibled_ui_providers[visibled_ui_providers.Count - 1] != held_providers) {
+            if (visibled_ui_providers[visibled_ui_providers.Count - 1] != uiProvider) {
                 held_providers.Add(uiProvider);
             }
         } else {
@@ -142,7 +148,7 @@ public class UIHanlder : MonoBehaviour
     /// </summary>
     public void UI_Delay_DoVisible() {
 
-        if (held_providers == null)
+        if (held_providers == null || closing_all)
             return;
 
         if (held_providers.Count > 0) {

@@ -220,6 +220,11 @@ public class UIInfoPanel : MonoBehaviour, IUIProvider
         // Build times containing "Complete" are shown blank.
         this.ui_info_panel_build_time.text = _build_time.Contains("Complete") ? string.Empty : _build_time;
         this.ui_target_object = _ui_target_object;
+        // Already open for another object: it moves next to this one.
+        if (visible)
+        {
+            UI_SetPosition();
+        }
         UI_DoVisible();
     }
 

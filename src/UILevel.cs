@@ -75,8 +75,8 @@ public class UILevel : MonoBehaviour, IUIProvider
 		uiLevelLabel.text = viewLevel.ToString();
 		
 		// Counts the shown experience toward the real value in the same 1000/100/10/1 steps as the
-		// inventory gauge, one step per frame. A gap of 250 takes two hundreds steps, then five
-		// tens steps.
+		// inventory gauge, one step per frame; 1000, 100 or 10 while the gap is over twice it. A gap
+		// of 250 takes one hundreds step, thirteen tens steps, then twenty ones.
 		while (viewXp != LevelHandler.get.Experience)
 		{
 			int difference = viewXp - LevelHandler.get.Experience;

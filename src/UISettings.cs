@@ -192,14 +192,14 @@ public class UISettings : MonoBehaviour, IUIProvider
 
         UI_DoInit();
 
-        // The open button is rescaled from its current scale, so each call compounds; z is forced
-        // to 1.
+        // The open button is rescaled from its current scale, so resizing is turned off once done
+        // (below) and a later call does not compound; z is forced to 1.
         Vector3 uiSettingsButtonOpenScale           = uiSettingsButtonOpen.transform.localScale;
         float newX                                  = ResolutionManager.DPIByValueFloat(uiSettingsButtonOpenScale.x);
         float newY                                  = ResolutionManager.DPIByValueFloat(uiSettingsButtonOpenScale.y);
         uiSettingsButtonOpen.transform.localScale   = new Vector3(newX, newY, 1f);
 
-        uiResizableByScreenSize                     = true;
+        uiResizableByScreenSize                     = false;
     }
 
 

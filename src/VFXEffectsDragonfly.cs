@@ -29,8 +29,8 @@ public class VFXEffectsDragonfly : MonoBehaviour
         buildingObjectParent = buildingRoot.CreateObjectLocal(Vector3.zero, Vector3.one, GameObjectHandler.get.buildingObjectParent);
 
         GI_Object_Load(data.VFXType);
-        // Start inside the area, so the first leg is measured from a point in it.
-        buildingRoot.transform.localPosition = GetRandomPosition;
+        // Start inside the area, so the first leg is measured and faced from a point in it.
+        buildingRoot.transform.localPosition = moveLocalPositionLast = GetRandomPosition;
 
 
         Move();
@@ -58,7 +58,7 @@ public class VFXEffectsDragonfly : MonoBehaviour
         GOM.KillAnimationsByID(moveAnimationID);
 
         Vector3 randomPosition = GetRandomPosition;
-        // On the first leg the previous target is the default (0,0,0).
+        // On the first leg the previous target is the random start.
         Invert(moveLocalPositionLast, randomPosition);
 
         moveAnimationID = GOM.RandomString();

@@ -42,6 +42,30 @@ public class InputTests : GameTest
 	}
 
 	[Fact]
+	public void AStillPressAfterAPanLiftsNothingAndClicks()
+	{
+		CameraAtRest();
+		// The pan's movement does not count toward the next press.
+		Input.SetMouse(new Vector2(100f, 100f), true);
+		Frames(0.1f);
+		Input.SetMouse(new Vector2(200f, 100f), true);
+		Frames(0.1f);
+		Input.SetMouse(new Vector2(200f, 100f), false);
+		Frames(0.1f);
+
+		// Held still past the half second after which a dragged field lifts (and offers its mirror).
+		Vector2 field = UICamera.ScreenPoint(Find("Field_1"));
+		Input.SetMouse(field, true);
+		Frames(0.6f);
+		Assert.False(UICMInvertField.get.visible);
+		Input.SetMouse(field, false);
+		Frames(0.1f);
+
+		Assert.True(UICMField.get.visible);
+		NoErrors();
+	}
+
+	[Fact]
 	public void AnOrderCardCallsItsMethodUnlessDraggedOff()
 	{
 		Click("Order Board");

@@ -20,6 +20,17 @@ public class UIHanlderTests : GameTest
 		Assert.True(UIGoogleConnect.get.visible);
 		Assert.Empty(ui.held_providers);
 
+		// The top screen asking for its turn is not held, so it stays closed once closed.
+		ui.UI_Delay_DoVisible(UIGoogleConnect.get);
+		ui.UI_Close(UIGoogleConnect.get);
+		Assert.False(UIGoogleConnect.get.visible);
+
+		// Closing all shows none of the held screens.
+		ui.UI_Open(UIGoogleConnect.get);
+		ui.UI_Delay_DoVisible(Singleton<UISettings>.Instance);
+		ui.CloseAll();
+		Assert.False(Singleton<UISettings>.Instance.visible);
+
 		// The farm-name window never registers, so the registry does not open it.
 		ui.UI_Open(UIFarmName.get);
 		Assert.False(UIFarmName.get.visible);
