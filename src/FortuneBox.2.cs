@@ -1104,7 +1104,7 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 		            new TweenParms().
 		            Prop("localScale", new PlugVector3Path(sizes)).
 		            Id(uiAnimationHTID).
-		            Loops(-1, LoopType.Incremental));
+		            Loops(-1, LoopType.Yoyo));
 	}
 	
 	// Toggle animation blink

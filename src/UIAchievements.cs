@@ -94,8 +94,8 @@ public class UIAchievements : MonoBehaviour, IUIProvider
     /// <summary>
     /// Loading animation that adds one dot every half second. The text is cleared when it reaches
     /// four characters, so it cycles through 1 to 4 dots. The loop never ends by itself:
-    /// CreateItemsCoroutine stops it by its string name, which only works because it was started by
-    /// that same name.
+    /// CreateItemsCoroutine, or a failed load, stops it by its string name, which only works because
+    /// it was started by that same name.
     /// </summary>
     public IEnumerator ProgressBarProcess()
     {
@@ -252,8 +252,9 @@ public class UIAchievements : MonoBehaviour, IUIProvider
 
     private void GetAchievememts()
     {
-        // The handler is subscribed right before the load. CreateItems unsubscribes itself, so
-        // each load fires it only once.
+        // The handler is subscribed right before the load, once even if an earlier load has not
+        // answered yet. CreateItems unsubscribes itself, so each load fires it only once.
+        GooglePlayManager.ActionAchievementsLoaded -= CreateItems;
         GooglePlayManager.ActionAchievementsLoaded += CreateItems;
         GooglePlayManager.Instance.LoadAchievements();
     }
@@ -374,6 +375,9 @@ public class UIAchievements : MonoBehaviour, IUIProvider
         else
         {
             Debug.LogError("Achievements load fail: " + result.message);
+            StopCoroutine("ProgressBarProcess");
+            loadingProgressBar.SetActive(false);
+            achvCompletedLabel.gameObject.SetActive(true);
         }
     }
 

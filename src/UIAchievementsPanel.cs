@@ -93,8 +93,8 @@ public class UIAchievementsPanel : MonoBehaviour
 
     public void UI_Move(Vector3 delta)
     {
-        // The NGUI drag delta is converted as if it were a screen position, and successive results
-        // are subtracted to get the movement.
+        // The drag passes the touch's screen position (as the game's input sends it), and successive
+        // world points are subtracted to get the movement.
         touchPos = CameraHandler.get.uiCamera.ScreenToWorldPoint(delta);
 
         touchLastPosition = touchPos;
@@ -126,9 +126,8 @@ public class UIAchievementsPanel : MonoBehaviour
         ui_panel_dragged.transform.localPosition = new Vector3(0f, scrollHeight, 0f);
         borderMin = 0;
         // The scroll range is 350 units per child minus 950 of visible height. For example, 5
-        // items give 1750 - 950 = 800. With 2 items it goes negative, so every position is out of
-        // bounds.
-        borderMax = itemsCount * 350 - 950;
+        // items give 1750 - 950 = 800. With 2 items there is nothing to scroll: it stays at borderMin.
+        borderMax = Mathf.Max(borderMin, itemsCount * 350 - 950);
 
         if (ui_panel_dragged.transform.localPosition.y < borderMin)
         {

@@ -20,7 +20,7 @@ public class UIFriendsDataManager : MonoBehaviour {
 
 	/// <summary>
 	/// Rebuilds or repositions every slot in a fixed order: own slot at 0, other users from 1,
-	/// social friends (or the connect button) from 2, then followed players.
+	/// social friends (or the connect button) after them, then followed players.
 	/// </summary>
 	public void UI_Create_Items () {
 		// Cleared here because UI_Create_Item refills it with every user whose needHelp is set,
@@ -42,8 +42,7 @@ public class UIFriendsDataManager : MonoBehaviour {
 			UI_Create_Item(UserHandler.get.usersData[i] ,i + 1 );
 		}
 		if (BGFacebook.Instance.isLoggedIn ()) {
-			// Social friends start at slot 2, so with other users present their slots can share
-			// positions with those placed just before.
+			// Social friends follow the other users.
 			for (int i = 0; i < UserHandler.get.facebookUsers.Count; i++) {
 				//удаление из списка последователей
 				if (UserHandler.get.followingData.Exists (b => b.m_Login == UserHandler.get.facebookUsers [i].m_Login)) {
@@ -60,10 +59,10 @@ public class UIFriendsDataManager : MonoBehaviour {
 						UIFriends.get.uiItems.Remove (UserHandler.get.facebookUsers [i].m_Login);
 					}
                 }
-				UI_Create_Item (UserHandler.get.facebookUsers [i], i + 2);
+				UI_Create_Item (UserHandler.get.facebookUsers [i], i + 1 + UserHandler.get.usersData.Count);
 			}
 		} else {
-			UI_Create_Item (connect ,2);
+			UI_Create_Item (connect ,1 + UserHandler.get.usersData.Count);
 		}
 		// Followed players restart at slot 0 on their own panel, so their positions do not
 		// continue from the friends above.
@@ -110,10 +109,11 @@ public class UIFriendsDataManager : MonoBehaviour {
 			uiItemXpLabel.text = userType.GetExperience.ToString ();
 			needHelpObject.SetActive( userType.needHelp);
 
-			// Zero experience hides the label. The label is never shown again here, so a user who
-			// later gains experience stays hidden on a reused item.
+			// Zero experience hides the label; once the user has experience it shows again.
 			if (userType.m_Experience == 0) {
 				uiItemXpLabel.gameObject.SetActive( false );
+			} else {
+				uiItemXpLabel.gameObject.SetActive( true );
 			}
 			// These names are built-in sprite keys rather than links; only a value that is none of
 			// them and not empty gets loaded as a remote picture.
@@ -238,6 +238,8 @@ public class UIFriendsDataManager : MonoBehaviour {
 
 			if (userType.m_Experience == 0) {
 				uiItemXpLabel.gameObject.SetActive( false );
+			} else {
+				uiItemXpLabel.gameObject.SetActive( true );
 			}
 			if (userType.GetURLImage.Equals( "ui_friends_menu_friend_slot_default_avatar")) {//default image
 				uiItemAvatarSprite.gameObject.SetActive( true );// avatar
@@ -246,8 +248,8 @@ public class UIFriendsDataManager : MonoBehaviour {
 				// This needs the login to be in uiItems, so the main item has to be created before
 				// this one.
 				UITexture to = GOM.FindInChild<UITexture>(UIFriends.get.uiItems[userType.m_Login].uiItemObject, GameObjectHandler.get.uiFriendsItemAvatarSpriteObjectName);
-				// The texture is copied when this runs. If the main item's download is still
-				// running, this slot gets whatever texture was there before it finished.
+				// The texture is copied when this runs; a download of the main item's picture still
+				// running sets this slot too when it finishes.
 				from.mainTexture = to.mainTexture;
 			} 
 			
@@ -316,6 +318,8 @@ public class UIFriendsDataManager : MonoBehaviour {
 
 			if (userType.m_Experience == 0) {
 				uiItemXpLabel.gameObject.SetActive( false );
+			} else {
+				uiItemXpLabel.gameObject.SetActive( true );
 			}
 			if (userType.GetURLImage.Equals( "ui_friends_menu_friend_slot_default_avatar")) {//default image
 				uiItemAvatarSprite.gameObject.SetActive( true );// avatar
@@ -426,9 +430,16 @@ public class UIFriendsDataManager : MonoBehaviour {
 
         UITexture uiItemAvatarSprite = GOM.FindInChild<UITexture>(userType.uiItemObject, GameObjectHandler.get.uiFriendsItemAvatarSpriteObjectName);
 		WWW www = new WWW( url );
-		// The texture is set after the download finishes, on the avatar found before it started.
+		// The texture is set after the download finishes, on the avatar found before it started
+		// (unless that item was destroyed meanwhile), and on the friend's need-help slot.
 		yield return www;
-		uiItemAvatarSprite.mainTexture = www.texture;
+		if (uiItemAvatarSprite != null) {
+			uiItemAvatarSprite.mainTexture = www.texture;
+		}
+		if (type != TypesData.FRIEND_TYPE_HELPER && needHelpFriendsItems.ContainsKey (friendID)) {
+			GOM.FindInChild<UITexture>(needHelpFriendsItems[friendID].uiItemObject, GameObjectHandler.get.uiFriendsItemAvatarSpriteObjectName).mainTexture = www.texture;
+		}
+		www.Dispose ();
 	}
 
 	/// <summary>

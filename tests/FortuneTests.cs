@@ -47,6 +47,9 @@ public class FortuneTests : GameTest
 		Assert.Equal(axes + 1, Count("7201"));
 		Assert.Equal(axes + 1, Farm.Item("7201"));
 		Assert.Equal("2", Label("UI Root/UIFortuneBox/panel/ui_send_button/ruby_cost_label"));
+		// The try button pulses between its size and 1.15 times it.
+		Frames(2.2f);
+		Assert.InRange(Find("UI Root/UIFortuneBox/panel/ui_send_button").transform.localScale.x, 1f, 1.151f);
 		NoErrors();
 	}
 

@@ -23,6 +23,9 @@ public class FriendsTests : GameTest
 		Assert.Equal("9", Label(Item(3, "friend_anna") + "/ui_friends_xp_label"));
 		Assert.Equal("Bruno's Ranch", Label(Item(3, "friend_bruno") + "/ui_friends_user_name_label"));
 		Assert.Equal("Connect", Label(Item(3, "Facebook") + "/ui_friends_user_name_label"));
+		// The connect item follows the two farmers, below Bruno's, not on it.
+		Assert.Equal(-440f, Find(Item(3, "friend_bruno")).transform.localPosition.y);
+		Assert.Equal(-660f, Find(Item(3, "Facebook")).transform.localPosition.y);
 
 		// Anna asks for help: the need-help tab lists her alone.
 		Click(Menu + "uiFriendsTabs_0");

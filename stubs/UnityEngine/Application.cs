@@ -73,7 +73,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>No network: every request is done at once, with a blank texture.</summary>
-	public class WWW : CustomYieldInstruction
+	public class WWW : CustomYieldInstruction, IDisposable
 	{
 		readonly string m_url;
 		Texture2D m_texture;
@@ -90,6 +90,9 @@ namespace UnityEngine
 		}
 
 		public override bool keepWaiting { get { return false; } }
+
+		/// <summary>Frees the request; nothing is held here.</summary>
+		public void Dispose() { }
 	}
 
 	/// <summary>No on-screen keyboard here: nothing opens one.</summary>
