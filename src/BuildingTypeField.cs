@@ -566,7 +566,7 @@ public class BuildingTypeField : MonoBehaviour, BuildingType, CellObject
 			{
 				UIInventoryProgressBar.get.UI_DoHide ();
 				// The ruby is deducted locally before the server reply arrives. A failed response
-				// does not refund it here.
+				// shows the connection window, whose retry loads the farm again from the server.
 				ResourceHandler.get.data.RemoveRuby (speedUpCost);
 				// Stores how much growth was still left, for analytics only, in percent. For
 				// example, 35 percent complete (0.35) gives 65 remaining.
@@ -603,6 +603,10 @@ public class BuildingTypeField : MonoBehaviour, BuildingType, CellObject
                 BGGoogleAnalytics.Instance.FBAfterPurchase("Speedup-Crop", LevelHandler.get.Level, rubyGA);
                 PlayerPrefs.DeleteKey("Purchase");
             }
+        }
+        else
+        {
+            UIConnectionLost.get.UI_DoVisible();
         }
     }
     

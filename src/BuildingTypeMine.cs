@@ -269,14 +269,14 @@ public class BuildingTypeMine : MonoBehaviour, BuildingType
     }
 
     /// <summary>
-    /// Collects one ready item: the one that comes first in Dictionary value order and the first
-    /// GameObject in the list. The code assumes both refer to the same item.
+    /// Collects one ready item: the one whose GameObject is first in the list (each object is named
+    /// after its item's UID).
     /// </summary>
     public void Inventory_Remove()
     {
         if (inventoryInReady.Count > 0)
         {
-            InventoryData inventoryRemoved = inventoryInReady.Values.ToArray()[0];
+            InventoryData inventoryRemoved = inventoryInReady[inventoryInReadyObjects[0].name];
             int quantity = 1;
 
             // AddInventory returning false is treated as a full barn. In that case nothing is
@@ -530,7 +530,7 @@ public class BuildingTypeMine : MonoBehaviour, BuildingType
     public void Network_Building_SpeedUp_Complete(object networkResponseData)
     {
 		// The state becomes GIFT whether or not isDone is true. Only the analytics depend on
-		// isDone.
+		// isDone; a refused speed-up shows the connection window, whose retry loads the farm again.
 		BGCommand.BGCommandResponse commandResponse = networkResponseData as BGCommand.BGCommandResponse;
 		if (commandResponse.isDone) {
 
@@ -543,6 +543,8 @@ public class BuildingTypeMine : MonoBehaviour, BuildingType
 				BGGoogleAnalytics.Instance.FBAfterPurchase("Speedup-Building",LevelHandler.get.Level, rubyGA);
 				PlayerPrefs.DeleteKey ("Purchase");
 			}
+		} else {
+			UIConnectionLost.get.UI_DoVisible ();
 		}
 
         // Build Done
@@ -588,8 +590,7 @@ public class BuildingTypeMine : MonoBehaviour, BuildingType
     #endregion
 
     /// <summary>
-    /// The head of collectQueue is dequeued only on success. A failed reply leaves its ID at the
-    /// front of the queue.
+    /// Each reply takes the head of collectQueue; only a successful one counts it for achievements.
     /// </summary>
     public void Network_Inventory_Remove_Complete(object networkResponseData)
     {
@@ -597,12 +598,12 @@ public class BuildingTypeMine : MonoBehaviour, BuildingType
         if (commandResponse.isDone)
         {
             AchievementHandler.get.Inventory(true, collectQueue[0], 1);
-			collectQueue.RemoveAt (0);
         }
 		else
 		{
 			UIConnectionLost.get.UI_DoVisible();
 		}
+		collectQueue.RemoveAt (0);
     }
 
     #endregion
@@ -865,7 +866,7 @@ public class BuildingTypeMine : MonoBehaviour, BuildingType
 
         Vector3 position;
 
-        int xPosition = childCount / 3;
+        int xPosition = (childCount - 1) / 3;
 
         if (childCount % 3 == 1)
         {

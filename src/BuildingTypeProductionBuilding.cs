@@ -591,9 +591,9 @@ public class BuildingTypeProductionBuilding : MonoBehaviour, BuildingType, CellO
 	{
 		if (inventoryInReady.Count > 0)
 		{
-			// Collects one item per click. It takes the first entry of the dictionary's value
-			// sequence.
-			InventoryData currentInventory = inventoryInReady.Values.ToArray () [0];
+			// Collects one item per click: the one shown first in the stack (each object is named
+			// after its item's UID).
+			InventoryData currentInventory = inventoryInReady [inventoryInReadyObjects [0].name];
 
 			int count = 1;
 
@@ -673,15 +673,14 @@ public class BuildingTypeProductionBuilding : MonoBehaviour, BuildingType, CellO
 
 		if (commandResponse.isDone)
 		{
-			// On success the achievement count uses the oldest pending collect. On failure the
-			// entry is left in the queue.
+			// On success the achievement count uses the oldest pending collect. Either way the
+			// reply takes that entry off the queue.
 			AchievementHandler.get.Inventory (true, collectQueue [0], 1);
-			
-			collectQueue.RemoveAt (0);
 		} else
 		{
 			UIConnectionLost.get.UI_DoVisible ();
 		}
+		collectQueue.RemoveAt (0);
 	}
 	
 	/// <param name="particleDepth">Particle depth.</param>
@@ -1413,15 +1412,15 @@ public class BuildingTypeProductionBuilding : MonoBehaviour, BuildingType, CellO
 	
 	public void RearrangePosition()
 	{
-		// Stacks ready goods in groups of three. a is the 1-based index and a / 3 is the layer.
-		// For a = 1 the item sits at (0,0). For a = 2 it sits at (20,5). For a = 3 it is in layer
-		// 1 at (-10,26) with scale 0.9 * 0.55 = 0.495. Each layer shifts by (+10,+20) and shrinks
-		// by a factor of 0.9.
+		// Stacks ready goods in groups of three. a is the 1-based index and (a - 1) / 3 is the
+		// layer. For a = 1 the item sits at (0,0), for a = 2 at (20,5) and for a = 3 at (-20,6).
+		// a = 4 starts layer 1 at (10,20) with scale 0.9 * 0.55 = 0.495. Each layer shifts by
+		// (+10,+20) and shrinks by a factor of 0.9.
 		for (int i = 0; i < inventoryInReadyObjects.Count; i++)
 		{
 			int a = i + 1;
 			Vector3 localPosition;
-			int numberOfLayers = a / 3;
+			int numberOfLayers = (a - 1) / 3;
 			    
 			if (a % 3 == 1)
 			{
@@ -1453,7 +1452,7 @@ public class BuildingTypeProductionBuilding : MonoBehaviour, BuildingType, CellO
 		// existing object. Keep both in step.
 		int a = inventoryInReadyObjects.Count + 1;
 		Vector3 localPosition; 
-		int numberOfLayers = a / 3;
+		int numberOfLayers = (a - 1) / 3;
 		
 		if (a % 3 == 1)
 		{
@@ -1577,9 +1576,9 @@ public class BuildingTypeProductionBuilding : MonoBehaviour, BuildingType, CellO
 				float randomDelay = UnityEngine.Random.Range(3f, 6f);
 				yield return new WaitForSeconds(randomDelay);
 				
-				// The tween may have been killed during the wait, for example by a drag. It is
-				// only resumed if it still has content.
-				if (!shakeTweener.isEmpty)
+				// The tween may have been killed during the wait, for example by a drag, which also
+				// clears the field. It is only resumed if it is still there and has content.
+				if (shakeTweener != null && !shakeTweener.isEmpty)
 				{
 					shakeTweener.easeType = EaseType.EaseInSine;
 					shakeTweener.Play();	

@@ -149,7 +149,8 @@ public class UIBuildingProgressBar: MonoBehaviour, IUIProvider {
   public void UI_AnimationBlinkSpeedUpButton_Double_Tap_Start(){
     if(buildingTimeAction.PercentageComplete>=1.0f||
     buildingTimeAction.SpeedUp){return;}
-    // Random id lets the stop method kill just this looping tween.
+    // Random id lets the stop method kill just this looping tween; a pulse already running goes first.
+    UI_AnimationBlinkSpeedUpButton_Double_Tap_Stop();
     uiAnimationHTIDDT= GOM.RandomString();
     Vector3[] _points = {
       new Vector3(1f, 1f, 1f),

@@ -168,6 +168,8 @@ public class UICMProductionBuilding : MonoBehaviour, IUIProvider
 			// #ANIMATION
 			UI_AnimationBlinkSpeedUpButton_Double_Tap_Stop();
 			UI_AnimationBlinkSpeedUpButton_Double_Tap_Slot_Stop();
+			// The items' blinks end with their objects, so the next show can start them again.
+			UI_AnimationBlinkStop();
 		}
 	}
 	
@@ -210,6 +212,11 @@ public class UICMProductionBuilding : MonoBehaviour, IUIProvider
 			this.buildingType.SetColor_Blink_Stop();
 		}
 		
+		// Another building's menu starts on its first page.
+		if (this.buildingType != _buildingType) {
+			this.currentPage = 0;
+		}
+		
 		this.buildingType = _buildingType;
 		
 		this.uiCMBuildingName.text = this.buildingType.data.Name;
@@ -227,7 +234,7 @@ public class UICMProductionBuilding : MonoBehaviour, IUIProvider
 			    uiCMMainItemSpeedUpCoastLabel.text = TimeActionHandler.get.SpeedUp_Coast(timeAction).ToString();
 					
                 // #TUTORIAL [free speed up]
-				if(TutorialHandler.get.currentTutorialData != null && TutorialHandler.get.currentTutorialData.EventGame == TypesData.TUTORIAL_EVENT_INVENTORY_READY && TutorialHandler.get.currentTutorialData.TargetID[1].Equals(buildingType.inventoryCurrent.ID)) {
+				if(TutorialHandler.get.currentTutorialData != null && TutorialHandler.get.currentTutorialData.EventGame == TypesData.TUTORIAL_EVENT_INVENTORY_READY && TutorialHandler.get.currentTutorialData.TargetID[1].Equals(buildingType.inventoryCurrent.ID) && LevelHandler.get.Level < 6) {
 					uiCMMainItemSpeedUpCoastLabel.text = 0 + string.Empty;
 				}
 			}
@@ -364,6 +371,8 @@ public class UICMProductionBuilding : MonoBehaviour, IUIProvider
 		for (int i = 0; i < uiCMInventoriesParent.transform.childCount; ++i) {
             GameObject.Destroy(uiCMInventoriesParent.transform.GetChild(i).gameObject);
         }
+		// The next show stores its new item objects for the blinks.
+		uiCMDragInventories.Clear();
 		
 		// Selector destroy on visible = false!!!!!!
 		for (int i = 0; i < uiCMSelectorPanel.transform.childCount; ++i) {

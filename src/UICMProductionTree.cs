@@ -186,8 +186,8 @@ public class UICMProductionTree : MonoBehaviour, IUIProvider
     }
 
     /// <summary>
-    /// Only buildings with exactly six slots show the helper. The farm name is set first and stays
-    /// when the helper is not among helperFriendsItems.
+    /// Only buildings with exactly six slots show the helper. The farm name is set first and stays,
+    /// with no need-help marker or avatar, when the helper is not among helperFriendsItems.
     /// </summary>
     public void UI_Helper()
     {
@@ -197,6 +197,9 @@ public class UICMProductionTree : MonoBehaviour, IUIProvider
 
             UILabel uiHelperLabel = GOM.FindInChild<UILabel>(helperObject, GameObjectHandler.@get.uiFriendsItemUserNameLabelObjectName);
             uiHelperLabel.text = buildingType.data.FarmName;
+            // The block is reused: the last helper's need-help marker and avatar go first.
+            helperObject.transform.FindChild("ui_friends_need_help").gameObject.SetActive(false);
+            GOM.FindInChild<UITexture>(helperObject, GameObjectHandler.@get.uiFriendsItemAvatarSpriteObjectName).mainTexture = null;
 
             if (UIFriends.@get.data.helperFriendsItems.ContainsKey(buildingType.data.HelperID))
             {

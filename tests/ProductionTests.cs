@@ -29,6 +29,70 @@ public class ProductionTests : GameTest
 		NoErrors();
 	}
 
+	// A good in the bakery on the server, four seconds long, that ends secondsAgo before now (negative: after).
+	static void BakeryHolds(string id, string uid, int secondsAgo)
+	{
+		long now = GameServer.NowMs();
+		Farm.Find("Bakery_0").inventory.Add(new Good { id = id, uid = uid, timeStart = now - 1000L * (secondsAgo + 4), timeEnd = now - 1000L * secondsAgo });
+	}
+
+	[Fact]
+	public void ATapTakesTheGoodThatIsShownFirst()
+	{
+		// Popcorn and a soy bun ready, and bread that the client finishes four seconds after the load.
+		BakeryHolds("7105", "Popcorn_1", 20);
+		BakeryHolds("7106", "SoyBun_1", 10);
+		BakeryHolds("7101", "Bread_1", -4);
+		Restart();
+		BuildingTypeProductionBuilding bakery = Bakery;
+		Click(bakery.gameObject);
+		Assert.Equal(1, Count("7105"));
+		Assert.True(Until(() => bakery.inventoryInReady.Count == 2, 8f), "the bread was not made");
+
+		// The soy bun heads the stack now, so the tap takes it and leaves the bread.
+		Click(bakery.gameObject);
+		Assert.Equal(1, Count("7106"));
+		Assert.Equal(0, Count("7101"));
+		Assert.Equal("Bread_1", Assert.Single(bakery.inventoryInReady).Key);
+		NoErrors();
+	}
+
+	[Fact]
+	public void TheBakeryMovedWhileItsGoodRestsUpThereThrowsNothing()
+	{
+		BakeryHolds("7105", "Popcorn_1", 20);
+		Restart();
+		CameraAtRest();
+		BuildingTypeProductionBuilding bakery = Bakery;
+		Transform good = bakery.inventoryInReadyObjects[0].transform;
+		float rest = good.position.y;
+		// The good bounces up after a few seconds and rests up there before it comes down.
+		Assert.True(Until(() => good.position.y > rest + 29f, 8f), "the good did not bounce");
+
+		// Dropped on a field, the bakery goes back to its place.
+		Drag(bakery.gameObject, Find("Field_0"));
+		Frames(6.5f);
+		NoErrors();
+	}
+
+	[Fact]
+	public void TheTutorialsItemBlinksAgainWhenTheMenuIsBuiltAgain()
+	{
+		// The first three steps done and a feed grinder on the map: the next step blinks the chicken feed.
+		TutorialHandler.get.SkipTutorialToServerID("4");
+		Farm.map.Add(new MapObject { id = "1002", uid = "Feed Grinder_0", x = 20, y = 4, slots = 2 });
+		Restart();
+		Assert.True(Until(() => TutorialHandler.get.currentTutorialData != null && TutorialHandler.get.currentTutorialData.ID == "4"), "the step did not start");
+
+		Click("Feed Grinder_0");
+		Frames(0.3f);
+		Assert.True(Find(Menu + "uiCMInventoriesParent/ITEM_[7026]").transform.localScale.x > 1.01f, "the item does not blink");
+		Click("Feed Grinder_0");
+		Frames(0.3f);
+		Assert.True(Find(Menu + "uiCMInventoriesParent/ITEM_[7026]").transform.localScale.x > 1.01f, "the rebuilt item does not blink");
+		NoErrors();
+	}
+
 	[Fact]
 	public void BuyingASlotChargesThreeRubiesASlotAndAddsOne()
 	{
