@@ -30,9 +30,9 @@ public class VFXEffectsButterfly : MonoBehaviour
         buildingObjectParent = buildingRoot.CreateObjectLocal(Vector3.zero, Vector3.one, GameObjectHandler.get.buildingObjectParent);
 
         GI_Object_Load(data.VFXType);
-        // Placed inside the area before the first Move, so the first leg's distance and duration
-        // are measured from there.
-        buildingRoot.transform.localPosition = GetRandomPosition;
+        // Placed inside the area before the first Move, so the first leg's distance, duration and
+        // facing are measured from there.
+        buildingRoot.transform.localPosition = moveLocalPositionLast = GetRandomPosition;
 
         Move();
     }
@@ -58,8 +58,7 @@ public class VFXEffectsButterfly : MonoBehaviour
         GOM.KillAnimationsByID(moveAnimationID);
 
         Vector3 randomPosition = GetRandomPosition;
-        // On the first leg the previous target is the default (0,0,0), so the first facing
-        // compares against the origin.
+        // On the first leg the previous target is the random start.
         Invert(moveLocalPositionLast, randomPosition);
 
         moveAnimationID = GOM.RandomString();
