@@ -75,6 +75,7 @@ public class UIOrders : MonoBehaviour, IUIProvider
 
     public int ruby;
     private List<int> rubyGA = new List<int>();
+    private Dictionary<int, Coroutine> waitCreate = new Dictionary<int, Coroutine>();
 
     public List<OrdersTableTypeData> ordersTableTypesData;
     public List<int> rotatedItems;
@@ -1277,16 +1278,20 @@ public class UIOrders : MonoBehaviour, IUIProvider
                 BGGoogleAnalytics.Instance.Order("Remove", LevelHandler.get.Level);
             }
         }
+        else
+        {
+            UIConnectionLost.get.UI_DoVisible();
+        }
     }
 
-    public void Network_SpeedUpComplete(object networkResponseData)
+    public void Network_SpeedUpComplete(object networkResponseData, int i)
     {
         BGCommand.BGCommandResponse t = (networkResponseData as BGCommand.BGCommandResponse);
 
         if (t.isDone)
         {
             // timeEnd is in milliseconds; timeLeft is in seconds.
-            int timeLeft = (int) ordersTables[selectedItem].timeEnd/1000;
+            int timeLeft = (int) ordersTables[i].timeEnd/1000;
             DateTime timeEnd = DateTime.Now;
             timeEnd = timeEnd.AddMinutes(-LevelHandler.get.Level).AddSeconds(timeLeft);
             TimeAction ta = new TimeAction("BUILD", timeLeft, timeEnd, "");
@@ -1297,7 +1302,7 @@ public class UIOrders : MonoBehaviour, IUIProvider
                 LevelHandler.get.Level.ToString());
 
             // rubyGA is a queue of prices, one per pending speed-up request in order. The head
-            // entry belongs to this reply and is removed only on success.
+            // entry belongs to this reply: it is charged on success and removed either way.
             BGGoogleAnalytics.Instance.SpeedUp("Order", LevelHandler.get.Level, rubyGA[0]);
 
             if (PlayerPrefs.HasKey("Purchase"))
@@ -1308,16 +1313,14 @@ public class UIOrders : MonoBehaviour, IUIProvider
                 PlayerPrefs.DeleteKey("Purchase");
             }
 
-            rubyGA.RemoveAt(0);
+            ResourceHandler.get.data.RemoveRuby(rubyGA[0]);
+
+            // This clears timeEnd and rebuilds the card as an active order. When the countdown
+            // coroutine for this slot later finishes, it runs CreateRemovedItem again.
+            CreateRemovedItem(i);
         }
 
-        // Rubies are removed and the slot restored even when the command reports failure.
-        ResourceHandler.get.data.RemoveRuby(ruby);
-        ruby = 0;
-
-        // This clears timeEnd and rebuilds the card as an active order. When the countdown
-        // coroutine for this slot later finishes, it runs CreateRemovedItem again.
-        CreateRemovedItem(selectedItem);
+        rubyGA.RemoveAt(0);
     }
 
     //Instantiate Item
@@ -1335,7 +1338,14 @@ public class UIOrders : MonoBehaviour, IUIProvider
 
         ordersObjects[i] = item;
 
-        StartCoroutine(CoroutineWaitCreate(i));
+        // One countdown per slot: a new wait stops the one left from the slot's last discard.
+        Coroutine wait;
+        if (waitCreate.TryGetValue(i, out wait))
+        {
+            StopCoroutine(wait);
+        }
+
+        waitCreate[i] = StartCoroutine(CoroutineWaitCreate(i));
 
         if (selectedItem == i)
         {
@@ -1541,11 +1551,11 @@ public class UIOrders : MonoBehaviour, IUIProvider
             {
                 UI_AnimationBlinkSpeedUpButton_Double_Tap_Stop();
                 rubyGA.Add(ruby);
-                // The order UID goes with the command, and the price is queued in rubyGA until the
-                // reply arrives.
+                // The order UID goes with the command, the slot with the reply's callback, and the
+                // price is queued in rubyGA until the reply arrives.
                 BGClientHandler.get.SetCommand(UserHandler.get.data.GetLogin, 10120004, ordersTables[i].UID, "", "", 0,
                     0);
-                BGClientHandler.get.SendCommand(Network_SpeedUpComplete);
+                BGClientHandler.get.SendCommand(response => Network_SpeedUpComplete(response, i));
             }
             else
             {

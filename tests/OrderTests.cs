@@ -33,6 +33,15 @@ public class OrderTests : GameTest
 		Assert.True(UIOrders.get.visible);
 	}
 
+	// The card of the slot is selected and discarded; the slot's placeholder shows its wait.
+	static void Discard(int slot)
+	{
+		string uid = UIOrders.get.ordersTables[slot].UID;
+		Click(UIOrders.get.ordersObjects[slot]);
+		Click("UIOrders/panel/Trash");
+		Assert.True(Until(() => UIOrders.get.ordersTables[slot].UID != uid && UIOrders.get.ordersTables[slot].removed));
+	}
+
 	[Fact]
 	public void FillAnOrderAndCollectTheReward()
 	{
@@ -118,6 +127,46 @@ public class OrderTests : GameTest
 		Assert.True(Until(() => !UIOrders.get.ordersTables[0].removed, 4f));
 		Assert.Equal(next.uid, UIOrders.get.ordersTables[0].UID);
 		Assert.True(UIOrders.get.ui_send_button.GetComponent<UnityEngine.BoxCollider>().enabled);
+		NoErrors();
+	}
+
+	// A two-minute wait costs one ruby, an hour's four.
+	[Fact]
+	public void ASpeedUpRestoresAndChargesTheSlotItWasAskedFor()
+	{
+		OpenBoard();
+		GameServer.Config.orders.removeWaitSeconds = 120;
+		Discard(1);
+		GameServer.Config.orders.removeWaitSeconds = 3600;
+		Discard(0);
+		int rubies = ResourceHandler.get.Ruby;
+
+		Click(UIOrders.get.speedUpButton);
+		UICamera.Click(UIOrders.get.speedUpButton);
+		// The other card is tapped before the reply comes.
+		UICamera.Press(UIOrders.get.ordersObjects[1]);
+		UICamera.Release(UIOrders.get.ordersObjects[1]);
+		Assert.True(Until(() => !UIOrders.get.ordersTables[0].removed, 2f), "the slot paid for still waits");
+		Assert.True(UIOrders.get.ordersTables[1].removed);
+		Assert.Equal(rubies - 4, ResourceHandler.get.Ruby);
+		Assert.Equal(Farm.rubies, ResourceHandler.get.Ruby);
+		NoErrors();
+	}
+
+	[Fact]
+	public void ADiscardAfterASpeedUpWaitsItsOwnTime()
+	{
+		OpenBoard();
+		GameServer.Config.orders.removeWaitSeconds = 4;
+		Discard(0);
+		Click(UIOrders.get.speedUpButton);
+		Click(UIOrders.get.speedUpButton);
+		Assert.True(Until(() => !UIOrders.get.ordersTables[0].removed));
+
+		GameServer.Config.orders.removeWaitSeconds = 60;
+		Discard(0);
+		Frames(4f);
+		Assert.True(UIOrders.get.ordersTables[0].removed, "the first wait's end restored the slot");
 		NoErrors();
 	}
 }
