@@ -29,8 +29,9 @@ public class ButtonsHandler : MonoBehaviour {
 
 			OnClickTrue();
 		}
-		else {
+		else if(drag_started == false) {
 
+			// A press already ended by a drag off the button is not ended again.
 			OnClickFalse();
 		}
 	}
@@ -44,7 +45,7 @@ public class ButtonsHandler : MonoBehaviour {
 	public void OnDrag(Vector2 delta) {
 
 		// A drag off the button, or a second finger, ends the press once; the flag stays set until
-		// the next press, so call_method is skipped for this drag and for the later release.
+		// the next press, so call_method is skipped for this drag and the later release is ignored.
 		if(drag_started == false && is_touch_out == true) {
 
 			drag_started = true;
@@ -70,11 +71,11 @@ public class ButtonsHandler : MonoBehaviour {
 
 			if(param[i].buttonsEvent == ButtonsItem.ButtonEvents.scale) {
 
-				// A zero source means not yet captured; the current x/y scale is stored once as
-				// the rest value.
+				// A zero source means not yet captured; the current scale is stored once as the
+				// rest value.
 				if(param[i].source == Vector3.zero) {
 
-					param[i].source = (Vector3)(new Vector2(param[i].source_object.transform.localScale.x, param[i].source_object.transform.localScale.y));
+					param[i].source = param[i].source_object.transform.localScale;
 				}
 
 				// Punches toward target; the release punches toward source.
@@ -85,7 +86,7 @@ public class ButtonsHandler : MonoBehaviour {
 
 				if(param[i].source == Vector3.zero) {
 
-					param[i].source = param[i].source_object.transform.position;
+					param[i].source = param[i].source_object.transform.localPosition;
 				}
 
 				// Alternates between target and source on each press; OnClickReverse clears
@@ -110,8 +111,13 @@ public class ButtonsHandler : MonoBehaviour {
 			else if(param[i].buttonsEvent == ButtonsItem.ButtonEvents.bubble) {
 
 				// reverse marks a running yoyo loop, so repeated presses do not start more loops;
-				// the release only clears the flag.
+				// the release stops it and puts back the rest scale.
 				if(param[i].reverse == false) {
+
+					if(param[i].source == Vector3.zero) {
+
+						param[i].source = param[i].source_object.transform.localScale;
+					}
 
 					HOTween.To(param[i].source_object.transform, param[i].time, new TweenParms().
 						Prop("localScale",														param[i].target).
@@ -136,7 +142,7 @@ public class ButtonsHandler : MonoBehaviour {
 					
 					if(param[i].source == Vector3.zero) {
 
-						param[i].source = (Vector3)(new Vector2(param[i].source_object.transform.localScale.x, param[i].source_object.transform.localScale.y));
+						param[i].source = param[i].source_object.transform.localScale;
 					}
 					
 					// A zero target defaults to a scale of 0.75, 0.75, 1.
@@ -193,12 +199,10 @@ public class ButtonsHandler : MonoBehaviour {
 					}
 				}
 			}
-
-
-			// Played for every entry in the loop, so a button with several entries plays it
-			// several times.
-			AudioHandler.get.AudioPlay("ui_menu_item_click", "1", AudioHandler.get.gameObject);
 		}
+
+		// Played once a press, after all entries have run.
+		AudioHandler.get.AudioPlay("ui_menu_item_click", "1", AudioHandler.get.gameObject);
 		
 		// Set only after all entries have run.
 		is_pressed = true;
@@ -215,7 +219,7 @@ public class ButtonsHandler : MonoBehaviour {
 			}
 			else if(param[i].buttonsEvent == ButtonsItem.ButtonEvents.call_method) {
 
-				// Skipped when the release follows a drag off the button, so dragging away cancels
+				// Skipped when the press ends by a drag off the button, so dragging away cancels
 				// the call.
 				if(drag_started == false) {
 
@@ -259,7 +263,7 @@ public class ButtonsHandler : MonoBehaviour {
 				}
 			}
 			else if (param[i].buttonsEvent == ButtonsItem.ButtonEvents.put_on_sale_method) {
-				// Unlike call_method, this runs even when the release follows a drag.
+				// Unlike call_method, this runs also when the press ends by a drag off the button.
 				if (param[i].gameObjectNameCallMethod == null || param[i].nameCallMethod == null) {
 					return;
 				}
@@ -299,6 +303,8 @@ public class ButtonsHandler : MonoBehaviour {
                 AudioHandler.get.AudioPlay(param[i].nameCallMethod, false, 1f, param[i].target_object, true, false);
             }
 			else if (param[i].buttonsEvent == ButtonsItem.ButtonEvents.bubble) {
+				HOTween.Kill(param[i].source_object.transform);
+				param[i].source_object.transform.localScale = param[i].source;
 				param[i].reverse = false;
 			}
 			else if (param[i].buttonsEvent == ButtonsItem.ButtonEvents.position_drag) {
