@@ -212,6 +212,7 @@ public class CharacterOrderCourier : MonoBehaviour
 
 	public void GI_Destroy()
 	{
+		GI_Animation_Remove();
 		Destroy(transform.gameObject);
 	}
 
@@ -479,6 +480,7 @@ public class CharacterOrderCourier : MonoBehaviour
 	{
 		CharacterOrderCourierHandler.get.currentCharacterOrderCourier = null;
 		CharacterOrderCourierHandler.get.Character_Check();
+		GI_Animation_Remove();
 		Destroy(transform.gameObject);
 	}
 

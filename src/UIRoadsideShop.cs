@@ -371,9 +371,10 @@ public class UIRoadsideShop : MonoBehaviour,IUIProvider
 	{
 		roadsideShopGlowObject.SetActive (active);
 		if (active) {
+            HOTween.Kill("r101020304");
             Vector3[] values = new Vector3[] {new Vector3(1.0f, 1.0f, 1.0f), new Vector3(0.75f, 0.75f, 0.75f)};             
-            // The id is shared with the Kill call below. Loops(-1) with Yoyo pulses the glow until
-            // it is killed.
+            // The id is shared with the Kill calls, so a glow already on is replaced, not stacked.
+            // Loops(-1) with Yoyo pulses the glow until it is killed.
             HOTween.To (roadsideShopGlowObject.transform, 1.0f, new TweenParms().Prop("localScale", new PlugVector3Path(values, PathType.Linear)).Id("r101020304").Ease(EaseType.EaseInOutCubic).Loops(-1, LoopType.Yoyo));
 		} else {
 			HOTween.Kill("r101020304");
@@ -698,8 +699,10 @@ public class UIRoadsideShop : MonoBehaviour,IUIProvider
 			
 		}
 
-        // The ruby is removed and the skipped cooldown is stored whether or not the reply reports
+        // The ruby is removed and the skipped cooldown is stored only when the reply reports
         // isDone.
+        if (!response.isDone)
+            return;
         ResourceHandler.get.data.RemoveRuby(1);	
         PlayerPrefs.SetString("ADV_TIME_END", advertiseTime.EndTime.Ticks.ToString());
         advertiseTime = null;
@@ -941,6 +944,7 @@ public class UIRoadsideShop : MonoBehaviour,IUIProvider
 		WWW www = new WWW (url);
 		yield return www;
 		uiItemAvatarSprite.mainTexture = www.texture;
+		www.Dispose();
 	}
 
 	/* End facebook get */
@@ -1124,6 +1128,11 @@ public class UIRoadsideShop : MonoBehaviour,IUIProvider
     private void DeleteRoadSideShopItemComplete(object responseData)
     {
         BGCommand.BGCommandResponse response = responseData as BGCommand.BGCommandResponse;
+
+        if (!response.isDone)
+        {
+            UIConnectionLost.get.UI_DoVisible();
+        }
     }
 
     private void BuyRoadSideShopItemComplete(object networkResponseData)
@@ -1203,8 +1212,8 @@ public class UIRoadsideShop : MonoBehaviour,IUIProvider
 
         if (response.isDone)
         {
-			// Only the success branch reads the stored price and feeds the achievement. Neither
-			// branch removes the entry from uids or achGold.
+			// Only the success branch reads the stored price and feeds the achievement. The
+			// entries in uids and achGold are removed after either branch.
 			if(this.itemsData[this.uids[response.data]].IDBuyer.Equals("CL1:I01:Stein"))
 			{
 				BGUnityAnalytics.Instance.SubmitEvent(
@@ -1234,6 +1243,9 @@ public class UIRoadsideShop : MonoBehaviour,IUIProvider
 		{
 			UIConnectionLost.get.UI_DoVisible();
 		}
+
+		this.uids.Remove(response.data);
+		achGold.Remove(response.data);
     }
 
     private void PutOnSaleRoadSideShopItemComplete(object responseData)

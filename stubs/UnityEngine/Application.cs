@@ -72,8 +72,8 @@ namespace UnityEngine
 		public static void Save() { }
 	}
 
-	/// <summary>No network: every request is done at once, with a blank texture.</summary>
-	public class WWW : CustomYieldInstruction
+	/// <summary>No network: every request is done at once, with a blank texture; Dispose has nothing to release.</summary>
+	public class WWW : CustomYieldInstruction, IDisposable
 	{
 		readonly string m_url;
 		Texture2D m_texture;
@@ -90,6 +90,8 @@ namespace UnityEngine
 		}
 
 		public override bool keepWaiting { get { return false; } }
+
+		public void Dispose() { }
 	}
 
 	/// <summary>No on-screen keyboard here: nothing opens one.</summary>
