@@ -72,7 +72,7 @@ namespace UnityEngine
 		public static void Save() { }
 	}
 
-	/// <summary>No network: every request is done at once, with a blank texture.</summary>
+	/// <summary>No network: every request is done at once, with a blank texture; Dispose has nothing to release.</summary>
 	public class WWW : CustomYieldInstruction, IDisposable
 	{
 		readonly string m_url;
@@ -91,7 +91,6 @@ namespace UnityEngine
 
 		public override bool keepWaiting { get { return false; } }
 
-		/// <summary>Frees the request; nothing is held here.</summary>
 		public void Dispose() { }
 	}
 
