@@ -249,20 +249,23 @@ public class BuildingTypeMine : MonoBehaviour, BuildingType
     }
 
     /// <summary>
-    /// Lowers the sortingOrder of each remaining item by (count+1)*2 and keeps each glow one below
-    /// its item. This runs after every collect, so the orders keep falling over time. Example: with
-    /// 2 items left, each one drops by 6.
+    /// Moves each remaining item into the slot, scale and sortingOrder that GI_Inventory_ObjectLoad
+    /// gives its place in the list, and keeps each glow one below its item. This runs after every
+    /// collect, so the next item, whose slot comes from the count, lands on a free slot.
     /// </summary>
     public void ChildItemsReposition()
     {
-        int childCount = inventoryInReadyObjects.Count + 1;
+        float[] slotX = { 0, 20, -20 }, slotY = { 0, 5, 6 };
         // The loop counts inventoryInReady but indexes inventoryInReadyObjects. Both lists must
         // stay the same length.
         for (int i = 0; i < inventoryInReady.Count; i++)
         {
             GameObject obj = inventoryInReadyObjects[i];
+            int xPosition = i / 3;
+            obj.transform.localPosition = new Vector3(slotX[i % 3] + xPosition * 10, slotY[i % 3] + xPosition * 20, 0);
+            obj.transform.localScale = new Vector3(Mathf.Pow(0.9f, xPosition) * 0.55f, Mathf.Pow(0.9f, xPosition) * 0.55f, 0.55f);
             SpriteRenderer itemSprite = obj.GetComponent<SpriteRenderer>();
-            itemSprite.sortingOrder = itemSprite.sortingOrder - (childCount * 2);
+            itemSprite.sortingOrder = 31000 - ((i + 1) * 2);
             SpriteRenderer ss = obj.transform.FindChild("glow").GetComponent<SpriteRenderer>();
             ss.sortingOrder = itemSprite.sortingOrder - 1;
         }

@@ -177,9 +177,9 @@ public class UIAchievementsPanel : MonoBehaviour
         else
         {
             // Inside the borders, the leftover touchDelta decays to zero while UI_Move_Delta keeps
-            // applying it each frame. The duration is touchDelta.y seconds, so a flick downward
-            // gives a negative value.
-            HOTween.To(this, touchDelta.y, new TweenParms().Prop("touchDelta", Vector3.zero).Id(touchAnimationID).OnComplete(GOM.DestroyAnimatedById, new object[] { touchAnimationID }).OnUpdate(UI_Move_Delta));
+            // applying it each frame. The duration is the size of touchDelta.y in seconds, in
+            // either direction.
+            HOTween.To(this, Mathf.Abs(touchDelta.y), new TweenParms().Prop("touchDelta", Vector3.zero).Id(touchAnimationID).OnComplete(GOM.DestroyAnimatedById, new object[] { touchAnimationID }).OnUpdate(UI_Move_Delta));
         }
     }
 

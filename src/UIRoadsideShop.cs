@@ -959,7 +959,9 @@ public class UIRoadsideShop : MonoBehaviour,IUIProvider
             InventoryData inventoryData = InventoryHandler.get.inventoryDataManager.GetInventoryDataByID(itemsData[i].ID);
             if (inventoryData.RequireLevel <= LevelHandler.get.Level)
             {
-                if (ResourceHandler.get.data.GoldCheckPrice(itemsData[i].Price))
+                // Gold is taken only in the reply, so the prices of purchases still waiting for
+                // theirs (in uids) are counted too.
+                if (ResourceHandler.get.data.GoldCheckPrice(itemsData[i].Price + uids.Values.Sum(slot => itemsData[slot].Price)))
                 {
                     if (InventoryHandler.get.inventoryDataManager.AddInventory(inventoryData, this.itemsData[i].Count))
                     {
