@@ -23,7 +23,7 @@ public class ButtonsHandler : MonoBehaviour {
 	public void OnPress(bool pressed) {
 
 		// Taken on both press and release, so after a release it holds the release point.
-		touch_pos_start = (Vector3)CameraHandler.get.currentTouch.pos;
+		touch_pos_start = CameraHandler.get.currentTouch.pos;
 
 		if(pressed == true) {
 

@@ -106,7 +106,7 @@ public class CharacterOrderCourier : MonoBehaviour
 			GI_Object_SetColor(GetColorByPosition);
 			// The delta is converted as if it were a screen point, and the setter then flattens Y
 			// to zero.
-			GetWorldPosition = CameraHandler.get.mainCamera.ScreenToWorldPoint((Vector3)delta);
+			GetWorldPosition = CameraHandler.get.mainCamera.ScreenToWorldPoint(delta);
 		}
 	}
 

@@ -722,9 +722,9 @@ public class UIRoadsideShop : MonoBehaviour,IUIProvider
 		bool isSmartphone = SmartphoneDetector.get.IsSmartphone;
 		GameObject item = null;
 		if (isSmartphone) {
-			item = (GameObject)GameObject.Instantiate (ObjectPoolHandler.get.GetPrefab ("rss_item_smartphone"));
+			item = GameObject.Instantiate (ObjectPoolHandler.get.GetPrefab ("rss_item_smartphone"));
 		} else {
-			item = (GameObject)GameObject.Instantiate (ObjectPoolHandler.get.GetPrefab ("rss_item"));
+			item = GameObject.Instantiate (ObjectPoolHandler.get.GetPrefab ("rss_item"));
 		}
 		item.transform.parent = this.itemsParent.transform; 
 		item.transform.localScale = Vector3.one;

@@ -43,7 +43,7 @@ public class UIRoadsideShopPanel : MonoBehaviour
     {
 
         // The 2D drag delta is widened to Vector3 with z = 0, so moves stay in the screen plane.
-        UIRoadsideShop.get.UI_Move((Vector3)delta);
+        UIRoadsideShop.get.UI_Move(delta);
     }
 
     public void OnDragEnd()
