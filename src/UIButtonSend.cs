@@ -24,8 +24,7 @@ public class UIButtonSend:MonoBehaviour{
       UIButtonSendUnpressed();
     }
     // Collider is looked up on first press and cached for bound.
-    if(box_collider!=null){}
-    else box_collider = transform.GetComponent<BoxCollider>();
+    if(box_collider==null) box_collider = transform.GetComponent<BoxCollider>();
   }
 
   public void OnDragStart(){}
@@ -133,10 +132,9 @@ public class UIButtonSend:MonoBehaviour{
   public Rect bound{get{
     if(box_collider==null){return new Rect(0.0f,0.0f,0.0f,0.0f);}
     // y is the top edge (centre plus half height), not the bottom.
-    Rect returns = new Rect(transform.position.x-box_collider.size.x/2.0f,
-                            transform.position.y+box_collider.size.y/2.0f,
-                            box_collider.size.x,box_collider.size.y);
-        return returns;
+    return new Rect(transform.position.x-box_collider.size.x/2.0f,
+                    transform.position.y+box_collider.size.y/2.0f,
+                    box_collider.size.x,box_collider.size.y);
     }}
 }
 [System.Serializable]
