@@ -60,21 +60,21 @@ public class CharacterOrderCourierDataManager : MonoBehaviour
 
 			for(int i = 0; i < randomData.Length; i++)
 			{
-				CharacterOrderCourierData characterNeighborData = randomData[i];
+				CharacterOrderCourierData characterOrderCourierData = randomData[i];
 
-				ids[i] = characterNeighborData.ID;
+				ids[i] = characterOrderCourierData.ID;
 				ranges[i] = allPercents;
 
-				allPercents += characterNeighborData.PercentRandom;
+				allPercents += characterOrderCourierData.PercentRandom;
 
 				percents[i] = allPercents;
 			}
 
-			int randomFix = UnityEngine.Random.Range(0, allPercents);
+			int roll = UnityEngine.Random.Range(0, allPercents);
 
 			for(int i = 0; i < ranges.Length; i++)
 			{
-				if(randomFix >= ranges[i] && randomFix < percents[i])
+				if(roll >= ranges[i] && roll < percents[i])
 				{
 					return GetDataByID(ids[i]);
 				}

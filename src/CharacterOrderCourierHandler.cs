@@ -66,12 +66,12 @@ public class CharacterOrderCourierHandler : MonoBehaviour
 		CreateCharacter(characterOrderCourierData);
 	}
 
-	public void CreateCharacter(CharacterOrderCourierData characterNeighborData)
+	public void CreateCharacter(CharacterOrderCourierData characterOrderCourierData)
 	{
-		GameObject characterNeighborGameObject = GOM.CreateObjectWorld(GameObjectHandler.get.characterCourierObjectsParent, Vector3.zero, Vector3.one, "CharacterNeighbor");
+		GameObject characterOrderCourierGameObject = GOM.CreateObjectWorld(GameObjectHandler.get.characterCourierObjectsParent, Vector3.zero, Vector3.one, "CharacterNeighbor");
 
-		CharacterOrderCourier characterOrderCourier = characterNeighborGameObject.AddComponent<CharacterOrderCourier>();
-		characterOrderCourier.data = characterNeighborData;
+		CharacterOrderCourier characterOrderCourier = characterOrderCourierGameObject.AddComponent<CharacterOrderCourier>();
+		characterOrderCourier.data = characterOrderCourierData;
 
 		currentCharacterOrderCourier = characterOrderCourier;
 		
