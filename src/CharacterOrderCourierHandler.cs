@@ -61,9 +61,7 @@ public class CharacterOrderCourierHandler : MonoBehaviour
 	{
 		yield return null;
 		
-		CharacterOrderCourierData characterOrderCourierData = characterOrderCouriersData["1"];
-		
-		CreateCharacter(characterOrderCourierData);
+		CreateCharacter(characterOrderCouriersData["1"]);
 	}
 
 	public void CreateCharacter(CharacterOrderCourierData characterOrderCourierData)

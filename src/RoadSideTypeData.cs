@@ -30,7 +30,7 @@ public class RoadSideTypeData {
     /// Debug text; it leaves out UID, the buyer fields, FriendID, NeedHelp, Advertise and TimeEnd.
     /// </summary>
     public override string ToString() {
-        string d = "ID -> [ " + ID + " ]\n" +
+        return "ID -> [ " + ID + " ]\n" +
                      "Type -> [ " + Type + " ]\n" +
                      "Count -> [ " + Count + " ]\n" +
                      "Price -> [ " + Price + " ]\n" +
@@ -38,7 +38,5 @@ public class RoadSideTypeData {
                      "UserID -> [ " + UserID + " ]\n" +
                      "UserName -> [ " + UserName + " ]\n" +
                      "Expirience -> [ " + Expirience + " ]";
-
-        return d;
     }
 }

@@ -837,8 +837,7 @@ public class UIOrders : MonoBehaviour, IUIProvider
 
                 orderItem.transform.FindChild("order_second_item_label_has_count").GetComponent<UILabel>().color = color;
 
-                string _id = ord.itemId[j];
-                InventoryData _itd = InventoryHandler.get.data.GetInventoryDataByID(_id);
+                InventoryData _itd = InventoryHandler.get.data.GetInventoryDataByID(ord.itemId[j]);
 
                 UIOrdersSecondItem ui_oreders_item = orderItem.transform.GetOrAddComponent<UIOrdersSecondItem>();
                 ui_oreders_item.inventory_data = _itd;
