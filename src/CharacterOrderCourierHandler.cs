@@ -23,8 +23,6 @@ public class CharacterOrderCourierHandler : MonoBehaviour
 	public static CharacterOrderCourierHandler get { get { return Singleton<CharacterOrderCourierHandler>.Instance; } }
 	
 	#endregion
-	
-	public CharacterOrderCourierDataManager data { get { return characterOrderCourierDataManager; } }
 
 	public void Initialization()
 	{

@@ -21,7 +21,7 @@ public class CharacterOrderCourierInit : MonoBehaviour
 			{
 				foreach(var item in objects)
 				{
-					CharacterOrderCourierData characterOrderCourierData = CharacterOrderCourierHandler.get.data.GetDataFromTypeData(item);
+					CharacterOrderCourierData characterOrderCourierData = CharacterOrderCourierHandler.get.characterOrderCourierDataManager.GetDataFromTypeData(item);
 					CharacterOrderCourierHandler.get.characterOrderCouriersData.Add(characterOrderCourierData.ID, characterOrderCourierData);
 				}
 			}
