@@ -430,12 +430,12 @@ public class CharacterOrderCourier : MonoBehaviour
 	/// The position snaps to the first waypoint, and then a linear, curved-path tween runs over the
 	/// whole list for the given seconds. On completion the state machine advances.
 	/// </summary>
-	public void Character_Move(Vector3[] characterTargetLocalPosition, float characerMoveSpeedTime)
+	public void Character_Move(Vector3[] characterLocalWaypoints, float characterMoveTime)
 	{
-		characterRoot.transform.localPosition = characterTargetLocalPosition[0];
+		characterRoot.transform.localPosition = characterLocalWaypoints[0];
 		
-		HOTween.To(characterRoot.transform, characerMoveSpeedTime,
-		           new TweenParms().Prop("localPosition", new PlugVector3Path(characterTargetLocalPosition, PathType.Curved))
+		HOTween.To(characterRoot.transform, characterMoveTime,
+		           new TweenParms().Prop("localPosition", new PlugVector3Path(characterLocalWaypoints, PathType.Curved))
 		           .Id(characterMoveAnimationID)
 		           .OnComplete(Character_Move_OnComplete)
 		           .Ease(EaseType.Linear)
