@@ -391,21 +391,21 @@ public class UIOrders : MonoBehaviour, IUIProvider
 
     public void Network_UpdateItem(object networkResponseData)
     {
-        BGOrderTable.BGOrderTableResponse t = (networkResponseData as BGOrderTable.BGOrderTableResponse);
+        BGOrderTable.BGOrderTableResponse response = networkResponseData as BGOrderTable.BGOrderTableResponse;
 
         // Finds the server entry for the slot that was just sent. The local lists are overwritten
         // at the same slot position, so that slot keeps its place on the board.
-        int _index = t.index.IndexOf(sendIndex);
+        int _index = response.index.IndexOf(sendIndex);
 
-        exp[sendIndex] = t.exp[_index];
-        gold[sendIndex] = t.gold[_index];
-        id_customer[sendIndex] = t.id_customer[_index];
-        id_obj[sendIndex] = t.id_obj[_index];
-        items[sendIndex] = t.item[_index];
-        timeEnd[sendIndex] = t.timeEnd[_index];
-        index[sendIndex] = t.index[_index];
+        exp[sendIndex] = response.exp[_index];
+        gold[sendIndex] = response.gold[_index];
+        id_customer[sendIndex] = response.id_customer[_index];
+        id_obj[sendIndex] = response.id_obj[_index];
+        items[sendIndex] = response.item[_index];
+        timeEnd[sendIndex] = response.timeEnd[_index];
+        index[sendIndex] = response.index[_index];
 
-        string userId = t.userID;
+        string userId = response.userID;
 
         if (ordersObjects[sendIndex] != null)
         {
@@ -424,34 +424,34 @@ public class UIOrders : MonoBehaviour, IUIProvider
 
     public void Network_UpdateRemovedItem(object networkResponseData)
     {
-        BGOrderTable.BGOrderTableResponse t = (networkResponseData as BGOrderTable.BGOrderTableResponse);
+        BGOrderTable.BGOrderTableResponse response = networkResponseData as BGOrderTable.BGOrderTableResponse;
 
         // The order that was just discarded is taken to be the one with the largest timeEnd,
         // meaning the longest remaining wait. If every timeEnd is 0, entry 0 is used.
         long tMax = 0;
         int indexLast = 0;
-        for (int j = 0; j < t.timeEnd.Count; j++)
+        for (int j = 0; j < response.timeEnd.Count; j++)
         {
-            if (t.timeEnd[j] > tMax)
+            if (response.timeEnd[j] > tMax)
             {
-                tMax = t.timeEnd[j];
+                tMax = response.timeEnd[j];
                 indexLast = j;
             }
         }
 
         // Unlike the other handlers, the slot comes from the server entry's own index value, not
         // from sendIndex or newIndex.
-        int _index = t.index[indexLast];
+        int _index = response.index[indexLast];
 
-        exp[_index] = t.exp[indexLast];
-        gold[_index] = t.gold[indexLast];
-        id_customer[_index] = t.id_customer[indexLast];
-        id_obj[_index] = t.id_obj[indexLast];
-        items[_index] = t.item[indexLast];
-        timeEnd[_index] = t.timeEnd[indexLast];
-        index[_index] = t.index[indexLast];
+        exp[_index] = response.exp[indexLast];
+        gold[_index] = response.gold[indexLast];
+        id_customer[_index] = response.id_customer[indexLast];
+        id_obj[_index] = response.id_obj[indexLast];
+        items[_index] = response.item[indexLast];
+        timeEnd[_index] = response.timeEnd[indexLast];
+        index[_index] = response.index[indexLast];
 
-        string userId = t.userID;
+        string userId = response.userID;
 
         if (ordersObjects[_index] != null)
         {
@@ -465,34 +465,34 @@ public class UIOrders : MonoBehaviour, IUIProvider
 
     public void Network_NewItem(object networkResponseData)
     {
-        BGOrderTable.BGOrderTableResponse t = (networkResponseData as BGOrderTable.BGOrderTableResponse);
+        BGOrderTable.BGOrderTableResponse response = networkResponseData as BGOrderTable.BGOrderTableResponse;
 
         // The new order is appended, so newIndex must equal the current list length for the slot
         // lookup in GetOrderTableType to line up.
-        int _index = t.index.IndexOf(newIndex);
+        int _index = response.index.IndexOf(newIndex);
 
-        exp.Add(t.exp[_index]);
-        gold.Add(t.gold[_index]);
-        id_customer.Add(t.id_customer[_index]);
-        id_obj.Add(t.id_obj[_index]);
-        items.Add(t.item[_index]);
-        timeEnd.Add(t.timeEnd[_index]);
-        index.Add(t.index[_index]);
-        isDone.Add(t.isDone[_index]);
+        exp.Add(response.exp[_index]);
+        gold.Add(response.gold[_index]);
+        id_customer.Add(response.id_customer[_index]);
+        id_obj.Add(response.id_obj[_index]);
+        items.Add(response.item[_index]);
+        timeEnd.Add(response.timeEnd[_index]);
+        index.Add(response.index[_index]);
+        isDone.Add(response.isDone[_index]);
 
-        string userId = t.userID;
+        string userId = response.userID;
 
         // Level 6 is exactly the level where the golden order first appears. The whole table is
         // rebuilt so the golden card and doubled rewards show up. Other level-ups only add the
         // single new card.
         if (LevelHandler.get.Level == 6)
         {
-            goldenUID = t.itemGold.id_obj;
+            goldenUID = response.itemGold.id_obj;
             goldenTimeEnd = DateTime.Now;
-            goldenTimeEnd = goldenTimeEnd.AddMilliseconds(t.itemGold.timeEnd);
-            goldenType = t.itemGold.id_type;
-            goldenCount = t.itemGold.count;
-            goldenTimeToWait = (int) t.itemGold.timeEnd/1000;
+            goldenTimeEnd = goldenTimeEnd.AddMilliseconds(response.itemGold.timeEnd);
+            goldenType = response.itemGold.id_type;
+            goldenCount = response.itemGold.count;
+            goldenTimeToWait = (int) response.itemGold.timeEnd/1000;
             StartCoroutine(WaitToUpdateGoldenOrder());
             CreateOrdersTable();
         }
@@ -504,7 +504,7 @@ public class UIOrders : MonoBehaviour, IUIProvider
 
     public void Network_UpdateData(object networkResponseData)
     {
-        BGOrderTable.BGOrderTableResponse t = (networkResponseData as BGOrderTable.BGOrderTableResponse);
+        BGOrderTable.BGOrderTableResponse response = networkResponseData as BGOrderTable.BGOrderTableResponse;
 
         newItem = true;
 
@@ -517,18 +517,18 @@ public class UIOrders : MonoBehaviour, IUIProvider
         timeEnd = new List<long>();
         isDone = new List<bool>();
 
-        string userId = t.userID;
+        string userId = response.userID;
 
         // itemGold.timeEnd is read as milliseconds left. goldenTimeEnd is the wall-clock end, and
         // goldenTimeToWait is the same wait in whole seconds for the refresh coroutine.
         if (LevelHandler.get.Level >= 6)
         {
-            goldenUID = t.itemGold.id_obj;
+            goldenUID = response.itemGold.id_obj;
             goldenTimeEnd = DateTime.Now;
-            goldenTimeEnd = goldenTimeEnd.AddMilliseconds(t.itemGold.timeEnd);
-            goldenType = t.itemGold.id_type;
-            goldenCount = t.itemGold.count;
-            goldenTimeToWait = (int) t.itemGold.timeEnd/1000;
+            goldenTimeEnd = goldenTimeEnd.AddMilliseconds(response.itemGold.timeEnd);
+            goldenType = response.itemGold.id_type;
+            goldenCount = response.itemGold.count;
+            goldenTimeToWait = (int) response.itemGold.timeEnd/1000;
         }
         else
         {
@@ -539,26 +539,26 @@ public class UIOrders : MonoBehaviour, IUIProvider
 
         int row = 0;
 
-        for (int i = 0; i < t.exp.Count; i++)
+        for (int i = 0; i < response.exp.Count; i++)
         {
             // Done orders are left out entirely, so the local lists hold only pending orders, and
             // exp.Count decides how many slots CreateOrdersTable fills.
-            if (!t.isDone[i])
+            if (!response.isDone[i])
             {
                 // The server lists may come in any order. Pending orders are placed by their index
                 // value, so slot row gets the entry whose index equals row. This assumes the
                 // pending orders use indexes 0..n-1 with no gaps; otherwise IndexOf gives -1 and
                 // the lookup throws.
-                int _index = t.index.IndexOf(row);
+                int _index = response.index.IndexOf(row);
 
-                exp.Insert(row, t.exp[_index]);
-                gold.Insert(row, t.gold[_index]);
-                id_customer.Insert(row, t.id_customer[_index]);
-                id_obj.Insert(row, t.id_obj[_index]);
-                items.Insert(row, t.item[_index]);
-                index.Insert(row, t.index[_index]);
-                timeEnd.Insert(row, t.timeEnd[_index]);
-                isDone.Insert(row, t.isDone[_index]);
+                exp.Insert(row, response.exp[_index]);
+                gold.Insert(row, response.gold[_index]);
+                id_customer.Insert(row, response.id_customer[_index]);
+                id_obj.Insert(row, response.id_obj[_index]);
+                items.Insert(row, response.item[_index]);
+                index.Insert(row, response.index[_index]);
+                timeEnd.Insert(row, response.timeEnd[_index]);
+                isDone.Insert(row, response.isDone[_index]);
                 row++;
             }
         }
@@ -1235,9 +1235,9 @@ public class UIOrders : MonoBehaviour, IUIProvider
 
     public void Network_DoneComplete(object networkResponseData)
     {
-        BGCommand.BGCommandResponse t = (networkResponseData as BGCommand.BGCommandResponse);
+        BGCommand.BGCommandResponse response = networkResponseData as BGCommand.BGCommandResponse;
 
-        if (t.isDone)
+        if (response.isDone)
         {
             BGUnityAnalytics.Instance.SubmitEvent("CATEGORY_INTERACTION", "EVENT_INTERACTION_ORDER_DONE_STRING",
                 LevelHandler.get.Level.ToString());
@@ -1261,9 +1261,9 @@ public class UIOrders : MonoBehaviour, IUIProvider
 
     public void Network_RemoveComplete(object networkResponseData)
     {
-        BGCommand.BGCommandResponse t = (networkResponseData as BGCommand.BGCommandResponse);
+        BGCommand.BGCommandResponse response = networkResponseData as BGCommand.BGCommandResponse;
 
-        if (t.isDone)
+        if (response.isDone)
         {
             BGUnityAnalytics.Instance.SubmitEvent("CATEGORY_INTERACTION", "EVENT_INTERACTION_ORDER_REMOVE_STRING",
                 LevelHandler.get.Level.ToString());
@@ -1285,9 +1285,9 @@ public class UIOrders : MonoBehaviour, IUIProvider
 
     public void Network_SpeedUpComplete(object networkResponseData, int i)
     {
-        BGCommand.BGCommandResponse t = (networkResponseData as BGCommand.BGCommandResponse);
+        BGCommand.BGCommandResponse response = networkResponseData as BGCommand.BGCommandResponse;
 
-        if (t.isDone)
+        if (response.isDone)
         {
             // timeEnd is in milliseconds; timeLeft is in seconds.
             int timeLeft = (int) ordersTables[i].timeEnd/1000;
