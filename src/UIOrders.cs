@@ -395,15 +395,15 @@ public class UIOrders : MonoBehaviour, IUIProvider
 
         // Finds the server entry for the slot that was just sent. The local lists are overwritten
         // at the same slot position, so that slot keeps its place on the board.
-        int _index = response.index.IndexOf(sendIndex);
+        int entry = response.index.IndexOf(sendIndex);
 
-        exp[sendIndex] = response.exp[_index];
-        gold[sendIndex] = response.gold[_index];
-        id_customer[sendIndex] = response.id_customer[_index];
-        id_obj[sendIndex] = response.id_obj[_index];
-        items[sendIndex] = response.item[_index];
-        timeEnd[sendIndex] = response.timeEnd[_index];
-        index[sendIndex] = response.index[_index];
+        exp[sendIndex] = response.exp[entry];
+        gold[sendIndex] = response.gold[entry];
+        id_customer[sendIndex] = response.id_customer[entry];
+        id_obj[sendIndex] = response.id_obj[entry];
+        items[sendIndex] = response.item[entry];
+        timeEnd[sendIndex] = response.timeEnd[entry];
+        index[sendIndex] = response.index[entry];
 
         string userId = response.userID;
 
@@ -441,24 +441,24 @@ public class UIOrders : MonoBehaviour, IUIProvider
 
         // Unlike the other handlers, the slot comes from the server entry's own index value, not
         // from sendIndex or newIndex.
-        int _index = response.index[indexLast];
+        int slot = response.index[indexLast];
 
-        exp[_index] = response.exp[indexLast];
-        gold[_index] = response.gold[indexLast];
-        id_customer[_index] = response.id_customer[indexLast];
-        id_obj[_index] = response.id_obj[indexLast];
-        items[_index] = response.item[indexLast];
-        timeEnd[_index] = response.timeEnd[indexLast];
-        index[_index] = response.index[indexLast];
+        exp[slot] = response.exp[indexLast];
+        gold[slot] = response.gold[indexLast];
+        id_customer[slot] = response.id_customer[indexLast];
+        id_obj[slot] = response.id_obj[indexLast];
+        items[slot] = response.item[indexLast];
+        timeEnd[slot] = response.timeEnd[indexLast];
+        index[slot] = response.index[indexLast];
 
         string userId = response.userID;
 
-        if (ordersObjects[_index] != null)
+        if (ordersObjects[slot] != null)
         {
-            Destroy(ordersObjects[_index]);
+            Destroy(ordersObjects[slot]);
         }
 
-        InstanceItem(_index, GetOrderTableType(_index));
+        InstanceItem(slot, GetOrderTableType(slot));
 
         UI_DoUpdateItems();
     }
@@ -469,16 +469,16 @@ public class UIOrders : MonoBehaviour, IUIProvider
 
         // The new order is appended, so newIndex must equal the current list length for the slot
         // lookup in GetOrderTableType to line up.
-        int _index = response.index.IndexOf(newIndex);
+        int entry = response.index.IndexOf(newIndex);
 
-        exp.Add(response.exp[_index]);
-        gold.Add(response.gold[_index]);
-        id_customer.Add(response.id_customer[_index]);
-        id_obj.Add(response.id_obj[_index]);
-        items.Add(response.item[_index]);
-        timeEnd.Add(response.timeEnd[_index]);
-        index.Add(response.index[_index]);
-        isDone.Add(response.isDone[_index]);
+        exp.Add(response.exp[entry]);
+        gold.Add(response.gold[entry]);
+        id_customer.Add(response.id_customer[entry]);
+        id_obj.Add(response.id_obj[entry]);
+        items.Add(response.item[entry]);
+        timeEnd.Add(response.timeEnd[entry]);
+        index.Add(response.index[entry]);
+        isDone.Add(response.isDone[entry]);
 
         string userId = response.userID;
 
@@ -549,16 +549,16 @@ public class UIOrders : MonoBehaviour, IUIProvider
                 // value, so slot row gets the entry whose index equals row. This assumes the
                 // pending orders use indexes 0..n-1 with no gaps; otherwise IndexOf gives -1 and
                 // the lookup throws.
-                int _index = response.index.IndexOf(row);
+                int entry = response.index.IndexOf(row);
 
-                exp.Insert(row, response.exp[_index]);
-                gold.Insert(row, response.gold[_index]);
-                id_customer.Insert(row, response.id_customer[_index]);
-                id_obj.Insert(row, response.id_obj[_index]);
-                items.Insert(row, response.item[_index]);
-                index.Insert(row, response.index[_index]);
-                timeEnd.Insert(row, response.timeEnd[_index]);
-                isDone.Insert(row, response.isDone[_index]);
+                exp.Insert(row, response.exp[entry]);
+                gold.Insert(row, response.gold[entry]);
+                id_customer.Insert(row, response.id_customer[entry]);
+                id_obj.Insert(row, response.id_obj[entry]);
+                items.Insert(row, response.item[entry]);
+                index.Insert(row, response.index[entry]);
+                timeEnd.Insert(row, response.timeEnd[entry]);
+                isDone.Insert(row, response.isDone[entry]);
                 row++;
             }
         }
