@@ -405,8 +405,6 @@ public class UIOrders : MonoBehaviour, IUIProvider
         timeEnd[sendIndex] = response.timeEnd[entry];
         index[sendIndex] = response.index[entry];
 
-        string userId = response.userID;
-
         if (ordersObjects[sendIndex] != null)
         {
             if (circle_sprite != null)
@@ -451,8 +449,6 @@ public class UIOrders : MonoBehaviour, IUIProvider
         timeEnd[slot] = response.timeEnd[indexLast];
         index[slot] = response.index[indexLast];
 
-        string userId = response.userID;
-
         if (ordersObjects[slot] != null)
         {
             Destroy(ordersObjects[slot]);
@@ -479,8 +475,6 @@ public class UIOrders : MonoBehaviour, IUIProvider
         timeEnd.Add(response.timeEnd[entry]);
         index.Add(response.index[entry]);
         isDone.Add(response.isDone[entry]);
-
-        string userId = response.userID;
 
         // Level 6 is exactly the level where the golden order first appears. The whole table is
         // rebuilt so the golden card and doubled rewards show up. Other level-ups only add the
@@ -516,8 +510,6 @@ public class UIOrders : MonoBehaviour, IUIProvider
         index = new List<int>();
         timeEnd = new List<long>();
         isDone = new List<bool>();
-
-        string userId = response.userID;
 
         // itemGold.timeEnd is read as milliseconds left. goldenTimeEnd is the wall-clock end, and
         // goldenTimeToWait is the same wait in whole seconds for the refresh coroutine.
@@ -1495,7 +1487,6 @@ public class UIOrders : MonoBehaviour, IUIProvider
 
                     orderTableType.itemState = true;
 
-                    bool checkSell = true;
                     orderTableType.checkSell = true;
                     orderTableType.canBuy = true;
 
