@@ -829,10 +829,10 @@ public class UIOrders : MonoBehaviour, IUIProvider
 
                 orderItem.transform.FindChild("order_second_item_label_has_count").GetComponent<UILabel>().color = color;
 
-                InventoryData _itd = InventoryHandler.get.data.GetInventoryDataByID(ord.itemId[j]);
+                InventoryData inventoryData = InventoryHandler.get.data.GetInventoryDataByID(ord.itemId[j]);
 
                 UIOrdersSecondItem ui_oreders_item = orderItem.transform.GetOrAddComponent<UIOrdersSecondItem>();
-                ui_oreders_item.inventory_data = _itd;
+                ui_oreders_item.inventory_data = inventoryData;
                 ui_oreders_item.item_object = orderItem;
             }
 
