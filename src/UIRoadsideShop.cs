@@ -1381,17 +1381,16 @@ public class UIRoadsideShop : MonoBehaviour,IUIProvider
 		this.edit_sale_item_count.text = rsdata.Count + "x";
 		this.edit_sale_items_price.text = rsdata.Price.ToString();
 		this.advertiseBool = false;
-		// The name is the reverse of its meaning. It is true when the listing is not yet
-		// advertised, and only then are the ad controls shown.
-		bool isAdvertised = (!rsdata.Advertise)?true:false;
-		this.edit_sale_button_ad.SetActive(isAdvertised);
-		this.edit_sale_button_put_on_sale.SetActive(isAdvertised);
-		this.edit_sale_time.gameObject.SetActive(isAdvertised);
-		this.edit_sale_advertise.gameObject.SetActive(isAdvertised);
+		// Only a listing not yet advertised shows the ad controls.
+		bool notAdvertised = !rsdata.Advertise;
+		this.edit_sale_button_ad.SetActive(notAdvertised);
+		this.edit_sale_button_put_on_sale.SetActive(notAdvertised);
+		this.edit_sale_time.gameObject.SetActive(notAdvertised);
+		this.edit_sale_advertise.gameObject.SetActive(notAdvertised);
 
 		this.edit_sale_button_delete.GetComponent<ButtonsHandler>().param[1].valueCallMethod = item_number;
 		this.edit_sale_check_sprite.gameObject.SetActive(false);
-		if(isAdvertised)
+		if(notAdvertised)
 		{
 			this.UI_EditSale_ChangeText();
 		}
