@@ -249,11 +249,11 @@ public class UIRoadsideShop : MonoBehaviour,IUIProvider
         var currentLeftFriendSprite = leftFriendObject.transform.FindChild("head_left_user_sprite").GetComponent<UI2DSprite>();
         var currentLeftFriendName = leftFriendObject.transform.FindChild("head_left_user_name").GetComponent<UILabel>();
 
-        var texture_tmp = GOM.FindInChild<UITexture>(currentFriend.uiItemObject, GameObjectHandler.get.uiFriendsItemAvatarSpriteObjectName);
+        var currentFriendTexture = GOM.FindInChild<UITexture>(currentFriend.uiItemObject, GameObjectHandler.get.uiFriendsItemAvatarSpriteObjectName);
 
         var currentLeftFriendTexture = leftFriendObject.transform.FindChild("head_left_user_texture").GetComponent<UITexture>();
 
-        currentLeftFriendTexture.mainTexture = texture_tmp.mainTexture;
+        currentLeftFriendTexture.mainTexture = currentFriendTexture.mainTexture;
         currentLeftFriendSprite.sprite2D = currentFriend.uiItemAvatarSprite.sprite2D;
         currentLeftFriendSprite.material = GOM.MaterialBySpriteName(currentLeftFriendSprite.sprite2D);
         currentLeftFriendName.text = currentFriend.uiItemName.text;
@@ -261,7 +261,7 @@ public class UIRoadsideShop : MonoBehaviour,IUIProvider
         var rightFriendSprite = rightFriendObject.transform.FindChild("head_right_user_sprite").GetComponent<UI2DSprite>();
         var rightFriendName = rightFriendObject.transform.FindChild("head_right_user_name").GetComponent<UILabel>();
 
-        var texture_tmp2 = GOM.FindInChild<UITexture>(nextFriend.uiItemObject, GameObjectHandler.get.uiFriendsItemAvatarSpriteObjectName);
+        var nextFriendTexture = GOM.FindInChild<UITexture>(nextFriend.uiItemObject, GameObjectHandler.get.uiFriendsItemAvatarSpriteObjectName);
         var rightFriendTexture = rightFriendObject.transform.FindChild("head_right_user_texture").GetComponent<UITexture>();
 
 
@@ -269,7 +269,7 @@ public class UIRoadsideShop : MonoBehaviour,IUIProvider
 
         rightFriendButton.parameters[0].ValueCallMethodInt = nextIndex;
 
-        rightFriendTexture.mainTexture = texture_tmp2.mainTexture;
+        rightFriendTexture.mainTexture = nextFriendTexture.mainTexture;
         rightFriendSprite.sprite2D = nextFriend.uiItemAvatarSprite.sprite2D;
         rightFriendSprite.material = GOM.MaterialBySpriteName(rightFriendSprite.sprite2D);
         rightFriendName.text = nextFriend.uiItemName.text;
@@ -921,7 +921,7 @@ public class UIRoadsideShop : MonoBehaviour,IUIProvider
 		// all get the name and picture.
 		var dict = Json.Deserialize(result.RawResult) as Dictionary<string, object>;
 		var dictPicture = dict["picture"] as Dictionary<string, object>;
-		var pictureUrl = (dictPicture["data"] as Dictionary<string, object>);
+		var pictureData = dictPicture["data"] as Dictionary<string, object>;
 		
 		string fbID = dict["id"].ToString();
 		
@@ -932,7 +932,7 @@ public class UIRoadsideShop : MonoBehaviour,IUIProvider
 				UILabel itemSoldName = GOM.FindInChild<UILabel>(itemsData[i].soldUserParent, "item_sold_user_name_label");
 
 				itemSoldName.text = dict["first_name"].ToString();
-				StartCoroutine(StartLoadingImage(itemsData[i].soldUserParent,  pictureUrl["url"].ToString()));
+				StartCoroutine(StartLoadingImage(itemsData[i].soldUserParent,  pictureData["url"].ToString()));
 			}
 		}
 		
@@ -1046,14 +1046,14 @@ public class UIRoadsideShop : MonoBehaviour,IUIProvider
                     
                     // Turns [..., lock, add] into [..., AVAILABLE, lock, add]. The new empty slot
                     // goes in front of the two pseudo slots, and they stay last.
-                    RoadSideTypeData tempdata = itemsData[itemsData.Count - 2];
-                    RoadSideTypeData tempdata2 = itemsData[itemsData.Count - 1];
-                    RoadSideTypeData tempdata3 = new RoadSideTypeData();
-                    tempdata3.State = TypesData.TYPE_RSSHOP_AVAILABLE;
-                    itemsData[itemsData.Count - 2] = tempdata3;
-                    itemsData[itemsData.Count - 1] = tempdata;
+                    RoadSideTypeData lockSlot = itemsData[itemsData.Count - 2];
+                    RoadSideTypeData addSlot = itemsData[itemsData.Count - 1];
+                    RoadSideTypeData newSlot = new RoadSideTypeData();
+                    newSlot.State = TypesData.TYPE_RSSHOP_AVAILABLE;
+                    itemsData[itemsData.Count - 2] = newSlot;
+                    itemsData[itemsData.Count - 1] = lockSlot;
 
-                    itemsData.Add(tempdata2);
+                    itemsData.Add(addSlot);
 
 					BGClientHandler.get.RoadsideShopAddSlotsCount(AddSlotComplete);
 
@@ -1305,22 +1305,22 @@ public class UIRoadsideShop : MonoBehaviour,IUIProvider
 	public void UI_Window_Item_Add(int i, string id, int count, int price, bool advertised)
 	{
 		RoadSideTypeData tempData = new RoadSideTypeData();
-		InventoryData tempInventoryID = InventoryHandler.get.data.GetInventoryDataByID(id);
+		InventoryData inventoryData = InventoryHandler.get.data.GetInventoryDataByID(id);
 		
 		// A fresh GUID becomes the listing UID, which is stored both on the inventory data and on
 		// the slot, and sent to the server. The inventory is removed locally before the server
 		// answers.
-		tempInventoryID.UID = Guid.NewGuid().ToString();
+		inventoryData.UID = Guid.NewGuid().ToString();
 		tempData.ID = id;
 		tempData.Count = count;
 		tempData.Price = price;
 		tempData.State = TypesData.TYPE_RSSHOP_TO_SELL;
 		tempData.Advertise = advertised;
-		tempData.UID = tempInventoryID.UID;
+		tempData.UID = inventoryData.UID;
 		
-		InventoryHandler.get.inventoryDataManager.RemoveInventory(tempInventoryID, count);
+		InventoryHandler.get.inventoryDataManager.RemoveInventory(inventoryData, count);
 		string advert = advertised ? "true" : "false";
-		BGClientHandler.get.RoadsideShopAddItem(tempInventoryID.UID, advert, id, count, price, PutOnSaleRoadSideShopItemComplete);
+		BGClientHandler.get.RoadsideShopAddItem(inventoryData.UID, advert, id, count, price, PutOnSaleRoadSideShopItemComplete);
 
 		// An index past the end leaves the list unchanged. The item is still removed and sent to
 		// the server.
