@@ -554,12 +554,12 @@ public class UIRoadsideShop : MonoBehaviour,IUIProvider
 		// last two entries.
 		if(!isFriend)
 		{
-			RoadSideTypeData rsdata_a  = new RoadSideTypeData();
-			rsdata_a.State = TypesData.TYPE_RSSHOP_ADD_ITEM_BY_ADD_FRINEDS;
-			itemsData.Add(rsdata_a);
-			RoadSideTypeData rsdata_b  = new RoadSideTypeData();
-			rsdata_b.State = TypesData.TYPE_RSSHOP_ADD_ITEM;
-			itemsData.Add(rsdata_b);
+			RoadSideTypeData lockSlot  = new RoadSideTypeData();
+			lockSlot.State = TypesData.TYPE_RSSHOP_ADD_ITEM_BY_ADD_FRINEDS;
+			itemsData.Add(lockSlot);
+			RoadSideTypeData addSlot  = new RoadSideTypeData();
+			addSlot.State = TypesData.TYPE_RSSHOP_ADD_ITEM;
+			itemsData.Add(addSlot);
 		}
 		
 		UI_Window_Items_Create();
