@@ -23,8 +23,6 @@ public class CharacterOrderCourierHandler : MonoBehaviour
 	public static CharacterOrderCourierHandler get { get { return Singleton<CharacterOrderCourierHandler>.Instance; } }
 	
 	#endregion
-	
-	public CharacterOrderCourierDataManager data { get { return characterOrderCourierDataManager; } }
 
 	public void Initialization()
 	{
@@ -61,17 +59,15 @@ public class CharacterOrderCourierHandler : MonoBehaviour
 	{
 		yield return null;
 		
-		CharacterOrderCourierData characterOrderCourierData = characterOrderCouriersData["1"];
-		
-		CreateCharacter(characterOrderCourierData);
+		CreateCharacter(characterOrderCouriersData["1"]);
 	}
 
-	public void CreateCharacter(CharacterOrderCourierData characterNeighborData)
+	public void CreateCharacter(CharacterOrderCourierData characterOrderCourierData)
 	{
-		GameObject characterNeighborGameObject = GOM.CreateObjectWorld(GameObjectHandler.get.characterCourierObjectsParent, Vector3.zero, Vector3.one, "CharacterNeighbor");
+		GameObject characterOrderCourierGameObject = GOM.CreateObjectWorld(GameObjectHandler.get.characterCourierObjectsParent, Vector3.zero, Vector3.one, "CharacterNeighbor");
 
-		CharacterOrderCourier characterOrderCourier = characterNeighborGameObject.AddComponent<CharacterOrderCourier>();
-		characterOrderCourier.data = characterNeighborData;
+		CharacterOrderCourier characterOrderCourier = characterOrderCourierGameObject.AddComponent<CharacterOrderCourier>();
+		characterOrderCourier.data = characterOrderCourierData;
 
 		currentCharacterOrderCourier = characterOrderCourier;
 		
