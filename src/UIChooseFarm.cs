@@ -236,7 +236,7 @@ public class UIChooseFarm : MonoBehaviour, IUIProvider
 			parentPanel.depth = panel.GetComponent<UIPanel>().depth -1;
 			
 			GameObject backObject = GOM.CreateObjectLocal(parentObject, Vector3.zero, Vector3.one, GameObjectHandler.get.uiDarkBackgroundName);
-			UI2DSprite uiDarkBackground = backObject.AddComponent<UI2DSprite>() as UI2DSprite;
+			UI2DSprite uiDarkBackground = backObject.AddComponent<UI2DSprite>();
 			uiDarkBackground.gameObject.layer = parentPanel.gameObject.layer;
 			uiDarkBackground.sprite2D = ObjectPoolHandler.get.GetSprite(GameObjectHandler.get.uiDarkBackgroundSpriteName);
 			uiDarkBackground.color = UIHanlder.get.uiDarkBackgroundColor;

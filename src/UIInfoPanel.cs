@@ -231,7 +231,7 @@ public class UIInfoPanel : MonoBehaviour, IUIProvider
     public void UI_SetPosition()
     {
         // Falls back to the current touch position when there is no target.
-        Vector3 buttonPosition = ui_target_object != null ? this.ui_target_object.transform.position : CameraHandler.get.uiCamera.ScreenToWorldPoint((Vector2)CameraHandler.get.currentTouch.pos);
+        Vector3 buttonPosition = ui_target_object != null ? this.ui_target_object.transform.position : CameraHandler.get.uiCamera.ScreenToWorldPoint(CameraHandler.get.currentTouch.pos);
 
         this.ui_info_panel_window.transform.position = buttonPosition;
         // Offset up and right of the target by 200 local units each way before tracking adjusts

@@ -101,8 +101,8 @@ public class UILoadingScreen : MonoBehaviour, IUIProvider
 		Vector3 calcScale = panel.transform.localScale;
 		// These are integer divisions, so any screen wider than 2048 gives 0. The results are not
 		// used.
-		int calcWScale = (int)2048 / Screen.width;
-		int calcHScale = (int)1536 / Screen.height;
+		int calcWScale = 2048 / Screen.width;
+		int calcHScale = 1536 / Screen.height;
 		
 		uiResizableByScreenSize = true;
 	}

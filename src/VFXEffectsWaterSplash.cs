@@ -15,7 +15,7 @@ public class VFXEffectsWaterSplash : MonoBehaviour
     {
         Vector3 position =  CameraHandler.get.mainCamera.ScreenToWorldPoint(CameraHandler.get.currentTouch.pos);
         AudioHandler.get.AudioPlay("water_click", gameObject);
-        var o = (GameObject)Instantiate(ObjectPoolHandler.get.GetPrefab("vfx_water_splash"), Vector3.zero, Quaternion.identity);
+        var o = Instantiate(ObjectPoolHandler.get.GetPrefab("vfx_water_splash"), Vector3.zero, Quaternion.identity);
         o.transform.GetOrAddComponent<ViewTool>().SetDepth(31000);
 
         o.transform.parent = GameObjectHandler.get.VFXObjectParent.transform;
