@@ -34,10 +34,6 @@ public class UIChooseFarm : MonoBehaviour, IUIProvider
 	/// </summary>
 	public bool isFacebook;
 	
-	public UIChooseFarm()
-	{
-	}
-
 	public static UIChooseFarm get
 	{
 		get { return Singleton<UIChooseFarm>.Instance; }

@@ -5,10 +5,6 @@ using Holoville.HOTween;
 
 public class UILevel : MonoBehaviour, IUIProvider
 {
-	public UILevel()
-	{
-	}
-	
 	#region Singleton
 	public static UILevel get { get { return Singleton<UILevel>.Instance; } }
 	#endregion
