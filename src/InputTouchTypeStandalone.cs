@@ -24,9 +24,7 @@ public class InputTouchTypeStandalone : IInputTouchProvider
     public void Process()
     {
         // Only the held-button state drives the touch; release is inferred when the button is up.
-        bool _pressed = Input.GetMouseButton(0);
-        bool _unpress = Input.GetMouseButtonUp(0);
-        ProcessTouch(_pressed, Input.mousePosition);
+        ProcessTouch(Input.GetMouseButton(0), Input.mousePosition);
     }
 
     /// <summary>

@@ -31,8 +31,7 @@ public class Lily : MonoBehaviour {
         clickable = true;
         moving = true;
         // Restores full opacity, which an earlier fade left at transparent.
-        Color32 botColor = new Color32(255, 255, 255, 255);
-        lilyViewTool.SetColor(botColor);
+        lilyViewTool.SetColor(new Color32(255, 255, 255, 255));
         transform.localPosition = startPoints[Random.Range(0, startPoints.Length)];
         MoveTo();
     }

@@ -239,9 +239,7 @@ public class UIFarmName : MonoBehaviour, IUIProvider
 	{
 		uiFarmName = inputLabel.value;
 		
-		string _newData = inputLabel.value;
-		
-		BGClientHandler.get.SetFarmName(PrepareForSQL(_newData), Network_FarmName_Set_Complete);
+		BGClientHandler.get.SetFarmName(PrepareForSQL(inputLabel.value), Network_FarmName_Set_Complete);
 
 		// The tutorial is stopped before UI_DoHide, otherwise the tutorial check there would keep
 		// the pop-up open.

@@ -97,17 +97,11 @@ public class UILevel : MonoBehaviour, IUIProvider
 	// Helper
 	public void UI_Resource_Add(string resourceType, int count, Vector3 startPosition, bool fromUI = false)
 	{
-		Vector3 startItemPosition = startPosition;
-		Action<int> method = new Action<int>(LevelHandler.get.data.AddExperience);
-		Sprite sprite = new Sprite();
-		Vector3 targetPosition = new Vector3();
-		string itemName = string.Empty;
+		Sprite sprite = uiXpSprite;
+		Vector3 targetPosition = GameObjectHandler.get.uiXpSpriteObject.transform.position;
+		Action<int> method = LevelHandler.get.data.AddExperience;
+		string itemName = sprite.name;
 		
-		sprite = uiXpSprite;
-		targetPosition = GameObjectHandler.get.uiXpSpriteObject.transform.position;
-		method = LevelHandler.get.data.AddExperience;
-		itemName = sprite.name;
-		
-		UIAnimation.get.MoveResourceItem(itemName, startItemPosition, targetPosition, method, count, fromUI);
+		UIAnimation.get.MoveResourceItem(itemName, startPosition, targetPosition, method, count, fromUI);
 	}
 }

@@ -79,14 +79,12 @@ public class VFXEffectsCloud : MonoBehaviour
         GOM.KillAnimationsByID(moveAnimationID);
 
         // The first leg runs from the random start, so it is shorter than the looping legs.
-        Vector3 randomPosition = toPosition;
-        
         moveAnimationID = GOM.RandomString();
         // The int overload of Random.Range excludes the maximum, so the speed is 25 to 124 units
         // per second. For example, 2000 units at 100 gives 20 s.
-        speedTime = Vector3.Distance(transform.localPosition, randomPosition) / Random.Range(25, 125);
+        speedTime = Vector3.Distance(transform.localPosition, toPosition) / Random.Range(25, 125);
         HOTween.To(transform, speedTime,
-            new TweenParms().Prop("localPosition", randomPosition).Id(moveAnimationID).Ease(EaseType.Linear).
+            new TweenParms().Prop("localPosition", toPosition).Id(moveAnimationID).Ease(EaseType.Linear).
             OnComplete(MoveLoop));
     }
 
@@ -94,16 +92,15 @@ public class VFXEffectsCloud : MonoBehaviour
     {
         GOM.KillAnimationsByID(moveAnimationID);
 
-        Vector3 randomPosition = toPosition;
         // Jump to the loop's start before measuring, so the duration covers the full fromPosition
         // to toPosition distance.
         buildingRoot.transform.localPosition = fromPosition;
         moveAnimationID = GOM.RandomString();
-        speedTime = Vector3.Distance(transform.localPosition, randomPosition) / Random.Range(25, 125);
+        speedTime = Vector3.Distance(transform.localPosition, toPosition) / Random.Range(25, 125);
         // Loops(-1) repeats without end and restarts from the value captured here, fromPosition.
         // The speed chosen now applies to every loop.
         HOTween.To(transform, speedTime,
-            new TweenParms().Prop("localPosition", randomPosition).Id(moveAnimationID).Ease(EaseType.Linear).
+            new TweenParms().Prop("localPosition", toPosition).Id(moveAnimationID).Ease(EaseType.Linear).
             Loops(-1));
         
     }

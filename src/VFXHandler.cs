@@ -126,7 +126,7 @@ public class VFXHandler : MonoBehaviour
         {
             // The splash component lives on the scene object and needs no separate instance of its
             // own.
-            VFXEffectsWaterSplash VFXcomponent = targetObject.AddComponent<VFXEffectsWaterSplash>(); 
+            targetObject.AddComponent<VFXEffectsWaterSplash>();
         }
     }
 }
