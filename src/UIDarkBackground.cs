@@ -120,7 +120,7 @@ public class UIDarkBackground : MonoBehaviour, IUIProvider
         string id = Random.Range(0, 10000).ToString();
 
         // alphaDark is on a 0–255 scale. The default of 85 gives an alpha of about 0.33.
-        Color color = new Color((1.0f), (1.0f), (1.0f), alphaDark / 255);
+        Color color = new Color(1.0f, 1.0f, 1.0f, alphaDark / 255);
 
         HOTween.To(darkBackground, speed, new TweenParms().Prop("color", color).Id(id)
         .OnComplete(GOM.DestroyAnimatedById, id));
@@ -132,7 +132,7 @@ public class UIDarkBackground : MonoBehaviour, IUIProvider
         boxCollider.enabled = false;
         string id = Random.Range(0, 10000).ToString();
 
-        Color color = new Color((0.0f), (0.0f), (0.0f), 0);
+        Color color = new Color(0.0f, 0.0f, 0.0f, 0);
 
         HOTween.To(darkBackground, speed, new TweenParms().Prop("color", color).Id(id).OnComplete(GOM.DestroyAnimatedById, id));
     }

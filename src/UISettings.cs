@@ -260,7 +260,7 @@ public class UISettings : MonoBehaviour, IUIProvider
             UIPanel darkBackGroundPanelPanel 					= darkBackGroundPanel.AddComponent<UIPanel>();
             // One depth below the settings panel, so the backdrop draws behind the menu and above
             // lower panels.
-            darkBackGroundPanelPanel.depth 						= (panel.GetComponent<UIPanel>().depth) - 1;
+            darkBackGroundPanelPanel.depth 						= panel.GetComponent<UIPanel>().depth - 1;
 
 			//create sprite
             GameObject darkBackGroundSpriteObject 						= GOM.CreateObjectLocal(darkBackGroundPanel, Vector3.zero, Vector3.one, GameObjectHandler.get.uiDarkBackgroundName);
