@@ -91,15 +91,15 @@ public class UIExitGameHandler : MonoBehaviour, IUIProvider
         {
             GameObject darkBackgroundPanel = GOM.CreateObjectLocal(uiRoot.gameObject, Vector3.zero, Vector3.one, GameObjectHandler.@get.uiDarkBackgroundPanelName);
             darkBackgroundPanel.layer = uiRoot.gameObject.layer;
-            UIPanel darkBackgroundPanelColition = darkBackgroundPanel.AddComponent<UIPanel>();
+            UIPanel darkBackgroundUIPanel = darkBackgroundPanel.AddComponent<UIPanel>();
             // One depth below the dialog's panel, so the dimming layer draws beneath the dialog
             // and above whatever lies under it.
-            darkBackgroundPanelColition.depth = panel.GetComponent<UIPanel>().depth - 1;
+            darkBackgroundUIPanel.depth = panel.GetComponent<UIPanel>().depth - 1;
 
             GameObject darkBackgroundSprite = GOM.CreateObjectLocal(darkBackgroundPanel, Vector3.zero, Vector3.one, GameObjectHandler.@get.uiDarkBackgroundName);
 
-            UI2DSprite darkBackgroundSpriteColor = darkBackgroundSprite.AddComponent<UI2DSprite>();
-            darkBackgroundSpriteColor.gameObject.layer = darkBackgroundPanelColition.gameObject.layer;
+            UI2DSprite darkBackgroundUISprite = darkBackgroundSprite.AddComponent<UI2DSprite>();
+            darkBackgroundUISprite.gameObject.layer = darkBackgroundUIPanel.gameObject.layer;
 
             // Without an object pool the panel and sprite stay but get no sprite, collider or
             // click handler.
@@ -108,13 +108,13 @@ public class UIExitGameHandler : MonoBehaviour, IUIProvider
                 return;
             }
 
-            darkBackgroundSpriteColor.sprite2D = ObjectPoolHandler.@get.GetSprite(GameObjectHandler.@get.uiDarkBackgroundSpriteName);
-            darkBackgroundSpriteColor.color = UIHanlder.@get.uiDarkBackgroundColor;
+            darkBackgroundUISprite.sprite2D = ObjectPoolHandler.@get.GetSprite(GameObjectHandler.@get.uiDarkBackgroundSpriteName);
+            darkBackgroundUISprite.color = UIHanlder.@get.uiDarkBackgroundColor;
 
-            darkBackgroundSpriteColor.width = ResolutionManager.WidthForUI;
-            darkBackgroundSpriteColor.height = ResolutionManager.HeightForUI;
+            darkBackgroundUISprite.width = ResolutionManager.WidthForUI;
+            darkBackgroundUISprite.height = ResolutionManager.HeightForUI;
 
-            darkBackgroundPanelColition.sortingOrder = 0;
+            darkBackgroundUIPanel.sortingOrder = 0;
 
             UIStretch darkBackgroundStretch = darkBackgroundSprite.AddComponent<UIStretch>();
             darkBackgroundStretch.style = UIStretch.Style.Both;
