@@ -84,27 +84,27 @@ public class UICoin: MonoBehaviour, IUIProvider
 		oldScale = uiGoldAddButtonOpen.transform.localScale;
 		// Each scale is recomputed from its current value, so resizing is turned off once done
 		// (below): a later call does not scale again on top of the last.
-		float futureScalePositionXX = ResolutionManager.DPIByValueFloat(oldScale.x);
-		float futureScalePositionYY = ResolutionManager.DPIByValueFloat(oldScale.y);
+		float futureScaleX = ResolutionManager.DPIByValueFloat(oldScale.x);
+		float futureScaleY = ResolutionManager.DPIByValueFloat(oldScale.y);
 		// Z is set to 1 so only the on-screen size follows the density.
-		uiGoldAddButtonOpen.transform.localScale = new Vector3(futureScalePositionXX, futureScalePositionYY, 1);
+		uiGoldAddButtonOpen.transform.localScale = new Vector3(futureScaleX, futureScaleY, 1);
 		
 		
 		oldScale = uiRubyAddButtonOpen.transform.localScale;
-		futureScalePositionXX = ResolutionManager.DPIByValueFloat(oldScale.x);
-		futureScalePositionYY =ResolutionManager.DPIByValueFloat(oldScale.y);
-		uiRubyAddButtonOpen.transform.localScale = new Vector3(futureScalePositionXX, futureScalePositionYY, 1);
+		futureScaleX = ResolutionManager.DPIByValueFloat(oldScale.x);
+		futureScaleY =ResolutionManager.DPIByValueFloat(oldScale.y);
+		uiRubyAddButtonOpen.transform.localScale = new Vector3(futureScaleX, futureScaleY, 1);
 		
 		oldScale = uiGoldIconButtonOpen.transform.localScale;
-		futureScalePositionXX = ResolutionManager.DPIByValueFloat(oldScale.x);
-		futureScalePositionYY = ResolutionManager.DPIByValueFloat(oldScale.y);
-		uiGoldIconButtonOpen.transform.localScale = new Vector3(futureScalePositionXX, futureScalePositionYY, 1);
+		futureScaleX = ResolutionManager.DPIByValueFloat(oldScale.x);
+		futureScaleY = ResolutionManager.DPIByValueFloat(oldScale.y);
+		uiGoldIconButtonOpen.transform.localScale = new Vector3(futureScaleX, futureScaleY, 1);
 
 		
 		oldScale = uiRubyIconButtonOpen.transform.localScale;
-		futureScalePositionXX = ResolutionManager.DPIByValueFloat(oldScale.x);
-		futureScalePositionYY =ResolutionManager.DPIByValueFloat(oldScale.y);
-		uiRubyIconButtonOpen.transform.localScale = new Vector3(futureScalePositionXX, futureScalePositionYY, 1);
+		futureScaleX = ResolutionManager.DPIByValueFloat(oldScale.x);
+		futureScaleY =ResolutionManager.DPIByValueFloat(oldScale.y);
+		uiRubyIconButtonOpen.transform.localScale = new Vector3(futureScaleX, futureScaleY, 1);
 		
 		uiResizableByScreenSize = false;
 	}
