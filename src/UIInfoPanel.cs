@@ -158,18 +158,18 @@ public class UIInfoPanel : MonoBehaviour, IUIProvider
 
         infoPanelMaxTop = rootPosition_topLeft.y - halfBackgroundHeight ;
         float rootPosition_maxBottom = rootPosition_bottomRight.y;
-        float widthOfFullSizeDown = infoPanelMaxTop - rootPosition_maxBottom;
+        float heightOfFullSizeDown = infoPanelMaxTop - rootPosition_maxBottom;
         // Threshold lies 60% of the way down from the top limit and marks where the panel returns
         // to its default height.
-        float widthOfHalfSize = widthOfFullSizeDown * 0.6f;
-        infoPanelThresholdTop = infoPanelMaxTop - widthOfHalfSize;
+        float heightOfHalfSize = heightOfFullSizeDown * 0.6f;
+        infoPanelThresholdTop = infoPanelMaxTop - heightOfHalfSize;
 
         infoPanelMaxRight = rootPosition_bottomRight.x - halfBackgroundWidth;
         float rootPosition_maxLeft = rootPosition_bottomLeft.x;
-        float heightOfFullSizeRight = infoPanelMaxRight - rootPosition_maxLeft;
+        float widthOfFullSizeRight = infoPanelMaxRight - rootPosition_maxLeft;
         // Threshold lies 80% of the way in from the right limit.
-        float heightOfHalfSize = heightOfFullSizeRight * 0.8f;
-        infoPanelThresholdRight = infoPanelMaxRight - heightOfHalfSize;
+        float widthOfHalfSize = widthOfFullSizeRight * 0.8f;
+        infoPanelThresholdRight = infoPanelMaxRight - widthOfHalfSize;
         #endregion
     }
 
