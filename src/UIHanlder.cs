@@ -152,9 +152,9 @@ public class UIHanlder : MonoBehaviour
             return;
 
         if (held_providers.Count > 0) {
-            IUIProvider ch_provider = held_providers[0];
-            ch_provider.UI_DoVisible();
-            UI_Delay_Remove(ch_provider);
+            IUIProvider heldProvider = held_providers[0];
+            heldProvider.UI_DoVisible();
+            UI_Delay_Remove(heldProvider);
         }
     }
 

@@ -15,14 +15,14 @@ public class VFXEffectsWaterSplash : MonoBehaviour
     {
         Vector3 position =  CameraHandler.get.mainCamera.ScreenToWorldPoint(CameraHandler.get.currentTouch.pos);
         AudioHandler.get.AudioPlay("water_click", gameObject);
-        var o = Instantiate(ObjectPoolHandler.get.GetPrefab("vfx_water_splash"), Vector3.zero, Quaternion.identity);
-        o.transform.GetOrAddComponent<ViewTool>().SetDepth(31000);
+        var splash = Instantiate(ObjectPoolHandler.get.GetPrefab("vfx_water_splash"), Vector3.zero, Quaternion.identity);
+        splash.transform.GetOrAddComponent<ViewTool>().SetDepth(31000);
 
-        o.transform.parent = GameObjectHandler.get.VFXObjectParent.transform;
+        splash.transform.parent = GameObjectHandler.get.VFXObjectParent.transform;
         // The splash takes this object's local scale.
-        o.transform.localScale = transform.localScale;
-        o.transform.position = position;
-        go.Enqueue(o);
+        splash.transform.localScale = transform.localScale;
+        splash.transform.position = position;
+        go.Enqueue(splash);
         StartCoroutine(DestroyObjects(2.5f));
     }
 
