@@ -1029,7 +1029,7 @@ public class UICMProductionBuilding : MonoBehaviour, IUIProvider
         }
 	}
 	
-	public GameObject jakfjkas; 
+	public GameObject uiAnimationBlinkLastTarget;
 	public void UI_AnimationBlinkStart(string itemID, GameObject targetObject)
 	{
 		string animationHTID = Guid.NewGuid().ToString();
@@ -1039,7 +1039,7 @@ public class UICMProductionBuilding : MonoBehaviour, IUIProvider
 			uiAnimationBlinkInProccessesID.Add(itemID, animationHTID);
 	
 			Vector3[] motionPath = new Vector3[]{new Vector3(1.15f, 1.15f, 1.15f)};
-			jakfjkas = targetObject;
+			uiAnimationBlinkLastTarget = targetObject;
 			HOTween.To( targetObject.transform, 0.5f, new TweenParms().Prop( "localScale", new PlugVector3Path( motionPath, PathType.Linear ) ).Id(animationHTID).Loops(-1, LoopType.Yoyo) );
 		}
 	}
