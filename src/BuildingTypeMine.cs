@@ -183,17 +183,17 @@ public class BuildingTypeMine : MonoBehaviour, BuildingType
     {
         var datas = InventoryHandler.get.data.GetInventoryDataByID(_inventoryItem.ID);
         List<InventoryTypeData> datasRequired = datas.requireObject;
-        List<InventoryTypeData> inv = new List<InventoryTypeData>();
-        InventoryTypeData asd = new InventoryTypeData();
-        asd.ID = _inventoryItem.ID;
-        asd.Count = 1;
-        inv.Add(asd);
-        bool HasJam1 = false;
+        List<InventoryTypeData> missingItems = new List<InventoryTypeData>();
+        InventoryTypeData missingItem = new InventoryTypeData();
+        missingItem.ID = _inventoryItem.ID;
+        missingItem.Count = 1;
+        missingItems.Add(missingItem);
+        bool hasStock = false;
         // Only the player's stock of this ID is checked. The requireObject list read above is not
         // checked.
         if (datas.Count > 0)
-            HasJam1 = true;
-        if (HasJam1)
+            hasStock = true;
+        if (hasStock)
         {
             // The unit is removed locally before the server replies. The reply in
             // CollectMineCallback adds the mined items.
@@ -205,7 +205,7 @@ public class BuildingTypeMine : MonoBehaviour, BuildingType
         }
         else
         {
-            UINotEnoughInventory.get.UI_DoVisible_ByData(inv, Inventory_Add, _inventoryItem);
+            UINotEnoughInventory.get.UI_DoVisible_ByData(missingItems, Inventory_Add, _inventoryItem);
         }
     }
 
@@ -266,8 +266,8 @@ public class BuildingTypeMine : MonoBehaviour, BuildingType
             obj.transform.localScale = new Vector3(Mathf.Pow(0.9f, xPosition) * 0.55f, Mathf.Pow(0.9f, xPosition) * 0.55f, 0.55f);
             SpriteRenderer itemSprite = obj.GetComponent<SpriteRenderer>();
             itemSprite.sortingOrder = 31000 - ((i + 1) * 2);
-            SpriteRenderer ss = obj.transform.FindChild("glow").GetComponent<SpriteRenderer>();
-            ss.sortingOrder = itemSprite.sortingOrder - 1;
+            SpriteRenderer glowSprite = obj.transform.FindChild("glow").GetComponent<SpriteRenderer>();
+            glowSprite.sortingOrder = itemSprite.sortingOrder - 1;
         }
     }
 
