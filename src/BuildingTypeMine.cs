@@ -166,8 +166,7 @@ public class BuildingTypeMine : MonoBehaviour, BuildingType
         }
         if (stateMathString.ContainsKey(state))
         {
-            BuildingTypeMine.STATE ste = stateMathString[state];
-            this.mineState = ste;
+            this.mineState = stateMathString[state];
         }
         Update_Building();
     }
@@ -415,8 +414,7 @@ public class BuildingTypeMine : MonoBehaviour, BuildingType
         // message.
         if (LevelHandler.get.Level < data.RequireLevel)
         {
-            var value = string.Format("Unlocks at level {0}", data.RequireLevel);
-            UIPopupMessage.get.UI_DoVisible(value);
+            UIPopupMessage.get.UI_DoVisible(string.Format("Unlocks at level {0}", data.RequireLevel));
         }
         else
         {
@@ -426,7 +424,7 @@ public class BuildingTypeMine : MonoBehaviour, BuildingType
                 // BUILT only in the callback.
                 BGClientHandler.get.CheckOnMap("Mine", CheckMineCallback);
             }
-            else if ((int)mineState == (int)STATE.STILL_NOT_BUILT)
+            else if (mineState == STATE.STILL_NOT_BUILT)
             {
                 UIMine.get.specialName = data.Name;
                 // Only the first resource entry is used as the build cost.
@@ -728,7 +726,7 @@ public class BuildingTypeMine : MonoBehaviour, BuildingType
     #region Other Depth
     public void GI_Object_SetDepth()
     {
-        var order = GetDepthByPosition - 0;
+        var order = GetDepthByPosition;
         buildingObjectViewTool.SetDepth(order);
 		
         if ( buildingInventoryObjectViewTool != null )
@@ -891,7 +889,7 @@ public class BuildingTypeMine : MonoBehaviour, BuildingType
         // Each new item is placed 2 below the previous one, and its glow goes 1 below the item, so
         // earlier items draw on top.
         itemSpriteRenderer.sortingOrder = 31000-(childCount*2);
-        GameObject go = Instantiate(itemGameObject) as GameObject;
+        GameObject go = Instantiate(itemGameObject);
         go.name = inventoryItem.UID;
         go.transform.parent = buildingInventoryObjectsParent.transform;
         //The current local scale of this transform relative to its parent
@@ -911,7 +909,7 @@ public class BuildingTypeMine : MonoBehaviour, BuildingType
         colorGlow.a = 0;
 
 
-        inventoryReadyGlowObject = Instantiate(childItemGameObject) as GameObject;
+        inventoryReadyGlowObject = Instantiate(childItemGameObject);
         inventoryReadyGlowObject.transform.parent = go.transform;
         inventoryReadyGlowObject.transform.localScale = new Vector3(1.25f,1.25f, 1f);
         inventoryReadyGlowObject.transform.localPosition = new Vector3(0, 0, 0);
