@@ -163,7 +163,7 @@ public class BuildingTypeProductionBuilding : MonoBehaviour, BuildingType, CellO
 						Destroy (go_success);
 					}
 				
-					go_success = (GameObject)GameObject.Instantiate (ObjectPoolHandler.get.GetPrefab ("animation_particle_gather_products"));
+					go_success = GameObject.Instantiate (ObjectPoolHandler.get.GetPrefab ("animation_particle_gather_products"));
 					go_success.transform.parent = transform;
 					go_success.transform.localScale = new Vector3 (1, 1, 1);
 					go_success.transform.localPosition = new Vector3 (120, -75, 0);
@@ -314,7 +314,7 @@ public class BuildingTypeProductionBuilding : MonoBehaviour, BuildingType, CellO
 			}
 			
 			//Snap to Grid Position of dragged object
-			Building_SnapToGrid (CameraHandler.get.mainCamera.ScreenToWorldPoint ((Vector3)delta));
+			Building_SnapToGrid (CameraHandler.get.mainCamera.ScreenToWorldPoint (delta));
 			
 			positionCurrent = GetCellPosition;
 			
@@ -1475,7 +1475,7 @@ public class BuildingTypeProductionBuilding : MonoBehaviour, BuildingType, CellO
 		newInventoryReadyObjectSR.sharedMaterial = GOM.MaterialBySpriteName(newInventoryReadyObjectSR.sprite);
 		newInventoryReadyObjectSR.sortingOrder = 31000 - (a * 2);
 		
-		GameObject inventoryReadyObject = (GameObject.Instantiate(newInventoryReadyObject) as GameObject);
+		GameObject inventoryReadyObject = GameObject.Instantiate(newInventoryReadyObject);
 		inventoryReadyObject.name = inventoryItem.UID;
 		inventoryReadyObject.transform.parent = buildingInventoryObjectsParent.transform;
 		inventoryReadyObject.transform.localScale = new Vector3(Mathf.Pow(0.9f, numberOfLayers) * 0.55f, Mathf.Pow(0.9f, numberOfLayers) * 0.55f, 0.55f);
@@ -1501,7 +1501,7 @@ public class BuildingTypeProductionBuilding : MonoBehaviour, BuildingType, CellO
 			// The target colour has alpha 0, so the endless yoyo tween fades the glow in and out.
 			currentSpriteColor.a = 0;
 			
-			inventoryReadyGlowObject = GameObject.Instantiate (emptyGlowObject) as GameObject;
+			inventoryReadyGlowObject = GameObject.Instantiate (emptyGlowObject);
 			
 			inventoryReadyGlowObject.transform.parent = inventoryReadyObject.transform;
 			inventoryReadyGlowObject.transform.localScale = new Vector3 (1.25f, 1.25f, 1f);
