@@ -641,13 +641,13 @@ public class BuildingTypeProductionBuilding : MonoBehaviour, BuildingType, CellO
 					// Moves the glow onto the new head item of the stack.
 					inventoryReadyGlowObject.transform.parent = inventoryInReadyObjects [0].transform;
 					
-					SpriteRenderer srr = inv.GetComponent<SpriteRenderer> ();
-					int iorder = srr.sortingOrder;
+					SpriteRenderer collectedSprite = inv.GetComponent<SpriteRenderer> ();
+					int collectedOrder = collectedSprite.sortingOrder;
 					
 					inventoryReadyGlowObject.transform.localScale = new Vector3 (1, 1, 1);
 					inventoryReadyGlowObject.transform.localPosition = Vector3.zero;
-					SpriteRenderer sp = inventoryReadyGlowObject.transform.GetOrAddComponent<SpriteRenderer> ();
-					sp.sortingOrder = iorder - 1;
+					SpriteRenderer glowSprite = inventoryReadyGlowObject.transform.GetOrAddComponent<SpriteRenderer> ();
+					glowSprite.sortingOrder = collectedOrder - 1;
 					
 					GI_Inventory_ShakeEffect (inventoryInReadyObjects [0]);
 				}
