@@ -325,7 +325,7 @@ public class BuildingTypeField : MonoBehaviour, BuildingType, CellObject
 				{
 					for (int i = 0; i < needItems.Count; i++)
 			        {
-						InventoryData fullItem = InventoryHandler.get.inventoryDataManager.GetInventoryDataByID(needItems[i].ID);
+						InventoryData fullItem = InventoryHandler.get.data.GetInventoryDataByID(needItems[i].ID);
 						
 						if(InventoryHandler.get.data.RemoveInventory(fullItem , needItems[i].Count) == false)
 						{

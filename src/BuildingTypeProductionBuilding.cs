@@ -540,7 +540,7 @@ public class BuildingTypeProductionBuilding : MonoBehaviour, BuildingType, CellO
 			{
 				for (int i = 0; i < requireObject.Count; i++)
 				{
-					InventoryData requiredInventory = InventoryHandler.get.inventoryDataManager.GetInventoryDataByID (requireObject [i].ID);
+					InventoryData requiredInventory = InventoryHandler.get.data.GetInventoryDataByID (requireObject [i].ID);
 
 					InventoryHandler.get.data.RemoveInventory (requiredInventory, requireObject [i].Count);
 				}
