@@ -94,7 +94,6 @@ public class BuildingTypeAnimal : MonoBehaviour, BuildingType, CellObject
     #region ORIGINAL_VALUES
 
     private int rubyGA;
-    private Animator anim;
 
     #endregion
 
@@ -241,11 +240,11 @@ public class BuildingTypeAnimal : MonoBehaviour, BuildingType, CellObject
             }
         }
 
-        anim.SetTrigger(hungry);
+        animator.SetTrigger(hungry);
         float timeOffsetForAnimation = UnityEngine.Random.Range(0.0f, 1.0f); // to avoid sync issue for the same animation for every animal
         // Playing the current state with an empty name restarts it at a random normalized time,
         // which is what the offset above is for.
-        anim.Play(string.Empty, 0, timeOffsetForAnimation);
+        animator.Play(string.Empty, 0, timeOffsetForAnimation);
     }
 
     public void Inventory_Add(InventoryData _inventoryItem)
@@ -320,7 +319,7 @@ public class BuildingTypeAnimal : MonoBehaviour, BuildingType, CellObject
                     UIAnimation.get.mInventoryIconBarnScale);
 
                 Building_Move_Stop();
-                anim.SetTrigger(destroy);
+                animator.SetTrigger(destroy);
 
                 BGClientHandler.get.AnimalCollect(data.UID, buildingAnimalPaddock.data.UID, data.ID,
                     Network_Inventory_Remove_Complete);
@@ -447,9 +446,9 @@ public class BuildingTypeAnimal : MonoBehaviour, BuildingType, CellObject
         // waits.
         movingLock = true;
         Building_Move_Stop();
-        anim.SetTrigger(complete);
+        animator.SetTrigger(complete);
         float timeOffsetForAnimation = UnityEngine.Random.Range(0.0f, 1.0f); // to avoid sync issue for the same animation for every animal
-        anim.Play(string.Empty, 0, timeOffsetForAnimation);
+        animator.Play(string.Empty, 0, timeOffsetForAnimation);
     }
 
     public void Inventory_SpeedUp(int speedUpCost)
@@ -640,7 +639,7 @@ public class BuildingTypeAnimal : MonoBehaviour, BuildingType, CellObject
 
     public void ChangeIdle()
     {
-        anim.SetTrigger(j_idle);
+        animator.SetTrigger(j_idle);
     }
 
     #endregion
@@ -662,12 +661,12 @@ public class BuildingTypeAnimal : MonoBehaviour, BuildingType, CellObject
             GameObjectHandler.get.buildingObjectInventoryParent);
 
         GI_Object_Load(data.BuildingType);
-        anim = buildingObject.GetComponent<Animator>();
+        animator = buildingObject.GetComponent<Animator>();
         
         // The idle trigger is fired only for this ID, and only when onBuilt is true.
         if (data.ID == "3004" && onBuilt)
         {
-            anim.SetTrigger(idle);
+            animator.SetTrigger(idle);
         }
     }
 
@@ -840,7 +839,7 @@ public class BuildingTypeAnimal : MonoBehaviour, BuildingType, CellObject
         // Kills any running walk tween so two tweens never drive the position at once.
         GOM.HTIDKill(buildingMoveAnimationID);
 
-        anim.SetTrigger(GOM.RandomInt(new[] {walkAndEat, walk}));
+        animator.SetTrigger(GOM.RandomInt(new[] {walkAndEat, walk}));
         var randomNextPosition = GOM.RandomPositionAndRemove(buildingAnimalPaddock.buildingChildsMovePositions);
         var buildingNextPosition =
             GOM.ZeroYValue(CellHandler.get.CellVectorToWorldPosition(randomNextPosition), -1);
@@ -909,7 +908,7 @@ public class BuildingTypeAnimal : MonoBehaviour, BuildingType, CellObject
         // Standing kills the walk tween where it is. The next walk starts from the stored target
         // position.
         GOM.HTIDKill(buildingMoveAnimationID);
-        anim.SetTrigger(GOM.RandomInt(new[] {eating, eating_2}));
+        animator.SetTrigger(GOM.RandomInt(new[] {eating, eating_2}));
     }
 
 
