@@ -439,7 +439,6 @@ public class BuildingTypeAnimal : MonoBehaviour, BuildingType, CellObject
 
     public void Inventory_Production_Complete(object returnObject)
     {
-        InventoryData localInventory = returnObject as InventoryData;
         InventoryOnProduction = false;
         inventoryCompleted = true;
         // Stops the walk tween and sets movingLock so the animal stays put while its product

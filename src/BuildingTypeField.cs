@@ -541,7 +541,6 @@ public class BuildingTypeField : MonoBehaviour, BuildingType, CellObject
     {
         buildingState = TypesData.STATE_READY;
         
-        InventoryData inventoryData = returnObject as InventoryData;
         inventoryCompleted = true;
         inventoryTimeAction = null;
         GI_Inventory_UpdateState(inventoryCurrent, "4");

@@ -786,8 +786,6 @@ public class BuildingTypeProductionBuilding : MonoBehaviour, BuildingType, CellO
 	/// <param name="returnObject">Return object.</param>
 	public void Inventory_Production_Complete (object returnObject)
 	{
-		InventoryData inventoryItem = returnObject as InventoryData;
-		
 		// Moves the running item from the queue to the ready set and stack. Clearing
 		// inventoryCurrent before starting the next lets the guard in Inventory_Production pass.
 		inventoriesInProduction.Remove (inventoryCurrent);
@@ -1433,8 +1431,6 @@ public class BuildingTypeProductionBuilding : MonoBehaviour, BuildingType, CellO
 				localPosition = new Vector3(-20 + numberOfLayers * 10, 6 + numberOfLayers * 20, 0);
 			}
 			    
-			Vector3 localScale = Vector3.one;
-			    
 			inventoryInReadyObjects[i].transform.localScale = new Vector3(Mathf.Pow(0.9f, numberOfLayers) * 0.55f, Mathf.Pow(0.9f, numberOfLayers) * 0.55f, 0.55f);
 			inventoryInReadyObjects[i].transform.localPosition = localPosition;
 			SpriteRenderer sr = inventoryInReadyObjects[i].GetComponent<SpriteRenderer>();
@@ -1465,8 +1461,6 @@ public class BuildingTypeProductionBuilding : MonoBehaviour, BuildingType, CellO
 			localPosition = new Vector3(-20 + numberOfLayers * 10, 6 + numberOfLayers * 20, 0);
 		}
 		
-		Vector3 localScale = Vector3.one;
-
 		GameObject newInventoryReadyObject = ObjectPoolHandler.get.GetPrefab ("emptySpriteObject");
 
 		SpriteRenderer newInventoryReadyObjectSR = newInventoryReadyObject.transform.GetOrAddComponent<SpriteRenderer> ();

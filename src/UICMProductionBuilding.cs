@@ -639,7 +639,6 @@ public class UICMProductionBuilding : MonoBehaviour, IUIProvider
 			// UI_Slot_Preview_Remove turns it off.
 			tweenColor.enabled = true;
 			
-			Color startColor = Color.white;
 			Color endColor = new Color(1f, 1f, 1f, 0.3f);
 
 			tweenColor.from = Color.white;
@@ -701,8 +700,6 @@ public class UICMProductionBuilding : MonoBehaviour, IUIProvider
 	{
 		string[] inventoryIDs = buildingType.data.RequireID.ToArray();
         InventoryData[] inventories = InventoryHandler.get.data.GetInventoriesByIDSortingByLevelTwo (inventoryIDs);
-		
-		InventoryData[] inventoriesPageSorted = null;
 		
 		int inventoriesLength = inventories.Length;
 		
