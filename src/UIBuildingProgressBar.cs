@@ -80,7 +80,7 @@ public class UIBuildingProgressBar: MonoBehaviour, IUIProvider {
           if(LevelHandler.get.Level<6){
             uiInventoryTimeLabel.text = TimeActionHandler.get.TimeToString(buildingTimeAction.RemainingTime);
             uiInventoryTimeProgressSprite.fillAmount = buildingTimeAction.PercentageComplete;
-            uiInventorySpeedUpCoastLabel.text = 0 + string.Empty;
+            uiInventorySpeedUpCoastLabel.text = "0";
           } else {
             uiInventoryTimeLabel.text = TimeActionHandler.get.TimeToString(buildingTimeAction.RemainingTime);
             uiInventorySpeedUpCoastLabel.text = TimeActionHandler.get.SpeedUp_Coast(buildingTimeAction).ToString();

@@ -189,7 +189,7 @@ public class UICMProductionBuilding : MonoBehaviour, IUIProvider
 					if(TutorialHandler.get.currentTutorialData != null && TutorialHandler.get.currentTutorialData.EventGame == TypesData.TUTORIAL_EVENT_INVENTORY_READY && TutorialHandler.get.currentTutorialData.TargetID[1].Equals(buildingType.inventoryCurrent.ID) && LevelHandler.get.Level < 6) {
 						// During the inventory-ready tutorial step for this item, and below level
 						// 6, the label shows 0 so the first speed up is shown as free.
-						uiCMMainItemSpeedUpCoastLabel.text = 0 + string.Empty;
+						uiCMMainItemSpeedUpCoastLabel.text = "0";
 					}
 				}
 			}
@@ -235,7 +235,7 @@ public class UICMProductionBuilding : MonoBehaviour, IUIProvider
 					
                 // #TUTORIAL [free speed up]
 				if(TutorialHandler.get.currentTutorialData != null && TutorialHandler.get.currentTutorialData.EventGame == TypesData.TUTORIAL_EVENT_INVENTORY_READY && TutorialHandler.get.currentTutorialData.TargetID[1].Equals(buildingType.inventoryCurrent.ID) && LevelHandler.get.Level < 6) {
-					uiCMMainItemSpeedUpCoastLabel.text = 0 + string.Empty;
+					uiCMMainItemSpeedUpCoastLabel.text = "0";
 				}
 			}
 		}
@@ -317,7 +317,7 @@ public class UICMProductionBuilding : MonoBehaviour, IUIProvider
         InventoryData[] inventories = InventoryHandler.get.data.GetInventoriesByIDSortingByLevelTwo (inventoryIDs);
 		// One selector per five items, e.g. 11 items give CeilToInt(2.2) = 3 selectors; a single
 		// page gets none.
-		int selectorCount = (int)Mathf.CeilToInt(inventories.Length / 5f);	
+		int selectorCount = Mathf.CeilToInt(inventories.Length / 5f);	
 		
 		if(selectorCount <= 1) {
 			return;
@@ -541,7 +541,7 @@ public class UICMProductionBuilding : MonoBehaviour, IUIProvider
 			uiCMBuildingSlotsCount = 1;
 		}
 		
-		uiCMMainItemSpeedUpButon.SetActive(inventoriesInProduction.Length > 0 ? true : false);
+		uiCMMainItemSpeedUpButon.SetActive(inventoriesInProduction.Length > 0);
 		
 		for(int i = 0; i < uiCMDropSlotsObjects.Length; i++) {
 			GameObject slotObject = uiCMDropSlotsObjects[i];
@@ -558,7 +558,7 @@ public class UICMProductionBuilding : MonoBehaviour, IUIProvider
 				
 				if(i < buildingItemsInProductionCount) {
 					GameObject cm_slot_item_icon = slotObject.transform.FindChild("cm_slot_item_icon").gameObject;
-					cm_slot_item_icon.gameObject.SetActive(true);
+					cm_slot_item_icon.SetActive(true);
 					
 					UI2DSprite sprite = cm_slot_item_icon.GetComponent<UI2DSprite>();
 					sprite.sprite2D = ObjectPoolHandler.get.GetSprite(inventoriesInProduction[i].InventoryType[0].objectName);
@@ -625,7 +625,7 @@ public class UICMProductionBuilding : MonoBehaviour, IUIProvider
 			UI2DSprite slot_item_icon_sprite = slot_item_icon.transform.GetComponent<UI2DSprite>();
 			
 			slot_item_icon_sprite.sprite2D = ObjectPoolHandler.get.GetSprite(inventoryData.InventoryType[0].objectName);
-			slot_item_icon_sprite.material = GOM.MaterialBySpriteName(slot_item_icon_sprite.sprite2D, false, false);;
+			slot_item_icon_sprite.material = GOM.MaterialBySpriteName(slot_item_icon_sprite.sprite2D, false, false);
 			SpriteSize.SetMiddle(slot_item_icon_sprite, 140);
 			slot_item_icon_sprite.depth = 300 + buildingSlotsCount;
 			
