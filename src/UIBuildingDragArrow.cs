@@ -40,25 +40,18 @@ public class UIBuildingDragArrow : MonoBehaviour, IUIProvider {
   /// since pressedTime.
   /// </summary>
   public void UI_DoVisible_DragArrow(float pressedTime){
-    float first_pressed_time = 0.0f;
     if (!visible) {
       panel.SetActive(true);
-      first_pressed_time = pressedTime;
       // Raised 0.3 world units so the arrow sits above the finger.
       panel.transform.position = CameraHandler.get.uiCamera.ScreenToWorldPoint(CameraHandler.get.currentTouch.pos)+new Vector3(0.0f,0.3f,0.0f);
       visible = true;
     }
     else {
-      float passed_time = 0.0f;
-      if(passed_time==0.0f){
-        passed_time = first_pressed_time - RealTime.time;
-      }
       // Fill is 1.9 times the seconds held, e.g. 0.5 s gives 0.95; values past 1 are left to the
       // sprite.
       float time_progress = RealTime.time-pressedTime;
       time_progress = Mathf.Abs(time_progress);
-      float dynamic_time_progress = time_progress*1.9f;
-      uiBuildingDragArrowForeground.fillAmount = dynamic_time_progress;
+      uiBuildingDragArrowForeground.fillAmount = time_progress*1.9f;
     }
   }
 }
