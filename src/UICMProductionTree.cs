@@ -32,7 +32,7 @@ public class UICMProductionTree : MonoBehaviour, IUIProvider
     public int uiCMHeight = 865;
     public int uiCMWidth = 1153;
 
-    public static UICMProductionTree @get
+    public static UICMProductionTree get
     {
         get
         {
@@ -72,7 +72,7 @@ public class UICMProductionTree : MonoBehaviour, IUIProvider
     {
         if (!inited)
         {
-            UIHanlder.@get.UI_Add(this);
+            UIHanlder.get.UI_Add(this);
             inited = true;
         }
     }
@@ -92,10 +92,10 @@ public class UICMProductionTree : MonoBehaviour, IUIProvider
                 // Slots left from an earlier opening are removed before new ones are made, so they
                 // never stack.
                 UI_DoClear();
-                UIHanlder.@get.UI_Close_BesidesThis(this);
+                UIHanlder.get.UI_Close_BesidesThis(this);
                 UI_DoVisible_Animation();
                 UI_Items_Create();
-                UIHanlder.@get.UI_DoVisibled(this);
+                UIHanlder.get.UI_DoVisibled(this);
             }
             // Set even when buildingType is null, so a call with no building still marks the menu
             // as visible with no panel shown.
@@ -109,7 +109,7 @@ public class UICMProductionTree : MonoBehaviour, IUIProvider
         {
             UI_DoHide_Animation();
             visible = false;
-            UIHanlder.@get.UI_Hided(this);
+            UIHanlder.get.UI_Hided(this);
         }
     }
 
@@ -147,7 +147,7 @@ public class UICMProductionTree : MonoBehaviour, IUIProvider
             if (buildingType != null)
             {
                 UI_DoClear();
-                UIHanlder.@get.UI_Close_BesidesThis(this);
+                UIHanlder.get.UI_Close_BesidesThis(this);
                 UI_DoVisible_Animation();
                 UI_Items_Create();
                 UI_Helper();
@@ -195,15 +195,15 @@ public class UICMProductionTree : MonoBehaviour, IUIProvider
         {
             helperObject.SetActive(true);
 
-            UILabel uiHelperLabel = GOM.FindInChild<UILabel>(helperObject, GameObjectHandler.@get.uiFriendsItemUserNameLabelObjectName);
+            UILabel uiHelperLabel = GOM.FindInChild<UILabel>(helperObject, GameObjectHandler.get.uiFriendsItemUserNameLabelObjectName);
             uiHelperLabel.text = buildingType.data.FarmName;
             // The block is reused: the last helper's need-help marker and avatar go first.
             helperObject.transform.FindChild("ui_friends_need_help").gameObject.SetActive(false);
-            GOM.FindInChild<UITexture>(helperObject, GameObjectHandler.@get.uiFriendsItemAvatarSpriteObjectName).mainTexture = null;
+            GOM.FindInChild<UITexture>(helperObject, GameObjectHandler.get.uiFriendsItemAvatarSpriteObjectName).mainTexture = null;
 
-            if (UIFriends.@get.data.helperFriendsItems.ContainsKey(buildingType.data.HelperID))
+            if (UIFriends.get.data.helperFriendsItems.ContainsKey(buildingType.data.HelperID))
             {
-                UIFriendsType friendsListItem = UIFriends.@get.data.helperFriendsItems[buildingType.data.HelperID];
+                UIFriendsType friendsListItem = UIFriends.get.data.helperFriendsItems[buildingType.data.HelperID];
 
                 GameObject uiNeedHelp = helperObject.transform.FindChild("ui_friends_need_help").gameObject;
                 uiNeedHelp.SetActive(friendsListItem.UserType.needHelp);
@@ -214,8 +214,8 @@ public class UICMProductionTree : MonoBehaviour, IUIProvider
                 {
                     uiHelperLabel.text = friendsListItem.uiItemName.text;
 
-                    UITexture tx = GOM.FindInChild<UITexture>(friendsListItem.uiItemObject, GameObjectHandler.@get.uiFriendsItemAvatarSpriteObjectName);
-                    UITexture helper_tx = GOM.FindInChild<UITexture>(helperObject, GameObjectHandler.@get.uiFriendsItemAvatarSpriteObjectName);
+                    UITexture tx = GOM.FindInChild<UITexture>(friendsListItem.uiItemObject, GameObjectHandler.get.uiFriendsItemAvatarSpriteObjectName);
+                    UITexture helper_tx = GOM.FindInChild<UITexture>(helperObject, GameObjectHandler.get.uiFriendsItemAvatarSpriteObjectName);
                     helper_tx.mainTexture = tx.mainTexture;
                 }
             }
@@ -236,19 +236,19 @@ public class UICMProductionTree : MonoBehaviour, IUIProvider
         InventoryData[] inventories = null;
         if (buildingType.buildingState == TypesData.STATE_READY)
         {
-            inventories = InventoryHandler.@get.data.GetInventoriesByIDs(buildingType.data.RequireID.ToArray()).Where(b => b.Type == TypesData.TYPE_INVENTORY_GATHER && b.ID != "7132" && b.ID != "7131").ToArray();
+            inventories = InventoryHandler.get.data.GetInventoriesByIDs(buildingType.data.RequireID.ToArray()).Where(b => b.Type == TypesData.TYPE_INVENTORY_GATHER && b.ID != "7132" && b.ID != "7131").ToArray();
         }
         else if (buildingType.data.SlotsCount == 4)
         {
-            inventories = InventoryHandler.@get.data.GetInventoriesByIDs(buildingType.data.RequireID.ToArray()).Where(b => b.Type == TypesData.TYPE_INVENTORY_DESTROYER || b.ID == "7132").ToArray();
+            inventories = InventoryHandler.get.data.GetInventoriesByIDs(buildingType.data.RequireID.ToArray()).Where(b => b.Type == TypesData.TYPE_INVENTORY_DESTROYER || b.ID == "7132").ToArray();
         }
         else if (buildingType.data.SlotsCount == 5)
         {
-            inventories = InventoryHandler.@get.data.GetInventoriesByIDs(buildingType.data.RequireID.ToArray()).Where(b => b.Type == TypesData.TYPE_INVENTORY_DESTROYER).ToArray();
+            inventories = InventoryHandler.get.data.GetInventoriesByIDs(buildingType.data.RequireID.ToArray()).Where(b => b.Type == TypesData.TYPE_INVENTORY_DESTROYER).ToArray();
         }
         else
         {
-            inventories = InventoryHandler.@get.data.GetInventoriesByIDs(buildingType.data.RequireID.ToArray()).Where(b => b.Type == TypesData.TYPE_INVENTORY_DESTROYER).ToArray();
+            inventories = InventoryHandler.get.data.GetInventoriesByIDs(buildingType.data.RequireID.ToArray()).Where(b => b.Type == TypesData.TYPE_INVENTORY_DESTROYER).ToArray();
         }
 
         // GetInventoryLocalPosition has places for only two slots, so a third or later item sits
@@ -273,7 +273,7 @@ public class UICMProductionTree : MonoBehaviour, IUIProvider
         Vector3 targetPosition = uiItem.transform.position;
 
         UI2DSprite uiItemSprite = GOM.FindInChild<UI2DSprite>(uiItem, "item_sprite");
-        uiItemSprite.sprite2D = ObjectPoolHandler.@get.GetSprite(inventoryData.InventoryType[0].objectName);
+        uiItemSprite.sprite2D = ObjectPoolHandler.get.GetSprite(inventoryData.InventoryType[0].objectName);
         uiItemSprite.material = GOM.MaterialBySpriteName(uiItemSprite.sprite2D, false, false);
         SpriteSize.SetMiddle(uiItemSprite, 140);
 
@@ -315,15 +315,15 @@ public class UICMProductionTree : MonoBehaviour, IUIProvider
     /// </summary>
     public void GoToHelper()
     {
-        if (UIFriends.@get.data.helperFriendsItems.ContainsKey(buildingType.data.HelperID))
+        if (UIFriends.get.data.helperFriendsItems.ContainsKey(buildingType.data.HelperID))
         {
-            UIFriends.@get.PressedOnItem(UIFriends.@get.data.helperFriendsData.Find(b => b.m_Login == buildingType.data.HelperID), false);
+            UIFriends.get.PressedOnItem(UIFriends.get.data.helperFriendsData.Find(b => b.m_Login == buildingType.data.HelperID), false);
         }
         else
         {
             UserType userType = new UserType(buildingType.data.HelperID, string.Empty, false, TypesData.FRIEND_TYPE_HELPER, string.Empty, 0);
             userType.name = buildingType.data.FarmName;
-            UIFriends.@get.PressedOnItem(userType, false);
+            UIFriends.get.PressedOnItem(userType, false);
         }
         UI_DoHide();
     }
@@ -369,8 +369,8 @@ public class UICMProductionTree : MonoBehaviour, IUIProvider
     IEnumerator UI_Position()
     {
         panel.transform.localPosition = Vector3.zero;
-        CameraHandler.@get.moveToObject = true;
-        CameraHandler.@get.CameraRepositionToPoint(CellHandler.@get.CellVectorToWorldPosition(buildingType.GetCellPosition), panel);
+        CameraHandler.get.moveToObject = true;
+        CameraHandler.get.CameraRepositionToPoint(CellHandler.get.CellVectorToWorldPosition(buildingType.GetCellPosition), panel);
         yield return null;
     }
 
@@ -389,7 +389,7 @@ public class UICMProductionTree : MonoBehaviour, IUIProvider
     {
         get
         {
-            return GameObjectHandler.@get.uiRoot.transform.position;
+            return GameObjectHandler.get.uiRoot.transform.position;
         }
     }
 
@@ -397,7 +397,7 @@ public class UICMProductionTree : MonoBehaviour, IUIProvider
     {
         get
         {
-            return GameObjectHandler.@get.uiRoot.transform.localScale.x;
+            return GameObjectHandler.get.uiRoot.transform.localScale.x;
         }
     }
 
@@ -417,12 +417,12 @@ public class UICMProductionTree : MonoBehaviour, IUIProvider
     /// </summary>
     Vector3 UiRootScaleDevite(Vector3 value)
     {
-        return value / GetUIRootScale / (750 / CameraHandler.@get.mainCamera.orthographicSize);
+        return value / GetUIRootScale / (750 / CameraHandler.get.mainCamera.orthographicSize);
     }
 
     float UiRootScaleDevite(float value)
     {
-        return value / GetUIRootScale / (750 / CameraHandler.@get.mainCamera.orthographicSize);
+        return value / GetUIRootScale / (750 / CameraHandler.get.mainCamera.orthographicSize);
     }
 
     /// <summary>
