@@ -166,8 +166,7 @@ public class BuildingTypeMine : MonoBehaviour, BuildingType
         }
         if (stateMathString.ContainsKey(state))
         {
-            BuildingTypeMine.STATE ste = stateMathString[state];
-            this.mineState = ste;
+            this.mineState = stateMathString[state];
         }
         Update_Building();
     }
@@ -183,17 +182,17 @@ public class BuildingTypeMine : MonoBehaviour, BuildingType
     {
         var datas = InventoryHandler.get.data.GetInventoryDataByID(_inventoryItem.ID);
         List<InventoryTypeData> datasRequired = datas.requireObject;
-        List<InventoryTypeData> inv = new List<InventoryTypeData>();
-        InventoryTypeData asd = new InventoryTypeData();
-        asd.ID = _inventoryItem.ID;
-        asd.Count = 1;
-        inv.Add(asd);
-        bool HasJam1 = false;
+        List<InventoryTypeData> missingItems = new List<InventoryTypeData>();
+        InventoryTypeData missingItem = new InventoryTypeData();
+        missingItem.ID = _inventoryItem.ID;
+        missingItem.Count = 1;
+        missingItems.Add(missingItem);
+        bool hasStock = false;
         // Only the player's stock of this ID is checked. The requireObject list read above is not
         // checked.
         if (datas.Count > 0)
-            HasJam1 = true;
-        if (HasJam1)
+            hasStock = true;
+        if (hasStock)
         {
             // The unit is removed locally before the server replies. The reply in
             // CollectMineCallback adds the mined items.
@@ -205,7 +204,7 @@ public class BuildingTypeMine : MonoBehaviour, BuildingType
         }
         else
         {
-            UINotEnoughInventory.get.UI_DoVisible_ByData(inv, Inventory_Add, _inventoryItem);
+            UINotEnoughInventory.get.UI_DoVisible_ByData(missingItems, Inventory_Add, _inventoryItem);
         }
     }
 
@@ -266,8 +265,8 @@ public class BuildingTypeMine : MonoBehaviour, BuildingType
             obj.transform.localScale = new Vector3(Mathf.Pow(0.9f, xPosition) * 0.55f, Mathf.Pow(0.9f, xPosition) * 0.55f, 0.55f);
             SpriteRenderer itemSprite = obj.GetComponent<SpriteRenderer>();
             itemSprite.sortingOrder = 31000 - ((i + 1) * 2);
-            SpriteRenderer ss = obj.transform.FindChild("glow").GetComponent<SpriteRenderer>();
-            ss.sortingOrder = itemSprite.sortingOrder - 1;
+            SpriteRenderer glowSprite = obj.transform.FindChild("glow").GetComponent<SpriteRenderer>();
+            glowSprite.sortingOrder = itemSprite.sortingOrder - 1;
         }
     }
 
@@ -415,8 +414,7 @@ public class BuildingTypeMine : MonoBehaviour, BuildingType
         // message.
         if (LevelHandler.get.Level < data.RequireLevel)
         {
-            var value = string.Format("Unlocks at level {0}", data.RequireLevel);
-            UIPopupMessage.get.UI_DoVisible(value);
+            UIPopupMessage.get.UI_DoVisible(string.Format("Unlocks at level {0}", data.RequireLevel));
         }
         else
         {
@@ -426,7 +424,7 @@ public class BuildingTypeMine : MonoBehaviour, BuildingType
                 // BUILT only in the callback.
                 BGClientHandler.get.CheckOnMap("Mine", CheckMineCallback);
             }
-            else if ((int)mineState == (int)STATE.STILL_NOT_BUILT)
+            else if (mineState == STATE.STILL_NOT_BUILT)
             {
                 UIMine.get.specialName = data.Name;
                 // Only the first resource entry is used as the build cost.
@@ -728,7 +726,7 @@ public class BuildingTypeMine : MonoBehaviour, BuildingType
     #region Other Depth
     public void GI_Object_SetDepth()
     {
-        var order = GetDepthByPosition - 0;
+        var order = GetDepthByPosition;
         buildingObjectViewTool.SetDepth(order);
 		
         if ( buildingInventoryObjectViewTool != null )
@@ -891,7 +889,7 @@ public class BuildingTypeMine : MonoBehaviour, BuildingType
         // Each new item is placed 2 below the previous one, and its glow goes 1 below the item, so
         // earlier items draw on top.
         itemSpriteRenderer.sortingOrder = 31000-(childCount*2);
-        GameObject go = Instantiate(itemGameObject) as GameObject;
+        GameObject go = Instantiate(itemGameObject);
         go.name = inventoryItem.UID;
         go.transform.parent = buildingInventoryObjectsParent.transform;
         //The current local scale of this transform relative to its parent
@@ -911,7 +909,7 @@ public class BuildingTypeMine : MonoBehaviour, BuildingType
         colorGlow.a = 0;
 
 
-        inventoryReadyGlowObject = Instantiate(childItemGameObject) as GameObject;
+        inventoryReadyGlowObject = Instantiate(childItemGameObject);
         inventoryReadyGlowObject.transform.parent = go.transform;
         inventoryReadyGlowObject.transform.localScale = new Vector3(1.25f,1.25f, 1f);
         inventoryReadyGlowObject.transform.localPosition = new Vector3(0, 0, 0);

@@ -163,7 +163,7 @@ public class BuildingTypeProductionBuilding : MonoBehaviour, BuildingType, CellO
 						Destroy (go_success);
 					}
 				
-					go_success = (GameObject)GameObject.Instantiate (ObjectPoolHandler.get.GetPrefab ("animation_particle_gather_products"));
+					go_success = GameObject.Instantiate (ObjectPoolHandler.get.GetPrefab ("animation_particle_gather_products"));
 					go_success.transform.parent = transform;
 					go_success.transform.localScale = new Vector3 (1, 1, 1);
 					go_success.transform.localPosition = new Vector3 (120, -75, 0);
@@ -314,7 +314,7 @@ public class BuildingTypeProductionBuilding : MonoBehaviour, BuildingType, CellO
 			}
 			
 			//Snap to Grid Position of dragged object
-			Building_SnapToGrid (CameraHandler.get.mainCamera.ScreenToWorldPoint ((Vector3)delta));
+			Building_SnapToGrid (CameraHandler.get.mainCamera.ScreenToWorldPoint (delta));
 			
 			positionCurrent = GetCellPosition;
 			
@@ -540,7 +540,7 @@ public class BuildingTypeProductionBuilding : MonoBehaviour, BuildingType, CellO
 			{
 				for (int i = 0; i < requireObject.Count; i++)
 				{
-					InventoryData requiredInventory = InventoryHandler.get.inventoryDataManager.GetInventoryDataByID (requireObject [i].ID);
+					InventoryData requiredInventory = InventoryHandler.get.data.GetInventoryDataByID (requireObject [i].ID);
 
 					InventoryHandler.get.data.RemoveInventory (requiredInventory, requireObject [i].Count);
 				}
@@ -641,13 +641,13 @@ public class BuildingTypeProductionBuilding : MonoBehaviour, BuildingType, CellO
 					// Moves the glow onto the new head item of the stack.
 					inventoryReadyGlowObject.transform.parent = inventoryInReadyObjects [0].transform;
 					
-					SpriteRenderer srr = inv.GetComponent<SpriteRenderer> ();
-					int iorder = srr.sortingOrder;
+					SpriteRenderer collectedSprite = inv.GetComponent<SpriteRenderer> ();
+					int collectedOrder = collectedSprite.sortingOrder;
 					
 					inventoryReadyGlowObject.transform.localScale = new Vector3 (1, 1, 1);
 					inventoryReadyGlowObject.transform.localPosition = Vector3.zero;
-					SpriteRenderer sp = inventoryReadyGlowObject.transform.GetOrAddComponent<SpriteRenderer> ();
-					sp.sortingOrder = iorder - 1;
+					SpriteRenderer glowSprite = inventoryReadyGlowObject.transform.GetOrAddComponent<SpriteRenderer> ();
+					glowSprite.sortingOrder = collectedOrder - 1;
 					
 					GI_Inventory_ShakeEffect (inventoryInReadyObjects [0]);
 				}
@@ -786,8 +786,6 @@ public class BuildingTypeProductionBuilding : MonoBehaviour, BuildingType, CellO
 	/// <param name="returnObject">Return object.</param>
 	public void Inventory_Production_Complete (object returnObject)
 	{
-		InventoryData inventoryItem = returnObject as InventoryData;
-		
 		// Moves the running item from the queue to the ready set and stack. Clearing
 		// inventoryCurrent before starting the next lets the guard in Inventory_Production pass.
 		inventoriesInProduction.Remove (inventoryCurrent);
@@ -1433,8 +1431,6 @@ public class BuildingTypeProductionBuilding : MonoBehaviour, BuildingType, CellO
 				localPosition = new Vector3(-20 + numberOfLayers * 10, 6 + numberOfLayers * 20, 0);
 			}
 			    
-			Vector3 localScale = Vector3.one;
-			    
 			inventoryInReadyObjects[i].transform.localScale = new Vector3(Mathf.Pow(0.9f, numberOfLayers) * 0.55f, Mathf.Pow(0.9f, numberOfLayers) * 0.55f, 0.55f);
 			inventoryInReadyObjects[i].transform.localPosition = localPosition;
 			SpriteRenderer sr = inventoryInReadyObjects[i].GetComponent<SpriteRenderer>();
@@ -1465,8 +1461,6 @@ public class BuildingTypeProductionBuilding : MonoBehaviour, BuildingType, CellO
 			localPosition = new Vector3(-20 + numberOfLayers * 10, 6 + numberOfLayers * 20, 0);
 		}
 		
-		Vector3 localScale = Vector3.one;
-
 		GameObject newInventoryReadyObject = ObjectPoolHandler.get.GetPrefab ("emptySpriteObject");
 
 		SpriteRenderer newInventoryReadyObjectSR = newInventoryReadyObject.transform.GetOrAddComponent<SpriteRenderer> ();
@@ -1475,7 +1469,7 @@ public class BuildingTypeProductionBuilding : MonoBehaviour, BuildingType, CellO
 		newInventoryReadyObjectSR.sharedMaterial = GOM.MaterialBySpriteName(newInventoryReadyObjectSR.sprite);
 		newInventoryReadyObjectSR.sortingOrder = 31000 - (a * 2);
 		
-		GameObject inventoryReadyObject = (GameObject.Instantiate(newInventoryReadyObject) as GameObject);
+		GameObject inventoryReadyObject = GameObject.Instantiate(newInventoryReadyObject);
 		inventoryReadyObject.name = inventoryItem.UID;
 		inventoryReadyObject.transform.parent = buildingInventoryObjectsParent.transform;
 		inventoryReadyObject.transform.localScale = new Vector3(Mathf.Pow(0.9f, numberOfLayers) * 0.55f, Mathf.Pow(0.9f, numberOfLayers) * 0.55f, 0.55f);
@@ -1501,7 +1495,7 @@ public class BuildingTypeProductionBuilding : MonoBehaviour, BuildingType, CellO
 			// The target colour has alpha 0, so the endless yoyo tween fades the glow in and out.
 			currentSpriteColor.a = 0;
 			
-			inventoryReadyGlowObject = GameObject.Instantiate (emptyGlowObject) as GameObject;
+			inventoryReadyGlowObject = GameObject.Instantiate (emptyGlowObject);
 			
 			inventoryReadyGlowObject.transform.parent = inventoryReadyObject.transform;
 			inventoryReadyGlowObject.transform.localScale = new Vector3 (1.25f, 1.25f, 1f);
