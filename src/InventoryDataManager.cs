@@ -74,63 +74,63 @@ public class InventoryDataManager : MonoBehaviour
 
         return null;
     }
-    public string GetInventoryType(string buildingID)
+    public string GetInventoryType(string inventoryID)
     {
         // Throws when the ID is unknown, because GetData reads fields from a null source.
-        return GetData(GetInventoryDataByID(buildingID)).Type;
+        return GetData(GetInventoryDataByID(inventoryID)).Type;
     }
-    public bool GetCanInventoryProductionByCount(InventoryData buildingData, int buildingCount)
+    public bool GetCanInventoryProductionByCount(InventoryData inventoryData, int needCount)
     {
-        if(buildingData.Count >= buildingCount)
+        if(inventoryData.Count >= needCount)
         {
             return true;
         }
         return false;
     }
-    public bool GetInventoryIsRequireLevel(string buildingID)
+    public bool GetInventoryIsRequireLevel(string inventoryID)
     {
         // True when the player's level is at least RequireLevel. At level 5, an item needing
         // level 5 gives true.
-        return GetInventoryDataByID(buildingID).RequireLevel > LevelHandler.get.Level ? false : true;
+        return GetInventoryDataByID(inventoryID).RequireLevel > LevelHandler.get.Level ? false : true;
     }
 
 
 
-    public InventoryData[] GetInventoriesByType(string buildingNeedType)
+    public InventoryData[] GetInventoriesByType(string needType)
     {
-        return InventoriesTypeData.Values.Where(b => b.Type == buildingNeedType).ToArray();
+        return InventoriesTypeData.Values.Where(b => b.Type == needType).ToArray();
     }
-    public InventoryData[] GetInventoriesByUIType(string buildingsNeedUIType)
+    public InventoryData[] GetInventoriesByUIType(string needUIType)
     {
-        return InventoriesTypeData.Values.Where(b => b.UiType.ui_type == buildingsNeedUIType).ToArray();
+        return InventoriesTypeData.Values.Where(b => b.UiType.ui_type == needUIType).ToArray();
     }
-    public InventoryData[] GetInventoriesByUITypeAndSortByLevelAscending(string buildingsNeedUIType)
+    public InventoryData[] GetInventoriesByUITypeAndSortByLevelAscending(string needUIType)
     {
-        InventoryData[] items = GetInventoriesByUIType(buildingsNeedUIType);
+        InventoryData[] items = GetInventoriesByUIType(needUIType);
 
         Array.Sort(items, delegate (InventoryData p1, InventoryData p2) { return p1.RequireLevel.CompareTo(p2.RequireLevel); });
 
         return items;
     }
-    public InventoryData[] GetInventoriesByUITypeAndLevel(string buildingsNeedUIType, int buildingsNeedLevel)
+    public InventoryData[] GetInventoriesByUITypeAndLevel(string needUIType, int needLevel)
     {
         // Keeps items whose RequireLevel is at most the given level, so level 3 keeps items
         // needing 0 to 3.
-        return InventoriesTypeData.Values.Where(b => b.UiType.ui_type == buildingsNeedUIType && (!(b.RequireLevel > buildingsNeedLevel))).ToArray();
+        return InventoriesTypeData.Values.Where(b => b.UiType.ui_type == needUIType && (!(b.RequireLevel > needLevel))).ToArray();
     }
-    public InventoryData[] GetObjectsByStoreTypeAndCurrentLevel(string buildingsNeedUIType)
+    public InventoryData[] GetObjectsByStoreTypeAndCurrentLevel(string needUIType)
     {
-        return InventoriesTypeData.Values.Where(b => b.UiType.ui_type == buildingsNeedUIType && (!(b.RequireLevel > LevelHandler.get.Level))).ToArray();
+        return InventoriesTypeData.Values.Where(b => b.UiType.ui_type == needUIType && (!(b.RequireLevel > LevelHandler.get.Level))).ToArray();
     }
-    public InventoryData[] GetInventoriesByUITypeAndLessTwoRequireLevel(string buildingsNeedUIType)
+    public InventoryData[] GetInventoriesByUITypeAndLessTwoRequireLevel(string needUIType)
     {
         // Filters on Type, not on UiType as the name says. At level 5 this keeps items needing
         // level 3 or lower.
-        return InventoriesTypeData.Values.Where(b => b.Type == buildingsNeedUIType && (!(b.RequireLevel > LevelHandler.get.Level - 2))).ToArray();
+        return InventoriesTypeData.Values.Where(b => b.Type == needUIType && (!(b.RequireLevel > LevelHandler.get.Level - 2))).ToArray();
     }
-    public InventoryData[] GetInventoriesByLevel(int buildingsNeedLevel)
+    public InventoryData[] GetInventoriesByLevel(int needLevel)
     {
-        return InventoriesTypeData.Values.Where(b => b.RequireLevel == buildingsNeedLevel).ToArray();
+        return InventoriesTypeData.Values.Where(b => b.RequireLevel == needLevel).ToArray();
     }
     public InventoryData[] GetInventoriesByIDSortingByLevelTwo(string[] _ids)
     {
