@@ -270,7 +270,6 @@ public class InventoryDataManager : MonoBehaviour
     {
         if (InventoriesTypeData.ContainsKey(inventoryData.ID))
         {
-            int inventoriesSizeBeforeAdd = InventoriesTypeData[inventoryData.ID].Count;
             InventoriesTypeData[inventoryData.ID].Count += inventoryAmount;
             if (inventoryData.Type == TypesData.TYPE_INVENTORY_SILO)
             {
@@ -291,7 +290,6 @@ public class InventoryDataManager : MonoBehaviour
     {
         if (InventoriesTypeData.ContainsKey(inventoryData.ID))
         {
-            int inventoriesSizeBeforeAdd = InventoriesTypeData[inventoryData.ID].Count;
             if (inventoryData.Type == TypesData.TYPE_INVENTORY_SILO)
             {
                 if (InventoryHandler.get.siloInventoriesCount + inventoryAmount > InventoryHandler.get.SiloMaxSize)
@@ -360,7 +358,6 @@ public class InventoryDataManager : MonoBehaviour
     {
         if (InventoriesTypeData.ContainsKey(inventoryData.ID))
         {
-            int inventoriesSizeBeforeAdd = InventoriesTypeData[inventoryData.ID].Count;
             if (inventoryData.Type == TypesData.TYPE_INVENTORY_SILO)
             {
                 InventoriesTypeData[inventoryData.ID].Count += inventoryAmount;
@@ -572,16 +569,14 @@ public class InventoryDataManager : MonoBehaviour
     }
     public int GetLevelsGiftsCountById(string _id)
     {
-        int _giftCount = 1;
-        return _giftCount;
+        return 1;
     }
 
     public RequireTypeData GetRequiredById(string requiredID)
     {
         if(InventoryHandler.get.requiredsData.ContainsKey(requiredID))
         {
-            RequireTypeData requiredData = InventoryHandler.get.requiredsData[requiredID];
-            return requiredData;
+            return InventoryHandler.get.requiredsData[requiredID];
         }
         return null;
     }
@@ -590,18 +585,14 @@ public class InventoryDataManager : MonoBehaviour
     {
         get
         {
-            int count = 0;
-            count = GetRequiredIncreaseCount("5002");
-            return count;
+            return GetRequiredIncreaseCount("5002");
         }
     }
     public int GetSiloIncreaseCount
     {
         get
         {
-            int count = 0;
-            count = GetRequiredIncreaseCount("5003");
-            return count;
+            return GetRequiredIncreaseCount("5003");
         }
     }
     /// <summary>
@@ -610,16 +601,12 @@ public class InventoryDataManager : MonoBehaviour
     /// </summary>
     public int GetRequiredIncreaseCount(string buildingID)
     {
-        int count = 0;
-        count = GetRequiredById(buildingID).increaseSizeCount;
-        return count;
+        return GetRequiredById(buildingID).increaseSizeCount;
     }
 
     public InventoryData GetDataByType(List<string> needIDs, string needType)
     {
-        InventoryData inventoryData = null;
-        inventoryData = GetData(GetInventoriesByIDs(needIDs.ToArray()).Where(b => b.Type == needType).FirstOrDefault());
-        return inventoryData;
+        return GetData(GetInventoriesByIDs(needIDs.ToArray()).Where(b => b.Type == needType).FirstOrDefault());
     }
     public InventoryData[] GetSiloItems
     {
@@ -781,9 +768,7 @@ public class InventoryDataManager : MonoBehaviour
     /// </summary>
     public int GetNeedCount(string _id, int needCount)
     {
-        int remine = 0;
-        remine = GetItemCount(_id) - needCount;
-        return Mathf.Abs(remine);
+        return Mathf.Abs(GetItemCount(_id) - needCount);
     }
     /// <summary>
     /// Unknown IDs count as enough.
