@@ -235,9 +235,7 @@ public class UIInventoryBar : MonoBehaviour, IUIProvider
 			// that moves by tens and ones. Both size and max are stepped in the same frame.
 			if (ui_progress_bar_view_size != ui_progress_bar_size || ui_progress_bar_view_max_size != ui_progress_bar_max_size)
 			{
-				int difference = 0;
-				
-				difference = ui_progress_bar_view_size - ui_progress_bar_size;
+				int difference = ui_progress_bar_view_size - ui_progress_bar_size;
 				if (difference > 2000) ui_progress_bar_view_size -= 1000;
 				else if (difference > 200) ui_progress_bar_view_size -= 100;
 				else if (difference > 20) ui_progress_bar_view_size -= 10;
@@ -247,9 +245,7 @@ public class UIInventoryBar : MonoBehaviour, IUIProvider
 				else if (difference < -20) ui_progress_bar_view_size += 10;
 				else if (difference < 0) ui_progress_bar_view_size += 1;
 				
-				int difference_max = 0;
-				
-				difference_max = ui_progress_bar_view_max_size - ui_progress_bar_max_size;
+				int difference_max = ui_progress_bar_view_max_size - ui_progress_bar_max_size;
 				if (difference_max > 2000) ui_progress_bar_view_max_size -= 1000;
 				else if (difference_max > 200) ui_progress_bar_view_max_size -= 100;
 				else if (difference_max > 20) ui_progress_bar_view_max_size -= 10;
