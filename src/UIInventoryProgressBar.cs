@@ -135,7 +135,7 @@ public class UIInventoryProgressBar : MonoBehaviour, IUIProvider
 		if (TutorialHandler.get.currentTutorialData != null && TutorialHandler.get.currentTutorialData.EventGame == TypesData.TUTORIAL_EVENT_INVENTORY_READY && buildingType.inventoryCurrent != null && TutorialHandler.get.currentTutorialData.TargetID[1].Equals(buildingType.inventoryCurrent.ID))
 		{
 			uiInventoryTimeLabel.text = TimeActionHandler.get.TimeToString(buildingTimeAction.RemainingTime);
-			uiInventorySpeedUpCoastLabel.text = "" + 0 + (string.Empty);
+			uiInventorySpeedUpCoastLabel.text = "0";
 			uiInventoryTimeProgressSprite.fillAmount = buildingTimeAction.PercentageComplete;
 			uiInventoryInformation.text = (buildingType.inventoryCurrent != null) ? buildingType.inventoryCurrent.Name : string.Empty;
 		}
@@ -184,7 +184,7 @@ public class UIInventoryProgressBar : MonoBehaviour, IUIProvider
 		{
 			if (canSpeedUp)
 			{
-				BuildingType buildingType = this.buildingType; // kept: a field's speed-up hides the panel, which clears the member
+				BuildingType buildingType = this.buildingType; // a field's speed-up hides the panel, which clears the member
 				// The cost is taken from the current time action at the moment of the second tap,
 				// not from the label that is displayed.
 				buildingType.Inventory_SpeedUp(TimeActionHandler.get.SpeedUp_Coast(buildingTimeAction));
@@ -289,8 +289,7 @@ public class UIInventoryProgressBar : MonoBehaviour, IUIProvider
 		// value takes effect.
 		panel.transform.position = new Vector3(selectedBuildingPos.x, selectedBuildingPos.y -0.075f, 0);
 
-		UIRoot _uiRoot = UIRoot.list[0];
-		UIPanel uiPanel = _uiRoot.GetComponent<UIPanel>();
+		UIPanel uiPanel = UIRoot.list[0].GetComponent<UIPanel>();
 		// Clamps the panel inside the corners of the first UIRoot panel, with uneven margins (0.4
 		// left, 1 right, 0.1 bottom, 0.4 top) so that the panel stays on screen.
 		panel.transform.position = new Vector3(Mathf.Clamp(selectedBuildingPos.x, uiPanel.worldCorners[0].x + 0.4f,  uiPanel.worldCorners[2].x - 1), Mathf.Clamp(selectedBuildingPos.y, uiPanel.worldCorners[0].y + 0.1f, uiPanel.worldCorners[2].y - 0.4f), 0);
