@@ -86,7 +86,7 @@ public class TutorialGIArrow : MonoBehaviour
             panel.gameObject.SetActive(false);
         }
 
-        //! Tracker: Положение во время перемещения стрелки
+        //! Tracker: the arrow's position while it moves
         public void GI_Position_Set(CellVector targetCellPosition)
         {
             targetWorldPosition = CellHandler.get.CellVectorToWorldPosition(targetCellPosition);
