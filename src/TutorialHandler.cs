@@ -1099,15 +1099,13 @@ public class TutorialHandler : MonoBehaviour
     /// </summary>
     public TutorialData GetTutorial()
     {
-        TutorialData tutorialData = new TutorialData();
         // Candidates are enabled steps unlocked at the current level. Example: at level 5, steps
         // with RequireLevel 3, 5 and 6 give the first two as candidates.
         TutorialData[] tutorialDatasFilter = tutorialsData.Where(b => b.RequireLevel <= LevelHandler.get.Level && !b.Disabled).ToArray();
         // Lower Priority runs first. Array.Sort is not stable, so steps with equal Priority come
         // out in no guaranteed order.
         Array.Sort(tutorialDatasFilter, delegate (TutorialData p1, TutorialData p2) { return p1.Priority.CompareTo(p2.Priority); });
-        tutorialData = tutorialDatasFilter.Length > 0 ? tutorialDatasFilter[0] : null;
-        return tutorialData;
+        return tutorialDatasFilter.Length > 0 ? tutorialDatasFilter[0] : null;
     }
 
     /// <summary>
@@ -1154,6 +1152,5 @@ public class TutorialHandler : MonoBehaviour
 
     private void TutorialProgressComplete(object responseData)
     {
-        BGCommand.BGCommandResponse tutorialCoponentResponse = responseData as BGCommand.BGCommandResponse;
     }
 }
