@@ -231,8 +231,8 @@ public class UIInventoryBar : MonoBehaviour, IUIProvider
 		while (true)
 		{
 			// Steps the shown values toward the targets by 1000, 100, 10 or 1 per frame, depending
-			// on the gap. A gap of 2345 goes to 1345, then 345, then 245, 145 and 45, and after
-			// that moves by tens and ones. Both size and max are stepped in the same frame.
+			// on the gap. A gap of 2345 goes to 1345, then by hundreds to 145, then by tens to 15
+			// and by ones to 0. Both size and max are stepped in the same frame.
 			if (ui_progress_bar_view_size != ui_progress_bar_size || ui_progress_bar_view_max_size != ui_progress_bar_max_size)
 			{
 				int difference = ui_progress_bar_view_size - ui_progress_bar_size;
