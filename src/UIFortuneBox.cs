@@ -109,7 +109,7 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 			// Initialize 9 objects
 			for(int i = 0; i < 9; ++i) {
 				// Instance template boxItem
-				fortuneBoxObjects[i] = Instantiate(fortuneBoxItem) as GameObject;
+				fortuneBoxObjects[i] = Instantiate(fortuneBoxItem);
 				fortuneBoxObjects[i].name = "fortune_box_" + i;
 
 				// Set parent
@@ -411,7 +411,7 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 				ObjectPoolHandler.@get.GetSprite(GameObjectHandler.@get.uiDarkBackgroundSpriteName);
 
 			// Coloring with transparency
-			uiDarkBackground2DSprite.color =  (Color)UIHanlder.@get.uiDarkBackgroundColor;
+			uiDarkBackground2DSprite.color =  UIHanlder.@get.uiDarkBackgroundColor;
 
 			// Setup size
 			uiDarkBackground2DSprite.width  = ResolutionManager.WidthForUI;
@@ -430,7 +430,7 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 			// Attach collider - cool for scaling
 			BoxCollider uiDarkBackgroundBoxCollider = uiDarkBackground.AddComponent<BoxCollider>();
 			uiDarkBackgroundBoxCollider.size = 
-			new Vector3((float) ResolutionManager.WidthForUI, (float) ResolutionManager.HeightForUI, 3.0f);
+			new Vector3(ResolutionManager.WidthForUI, ResolutionManager.HeightForUI, 3.0f);
 			
 			// Attach send button logic
 			UIButtonSend uiDarkBackgroundButtonFromUI = uiDarkBackground.AddComponent<UIButtonSend>();
@@ -998,7 +998,7 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 	{
 		if(e.parms != null) {
 			// The box index travels as the first element of the tween's callback parameter array.
-			int i = (int) (((object[])e.parms)[0]);
+			int i = (int) e.parms[0];
 
 			// Enable collider back :-)
 			fortuneBoxObjects[i].GetComponent<Collider>().enabled = true;
@@ -1008,7 +1008,7 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 	private void CheckOutBoxes(TweenEvent e)
 	{
 		if(e.parms != null) {
-			int i = (int) (((object[])e.parms)[0]);
+			int i = (int) e.parms[0];
 
 			// Only 8 element should to do the job
 			if(i == 8) {
@@ -1022,7 +1022,7 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 	private void CheckInBoxes(TweenEvent e)
 	{
 		if(e.parms != null) {
-			int i = (int) (((object[])e.parms)[0]);
+			int i = (int) e.parms[0];
 
 			// If last element has been shown
 			// We assume that all elements has been shown
