@@ -142,15 +142,15 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 			// Set initial costed number
 			for (int i = 0; i < starsLabels.Length; ++i )
 			{
-				const float A = 12.0f;
-				const float B = 2.0f;
-				float L = LevelHandler.@get.Level;
+				const float baseMultiplier = 12.0f;
+				const float levelFactor = 2.0f;
+				float level = LevelHandler.@get.Level;
 							
 				// Star reward per slot grows linearly with slot index and with the square root of
 				// player level. At level 8 with i = 1: (10 + 5) * (12 + sqrt(16)) = 15 * 16 = 240.
 				// The cast truncates toward zero, and the labels are filled only once, at first
 				// init, so a later level change does not refresh them.
-				int sum = (int) ((10 + i * 5) * (A + Mathf.Sqrt(B * L)));
+				int sum = (int) ((10 + i * 5) * (baseMultiplier + Mathf.Sqrt(levelFactor * level)));
 				starsLabels[i].text = sum.ToString ();
 			}
 
