@@ -580,10 +580,9 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 		}
 
 		// Stop current animation shake
-		var y = HOTween.GetTweenersByTarget(fortuneBoxes[selectedIndex].boxObject.transform.FindChild("fortune_box_front").transform, false);
-		foreach (var x in y)
+		foreach (Tweener tweener in HOTween.GetTweenersByTarget(fortuneBoxes[selectedIndex].boxObject.transform.FindChild("fortune_box_front").transform, false))
 		{
-			x.Kill();
+			tweener.Kill();
 		}
 
 		// Just toggle of front cube for particual box
