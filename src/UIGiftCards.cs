@@ -111,7 +111,7 @@ public class UIGiftCards : MonoBehaviour, IUIProvider
             VisibleAnimation();
             // currentPage is zero or negative, so its absolute value indexes newspaperData; after
             // a reopen this recentres on the page last viewed.
-            UI_Papers_Move_Animation((int)(currentPage));
+            UI_Papers_Move_Animation(currentPage);
 
             UIHanlder.get.UI_DoVisibled(this);
         }
@@ -380,7 +380,7 @@ public class UIGiftCards : MonoBehaviour, IUIProvider
         {
             currentPage += 1;
 
-            UI_Papers_Move_Animation((int)(currentPage));
+            UI_Papers_Move_Animation(currentPage);
         }
 
         UI_Button_update();
@@ -400,7 +400,7 @@ public class UIGiftCards : MonoBehaviour, IUIProvider
         {
             currentPage -= 1;
 
-            UI_Papers_Move_Animation((int)(currentPage));
+            UI_Papers_Move_Animation(currentPage);
         }
 
         UI_Button_update();
@@ -428,7 +428,7 @@ public class UIGiftCards : MonoBehaviour, IUIProvider
             {
                 // Adopts the centred page's stored number, so dragging and button presses keep the
                 // same page count.
-                currentPage = (int)item.PaperNumber;
+                currentPage = item.PaperNumber;
             }
             else
             {
