@@ -173,7 +173,7 @@ public class UICharacterNeighbor: MonoBehaviour, IUIProvider
 			parentPanel.depth = panel.GetComponent<UIPanel>().depth -1;
 			
 			GameObject backObject = GOM.CreateObjectLocal(parentObject, Vector3.zero, Vector3.one, GameObjectHandler.get.uiDarkBackgroundName);
-			UI2DSprite uiDarkBackground = backObject.AddComponent<UI2DSprite>() as UI2DSprite;
+			UI2DSprite uiDarkBackground = backObject.AddComponent<UI2DSprite>();
 			uiDarkBackground.gameObject.layer = parentPanel.gameObject.layer;
 			uiDarkBackground.sprite2D = ObjectPoolHandler.get.GetSprite(GameObjectHandler.get.uiDarkBackgroundSpriteName);
 			uiDarkBackground.color = UIHanlder.get.uiDarkBackgroundColor;
@@ -192,7 +192,7 @@ public class UICharacterNeighbor: MonoBehaviour, IUIProvider
 			secondCollider.size = new Vector3(ResolutionManager.WidthForBoxCollider, ResolutionManager.HeightForBoxCollider, 3);
 			
 			// Закрытие по тычку в подложу
-			UIButtonSend uiButtonSend = backObject.AddComponent<UIButtonSend>() as UIButtonSend;
+			UIButtonSend uiButtonSend = backObject.AddComponent<UIButtonSend>();
 			UIButtonSendParameters methodButtonParameter1 = new UIButtonSendParameters();
 			methodButtonParameter1.Event = UIButtonSendEvents.CALL_METHOD;
 			methodButtonParameter1.TargetGameObject = this.gameObject;
