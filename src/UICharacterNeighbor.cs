@@ -309,16 +309,16 @@ public class UICharacterNeighbor: MonoBehaviour, IUIProvider
 				// collect-missing window.
 				inventory.Count = inventoryCount;
 				
-				List<InventoryTypeData> inventoryGold = new List<InventoryTypeData>();
-				InventoryTypeData futureInventoryGold = new InventoryTypeData();
-				futureInventoryGold.Count = inventoryCount;
-				futureInventoryGold.ID = inventoryID;
+				List<InventoryTypeData> requiredInventories = new List<InventoryTypeData>();
+				InventoryTypeData requiredInventory = new InventoryTypeData();
+				requiredInventory.Count = inventoryCount;
+				requiredInventory.ID = inventoryID;
 				
 				// Добавляем
-				inventoryGold.Add(futureInventoryGold);	
+				requiredInventories.Add(requiredInventory);	
 				
 				// Показываем окно с збором недостающего
-				UINotEnoughInventory.get.UI_DoVisible_ByData(inventoryGold, Handler_DoYes, inventory);
+				UINotEnoughInventory.get.UI_DoVisible_ByData(requiredInventories, Handler_DoYes, inventory);
 			}
 		}
 		
