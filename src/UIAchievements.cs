@@ -488,7 +488,7 @@ public class UIAchievements : MonoBehaviour, IUIProvider
     /// </summary>
     public void UI_HighlightAchievement(string name, bool highlight = true)
     {
-        GameObject gameObject = FindAchievementPrefabByName(name);
+        GameObject achievementObject = FindAchievementPrefabByName(name);
         Dictionary<string, List<AchievementTypeData>> groups = GroupAchievements();
         // This throws KeyNotFoundException if the name is not a group key.
         List<AchievementTypeData> achivLings = groups[name];
@@ -501,15 +501,15 @@ public class UIAchievements : MonoBehaviour, IUIProvider
                 rubiesCount += g.Level;
             }
         }
-        GameObject prBar = gameObject.transform.FindChild("achievement_progress_bar").gameObject;
+        GameObject prBar = achievementObject.transform.FindChild("achievement_progress_bar").gameObject;
         prBar.SetActive(!highlight);
-        GameObject claimButton = gameObject.transform.FindChild("achievement_claim_reward").gameObject;
+        GameObject claimButton = achievementObject.transform.FindChild("achievement_claim_reward").gameObject;
         claimButton.SetActive(highlight);
-        GameObject rubies = gameObject.transform.Find("achievement_item_label_ruby").gameObject;
+        GameObject rubies = achievementObject.transform.Find("achievement_item_label_ruby").gameObject;
         rubies.SetActive(highlight);
         UILabel ruby_label = rubies.GetComponent<UILabel>();
         ruby_label.text = rubiesCount.ToString();
-        GameObject rubySprite = (gameObject.transform.Find("achievement_item_sprite_ruby")).gameObject;
+        GameObject rubySprite = (achievementObject.transform.Find("achievement_item_sprite_ruby")).gameObject;
         rubySprite.SetActive(highlight);
     }
 
