@@ -491,9 +491,9 @@ public class UIAchievements : MonoBehaviour, IUIProvider
         GameObject achievementObject = FindAchievementPrefabByName(name);
         Dictionary<string, List<AchievementTypeData>> groups = GroupAchievements();
         // This throws KeyNotFoundException if the name is not a group key.
-        List<AchievementTypeData> achivLings = groups[name];
+        List<AchievementTypeData> tiers = groups[name];
         int rubiesCount = 0;
-        foreach (AchievementTypeData g in achivLings)
+        foreach (AchievementTypeData g in tiers)
         {
             GPAchievement gpAchievement = GooglePlayManager.Instance.GetAchievement(g.ID);
             if (gpAchievement.State == AchievementState.Unlocked && !BGPlayServices.Instance.achievementsFormLoadingData.id_achievement.Contains(g.ID))
@@ -538,8 +538,8 @@ public class UIAchievements : MonoBehaviour, IUIProvider
         GPAchievement achievement = GooglePlayManager.Instance.GetAchievement(id);
         string name = achievement.Name.Remove(achievement.Name.Length - 2);
         Dictionary<string, List<AchievementTypeData>> groups = GroupAchievements();
-        List<AchievementTypeData> achivLings = groups[name];
-        foreach (AchievementTypeData g in achivLings)
+        List<AchievementTypeData> tiers = groups[name];
+        foreach (AchievementTypeData g in tiers)
         {
             GPAchievement gpAchievement = GooglePlayManager.Instance.GetAchievement(g.ID);
             if (gpAchievement.State != AchievementState.Unlocked || BGPlayServices.Instance.achievementsFormLoadingData.id_achievement.Contains(g.ID))
