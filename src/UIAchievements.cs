@@ -201,10 +201,10 @@ public class UIAchievements : MonoBehaviour, IUIProvider
 
             // background
             GameObject _Sprite = GOM.CreateObjectLocal(obj, new Vector3(0, 0, 0), Vector3.one, GameObjectHandler.get.uiDarkBackgroundName);
-            UI2DSprite _UI2DSpritePopup = _Sprite.AddComponent<UI2DSprite>();
-            _UI2DSpritePopup.gameObject.layer = _UIPanel.gameObject.layer;
-            _UI2DSpritePopup.sprite2D = ObjectPoolHandler.get.GetSprite(GameObjectHandler.get.uiDarkBackgroundSpriteName);
-            _UI2DSpritePopup.color = UIHanlder.get.uiDarkBackgroundColor;
+            UI2DSprite _UI2DSprite = _Sprite.AddComponent<UI2DSprite>();
+            _UI2DSprite.gameObject.layer = _UIPanel.gameObject.layer;
+            _UI2DSprite.sprite2D = ObjectPoolHandler.get.GetSprite(GameObjectHandler.get.uiDarkBackgroundSpriteName);
+            _UI2DSprite.color = UIHanlder.get.uiDarkBackgroundColor;
             UIStretch _UIStretch = _Sprite.AddComponent<UIStretch>();
             _UIStretch.style = UIStretch.Style.Both;
             // A negative padding makes the sprite overhang the screen by 200 on each axis, so no
@@ -212,13 +212,13 @@ public class UIAchievements : MonoBehaviour, IUIProvider
             _UIStretch.borderPadding = new Vector2(-200, -200);
             BoxCollider _BoxCollider = _Sprite.AddComponent<BoxCollider>();
             _BoxCollider.size = new Vector3(ResolutionManager.WidthForBoxCollider, ResolutionManager.HeightForBoxCollider, 3);
-            UIButtonSend _UIButtonTD = _Sprite.AddComponent<UIButtonSend>();
+            UIButtonSend _UIButtonSend = _Sprite.AddComponent<UIButtonSend>();
             UIButtonSendParameters _UIButtonSendParameters = new UIButtonSendParameters();
             _UIButtonSendParameters.Event = UIButtonSendEvents.CALL_METHOD;
             _UIButtonSendParameters.TargetGameObject = gameObject;
             // Tapping the dark backdrop closes the screen.
             _UIButtonSendParameters.CallMethod = "UI_DoHide";
-            _UIButtonTD.parameters = new UIButtonSendParameters[1] { _UIButtonSendParameters };
+            _UIButtonSend.parameters = new UIButtonSendParameters[1] { _UIButtonSendParameters };
         }
         else
         {
