@@ -421,14 +421,14 @@ public class UIFriendsDataManager : MonoBehaviour {
 	/// type leaves the item null, and the lookup after it then fails.
 	/// </summary>
 	IEnumerator StartLoadingImage ( string friendID, string url, string type ) {
-		UIFriendsType userType = null;
+		UIFriendsType uiType = null;
 		if (type == TypesData.FRIEND_TYPE_FRIEND || type == TypesData.FRIEND_TYPE_FOLLOWER) {
-			userType = UIFriends.get.uiItems[friendID];
+			uiType = UIFriends.get.uiItems[friendID];
 		} else if (type == TypesData.FRIEND_TYPE_HELPER) {
-			userType = helperFriendsItems[friendID];
+			uiType = helperFriendsItems[friendID];
         }
 
-        UITexture uiItemAvatarSprite = GOM.FindInChild<UITexture>(userType.uiItemObject, GameObjectHandler.get.uiFriendsItemAvatarSpriteObjectName);
+        UITexture uiItemAvatarSprite = GOM.FindInChild<UITexture>(uiType.uiItemObject, GameObjectHandler.get.uiFriendsItemAvatarSpriteObjectName);
 		WWW www = new WWW( url );
 		// The texture is set after the download finishes, on the avatar found before it started
 		// (unless that item was destroyed meanwhile), and on the friend's need-help slot.
