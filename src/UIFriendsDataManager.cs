@@ -388,10 +388,10 @@ public class UIFriendsDataManager : MonoBehaviour {
 
 		// ToList takes a copy, so entries can be removed from the dictionary while it is being
 		// walked.
-		foreach (var VARIABLE in needHelpFriendsItems.ToList ()) {
-			if ( IDs.Count == 0  || !IDs.Contains ( VARIABLE.Value.UserType.m_Login )) {
-				Destroy (VARIABLE.Value.uiItemObject);
-				needHelpFriendsItems.Remove(VARIABLE.Value.UserType.m_Login);
+		foreach (var item in needHelpFriendsItems.ToList ()) {
+			if ( IDs.Count == 0  || !IDs.Contains ( item.Value.UserType.m_Login )) {
+				Destroy (item.Value.uiItemObject);
+				needHelpFriendsItems.Remove(item.Value.UserType.m_Login);
 			}
 		}
 		
