@@ -244,13 +244,13 @@ public class UIFriendsDataManager : MonoBehaviour {
 			if (userType.GetURLImage.Equals( "ui_friends_menu_friend_slot_default_avatar")) {//default image
 				uiItemAvatarSprite.gameObject.SetActive( true );// avatar
 			} else if (!string.IsNullOrEmpty(userType.GetURLImage)) {
-				UITexture from = GOM.FindInChild<UITexture>(uiItemObject, GameObjectHandler.get.uiFriendsItemAvatarSpriteObjectName);
+				UITexture avatar = GOM.FindInChild<UITexture>(uiItemObject, GameObjectHandler.get.uiFriendsItemAvatarSpriteObjectName);
 				// This needs the login to be in uiItems, so the main item has to be created before
 				// this one.
-				UITexture to = GOM.FindInChild<UITexture>(UIFriends.get.uiItems[userType.m_Login].uiItemObject, GameObjectHandler.get.uiFriendsItemAvatarSpriteObjectName);
+				UITexture mainItemAvatar = GOM.FindInChild<UITexture>(UIFriends.get.uiItems[userType.m_Login].uiItemObject, GameObjectHandler.get.uiFriendsItemAvatarSpriteObjectName);
 				// The texture is copied when this runs; a download of the main item's picture still
 				// running sets this slot too when it finishes.
-				from.mainTexture = to.mainTexture;
+				avatar.mainTexture = mainItemAvatar.mainTexture;
 			} 
 			
 		} else {
@@ -278,9 +278,9 @@ public class UIFriendsDataManager : MonoBehaviour {
 			if (userType.GetURLImage.Equals( "ui_friends_menu_friend_slot_default_avatar")) {//default image
 				uiItemAvatarSprite.gameObject.SetActive( true );// avatar
 			} else if (!string.IsNullOrEmpty(userType.GetURLImage)) {
-				UITexture from = GOM.FindInChild<UITexture>(uiItemObject, GameObjectHandler.get.uiFriendsItemAvatarSpriteObjectName);
-				UITexture to = GOM.FindInChild<UITexture>(UIFriends.get.uiItems[userType.m_Login].uiItemObject, GameObjectHandler.get.uiFriendsItemAvatarSpriteObjectName);
-				from.mainTexture = to.mainTexture;
+				UITexture avatar = GOM.FindInChild<UITexture>(uiItemObject, GameObjectHandler.get.uiFriendsItemAvatarSpriteObjectName);
+				UITexture mainItemAvatar = GOM.FindInChild<UITexture>(UIFriends.get.uiItems[userType.m_Login].uiItemObject, GameObjectHandler.get.uiFriendsItemAvatarSpriteObjectName);
+				avatar.mainTexture = mainItemAvatar.mainTexture;
 			} 
 
 			BoxCollider boxCollider = uiItemObject.transform.GetOrAddComponent<BoxCollider>();
