@@ -463,18 +463,15 @@ public class UIFriendsDataManager : MonoBehaviour {
 	}
 
 	public Sprite GetAvatarSpriteByURL ( string avatartURL) {
-		Sprite sprite = ObjectPoolHandler.get.GetSprite(avatartURL);
-		return sprite;
+		return ObjectPoolHandler.get.GetSprite(avatartURL);
 	}
 
 	public Sprite GetWindowSpriteByType (string userType) {
-		Sprite sprite = new Sprite ();
-		return sprite ;
+		return new Sprite ();
 	}
 
 	public string GetUserNameByID (string userID) {
-		string str = string.Empty;
-		return str ;
+		return string.Empty;
 	}
 
 	/// <summary>
