@@ -22,24 +22,24 @@ public class UIFriendsInit : MonoBehaviour {
 			// Needs at least four entries in each of the tab, content-view and icon arrays, all in
 			// the same panel order.
 			for (int i = 0; i < 4 ; i ++) {
-				UIFriendsTab friendsType = new UIFriendsTab ();
-				friendsType.Button = UIFriends.get.uiFriendsTabs[i];
-				friendsType.ButtonTargetContentView = UIFriends.get.uiFriendsContentViewParents[i];
-				friendsType.ButtonIconSprite = GOM.FindInChild<UI2DSprite>(friendsType.Button, "ui_friends_tab_icon");
-				friendsType.ButtonIconActive = UIFriends.get.uiFriendsTabsIconSpriteActive[i];
-				friendsType.ButtonIconUnactive = UIFriends.get.uiFriendsTabsIconSpriteUnactive[i];
-				friendsType.ButtonPressedSprite = GOM.FindInChild<UI2DSprite>(friendsType.Button, "ui_friends_tab_bg").GetComponent<UI2DSprite>();
-				friendsType.Iteration = i;
+				UIFriendsTab friendsTab = new UIFriendsTab ();
+				friendsTab.Button = UIFriends.get.uiFriendsTabs[i];
+				friendsTab.ButtonTargetContentView = UIFriends.get.uiFriendsContentViewParents[i];
+				friendsTab.ButtonIconSprite = GOM.FindInChild<UI2DSprite>(friendsTab.Button, "ui_friends_tab_icon");
+				friendsTab.ButtonIconActive = UIFriends.get.uiFriendsTabsIconSpriteActive[i];
+				friendsTab.ButtonIconUnactive = UIFriends.get.uiFriendsTabsIconSpriteUnactive[i];
+				friendsTab.ButtonPressedSprite = GOM.FindInChild<UI2DSprite>(friendsTab.Button, "ui_friends_tab_bg").GetComponent<UI2DSprite>();
+				friendsTab.Iteration = i;
 				if (i == 0) {
-					friendsType.Type = "need_help";
+					friendsTab.Type = "need_help";
 				} else if (i == 1) {
-					friendsType.Type = "need_help_2";
+					friendsTab.Type = "need_help_2";
 				} else if (i == 2) {
-					friendsType.Type = "followers";
+					friendsTab.Type = "followers";
 				} else if (i == 3) {
-					friendsType.Type = "friends";
+					friendsTab.Type = "friends";
 				}
-				UIFriends.get.uiFriendsTabData.Add(friendsType);
+				UIFriends.get.uiFriendsTabData.Add(friendsTab);
 			}
 			inited = true;
 		}
