@@ -201,10 +201,10 @@ public class UIAchievements : MonoBehaviour, IUIProvider
 
             // background
             GameObject _Sprite = GOM.CreateObjectLocal(obj, new Vector3(0, 0, 0), Vector3.one, GameObjectHandler.get.uiDarkBackgroundName);
-            UI2DSprite _UI2DSpritePopup = _Sprite.AddComponent<UI2DSprite>();
-            _UI2DSpritePopup.gameObject.layer = _UIPanel.gameObject.layer;
-            _UI2DSpritePopup.sprite2D = ObjectPoolHandler.get.GetSprite(GameObjectHandler.get.uiDarkBackgroundSpriteName);
-            _UI2DSpritePopup.color = UIHanlder.get.uiDarkBackgroundColor;
+            UI2DSprite _UI2DSprite = _Sprite.AddComponent<UI2DSprite>();
+            _UI2DSprite.gameObject.layer = _UIPanel.gameObject.layer;
+            _UI2DSprite.sprite2D = ObjectPoolHandler.get.GetSprite(GameObjectHandler.get.uiDarkBackgroundSpriteName);
+            _UI2DSprite.color = UIHanlder.get.uiDarkBackgroundColor;
             UIStretch _UIStretch = _Sprite.AddComponent<UIStretch>();
             _UIStretch.style = UIStretch.Style.Both;
             // A negative padding makes the sprite overhang the screen by 200 on each axis, so no
@@ -212,13 +212,13 @@ public class UIAchievements : MonoBehaviour, IUIProvider
             _UIStretch.borderPadding = new Vector2(-200, -200);
             BoxCollider _BoxCollider = _Sprite.AddComponent<BoxCollider>();
             _BoxCollider.size = new Vector3(ResolutionManager.WidthForBoxCollider, ResolutionManager.HeightForBoxCollider, 3);
-            UIButtonSend _UIButtonTD = _Sprite.AddComponent<UIButtonSend>();
+            UIButtonSend _UIButtonSend = _Sprite.AddComponent<UIButtonSend>();
             UIButtonSendParameters _UIButtonSendParameters = new UIButtonSendParameters();
             _UIButtonSendParameters.Event = UIButtonSendEvents.CALL_METHOD;
             _UIButtonSendParameters.TargetGameObject = gameObject;
             // Tapping the dark backdrop closes the screen.
             _UIButtonSendParameters.CallMethod = "UI_DoHide";
-            _UIButtonTD.parameters = new UIButtonSendParameters[1] { _UIButtonSendParameters };
+            _UIButtonSend.parameters = new UIButtonSendParameters[1] { _UIButtonSendParameters };
         }
         else
         {
@@ -488,12 +488,12 @@ public class UIAchievements : MonoBehaviour, IUIProvider
     /// </summary>
     public void UI_HighlightAchievement(string name, bool highlight = true)
     {
-        GameObject gameObject = FindAchievementPrefabByName(name);
+        GameObject achievementObject = FindAchievementPrefabByName(name);
         Dictionary<string, List<AchievementTypeData>> groups = GroupAchievements();
         // This throws KeyNotFoundException if the name is not a group key.
-        List<AchievementTypeData> achivLings = groups[name];
+        List<AchievementTypeData> tiers = groups[name];
         int rubiesCount = 0;
-        foreach (AchievementTypeData g in achivLings)
+        foreach (AchievementTypeData g in tiers)
         {
             GPAchievement gpAchievement = GooglePlayManager.Instance.GetAchievement(g.ID);
             if (gpAchievement.State == AchievementState.Unlocked && !BGPlayServices.Instance.achievementsFormLoadingData.id_achievement.Contains(g.ID))
@@ -501,15 +501,15 @@ public class UIAchievements : MonoBehaviour, IUIProvider
                 rubiesCount += g.Level;
             }
         }
-        GameObject prBar = gameObject.transform.FindChild("achievement_progress_bar").gameObject;
+        GameObject prBar = achievementObject.transform.FindChild("achievement_progress_bar").gameObject;
         prBar.SetActive(!highlight);
-        GameObject claimButton = gameObject.transform.FindChild("achievement_claim_reward").gameObject;
+        GameObject claimButton = achievementObject.transform.FindChild("achievement_claim_reward").gameObject;
         claimButton.SetActive(highlight);
-        GameObject rubies = gameObject.transform.Find("achievement_item_label_ruby").gameObject;
+        GameObject rubies = achievementObject.transform.Find("achievement_item_label_ruby").gameObject;
         rubies.SetActive(highlight);
         UILabel ruby_label = rubies.GetComponent<UILabel>();
         ruby_label.text = rubiesCount.ToString();
-        GameObject rubySprite = (gameObject.transform.Find("achievement_item_sprite_ruby")).gameObject;
+        GameObject rubySprite = (achievementObject.transform.Find("achievement_item_sprite_ruby")).gameObject;
         rubySprite.SetActive(highlight);
     }
 
@@ -538,8 +538,8 @@ public class UIAchievements : MonoBehaviour, IUIProvider
         GPAchievement achievement = GooglePlayManager.Instance.GetAchievement(id);
         string name = achievement.Name.Remove(achievement.Name.Length - 2);
         Dictionary<string, List<AchievementTypeData>> groups = GroupAchievements();
-        List<AchievementTypeData> achivLings = groups[name];
-        foreach (AchievementTypeData g in achivLings)
+        List<AchievementTypeData> tiers = groups[name];
+        foreach (AchievementTypeData g in tiers)
         {
             GPAchievement gpAchievement = GooglePlayManager.Instance.GetAchievement(g.ID);
             if (gpAchievement.State != AchievementState.Unlocked || BGPlayServices.Instance.achievementsFormLoadingData.id_achievement.Contains(g.ID))

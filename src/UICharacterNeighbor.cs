@@ -173,7 +173,7 @@ public class UICharacterNeighbor: MonoBehaviour, IUIProvider
 			parentPanel.depth = panel.GetComponent<UIPanel>().depth -1;
 			
 			GameObject backObject = GOM.CreateObjectLocal(parentObject, Vector3.zero, Vector3.one, GameObjectHandler.get.uiDarkBackgroundName);
-			UI2DSprite uiDarkBackground = backObject.AddComponent<UI2DSprite>() as UI2DSprite;
+			UI2DSprite uiDarkBackground = backObject.AddComponent<UI2DSprite>();
 			uiDarkBackground.gameObject.layer = parentPanel.gameObject.layer;
 			uiDarkBackground.sprite2D = ObjectPoolHandler.get.GetSprite(GameObjectHandler.get.uiDarkBackgroundSpriteName);
 			uiDarkBackground.color = UIHanlder.get.uiDarkBackgroundColor;
@@ -192,7 +192,7 @@ public class UICharacterNeighbor: MonoBehaviour, IUIProvider
 			secondCollider.size = new Vector3(ResolutionManager.WidthForBoxCollider, ResolutionManager.HeightForBoxCollider, 3);
 			
 			// Закрытие по тычку в подложу
-			UIButtonSend uiButtonSend = backObject.AddComponent<UIButtonSend>() as UIButtonSend;
+			UIButtonSend uiButtonSend = backObject.AddComponent<UIButtonSend>();
 			UIButtonSendParameters methodButtonParameter1 = new UIButtonSendParameters();
 			methodButtonParameter1.Event = UIButtonSendEvents.CALL_METHOD;
 			methodButtonParameter1.TargetGameObject = this.gameObject;
@@ -309,16 +309,16 @@ public class UICharacterNeighbor: MonoBehaviour, IUIProvider
 				// collect-missing window.
 				inventory.Count = inventoryCount;
 				
-				List<InventoryTypeData> inventoryGold = new List<InventoryTypeData>();
-				InventoryTypeData futureInventoryGold = new InventoryTypeData();
-				futureInventoryGold.Count = inventoryCount;
-				futureInventoryGold.ID = inventoryID;
+				List<InventoryTypeData> requiredInventories = new List<InventoryTypeData>();
+				InventoryTypeData requiredInventory = new InventoryTypeData();
+				requiredInventory.Count = inventoryCount;
+				requiredInventory.ID = inventoryID;
 				
 				// Добавляем
-				inventoryGold.Add(futureInventoryGold);	
+				requiredInventories.Add(requiredInventory);	
 				
 				// Показываем окно с збором недостающего
-				UINotEnoughInventory.get.UI_DoVisible_ByData(inventoryGold, Handler_DoYes, inventory);
+				UINotEnoughInventory.get.UI_DoVisible_ByData(requiredInventories, Handler_DoYes, inventory);
 			}
 		}
 		

@@ -244,13 +244,13 @@ public class UIFriendsDataManager : MonoBehaviour {
 			if (userType.GetURLImage.Equals( "ui_friends_menu_friend_slot_default_avatar")) {//default image
 				uiItemAvatarSprite.gameObject.SetActive( true );// avatar
 			} else if (!string.IsNullOrEmpty(userType.GetURLImage)) {
-				UITexture from = GOM.FindInChild<UITexture>(uiItemObject, GameObjectHandler.get.uiFriendsItemAvatarSpriteObjectName);
+				UITexture avatar = GOM.FindInChild<UITexture>(uiItemObject, GameObjectHandler.get.uiFriendsItemAvatarSpriteObjectName);
 				// This needs the login to be in uiItems, so the main item has to be created before
 				// this one.
-				UITexture to = GOM.FindInChild<UITexture>(UIFriends.get.uiItems[userType.m_Login].uiItemObject, GameObjectHandler.get.uiFriendsItemAvatarSpriteObjectName);
+				UITexture mainItemAvatar = GOM.FindInChild<UITexture>(UIFriends.get.uiItems[userType.m_Login].uiItemObject, GameObjectHandler.get.uiFriendsItemAvatarSpriteObjectName);
 				// The texture is copied when this runs; a download of the main item's picture still
 				// running sets this slot too when it finishes.
-				from.mainTexture = to.mainTexture;
+				avatar.mainTexture = mainItemAvatar.mainTexture;
 			} 
 			
 		} else {
@@ -278,9 +278,9 @@ public class UIFriendsDataManager : MonoBehaviour {
 			if (userType.GetURLImage.Equals( "ui_friends_menu_friend_slot_default_avatar")) {//default image
 				uiItemAvatarSprite.gameObject.SetActive( true );// avatar
 			} else if (!string.IsNullOrEmpty(userType.GetURLImage)) {
-				UITexture from = GOM.FindInChild<UITexture>(uiItemObject, GameObjectHandler.get.uiFriendsItemAvatarSpriteObjectName);
-				UITexture to = GOM.FindInChild<UITexture>(UIFriends.get.uiItems[userType.m_Login].uiItemObject, GameObjectHandler.get.uiFriendsItemAvatarSpriteObjectName);
-				from.mainTexture = to.mainTexture;
+				UITexture avatar = GOM.FindInChild<UITexture>(uiItemObject, GameObjectHandler.get.uiFriendsItemAvatarSpriteObjectName);
+				UITexture mainItemAvatar = GOM.FindInChild<UITexture>(UIFriends.get.uiItems[userType.m_Login].uiItemObject, GameObjectHandler.get.uiFriendsItemAvatarSpriteObjectName);
+				avatar.mainTexture = mainItemAvatar.mainTexture;
 			} 
 
 			BoxCollider boxCollider = uiItemObject.transform.GetOrAddComponent<BoxCollider>();
@@ -388,10 +388,10 @@ public class UIFriendsDataManager : MonoBehaviour {
 
 		// ToList takes a copy, so entries can be removed from the dictionary while it is being
 		// walked.
-		foreach (var VARIABLE in needHelpFriendsItems.ToList ()) {
-			if ( IDs.Count == 0  || !IDs.Contains ( VARIABLE.Value.UserType.m_Login )) {
-				Destroy (VARIABLE.Value.uiItemObject);
-				needHelpFriendsItems.Remove(VARIABLE.Value.UserType.m_Login);
+		foreach (var item in needHelpFriendsItems.ToList ()) {
+			if ( IDs.Count == 0  || !IDs.Contains ( item.Value.UserType.m_Login )) {
+				Destroy (item.Value.uiItemObject);
+				needHelpFriendsItems.Remove(item.Value.UserType.m_Login);
 			}
 		}
 		
@@ -421,14 +421,14 @@ public class UIFriendsDataManager : MonoBehaviour {
 	/// type leaves the item null, and the lookup after it then fails.
 	/// </summary>
 	IEnumerator StartLoadingImage ( string friendID, string url, string type ) {
-		UIFriendsType userType = null;
+		UIFriendsType uiType = null;
 		if (type == TypesData.FRIEND_TYPE_FRIEND || type == TypesData.FRIEND_TYPE_FOLLOWER) {
-			userType = UIFriends.get.uiItems[friendID];
+			uiType = UIFriends.get.uiItems[friendID];
 		} else if (type == TypesData.FRIEND_TYPE_HELPER) {
-			userType = helperFriendsItems[friendID];
+			uiType = helperFriendsItems[friendID];
         }
 
-        UITexture uiItemAvatarSprite = GOM.FindInChild<UITexture>(userType.uiItemObject, GameObjectHandler.get.uiFriendsItemAvatarSpriteObjectName);
+        UITexture uiItemAvatarSprite = GOM.FindInChild<UITexture>(uiType.uiItemObject, GameObjectHandler.get.uiFriendsItemAvatarSpriteObjectName);
 		WWW www = new WWW( url );
 		// The texture is set after the download finishes, on the avatar found before it started
 		// (unless that item was destroyed meanwhile), and on the friend's need-help slot.
@@ -463,18 +463,15 @@ public class UIFriendsDataManager : MonoBehaviour {
 	}
 
 	public Sprite GetAvatarSpriteByURL ( string avatartURL) {
-		Sprite sprite = ObjectPoolHandler.get.GetSprite(avatartURL);
-		return sprite;
+		return ObjectPoolHandler.get.GetSprite(avatartURL);
 	}
 
 	public Sprite GetWindowSpriteByType (string userType) {
-		Sprite sprite = new Sprite ();
-		return sprite ;
+		return new Sprite ();
 	}
 
 	public string GetUserNameByID (string userID) {
-		string str = string.Empty;
-		return str ;
+		return string.Empty;
 	}
 
 	/// <summary>

@@ -109,7 +109,7 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 			// Initialize 9 objects
 			for(int i = 0; i < 9; ++i) {
 				// Instance template boxItem
-				fortuneBoxObjects[i] = Instantiate(fortuneBoxItem) as GameObject;
+				fortuneBoxObjects[i] = Instantiate(fortuneBoxItem);
 				fortuneBoxObjects[i].name = "fortune_box_" + i;
 
 				// Set parent
@@ -142,15 +142,15 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 			// Set initial costed number
 			for (int i = 0; i < starsLabels.Length; ++i )
 			{
-				const float A = 12.0f;
-				const float B = 2.0f;
-				float L = LevelHandler.@get.Level;
+				const float baseMultiplier = 12.0f;
+				const float levelFactor = 2.0f;
+				float level = LevelHandler.@get.Level;
 							
 				// Star reward per slot grows linearly with slot index and with the square root of
 				// player level. At level 8 with i = 1: (10 + 5) * (12 + sqrt(16)) = 15 * 16 = 240.
 				// The cast truncates toward zero, and the labels are filled only once, at first
 				// init, so a later level change does not refresh them.
-				int sum = (int) ((10 + i * 5) * (A + Mathf.Sqrt(B * L)));
+				int sum = (int) ((10 + i * 5) * (baseMultiplier + Mathf.Sqrt(levelFactor * level)));
 				starsLabels[i].text = sum.ToString ();
 			}
 
@@ -411,7 +411,7 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 				ObjectPoolHandler.@get.GetSprite(GameObjectHandler.@get.uiDarkBackgroundSpriteName);
 
 			// Coloring with transparency
-			uiDarkBackground2DSprite.color =  (Color)UIHanlder.@get.uiDarkBackgroundColor;
+			uiDarkBackground2DSprite.color =  UIHanlder.@get.uiDarkBackgroundColor;
 
 			// Setup size
 			uiDarkBackground2DSprite.width  = ResolutionManager.WidthForUI;
@@ -430,7 +430,7 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 			// Attach collider - cool for scaling
 			BoxCollider uiDarkBackgroundBoxCollider = uiDarkBackground.AddComponent<BoxCollider>();
 			uiDarkBackgroundBoxCollider.size = 
-			new Vector3((float) ResolutionManager.WidthForUI, (float) ResolutionManager.HeightForUI, 3.0f);
+			new Vector3(ResolutionManager.WidthForUI, ResolutionManager.HeightForUI, 3.0f);
 			
 			// Attach send button logic
 			UIButtonSend uiDarkBackgroundButtonFromUI = uiDarkBackground.AddComponent<UIButtonSend>();
@@ -580,10 +580,9 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 		}
 
 		// Stop current animation shake
-		var y = HOTween.GetTweenersByTarget(fortuneBoxes[selectedIndex].boxObject.transform.FindChild("fortune_box_front").transform, false);
-		foreach (var x in y)
+		foreach (Tweener tweener in HOTween.GetTweenersByTarget(fortuneBoxes[selectedIndex].boxObject.transform.FindChild("fortune_box_front").transform, false))
 		{
-			x.Kill();
+			tweener.Kill();
 		}
 
 		// Just toggle of front cube for particual box
@@ -998,7 +997,7 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 	{
 		if(e.parms != null) {
 			// The box index travels as the first element of the tween's callback parameter array.
-			int i = (int) (((object[])e.parms)[0]);
+			int i = (int) e.parms[0];
 
 			// Enable collider back :-)
 			fortuneBoxObjects[i].GetComponent<Collider>().enabled = true;
@@ -1008,7 +1007,7 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 	private void CheckOutBoxes(TweenEvent e)
 	{
 		if(e.parms != null) {
-			int i = (int) (((object[])e.parms)[0]);
+			int i = (int) e.parms[0];
 
 			// Only 8 element should to do the job
 			if(i == 8) {
@@ -1022,7 +1021,7 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 	private void CheckInBoxes(TweenEvent e)
 	{
 		if(e.parms != null) {
-			int i = (int) (((object[])e.parms)[0]);
+			int i = (int) e.parms[0];
 
 			// If last element has been shown
 			// We assume that all elements has been shown
