@@ -86,7 +86,7 @@ public class TutorialGIArrow : MonoBehaviour
             panel.gameObject.SetActive(false);
         }
 
-        //! Tracker: the arrow's position while it moves
+        //! Tracker: Положение во время перемещения стрелки
         public void GI_Position_Set(CellVector targetCellPosition)
         {
             targetWorldPosition = CellHandler.get.CellVectorToWorldPosition(targetCellPosition);
