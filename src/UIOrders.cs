@@ -1690,7 +1690,7 @@ public class UIOrders : MonoBehaviour, IUIProvider
                 {
                     string inventoryId = order.itemId[i];
                     int inventoryNeedCount = order.itemNeedCount[i];
-                    int inventoryHasCount = InventoryHandler.get.inventoryDataManager.InventoriesTypeData[inventoryId].Count;
+                    int inventoryHasCount = InventoryHandler.get.data.InventoriesTypeData[inventoryId].Count;
 
                     if (inventoryHasCount >= inventoryNeedCount)
                         continue;

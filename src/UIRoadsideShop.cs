@@ -956,14 +956,14 @@ public class UIRoadsideShop : MonoBehaviour,IUIProvider
         // and gold is only taken on success.
         if (isFriend && itemsData[i].State == TypesData.TYPE_RSSHOP_TO_SELL)
         {
-            InventoryData inventoryData = InventoryHandler.get.inventoryDataManager.GetInventoryDataByID(itemsData[i].ID);
+            InventoryData inventoryData = InventoryHandler.get.data.GetInventoryDataByID(itemsData[i].ID);
             if (inventoryData.RequireLevel <= LevelHandler.get.Level)
             {
                 // Gold is taken only in the reply, so the prices of purchases still waiting for
                 // theirs (in uids) are counted too.
                 if (ResourceHandler.get.data.GoldCheckPrice(itemsData[i].Price + uids.Values.Sum(slot => itemsData[slot].Price)))
                 {
-                    if (InventoryHandler.get.inventoryDataManager.AddInventory(inventoryData, this.itemsData[i].Count))
+                    if (InventoryHandler.get.data.AddInventory(inventoryData, this.itemsData[i].Count))
                     {
                         // Bot listings send the slot's own UserID. Friend listings send the
                         // friend's id from the shop reply.
@@ -1143,7 +1143,7 @@ public class UIRoadsideShop : MonoBehaviour,IUIProvider
         // The reply's data is the listing UID sent with the command. It finds the slot index
         // stored when the buy was tapped.
         int i = this.uids[response.data];
-        InventoryData inventoryData = InventoryHandler.get.inventoryDataManager.GetInventoryDataByID (this.itemsData[i].ID);
+        InventoryData inventoryData = InventoryHandler.get.data.GetInventoryDataByID (this.itemsData[i].ID);
 
         if (response.isDone)
         {
@@ -1200,7 +1200,7 @@ public class UIRoadsideShop : MonoBehaviour,IUIProvider
         {
             // When the server refuses, the item added optimistically in UI_Item_Select is taken
             // back out. No gold was charged, since RemoveGold runs only in the success branch.
-            InventoryData tempData = InventoryHandler.get.inventoryDataManager.GetInventoryDataByID(this.itemsData[i].ID);
+            InventoryData tempData = InventoryHandler.get.data.GetInventoryDataByID(this.itemsData[i].ID);
 
             InventoryHandler.get.data.RemoveInventory(tempData, this.itemsData[i].Count);
             UIPopupMessage.get.UI_DoVisible("Someone has already bought it!");
@@ -1318,7 +1318,7 @@ public class UIRoadsideShop : MonoBehaviour,IUIProvider
 		tempData.Advertise = advertised;
 		tempData.UID = inventoryData.UID;
 		
-		InventoryHandler.get.inventoryDataManager.RemoveInventory(inventoryData, count);
+		InventoryHandler.get.data.RemoveInventory(inventoryData, count);
 		string advert = advertised ? "true" : "false";
 		BGClientHandler.get.RoadsideShopAddItem(inventoryData.UID, advert, id, count, price, PutOnSaleRoadSideShopItemComplete);
 
