@@ -14,7 +14,7 @@ using UnityEngine;
 public class UIRoadsideShop : MonoBehaviour,IUIProvider
 {
 	#region Singletone
-	public static UIRoadsideShop @get 
+	public static UIRoadsideShop get 
 	{
 		get 
 		{
