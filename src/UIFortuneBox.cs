@@ -88,7 +88,7 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 
 	private bool cubeEnabled = false;
 
-	public static UIFortuneBox @get
+	public static UIFortuneBox get
 	{
 		get
 		{			
@@ -144,7 +144,7 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 			{
 				const float baseMultiplier = 12.0f;
 				const float levelFactor = 2.0f;
-				float level = LevelHandler.@get.Level;
+				float level = LevelHandler.get.Level;
 							
 				// Star reward per slot grows linearly with slot index and with the square root of
 				// player level. At level 8 with i = 1: (10 + 5) * (12 + sqrt(16)) = 15 * 16 = 240.
@@ -176,7 +176,7 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 			visible = true;
 
 			// It's for saving any UIs' showing path
-			UIHanlder.@get.UI_DoVisibled(this);
+			UIHanlder.get.UI_DoVisibled(this);
 		}
 	}
 
@@ -193,7 +193,7 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 			visible = false;
 
 			// It's for saving any UIs' showing path
-			UIHanlder.@get.UI_Hided(this);
+			UIHanlder.get.UI_Hided(this);
 
 			// On close, disable speed up again
 			canSpeedUp = false;
@@ -207,7 +207,7 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 	public void Network_GetData()
 	{			
 		// Request data
-		BGClientHandler.@get.GetFortuneBox (Network_Data);
+		BGClientHandler.get.GetFortuneBox (Network_Data);
 	}
 
 	public void Network_Data(object networkResponseDataObject)
@@ -255,22 +255,22 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 			} else if (response.item[i].id_type.StartsWith("7")) {
 				// if item is inventory (booster)
 				// define image directly
-				InventoryData item_data_inventory = InventoryHandler.@get.data.GetInventoryDataByID(fortuneBoxes[i].typeID);
+				InventoryData item_data_inventory = InventoryHandler.get.data.GetInventoryDataByID(fortuneBoxes[i].typeID);
 
 				// Define sprite
 				fortuneBoxes[i].boxObject.transform.FindChild("item_sprite").GetComponent<UI2DSprite>().sprite2D =
-					ObjectPoolHandler.@get.GetSprite(item_data_inventory.InventoryType[0].objectName);
+					ObjectPoolHandler.get.GetSprite(item_data_inventory.InventoryType[0].objectName);
 
 				fortuneBoxes[i].boxObject.transform.FindChild("item_sprite").GetComponent<UI2DSprite>().material = GOM.MaterialBySpriteName(fortuneBoxes[i].boxObject.transform.FindChild("item_sprite").GetComponent<UI2DSprite>().sprite2D, false);
 				SpriteSize.SetMiddle(fortuneBoxes[i].boxObject.transform.FindChild("item_sprite").GetComponent<UI2DSprite>(), 200);
 			} else {
 				// If item is building/decor (decorations)
 				// show image from building icon file
-				BuildingData item_data_buildings = BuildingHandler.@get.data.GetBuildingDataByID(fortuneBoxes[i].typeID);
+				BuildingData item_data_buildings = BuildingHandler.get.data.GetBuildingDataByID(fortuneBoxes[i].typeID);
 
 				// Define sprite
 				fortuneBoxes[i].boxObject.transform.FindChild("item_sprite").GetComponent<UI2DSprite>().sprite2D = 
-					ObjectPoolHandler.@get.GetSprite(item_data_buildings.UiType.sprite_name);
+					ObjectPoolHandler.get.GetSprite(item_data_buildings.UiType.sprite_name);
 
 				fortuneBoxes[i].boxObject.transform.FindChild("item_sprite").GetComponent<UI2DSprite>().material = GOM.MaterialBySpriteName(fortuneBoxes[i].boxObject.transform.FindChild("item_sprite").GetComponent<UI2DSprite>().sprite2D, false);
 				SpriteSize.SetMiddle(fortuneBoxes[i].boxObject.transform.FindChild("item_sprite").GetComponent<UI2DSprite>(), 200);
@@ -393,7 +393,7 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 		{
 			// Make local gameobject for background
 			GameObject uiDarkBackgroundPanel = 
-				GOM.CreateObjectLocal(parentPanel.gameObject, Vector3.zero, Vector3.one, GameObjectHandler.@get.uiDarkBackgroundPanelName);
+				GOM.CreateObjectLocal(parentPanel.gameObject, Vector3.zero, Vector3.one, GameObjectHandler.get.uiDarkBackgroundPanelName);
 			uiDarkBackgroundPanel.layer = parentPanel.gameObject.layer;
 
 			UIPanel uiDarkBackgroundPanelUIPanel = 
@@ -404,14 +404,14 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 
 			// Make local one child for background object
 			GameObject uiDarkBackground = 
-				GOM.CreateObjectLocal(uiDarkBackgroundPanel, Vector3.zero, Vector3.one, GameObjectHandler.@get.uiDarkBackgroundName);	
+				GOM.CreateObjectLocal(uiDarkBackgroundPanel, Vector3.zero, Vector3.one, GameObjectHandler.get.uiDarkBackgroundName);	
 			UI2DSprite uiDarkBackground2DSprite = uiDarkBackground.AddComponent<UI2DSprite>();
 			uiDarkBackground2DSprite.gameObject.layer = uiDarkBackgroundPanelUIPanel.gameObject.layer;
 			uiDarkBackground2DSprite.sprite2D = 
-				ObjectPoolHandler.@get.GetSprite(GameObjectHandler.@get.uiDarkBackgroundSpriteName);
+				ObjectPoolHandler.get.GetSprite(GameObjectHandler.get.uiDarkBackgroundSpriteName);
 
 			// Coloring with transparency
-			uiDarkBackground2DSprite.color =  UIHanlder.@get.uiDarkBackgroundColor;
+			uiDarkBackground2DSprite.color =  UIHanlder.get.uiDarkBackgroundColor;
 
 			// Setup size
 			uiDarkBackground2DSprite.width  = ResolutionManager.WidthForUI;
@@ -451,7 +451,7 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 
 			// Try to find
 			uiDarkBackgroundPanel = 
-				parentPanel.FindChild(GameObjectHandler.@get.uiDarkBackgroundPanelName).gameObject;
+				parentPanel.FindChild(GameObjectHandler.get.uiDarkBackgroundPanelName).gameObject;
 
 			// By finding entire panel - remove whole lovely panel :3
 			if(uiDarkBackgroundPanel != null)
@@ -563,7 +563,7 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 			StartCoroutine(closeCoroutine);
 
             // Response with open data
-            BGClientHandler.@get.GetOpenedFortuneBox(id_obj, Network_OpenData);
+            BGClientHandler.get.GetOpenedFortuneBox(id_obj, Network_OpenData);
         }
 	}
 
@@ -596,7 +596,7 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 			SpriteSize.SetMiddle(fortuneBoxes[selectedIndex].boxObject.transform.FindChild("item_sprite").GetComponent<UI2DSprite>(), 200);
 
 			// Add reward
-			UIResource.@get.UI_Resource_Add_FromUI(
+			UIResource.get.UI_Resource_Add_FromUI(
 				TypesData.TYPE_RESOURCE_GOLD, 
 				response.item[0].count, 
 				fortuneBoxes[selectedIndex].boxObject.transform.position
@@ -622,7 +622,7 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 			if(fortuneBoxes.FindAll(b=>b.isDone).Count == 8 && !fortuneBoxes[selectedIndex].isDone) {
 				
 				// Start to reopen cube
-				BGClientHandler.@get.GetOpenedFortuneBox(id_obj, Network_OpenData);
+				BGClientHandler.get.GetOpenedFortuneBox(id_obj, Network_OpenData);
 			} else if (!fortuneBoxes[selectedIndex].isDone) {
 				// Do not make locked
 				// Switch back cube
@@ -641,42 +641,42 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 		} else if (response.item[0].id_type.StartsWith("7")) {
 			// if item is inventory (booster)
 			// define image directly
-			InventoryData item_data_inventory = InventoryHandler.@get.data.GetInventoryDataByID(response.item[0].id_type);
+			InventoryData item_data_inventory = InventoryHandler.get.data.GetInventoryDataByID(response.item[0].id_type);
 
 			// Define sprite
 			fortuneBoxes[selectedIndex].boxObject.transform.FindChild("item_sprite").GetComponent<UI2DSprite>().sprite2D =
-				ObjectPoolHandler.@get.GetSprite(item_data_inventory.InventoryType[0].objectName);
+				ObjectPoolHandler.get.GetSprite(item_data_inventory.InventoryType[0].objectName);
 
 			fortuneBoxes[selectedIndex].boxObject.transform.FindChild("item_sprite").GetComponent<UI2DSprite>().material = GOM.MaterialBySpriteName(fortuneBoxes[selectedIndex].boxObject.transform.FindChild("item_sprite").GetComponent<UI2DSprite>().sprite2D, false);
 			SpriteSize.SetMiddle(fortuneBoxes[selectedIndex].boxObject.transform.FindChild("item_sprite").GetComponent<UI2DSprite>(), 200);
 
 			// Manually add booster to user
-			InventoryHandler.@get.data.AddInventoryWithoutCheck(item_data_inventory, 1);
+			InventoryHandler.get.data.AddInventoryWithoutCheck(item_data_inventory, 1);
 
 			// Show button if
-			UIInventoryBar.@get.DoVisible_ByType(item_data_inventory.Type);
+			UIInventoryBar.get.DoVisible_ByType(item_data_inventory.Type);
 
-			UIAnimation.@get.MoveInventoryItemFromMysteryBox(item_data_inventory.InventoryType[0].objectName, 
+			UIAnimation.get.MoveInventoryItemFromMysteryBox(item_data_inventory.InventoryType[0].objectName, 
 				fortuneBoxes[selectedIndex].boxObject.transform.position, 
-				UIAnimation.@get.mInventoryIconParent.transform.position, 
-				UIAnimation.@get.mInventoryIconSiloScale, 1, true);
+				UIAnimation.get.mInventoryIconParent.transform.position, 
+				UIAnimation.get.mInventoryIconSiloScale, 1, true);
 		} else {
 			// If item is building/decor (decorations)
 			// show image from building icon file
-			BuildingData item_data_buildings = BuildingHandler.@get.data.GetBuildingDataByID(response.item[0].id_type);
+			BuildingData item_data_buildings = BuildingHandler.get.data.GetBuildingDataByID(response.item[0].id_type);
 
 			// Define sprite
 			fortuneBoxes[selectedIndex].boxObject.transform.FindChild("item_sprite").GetComponent<UI2DSprite>().sprite2D = 
-				ObjectPoolHandler.@get.GetSprite(item_data_buildings.UiType.sprite_name);
+				ObjectPoolHandler.get.GetSprite(item_data_buildings.UiType.sprite_name);
 
 			fortuneBoxes[selectedIndex].boxObject.transform.FindChild("item_sprite").GetComponent<UI2DSprite>().material = GOM.MaterialBySpriteName(fortuneBoxes[selectedIndex].boxObject.transform.FindChild("item_sprite").GetComponent<UI2DSprite>().sprite2D, false); 
 			SpriteSize.SetMiddle(fortuneBoxes[selectedIndex].boxObject.transform.FindChild("item_sprite").GetComponent<UI2DSprite>(), 200);
 
 			// Free movement
-			UIAnimation.@get.MoveDecorItem(
+			UIAnimation.get.MoveDecorItem(
 				item_data_buildings.UiType.sprite_name, 
 				fortuneBoxes[selectedIndex].boxObject.transform.position,
-				UIStore.@get.ui_store_button_open.transform.position,
+				UIStore.get.ui_store_button_open.transform.position,
 				null,
 				1, 
 				true
@@ -686,7 +686,7 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 			item_data_buildings.UID = response.item[0].id_sub;
 
 			// Store with multyple uid
-			BuildingHandler.@get.data.DeletedDecorBuilding_Add(item_data_buildings);
+			BuildingHandler.get.data.DeletedDecorBuilding_Add(item_data_buildings);
 
 		}
 
@@ -786,13 +786,13 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 
 		// DoAnimation if possible
 		if(!canSpeedUp) {
-			UIPopupMessage.@get.UI_DoVisible("Tap again to buy new try!");
+			UIPopupMessage.get.UI_DoVisible("Tap again to buy new try!");
 			canSpeedUp = true;
 			return;
 		}
 
 		// Check whether any money rule
-		if(ResourceHandler.@get.data.RubyCheckPrice(rubyCost)) {
+		if(ResourceHandler.get.data.RubyCheckPrice(rubyCost)) {
 
 			if(closeCoroutine != null) {
 				StopCoroutine(closeCoroutine);
@@ -818,7 +818,7 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 			selected = false;
 
 			// Remove ruby
-			ResourceHandler.@get.data.RemoveRuby(rubyCost);
+			ResourceHandler.get.data.RemoveRuby(rubyCost);
 		
 			ui_send_button.transform.FindChild("sprite_background_grey").gameObject.SetActive(true);
 			ui_send_button.GetComponent<BoxCollider>().enabled = false;
@@ -837,7 +837,7 @@ public class UIFortuneBox : MonoBehaviour, IUIProvider {
 			} 
 		} else {
 			// Show ruby
-			UIInAppPurchase.@get.UI_DoOpenRuby();
+			UIInAppPurchase.get.UI_DoOpenRuby();
 		}
 
 		// Track for speed up
