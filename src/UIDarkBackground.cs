@@ -11,7 +11,7 @@ public class UIDarkBackground : MonoBehaviour, IUIProvider
 
     public bool uiResizableByScreenSize;
 
-    public static UIDarkBackground @get
+    public static UIDarkBackground get
     {
         get
         {
@@ -75,7 +75,7 @@ public class UIDarkBackground : MonoBehaviour, IUIProvider
         {
             VisibleAnimation();
             visible = true;
-            UIHanlder.@get.UI_DoVisibled(this);
+            UIHanlder.get.UI_DoVisibled(this);
         }
     }
 
@@ -87,7 +87,7 @@ public class UIDarkBackground : MonoBehaviour, IUIProvider
             depthPanel.depth = 12;
             HideAnimation();
             visible = false;
-            UIHanlder.@get.UI_Hided(this);
+            UIHanlder.get.UI_Hided(this);
         }
     }
 
@@ -106,7 +106,7 @@ public class UIDarkBackground : MonoBehaviour, IUIProvider
             depthPanel.depth = panelDepth;
             VisibleAnimation();
             visible = true;
-            UIHanlder.@get.UI_DoVisibled(this);
+            UIHanlder.get.UI_DoVisibled(this);
         }
     }
 

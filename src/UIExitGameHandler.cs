@@ -10,7 +10,7 @@ public class UIExitGameHandler : MonoBehaviour, IUIProvider
 {
     public GameObject panel;
 
-    public static UIExitGameHandler @get
+    public static UIExitGameHandler get
     {
         get
         {
@@ -43,7 +43,7 @@ public class UIExitGameHandler : MonoBehaviour, IUIProvider
             UI_DoVisible_Animation();
             UI_SetPosition();
             visible = true;
-            UIHanlder.@get.UI_DoVisibled(this);
+            UIHanlder.get.UI_DoVisibled(this);
         }
     }
 
@@ -54,7 +54,7 @@ public class UIExitGameHandler : MonoBehaviour, IUIProvider
             UI_DarkBackground(false);
             UI_DoHide_Animation();
             visible = false;
-            UIHanlder.@get.UI_Hided(this);
+            UIHanlder.get.UI_Hided(this);
         }
     }
 
@@ -89,27 +89,27 @@ public class UIExitGameHandler : MonoBehaviour, IUIProvider
 
         if (doVisible)
         {
-            GameObject darkBackgroundPanel = GOM.CreateObjectLocal(uiRoot.gameObject, Vector3.zero, Vector3.one, GameObjectHandler.@get.uiDarkBackgroundPanelName);
+            GameObject darkBackgroundPanel = GOM.CreateObjectLocal(uiRoot.gameObject, Vector3.zero, Vector3.one, GameObjectHandler.get.uiDarkBackgroundPanelName);
             darkBackgroundPanel.layer = uiRoot.gameObject.layer;
             UIPanel darkBackgroundUIPanel = darkBackgroundPanel.AddComponent<UIPanel>();
             // One depth below the dialog's panel, so the dimming layer draws beneath the dialog
             // and above whatever lies under it.
             darkBackgroundUIPanel.depth = panel.GetComponent<UIPanel>().depth - 1;
 
-            GameObject darkBackgroundSprite = GOM.CreateObjectLocal(darkBackgroundPanel, Vector3.zero, Vector3.one, GameObjectHandler.@get.uiDarkBackgroundName);
+            GameObject darkBackgroundSprite = GOM.CreateObjectLocal(darkBackgroundPanel, Vector3.zero, Vector3.one, GameObjectHandler.get.uiDarkBackgroundName);
 
             UI2DSprite darkBackgroundUISprite = darkBackgroundSprite.AddComponent<UI2DSprite>();
             darkBackgroundUISprite.gameObject.layer = darkBackgroundUIPanel.gameObject.layer;
 
             // Without an object pool the panel and sprite stay but get no sprite, collider or
             // click handler.
-            if (ObjectPoolHandler.@get == null)
+            if (ObjectPoolHandler.get == null)
             {
                 return;
             }
 
-            darkBackgroundUISprite.sprite2D = ObjectPoolHandler.@get.GetSprite(GameObjectHandler.@get.uiDarkBackgroundSpriteName);
-            darkBackgroundUISprite.color = UIHanlder.@get.uiDarkBackgroundColor;
+            darkBackgroundUISprite.sprite2D = ObjectPoolHandler.get.GetSprite(GameObjectHandler.get.uiDarkBackgroundSpriteName);
+            darkBackgroundUISprite.color = UIHanlder.get.uiDarkBackgroundColor;
 
             darkBackgroundUISprite.width = ResolutionManager.WidthForUI;
             darkBackgroundUISprite.height = ResolutionManager.HeightForUI;
@@ -139,7 +139,7 @@ public class UIExitGameHandler : MonoBehaviour, IUIProvider
         }
         else
         {
-            GameObject darkBackground = uiRoot.FindChild(GameObjectHandler.@get.uiDarkBackgroundPanelName).gameObject;
+            GameObject darkBackground = uiRoot.FindChild(GameObjectHandler.get.uiDarkBackgroundPanelName).gameObject;
             if (darkBackground != null)
             {
                 Destroy(darkBackground);
@@ -178,14 +178,14 @@ public class UIExitGameHandler : MonoBehaviour, IUIProvider
     {
         if (Input.GetKeyUp(KeyCode.Escape))
         {
-            if (UIHanlder.@get.current_visible != null)
+            if (UIHanlder.get.current_visible != null)
             {
                 // Escape is ignored while the loading screen, farm choice, tutorial or
                 // connection-lost window is up.
-                if (UIHanlder.@get.current_visible.name.Equals("UILoadingScreen") ||
-                    UIHanlder.@get.current_visible.name.Equals("UIChooseFarm") ||
-                    UIHanlder.@get.current_visible.name.Equals("UITutorialWindow") ||
-                    UIConnectionLost.@get.visible
+                if (UIHanlder.get.current_visible.name.Equals("UILoadingScreen") ||
+                    UIHanlder.get.current_visible.name.Equals("UIChooseFarm") ||
+                    UIHanlder.get.current_visible.name.Equals("UITutorialWindow") ||
+                    UIConnectionLost.get.visible
                     )
                 {
                     return;
@@ -193,13 +193,13 @@ public class UIExitGameHandler : MonoBehaviour, IUIProvider
 
                 // On another user's map, Escape goes back to the player's own map and does not
                 // hide the window.
-                if (UIHanlder.@get.current_visible.name.Equals("UIUserMap"))
+                if (UIHanlder.get.current_visible.name.Equals("UIUserMap"))
                 {
-                    UserHandler.@get.Network_LoadMainUserMap();
+                    UserHandler.get.Network_LoadMainUserMap();
                 }
                 else
                 {
-                    UIHanlder.@get.current_visible.UI_DoHide();
+                    UIHanlder.get.current_visible.UI_DoHide();
                 }
                 
             }
@@ -213,8 +213,8 @@ public class UIExitGameHandler : MonoBehaviour, IUIProvider
     public void Close_Game()
     {
         // Notifications are activated before Application.Quit; the orders reminder (once the board is open) joins them.
-        if (UIOrders.@get.inited) UIOrders.@get.NotificationOrders();
-        BGNotificationPooler.@get.ActivateNotifications();
+        if (UIOrders.get.inited) UIOrders.get.NotificationOrders();
+        BGNotificationPooler.get.ActivateNotifications();
         Application.Quit();
     }
 
